@@ -1,0 +1,129 @@
+using Dorvimex.Core;
+using Dorvimex.Game.Factory;
+using Dorvimex.Game.Utilities;
+using Dorvimex.Networking;
+
+namespace Dorvimex.Game.Entity
+{
+    /// <summary>
+    /// Spends a hero consumable to give a hero either a fixed amount of exp or enough exp to reach
+    /// the next level.
+    /// </summary>
+    public class ConsumeItemToHeroGOP : GameOPBase
+    {
+        public int heroId;
+        public int itemId;
+        public int quantity;
+        public HeroGainExpGOP gainExpGOP;
+
+        public ConsumeItemToHeroGOP(int heroId, int itemId, int quantity)
+        {
+            this.heroId = heroId;
+            this.itemId = itemId;
+            this.quantity = quantity;
+        }
+
+        public override string levelConstriantName
+        {
+            get
+            {
+                return SubSystemType.ItemPage.ToString();
+            }
+        }
+
+        public override GameOPResultCode execute(PlayerData playerData)
+        {
+            if (result == GameOPResultCode.NotExecuted)
+            {
+                if (playerData.isSubSystemAvalible(this.levelConstriantName) == false)
+                    return result = GameOPResultCode.PlayerLevelIsNotEnough;
+
+                if (quantity <= 0)
+                    return result = GameOPResultCode.InvalidInput;
+
+                ItemExcelEntity itemExcelEntity = DataWithIDManager<ItemExcelEntity, int>.Instance.GetDataByID(itemId);
+                if (itemExcelEntity == null)
+                {
+                    return result = GameOPResultCode.ItemNotExist;
+                }
+                if (itemExcelEntity.itemType == ItemType.HeroConsumable)
+                {
+                    if (!playerData.heroDictionary.ContainsKey(heroId))
+                        return result = GameOPResultCode.HeroNotFound;
+                    HeroDBEntity hero = playerData.heroDictionary[heroId];
+                    //先扣除
+                    DeleteItemGOP deleteGop = new DeleteItemGOP(itemId, quantity);
+                    deleteGop.execute(playerData);
+
+                    if (deleteGop.result != GameOPResultCode.Success)
+                    {
+                        return result = deleteGop.result;
+                    }
+                    // Only the first exp or level attribute is acted on, since both branches
+                    // return.
+                    foreach (var value in itemExcelEntity.itemAttributes.Values)
+                    {
+                        if (value.attributeType == AttributeType.ItemIncreaseHeroExp)
+                        {
+                            // Exp scales with quantity; a base value of 100 and quantity 3 gives
+                            // 300 exp.
+                            int exp = value.baseValue * quantity;
+                            gainExpGOP = new HeroGainExpGOP(heroId, exp);
+                            gainExpGOP.execute(playerData);
+                            if (gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel || gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel)
+                                deleteGop.rollback(playerData);
+
+                            if (gainExpGOP.result.IsGeneralSuccsess())
+                            {
+                                CheckTutorialWhenSetPlayerFlag_GOP checker = new CheckTutorialWhenSetPlayerFlag_GOP("TUTORIAL_FUNC_EXP");
+                                checker.execute(playerData);
+                            }
+
+                            return result = gainExpGOP.result;
+
+                        }
+                        else if (value.attributeType == AttributeType.ItemIncreaseHeroLevel)
+                        {
+                            // Level items refuse heroes already at their last level or already at
+                            // or above the item's level cap in baseValue.
+                            if (!hero.levelData.hasNextLevel)
+                            {
+                                deleteGop.rollback(playerData);
+                                return result = GameOPResultCode.ReachMaxLevelByHeroLevel;
+                            }
+                            if (hero.levelData.level >= value.baseValue)
+                            {
+                                deleteGop.rollback(playerData);
+                                return result = GameOPResultCode.FailByReachMaxNedadLevel;
+                            }
+                            if (hero.levelData.level < itemExcelEntity.requireLevel)
+                            {
+                                deleteGop.rollback(playerData);
+                                return result = GameOPResultCode.HeroNotReachRequireLevel;
+                            }
+
+                            // Gives exactly the exp still missing for the next level, so one use
+                            // raises one level whatever the quantity.
+                            int exp = hero.levelData.nextLevelExp - hero.levelData.currentExp;
+                            gainExpGOP = new HeroGainExpGOP(heroId, exp);
+                            gainExpGOP.execute(playerData);
+                            if (gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel || gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel)
+                                deleteGop.rollback(playerData);
+
+                            return result = gainExpGOP.result;
+                        }
+                    }
+                }
+                else return result = GameOPResultCode.ItemUsedFailedByNotConsumableType;
+            }
+            // Also reached when the item has no exp or level attribute; the items stay spent and
+            // the result stays NotExecuted.
+            return result;
+        }
+
+        public override GameOPResultCode rollback(PlayerData playerData)
+        {
+            return result = GameOPResultCode.NotExecuted;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Dorvimex.Core.Utilities;
+using ProtoBuf;
+
+namespace Dorvimex.Game.Entity
+{
+    /// <summary>
+    /// UR is 0, so default(ExceptionExchangeType) is UR, not an empty value.
+    /// </summary>
+    public enum ExceptionExchangeType
+    {
+        UR,
+        SR,
+        NorR,
+        R,
+        N
+    }
+}

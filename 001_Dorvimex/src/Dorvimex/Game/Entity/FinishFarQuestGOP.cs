@@ -1,0 +1,83 @@
+using Dorvimex.Game.IngameData;
+using Dorvimex.Game.Utilities;
+using System.Collections.Generic;
+
+namespace Dorvimex.Game.Entity
+{
+    public class FinishFarQuestGOP:GameOPBase
+    {
+        FarQuestFightData fightData;
+        public FinishFarQuestGOP(FarQuestFightData fightData)
+        {
+            this.fightData = fightData;
+        }
+        public override string levelConstriantName
+        {
+            get
+            {
+                return SubSystemType.CampaignNormal.ToString();
+            }
+        }
+        public override Utilities.GameOPResultCode execute(PlayerData playerData)
+        {
+            if(result == GameOPResultCode.NoChecking)
+            {
+                if (!playerData.isSubSystemAvalible(levelConstriantName))
+                {
+                    return result = GameOPResultCode.PlayerLevelIsNotEnough;
+                }
+                if (fightData.playerHeroTeam.heroCount() <= 0)
+                {
+                    return result = GameOPResultCode.TeamCountZero;
+                }
+                if (!playerData.playerDBEntity.isFarQuestEnable)
+                {
+                    return result = GameOPResultCode.FarQuestIsNotEnable;
+                }
+                if(fightData.farQuestProgress < playerData.playerDBEntity.farQuestProgress)
+                {
+                    return result = GameOPResultCode.FarQuestProgressIsTooLow;
+                }
+                if (fightData.farQuestProgress > playerData.playerDBEntity.farQuestProgress)
+                {
+                    return result = GameOPResultCode.FarQuestProgressIsTooHigh;
+                }
+                if (fightData.farQuestProgress != playerData.playerDBEntity.farQuestChestProgress)
+                {
+                    return result = GameOPResultCode.FarQuestChestProgressNotMatch;
+                }
+                if (!playerData.farQuestEnemyTable.ContainsKey(fightData.farQuestProgress))
+                {
+                    return result = GameOPResultCode.FarQuestChestIsNotExist;
+                }
+                if (fightData.isWin)
+                {
+                    playerData.playerDBEntity.farQuestProgress++;
+                    playerData.playerDBEntity.farQuestProgressWave = 0;
+                    playerData.missionController.addMissionCount(MissionRequireType.FarQuestCount, 1);
+                    //push Hero data
+                    foreach (KeyValuePair<int, SingleHeroFightData> heroData in fightData.playerHeroTeam.heroList)
+                    {
+                        if (playerData.heroDictionary.ContainsKey(heroData.Value.heroId))
+                        {
+                            playerData.heroDictionary[heroData.Value.heroId].farQuestLifePercentage = heroData.Value.lifePercentage;
+                            playerData.heroDictionary[heroData.Value.heroId].farQuestManaPercentage = heroData.Value.manaPercentage;
+                        }
+                    }
+                }
+                //rollback progress
+                else
+                {
+                    playerData.playerDBEntity.farQuestProgressWave = fightData.farQuestStartWave;
+                }
+                return result = GameOPResultCode.Success;
+
+            }
+            return result;
+        }
+        public override GameOPResultCode rollback(PlayerData playerData)
+        {
+            return result = GameOPResultCode.NoChecking;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using Dorvimex.Core.Data;
+using Dorvimex.Core.EventHandler;
+using Dorvimex.Core.Utilities;
+
+namespace Dorvimex.Game.Entity
+{
+	public class GuardianChestGroupExcelManager : DataWithIDManager<GuardianChestGroupExcelEntity, int>
+	{
+	}
+}

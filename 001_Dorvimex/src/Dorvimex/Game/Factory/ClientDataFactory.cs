@@ -1,0 +1,18 @@
+using Dorvimex.Core.Libraries.CSV;
+using Dorvimex.Core.Libraries.IO;
+using Dorvimex.SevenSouls.Configuration;
+using Dorvimex.SevenSouls.Service;
+using UnityEngine;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
+namespace Dorvimex.Game.Factory
+{
+    /// <summary>
+    /// Client-side data factory, with all behavior inherited from DataFactoryBase.
+    /// </summary>
+    public class ClientDataFactory : DataFactoryBase
+    {
+    }
+
+
+}

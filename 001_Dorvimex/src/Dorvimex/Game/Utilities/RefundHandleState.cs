@@ -1,0 +1,12 @@
+namespace Dorvimex.Game.Utilities
+{
+	/// <summary>
+	/// None is 0, the default value; Done is 2.
+	/// </summary>
+	public enum RefundHandleState
+	{
+		None,
+		WaitForManual,
+		Done
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// NotCurrent is 0, which an unset field holds.
+/// </summary>
+public enum FarQuestStatus
+{
+    NotCurrent,
+    Current,
+    Clear,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Implementers provide one handler, which takes no arguments and returns nothing.
+/// </summary>
+public interface IBlackGroundOnClick {
+    void BlackBackground_OnClick();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Called to refresh displayed text in the current language.
+/// </summary>
+public interface IReplaceTextByLocalization
+{
+	void replaceText();
+}

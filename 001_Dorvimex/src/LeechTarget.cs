@@ -1,0 +1,8 @@
+/// <summary>
+/// Sets who receives a leech effect.
+/// </summary>
+public enum LeechTarget
+{
+	Caster,
+	AllAllies
+}

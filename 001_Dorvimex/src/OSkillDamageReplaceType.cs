@@ -1,0 +1,8 @@
+/// <summary>
+/// Chooses where replacement damage is read from.
+/// </summary>
+public enum OSkillDamageReplaceType
+{
+	FromValue,
+	FromParams
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Chooses which object a scale is taken from.
+/// </summary>
+public enum OSkillScaleType
+{
+	ByGlobal,
+	ByCaster,
+	ByParent,
+	ByTarget
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Chooses what triggers a skill.
+/// </summary>
+public enum OSkillTriggerType
+{
+	GemConnection,
+	Ultimate,
+	NormalAttack,
+	PassiveSkill
+}

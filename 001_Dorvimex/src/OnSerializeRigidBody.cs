@@ -1,0 +1,9 @@
+/// <summary>
+/// Chooses which rigidbody values are serialized.
+/// </summary>
+public enum OnSerializeRigidBody
+{
+	OnlyVelocity,
+	OnlyAngularVelocity,
+	All
+}

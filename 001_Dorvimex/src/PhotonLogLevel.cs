@@ -1,0 +1,9 @@
+/// <summary>
+/// Levels rise from least detail to most.
+/// </summary>
+public enum PhotonLogLevel
+{
+	ErrorsOnly,
+	Informational,
+	Full
+}

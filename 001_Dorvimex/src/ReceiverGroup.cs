@@ -1,0 +1,9 @@
+/// <summary>
+/// Byte-backed. Others is 0 and leaves out the sender.
+/// </summary>
+public enum ReceiverGroup : byte
+{
+	Others,
+	All,
+	MasterClient
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// The last two members center on an area rather than a side.
+/// </summary>
+public enum ToolTipSide
+{
+	Right,
+	Left,
+	Top,
+	Bottom,
+	CenterOfRect,
+	CenterOfScreen
+}

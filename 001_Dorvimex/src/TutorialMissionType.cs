@@ -1,0 +1,7 @@
+/// <summary>
+/// The only member is 0.
+/// </summary>
+public enum TutorialMissionType
+{
+	TutorialMission
+}

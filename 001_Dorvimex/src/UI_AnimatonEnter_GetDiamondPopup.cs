@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Dorvimex.Game.Entity.Info;
+
+public class UI_AnimatonEnter_GetDiamondPopup : StateMachineBehaviour
+{
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        // Runs the popup's AfterHide step before the animated object is deactivated.
+        UI_GetDiamondPopup.Instance.AfterHide();
+        if (animator.gameObject != null)
+        {
+            animator.gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Request;
+using Dorvimex.Game.ErrorHandling;
+
+public class UI_ChapterOpenPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
+{
+    /// <summary>
+    /// Set by Awake when the object wakes; the getter falls back to the UI manager lookup when it
+    /// is still empty.
+    /// </summary>
+    static UI_ChapterOpenPopUp m_instance;
+    public static UI_ChapterOpenPopUp Instance
+    {
+        get
+        {
+            if (m_instance == null)
+            {
+                m_instance = UI_MainUIManager.Instance.tryGetInstance<UI_ChapterOpenPopUp>();
+            }
+            return m_instance;
+        }
+    }
+
+    void Awake()
+    {
+        m_instance = this;
+    }
+
+    private void OnDestroy()
+    {
+        m_instance = null;
+    }
+
+    public override void Initialize()
+    {
+        base.Initialize();
+    }
+
+    protected override void OnShow()
+    {
+        base.OnShow();
+        RenewData();
+
+
+    }
+
+    protected override void OnHide()
+    {
+        base.OnHide();
+    }
+
+    public void BlackBackground_OnClick()
+    {
+        Hide(true);
+    }
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+    }
+}
