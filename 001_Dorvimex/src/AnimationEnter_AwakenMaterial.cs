@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dorvimex.Game.Entity;
-using DG.Tweening;
 
 public class AnimationEnter_AwakenMaterial : StateMachineBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dorvimex.Game.Entity.Stage;
 
 
 /// <summary>

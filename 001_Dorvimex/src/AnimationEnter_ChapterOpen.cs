@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dorvimex.Game.Entity.Stage;
 
 /// <summary>
 /// Closes the chapter open popup with Hide(false) on entering the state.

@@ -1,13 +1,7 @@
 using UnityEngine;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.Hero;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Entity.Hero.RankLevel;
-using Dorvimex.Game.Entity.Hero.StarLevel;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.IngameEvent.Implement;
-using Dorvimex.Game.Entity.Items;
-using DG.Tweening;
 
 /// <summary>
 /// On entering the state, lets the daily and achievement popup refresh using the animated object.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dorvimex.Game.Entity.Info;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;

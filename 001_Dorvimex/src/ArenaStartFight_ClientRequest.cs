@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Dorvimex.Game.Entity.Hero.StarLevel;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.Hero;
 using System;
-using Dorvimex.Game.Entity.Info;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;

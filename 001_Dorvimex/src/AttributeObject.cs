@@ -1,12 +1,9 @@
 using System.Collections.Generic;
-using PathologicalGames;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.SceneFight.Entity;
-using Dorvimex.TkDictionary;
 
 public class AttributeObject : ToolTipSItem
 {

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
-using PathologicalGames;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.SceneFight.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.TkDictionary;
 
 public class AwakenAttributeObject : ToolTipSItem
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.TkDictionary;
 
 
 public class AwakenConditionObject : MonoBehaviour

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.TkDictionary;
 
 /// <summary>
 /// Item cell for upgrade materials showing owned quantity against required quantity.

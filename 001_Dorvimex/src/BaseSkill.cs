@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Dorvimex.Game.DrSystem.BattleSystem;
-using Dorvimex.Game.DrSystem.EntitySystem.BattleComponent;
 
 public class BaseSkillTarget
 {

@@ -9,7 +9,6 @@ using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Network.Messages;
 using UnityEngine;
 using UnityEngine.UI;
 

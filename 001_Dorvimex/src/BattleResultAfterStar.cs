@@ -1,10 +1,7 @@
 using UnityEngine;
-using Dorvimex.Core.Events;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
-using Dorvimex.Game.Excel;
-using Dorvimex.Game.Control;
 
 /// <summary>
 /// When the animator enters this state, the win screen's item display is started.

@@ -6,7 +6,6 @@ using Dorvimex.Game.UI;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.GameSound;
 using Spine;
 
 /// <summary>

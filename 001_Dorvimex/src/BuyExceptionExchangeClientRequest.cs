@@ -1,4 +1,3 @@
-using Dorvimex.Core.Extension;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;

@@ -1,7 +1,5 @@
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Net;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Photon.Operations.StructData;
 
 public static class C2S_ErrorHandleing
 {

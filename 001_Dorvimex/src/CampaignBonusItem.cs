@@ -1,10 +1,8 @@
-using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;
-using Dorvimex.TkDictionary;
 
 public class CampaignBonusItem : MonoBehaviour
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.TkDictionary;
 using Dorvimex.Game.Utilities;
 
 public class CampaignEpisode_SItem : MonoBehaviour

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dorvimex.Core.Extension;
-using Dorvimex.Core.Tools;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;

@@ -1,3 +1,4 @@
+using Dorvimex.Game.Client.LoadingSystem;
 using System;
 using System.Collections.Generic;
 using Dorvimex.Core.Photon.Operations;

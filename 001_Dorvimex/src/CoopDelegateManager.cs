@@ -8,10 +8,6 @@ using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Entity;
 using UnityEngine.SceneManagement;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Core.Resource;
-using Dorvimex.Core.Util.Debug;
-using Dorvimex.Core.Photon.Callback;
-using Dorvimex.Core.Photon.Data;
 
 
 //O:需要誰處理    X:異常下沒人可以處理

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dorvimex.Core.Resource;
 using UnityEngine.UI;
 using Dorvimex.Game.Utilities;
 

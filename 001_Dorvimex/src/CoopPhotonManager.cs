@@ -1,3 +1,4 @@
+using Dorvimex.Game.Client.LoadingSystem;
 using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Spine.Unity;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Entity;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Resource;
-using Dorvimex.Game.Photon.Protocol;
 using Dorvimex.Game.Photon.Operations;
 using LitJson;
 using Dorvimex.Core.DataStructures;

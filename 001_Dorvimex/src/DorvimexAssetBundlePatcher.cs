@@ -32,6 +32,7 @@ public enum AssetBundlePatcherState {
 
     Error_NoServerList = 800, //沒取得server資料
     Error_AssetBundle = 810, //抓取AB時發生錯誤
+    Error_LoginDisconnet = 820,
 }
 
 /// <summary>

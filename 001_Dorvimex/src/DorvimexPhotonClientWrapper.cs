@@ -3,10 +3,8 @@ using System;
 using Dorvimex;
 using Dorvimex.Core.Photon;
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Core.Photon.Data;
 using ExitGames.Client.Photon;
 using Dorvimex.PhotonClient;
-using Dorvimex.Framework;
 using UnityEngine.Purchasing;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dorvimex.Game.GameManagement;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Entity;

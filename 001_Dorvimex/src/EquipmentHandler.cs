@@ -1,6 +1,5 @@
 using Dorvimex.Game;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.View;
 using System;
 using System.Collections.Generic;
 using System.Linq;

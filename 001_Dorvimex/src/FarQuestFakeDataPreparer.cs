@@ -5,7 +5,6 @@ using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Core.Data;
 
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Context;
 using Dorvimex.Game.IngameData;
 
 public class FarQuestFakeDataPreparer : IngameFakeDataPrepare {

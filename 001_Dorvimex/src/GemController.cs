@@ -7,8 +7,6 @@ using System;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Content;
-using Dorvimex.Core.Audio;
 
 using LitJson;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.GameManagement;
 using Dorvimex.Game.Utilities;
 
 /// <summary>

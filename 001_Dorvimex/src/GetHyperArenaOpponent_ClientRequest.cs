@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Dorvimex.Game.GameManagement;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Server;
 using Dorvimex.Game.Utilities;
 using Dorvimex;
 using UnityEngine;

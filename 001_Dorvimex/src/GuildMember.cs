@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Models;
 
 public class GuildMember : MonoBehaviour {
 	public Image icon;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.Storage;
-using Dorvimex.Storage.RemoteStorage;
 using Dorvimex.Core.Data;
 using System.Linq;
 

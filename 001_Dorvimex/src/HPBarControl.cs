@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Core;
 using Dorvimex.Core.Data;
-using Dorvimex.Core.GameObjects;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 

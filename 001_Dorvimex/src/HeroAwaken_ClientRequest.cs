@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Excel;
 
 /// <summary>
 /// Awakens one hero by running the local check first and sending to the server only if it passes.

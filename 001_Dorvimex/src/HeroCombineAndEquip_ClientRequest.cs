@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Excel;
 
 /// <summary>
 /// Runs a combine-and-equip check per slot and records each local result so it can be compared with

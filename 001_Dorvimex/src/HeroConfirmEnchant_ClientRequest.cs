@@ -1,5 +1,4 @@
 using System;
-using Dorvimex.Core.Extension;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;

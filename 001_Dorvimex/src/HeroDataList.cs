@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Resource;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dorvimex.Core.Extension;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 

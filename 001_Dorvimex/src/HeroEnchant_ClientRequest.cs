@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Dorvimex.Core.Extension;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Core.Tools;
 
 /// <summary>
 /// Sends an enchant with no local pre-check; all state comes from the server.

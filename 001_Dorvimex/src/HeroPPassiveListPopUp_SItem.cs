@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.System;
 using Dorvimex.Game.Utilities;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Excel;
 using System.Collections.Generic;
 
 /// <summary>

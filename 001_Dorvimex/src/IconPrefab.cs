@@ -2,7 +2,6 @@ using System;
 using Dorvimex.Game.Entity;
 using UnityEngine;
 using UnityEngine.UI;
-using CallbackDefs;
 
 /// <summary>
 /// Pair of front (portrait) and back (frame) picture names.

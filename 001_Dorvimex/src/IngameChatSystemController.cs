@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Dorvimex.Core;
 using Dorvimex.Core.Data;
-using Dorvimex.Core.GameObjects;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon;
 using Dorvimex.Game.Photon.Operations;

@@ -1,10 +1,7 @@
 using UnityEngine;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Resource;
 using System.Collections.Generic;
-using Dorvimex.Core.SingletonPattern;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Service;
 
 /// <summary>
 /// Wraps one passive skill for one caster; for a listed attribute type it yields a flat adjustment,

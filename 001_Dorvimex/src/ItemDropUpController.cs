@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Components;
 using Dorvimex.Game.XOperation;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Connection;
 
 /// <summary>
 /// Shows where the item with itemId can be won right now: a hero portrait panel (tempContent) for a

@@ -1,5 +1,4 @@
 using Dorvimex.Game.Entity;
-using GameDataCenter;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using GameDataCenter;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
 using UnityEngine.UI;
-using Dorvimex.Core.Provider;
 using Dorvimex.Game.Utilities;
 
 

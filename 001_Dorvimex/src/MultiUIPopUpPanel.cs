@@ -1,5 +1,4 @@
 using UnityEngine;
-using mygame.Pattern;
 
 /// <summary>
 /// Pop-ups keep the dimmed background in step. A shown pop-up goes onto the background controller's

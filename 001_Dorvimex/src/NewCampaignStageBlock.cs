@@ -5,8 +5,6 @@ using Dorvimex.Game.Utilities;
 using Dorvimex.Game.IngameData;
 using System.Linq;
 using System.Collections.Generic;
-using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Common;
 
 
 /// <summary>

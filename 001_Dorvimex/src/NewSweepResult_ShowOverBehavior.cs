@@ -1,6 +1,4 @@
 using UnityEngine;
-using Dorvimex.Game.Entity.Info;
-using DG.Tweening;
 
 /// <summary>
 /// アニメーションの Behaviour です。

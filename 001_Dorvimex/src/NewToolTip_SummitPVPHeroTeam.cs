@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using SimpleJSON;
 using Dorvimex.Game.Entity;
 
 public class NewToolTip_SummitPVPHeroTeam : MonoBehaviour {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 
-using Util = CustomExtension.Util;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 

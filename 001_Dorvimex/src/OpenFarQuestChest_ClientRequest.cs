@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Core.Extension;
-using Dorvimex.Core.Tools;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon.Operations;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SimpleJSON;
 using Dorvimex.Game.Entity;
 
 public class PVPRecord_SItem : MonoBehaviour {

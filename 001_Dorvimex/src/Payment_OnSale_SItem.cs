@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Templates;
 using Dorvimex.Game.IngameData;
 
 public class Payment_OnSale_SItem : ScrollViewSingleItem

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FSA;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Resource;
-using Dorvimex.Core.Resource;
 
 /// <summary>
 /// Pairs an enemy model with the names of its attacks for setup in the inspector.

@@ -1,5 +1,3 @@
-using Dorvimex.ReGem.GemFunc;
-using Dorvimex.ReGem.Logic;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -5,7 +5,6 @@ using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;
 using System;
-using Dorvimex.Core.Provider;
 using System.Linq;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Excel;
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
 using Dorvimex.Core.Data;

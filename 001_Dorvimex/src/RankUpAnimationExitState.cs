@@ -1,9 +1,6 @@
 using UnityEngine;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.Hero;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Entity.Linear;
-using Dorvimex.Game.Entity.Hero.RankLevel;
 
 /// <summary>
 /// Runs on entering the state despite its name; shows the rank-up info on the hero detail panel.

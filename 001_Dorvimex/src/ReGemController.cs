@@ -1,6 +1,5 @@
 using System;
 using Dorvimex.Core.Utilities;
-using Dorvimex.Tutorial;
 
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Core.Extension;
 using Dorvimex.Core.DataStructures;
 
 public class ReGemLine : MonoBehaviour

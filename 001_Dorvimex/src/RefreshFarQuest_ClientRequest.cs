@@ -1,6 +1,4 @@
 using System;
-using Dorvimex.Core.Extension;
-using Dorvimex.Core.Tools;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;

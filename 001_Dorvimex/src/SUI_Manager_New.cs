@@ -1,15 +1,11 @@
-using Dorvimex.Core.Data.Entity;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Photon.PacketSenderManager;
-using Dorvimex.LoadingSystem;
+using Dorvimex.Game.Client.LoadingSystem;
 using Dorvimex.PhotonClient;
-using Dorvimex.Utilities;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Core.Sound;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Utilities;
 

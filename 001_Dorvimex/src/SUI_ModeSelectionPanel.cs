@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Dorvimex.Core.UI.Panel;
-using Dorvimex.Core.UI.MultiUI;
-using Dorvimex.Core.UI.Widget;
 using Dorvimex.Game.Utilities;
 
 /// <summary>

@@ -1,6 +1,4 @@
-using Dorvimex.Core.Data.Entity;
 using Dorvimex.Game.Entity;
-using Dorvimex.Utilities;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

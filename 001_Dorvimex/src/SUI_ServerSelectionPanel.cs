@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Dorvimex.Core.UI.Panel;
-using Dorvimex.Core.UI.MultiUI;
-using Dorvimex.Core.UI.Widget;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;

@@ -1,4 +1,3 @@
-using Dorvimex.Core.Data.Entity;
 using Dorvimex.Game.Entity;
 using System;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Parsers;
 using Dorvimex.Core.Utilities;
 
 using Dorvimex.Game.Entity;

@@ -1,12 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using Dorvimex.Game.Utilities;
 using System.Collections.Generic;
 using UnityEngine.Assertions;
 using Dorvimex.Game.Entity;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.Logic;
 
 /// <summary>
 /// Shop panel s item.

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 using System;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.View;
 using UnityEngine.EventSystems;
 
 public class SingleEquipment : MonoBehaviour {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Dorvimex.Core.SingletonPattern;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using Dorvimex.Game.Entity;
 using System.IO;

@@ -3,10 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Device;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.UI;
 
 /// <summary>
 /// Debug panel: spawns a hero with stats typed in the input fields, then triggers its actions and

@@ -23,7 +23,7 @@ public class SpecialGachaEntryController : MonoBehaviour
 		dataTypes.Add (PlayerDataType.XO_OperationBase);
 		// The reply is not read; the callback just rescans the manager list, which the request is
 		// expected to have refreshed.
-		var op = new Dorvimex.Game.Photon.Operations.GetXDataClientRequest (dataTypes, res => 
+		var op = new GetXDataClientRequest (dataTypes, res => 
 			{
 				UpdateOPData();
 			});

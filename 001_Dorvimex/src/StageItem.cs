@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Logic;
 using Dorvimex.Game.Utilities;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.Hero;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Entity.Hero.StarLevel;
 using Dorvimex.Game.Photon.Operations;
 
 /// <summary>

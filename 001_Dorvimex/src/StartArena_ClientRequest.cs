@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.IngameData;
-using Dorvimex.Game.Server;
 using Dorvimex.Game.Utilities;
 using Dorvimex;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dorvimex.Core.Extension;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon.Operations;

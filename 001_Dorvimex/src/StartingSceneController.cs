@@ -1,8 +1,6 @@
-using CommonUL;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Client.LoadingSystem;
-using Dorvimex.Game.Data.Bright.Model;
 using Dorvimex.Game.Utilities;
 using Dorvimex.PhotonClient;
 using UnityEngine;
@@ -91,9 +89,9 @@ public class StartingSceneController : MultiUIManager
 
         else if (state == StartingSceneControllerState.StartingDefaultData)
         {
-            // This waits for the patcher to reach at least NewAssetBundleDone before loading the
+            // This waits for the patcher to reach at least the excel-data start (its bundles are loaded) before loading the
             // client cache and showing the main panel.
-            if (DorvimexAssetBundlePatcher.Instance.patcherState >= AssetBundlePatcherState.NewAssetBundleDone)
+            if (DorvimexAssetBundlePatcher.Instance.patcherState >= AssetBundlePatcherState.ExcelDataStartLoad)
             {
                 // goto next state
                 state = StartingSceneControllerState.StartingLoadingUI;
@@ -143,7 +141,7 @@ public class StartingSceneController : MultiUIManager
         // Retry resets the state.
         if (state != StartingSceneControllerState.ErrorHandleing)
         {
-            if (DorvimexAssetBundlePatcher.Instance.patcherState == AssetBundlePatcherState.Error_ServerList)
+            if (DorvimexAssetBundlePatcher.Instance.patcherState == AssetBundlePatcherState.Error_NoServerList)
             {
                 UI_RealConfirmOnlyPopUp.Instance.Show("Error", "Network Error (ServerList)", "Retry", onClick_ErrorConfirm);
                 state = StartingSceneControllerState.ErrorHandleing;

@@ -1,9 +1,6 @@
 using UnityEngine;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using RamenFramework;
-using DG.Tweening;
-using Dorvimex.Game.Entity.Hero;
 
 /// <summary>
 /// Shows the level-up popup and then hides the level-up animation popup.

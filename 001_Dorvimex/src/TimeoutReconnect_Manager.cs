@@ -1,3 +1,4 @@
+using Dorvimex.Game.Client.LoadingSystem;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -9,11 +9,8 @@ using Dorvimex.Game.IngameData;
 using Dorvimex.Core;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Photon.Operations.StructData;
 using Dorvimex.Game;
-using Dorvimex.Game.Context;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Net;
 
 
 /// <summary>

@@ -3,8 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Versus3;
-using Dorvimex.Game.Uidata.Datacontent;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Core.Data;

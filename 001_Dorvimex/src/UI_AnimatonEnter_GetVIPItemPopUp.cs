@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Game.Entity.Info;
 
 public class UI_AnimatonEnter_GetVIPItemPopUp : StateMachineBehaviour
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PathologicalGames;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -8,9 +7,6 @@ using UnityEngine.UI.Extensions;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Interface;
-using Dorvimex.Game.SceneFight.Entity;
-using Dorvimex.TkDictionary;
 
 /// <summary>
 /// Carousel of announcements: one page item and one page-dot toggle per entry, auto-advancing after

@@ -4,10 +4,8 @@ using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon;
-using Dorvimex.Game.Facility;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Dorvimex.Game.Purchases;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Core.DataStructures;
 

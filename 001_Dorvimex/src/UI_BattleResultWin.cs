@@ -6,12 +6,10 @@ using UnityEngine.UI;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.DataStructure;
 using Dorvimex.Game.IngameData;
-using Dorvimex.Game.Photon.GameData;
 using Dorvimex.Game.Photon.Operations;
 
-using BattleContorller;
+using static BattleContorller;
 
 public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
 {

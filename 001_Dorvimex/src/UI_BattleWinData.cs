@@ -1,8 +1,5 @@
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.ErrorHandling;
 using Dorvimex.Game.IngameData;
-using Dorvimex.Game.Request;
-using Dorvimex.Game.Response;
 using Dorvimex.Game.Utilities;
 using InGame;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Security;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
 using UnityEngine;

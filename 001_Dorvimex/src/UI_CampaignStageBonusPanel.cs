@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UI_defines;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game_Excel;
 using Dorvimex.Game.Utilities;
 
 

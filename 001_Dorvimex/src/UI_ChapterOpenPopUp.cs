@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Request;
-using Dorvimex.Game.ErrorHandling;
 
 public class UI_ChapterOpenPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 {

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.ExcelData;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Network.Query;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;
 using Dorvimex.SevenSouls.Utilities.Localization;

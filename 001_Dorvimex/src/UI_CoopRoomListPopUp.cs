@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using MyList;
 
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Mathematics;
 using Dorvimex.Game.Photon;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Entity;
@@ -14,7 +12,6 @@ using Dorvimex.Game.XOperation;
 using System.Linq;
 using System.Collections.Generic;
 
-using Logger = Dorvimex.Game.Utilities.DorvimexDebugLogger;
 
 using UnityEngine.UI;
 

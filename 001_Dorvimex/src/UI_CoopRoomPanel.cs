@@ -9,6 +9,7 @@ using Dorvimex.Game.IngameData;
 using System.Linq;
 using UnityEngine.UI;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
+using Dorvimex.Game.Photon.Operations;
 
 
 /// <summary>

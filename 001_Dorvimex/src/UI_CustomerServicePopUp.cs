@@ -5,7 +5,6 @@ using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 
-using Logger = Dorvimex.Game.Utilities.DorvimexDebugLogger;
 
 using UnityEngine.UI;
 

@@ -4,13 +4,11 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using BitStrap;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using UnityEngine.UI;
-using DG.Tweening;
 
 public class UI_DailyAndAchievementPopUp : TEMP_UI_RefreshScrollView_PopUpPanel<MissionRecordDBEntity>, IBlackGroundOnClick
 {

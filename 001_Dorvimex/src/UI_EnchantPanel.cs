@@ -3,12 +3,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DorvimexUI;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;
-using Coffee.UIExtensions;
 
 /// <summary>
 /// Panel for picking a hero and showing its enchant slot, the enchant resource count, the hero's

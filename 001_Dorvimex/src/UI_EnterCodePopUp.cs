@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Mathematics;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 

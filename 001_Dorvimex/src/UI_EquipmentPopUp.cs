@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using System.Linq;
-using Dorvimex.UI.Prefab;
 
 public class UI_EquipmentPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.UI.Prefab;
 
 public class UI_Equipment_PopUpSubPanel_CombineAndGetFrom : MultiUIPanelBase
 {

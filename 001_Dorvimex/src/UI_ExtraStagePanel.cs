@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using DorvimexUI;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.UI.Utilities;
 using Dorvimex.Game.XOperation;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon;
-using Dorvimex.Game.Photon.Utilities;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,10 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Request;
-using Dorvimex.Game.ErrorHandling;
-using Dorvimex.Game.Response;
-using UI_Core;
 
 /// <summary>
 /// Far quest result popup: showing it finishes the quest on the player's data and refreshes the

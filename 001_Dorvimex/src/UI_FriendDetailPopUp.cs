@@ -4,7 +4,6 @@ using Dorvimex.Game.Utilities;
 using UnityEngine.UI;
 using Dorvimex.Game.Photon.Operations;
 using System.Collections.Generic;
-using Dorvimex.Game.Entity.Demo;
 using System.Linq;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Cracker;
 using Dorvimex.Game.Photon.Operations;
 using UnityEngine;
 using UnityEngine.UI;

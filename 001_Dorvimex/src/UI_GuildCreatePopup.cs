@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Dorvimex.Game.Cracker;
-using Dorvimex.Game.CrossBattleEntity;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;

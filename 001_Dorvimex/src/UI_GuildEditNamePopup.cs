@@ -1,5 +1,3 @@
-using Dorvimex.Encoding;
-using Dorvimex.Game.Cracking.Processor;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;

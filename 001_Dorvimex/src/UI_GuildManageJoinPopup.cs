@@ -1,13 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Dorvimex.Utilities;
-using Dorvimex.Game.Constants;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.MasterGlobal;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.BuildingBlocks;
+using Dorvimex.Game.Photon.Operations;
 
 /// <summary>
 /// Popup listing pending join requests, with accept and reject actions per applicant.

@@ -1,12 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Utilities;
-using Dorvimex.Game.Constants;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.MasterGlobal;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.BuildingBlocks;
 
 /// <summary>
 /// Popup for sending one mail to every guild member; fields are cleared on each open.

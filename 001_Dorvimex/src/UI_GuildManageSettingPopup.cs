@@ -1,13 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Dorvimex.Utilities;
-using Dorvimex.Game.Constants;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.MasterGlobal;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.BuildingBlocks;
 
 /// <summary>
 /// Settings popup editing a cloned copy of the guild data, so nothing reaches the cache until the

@@ -1,12 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Utilities;
-using Dorvimex.Game.Constants;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.MasterGlobal;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.BuildingBlocks;
 
 /// <summary>
 /// Hub popup for guild management actions; buttons are enabled by the player's guild position each

@@ -2,10 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
-using Dorvimex.Utilities;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.MasterGlobal;
+using Dorvimex.Game.Photon.Operations;
 
 /// <summary>
 /// Panel listing members sorted by position, highest first, then by experience.

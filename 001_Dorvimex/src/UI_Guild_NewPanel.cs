@@ -2,24 +2,16 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
-using Dorvimex.VisualRuntimeUtilites;
 using Dorvimex.Game.XOperation;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Photon.Utilities.MessageCenter;
 using Dorvimex.SevenSouls.Utilities.Localization;
-using Dorvimex.DorvimexNetwork.MessageCenter;
 using System.Linq;
-using Dorvimex.FileReader;
-using Dorvimex.DorvimexNetwork;
-using Dorvimex.DorvimexNetwork.Photon;
 using Facebook.Unity;
-using Dorvimex.DorvimexNetwork.SocialNetwork;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Photon;
 using Photon;
 using Dorvimex.Game.IngameData;
-using Dorvimex.Game.CR;
 
 /// <summary>
 /// Main guild panel; subPanels and tabs are matched by index to the TabState values, so their

@@ -2,12 +2,9 @@ using System;
 using UnityEngine;
 using System.Collections;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Model;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Spine;
-using Dorvimex.Game.Controller;
-using Spine.Unity;
 
 using Dorvimex.Game.Entity;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using HTTPPayload;
 
 /// <summary>
 /// Skill list for the current hero, with tooltips on press, skill upgrades, and a skill point

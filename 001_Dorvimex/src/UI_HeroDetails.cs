@@ -1,7 +1,5 @@
 using UnityEngine;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.Hero;
-using RamenFramework;
 
 public class HeroRaiseAnimation
 { 

@@ -6,8 +6,6 @@ using UnityEngine.UI;
 using System.Linq;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Network;
-using Dorvimex.Game.StringTable;
 using Dorvimex.Game.Photon.Operations;
 
 /// <summary>

@@ -3,14 +3,8 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using System.Linq;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.StringTable;
-using Dorvimex.Game.Network;
 using Dorvimex.Game.Utilities;
 
-using Dorvimex.Game.Audio;
-using CalleTia.Tool;
-using CalleTia.Tool.Audio;
-using CalleTia.Game.Audio;
 
 /// <summary>
 /// Catalogue tab panel filled with generated placeholder items of categories A, B and C.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.StringTable;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Dorvimex.Game.Connection;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using UnityEngine;

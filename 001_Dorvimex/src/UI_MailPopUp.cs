@@ -1,9 +1,6 @@
 using ExitGames.Client.Photon;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Networking.Messages.GameMainCommon;
-using Dorvimex.Game.StateMachines.MainContext;
 using Dorvimex.Game.Utilities;
-using GameDataCenter;
 using System;
 using System.Collections.Generic;
 using System.Linq;

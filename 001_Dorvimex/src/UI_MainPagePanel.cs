@@ -8,7 +8,6 @@ using UnityEngine.UI;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.ResultCode;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.XOperation;
 

@@ -1,5 +1,4 @@
 using Dorvimex.Game.Entity;
-using GameDataCenter;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

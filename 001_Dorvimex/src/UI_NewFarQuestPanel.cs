@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.XClient.startupmanager.operation;
 using Dorvimex.Game.Photon.Operations;
 using UnityEngine;
 using UnityEngine.UI;

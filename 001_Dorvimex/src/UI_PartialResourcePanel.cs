@@ -1,4 +1,3 @@
-using CallbackDefs;
 using Dorvimex.Game.Entity;
 using System.Collections.Generic;
 using UnityEngine;

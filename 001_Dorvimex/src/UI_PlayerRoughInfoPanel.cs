@@ -4,10 +4,8 @@ using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Facebook.Unity;
-using CallbackDefs;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Utilities;
-using DG.Tweening;
 
 /// <summary>
 /// Header with the player's portrait, name, level, experience bar, VIP badge, star count and

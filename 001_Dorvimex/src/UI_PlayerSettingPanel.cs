@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CallbackDefs;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;

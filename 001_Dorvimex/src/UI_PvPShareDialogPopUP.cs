@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using SimpleJSON;
-using Dorvimex.Game.Protocol.RequestProtocol;
-using Dorvimex.Game.Protocol.ResponseProtocol;
 
 /// <summary>
 /// Share dialog whose confirm button shows a success overlay over it.

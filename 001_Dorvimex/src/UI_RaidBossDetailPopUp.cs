@@ -1,9 +1,7 @@
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.Constant;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.XExcelLoader;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.Hero;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex;
-using ZalteZo.Core;
 using System;
 
 public class UI_RegulationPopUp : MultiUIPopUpPanel, IBlackGroundOnClick {

@@ -2,7 +2,6 @@ using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.XOperation;
-using Dorvimex.Game.FortWar.Entity;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

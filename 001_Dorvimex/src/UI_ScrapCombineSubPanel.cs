@@ -1,6 +1,5 @@
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.EventSystems.Items;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using System.Collections.Generic;

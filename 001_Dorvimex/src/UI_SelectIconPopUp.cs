@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using Dorvimex;
 using Dorvimex.Game.Entity;
-using ZalteZo.Core;
 
 public class UI_SelectIconPopUp : MultiUIPopUpPanel, IBlackGroundOnClick {
 	//--------------------Component--------------------
@@ -85,7 +84,7 @@ public class UI_SelectIconPopUp : MultiUIPopUpPanel, IBlackGroundOnClick {
 				if (loadFrameFunc != null)
 				{
 					itemPrefab.frame.gameObject.SetActive(true);
-					itemPrefab.frame.sprite = loadFrameFunc(pair.Value.frontFrameName);
+					itemPrefab.frame.sprite = loadFrameFunc(pair.Value.backPicName);
 				}
 				else
 				{

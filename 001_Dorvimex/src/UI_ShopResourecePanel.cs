@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Entity.ExcelEntity;
 
 /// <summary>
 /// Shows the icon of the merchant's refresh-cost item and how many of it the player owns, for the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex;
-using ZalteZo.Core;
 using Dorvimex.Game.Entity;
 
 public class UI_ShowRulePopUpPanel : MultiUIPopUpPanel, IBlackGroundOnClick {

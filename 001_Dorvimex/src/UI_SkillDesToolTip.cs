@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Dorvimex.Game.View;
 
 public class UI_SkillDesToolTip : MonoBehaviour,
                                   IPointerDownHandler,

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using System.Collections.Generic;
-using Dorvimex.Game.Entity.ExcelEntity;
 
 public class UI_SpecialChapterInfo_Popup : MultiUIPopUpPanel, IBlackGroundOnClick
 {

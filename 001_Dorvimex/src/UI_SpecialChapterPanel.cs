@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using System.Collections.Generic;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.DBEntity.Excel;
-using Dorvimex.Game.Entity.ExcelEntity;
 
 /// <summary>
 /// Lists the chapters of one episode and routes taps to the difficulty popup or the info popup.

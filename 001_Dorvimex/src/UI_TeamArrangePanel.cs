@@ -5,11 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Dorvimex.Core.ExtensionClass;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Core.LanguageTable;
-using Dorvimex.Core.Singleton;
-using Dorvimex.Core.Pooling;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Dorvimex.Core.BaseGame;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.XOperation;

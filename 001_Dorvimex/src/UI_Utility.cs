@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Linq;
-using Dorvimex.Framework.Core;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
 

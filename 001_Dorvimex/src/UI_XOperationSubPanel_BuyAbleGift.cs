@@ -7,7 +7,6 @@ using Dorvimex.Game.Entity;
 using Dorvimex.Game.XOperation;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Core.Utilities;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.DataStructures;
-using UI;
 
 /// <summary>
 /// One event list entry. It handles the icon, the selection highlight, the optional timer and the

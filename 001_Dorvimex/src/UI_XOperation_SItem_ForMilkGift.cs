@@ -5,7 +5,6 @@ using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
 using System;
 using System.Collections.Generic;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@ using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

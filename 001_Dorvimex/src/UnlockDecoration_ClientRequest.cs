@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Core.Extension;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;

@@ -2,15 +2,12 @@ using System.Collections.Generic;
 using System;
 using Dorvimex;
 using Dorvimex.Game;
-using Dorvimex.Game.ExcelManager;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using UnityEngine.UI;
 using UnityEngine;
 using Dorvimex.Core;
 using Dorvimex.Core.Data;
-using Dorvimex.Game.Rules;
-using Dorvimex.Game.Data;
 
 /// <summary>
 /// Shared static helpers for locating item sources in the UI, debug memory readouts and analytics

@@ -4,7 +4,6 @@ using UnityEngine;
 using Dorvimex.Game.XOperation;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
-using Dorvimex.Core.Easing;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Utilities;
 

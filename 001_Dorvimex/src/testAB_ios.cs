@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Core.Control;
 
 public class testAB_ios : MonoBehaviour {
 	public static string bundleName = "AB_ios_ScriptTest.unity3d";

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Core.Control;
 
 public class testAB_iosPrefabScript : MonoBehaviour {
 	private int counter = 0;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Core.Control;
 
 public class testAssetBundleMono : MonoBehaviour {
 	private uint crc = 0;

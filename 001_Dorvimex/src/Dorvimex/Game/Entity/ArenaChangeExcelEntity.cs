@@ -1,7 +1,6 @@
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.Core.Data;
 using ProtoBuf;
-using Dorvimex.Game.Resource;
 
 namespace Dorvimex.Game.Entity
 {

@@ -1,6 +1,3 @@
-using Dorvimex.Game.DataDefinition;
-using Dorvimex.Game.Manager;
-using Dorvimex.Game.RawData;
 using Dorvimex.Game.Utilities;
 
 namespace Dorvimex.Game.Entity

@@ -5,7 +5,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;
-using Dorvimex.Network.ExternalInterface;
 using Dorvimex.Game.Factory;
 using Dorvimex.Core.DataStructures;
 

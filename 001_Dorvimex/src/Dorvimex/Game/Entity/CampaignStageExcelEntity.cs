@@ -6,7 +6,7 @@ namespace Dorvimex.Game.Entity
 	/// カンペーン関係excelEntity
 	/// </summary>
 	[global::ProtoBuf.ProtoContract]
-	public class CampaignStageExcelEntity : Dorvimex.Core.Entity.DateTimeEventDataWithID<string>
+	public class CampaignStageExcelEntity : DateTimeEventDataWithID<string>
 	{
 		/// <summary>
 		/// Initializes a new instance of the <see cref="Dorvimex.Game.Entity.CampaignStageExcelEntity"/> class.
@@ -41,7 +41,7 @@ namespace Dorvimex.Game.Entity
 		/// 章ID
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("chapterId")]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		[global::ProtoBuf.ProtoMember(10)]
 		public string chapterId { get; set; }
 
@@ -50,14 +50,14 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("stageId", Translator = "StringToInt")]
 		[global::ProtoBuf.ProtoMember(20)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public int stageId { get; set; }
 
 		/// <summary>
 		/// Gets or sets the background identifier.
 		/// </summary>
 		/// <value>The background identifier.</value>
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		[global::ProtoBuf.ProtoMember(25)]
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("backgroundId", Translator = "StringToInt")]
 		public int backgroundId { get; set; }
@@ -67,13 +67,13 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("isExtra", Translator = "StringToTFBool")]
 		[global::ProtoBuf.ProtoMember(28)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public bool isExtra { get; set; }
 
 		/// <summary>
 		/// 戦う前の解放条件
 		/// </summary>
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		[global::ProtoBuf.ProtoMember(35)]
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("unlock", Translator = "StringToCampaignCondition")]
 		public System.Collections.Generic.Dictionary<global::Dorvimex.Game.Utilities.CampaignCondition, System.Collections.Generic.List<string>> unlock { get; set; }
@@ -114,7 +114,7 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("campaignReplayAbleType", Translator = "StringToEnumObject", EnumType = typeof(global::Dorvimex.Game.Utilities.CampaignReplayAbleType))]
 		[global::ProtoBuf.ProtoMember(40)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public global::Dorvimex.Game.Utilities.CampaignReplayAbleType campaignReplayAbleType { get; set; }
 
 		/// <summary>
@@ -122,15 +122,15 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("clearBonusItems", Translator = "StringToItemList")]
 		[global::ProtoBuf.ProtoMember(42)]
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> clearBonusItems { get; set; }
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> clearBonusItems { get; set; }
 
 		/// <summary>
 		/// 表示用の小さいModeのIcon
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("icon")]
 		[global::ProtoBuf.ProtoMember(46)]
-		[global::System.ComponentModel.DataAnnotations.Schema.StringLength(100)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.StringLength(100)]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public string icon { get; set; }
 
 		/// <summary>
@@ -162,7 +162,7 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("enteringEnergy", Translator = "StringToInt")]
 		[global::ProtoBuf.ProtoMember(50)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public int enteringEnergy { get; set; }
 
 		/// <summary>
@@ -170,7 +170,7 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("victoryEnergy", Translator = "StringToInt")]
 		[global::ProtoBuf.ProtoMember(60)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public int victoryEnergy { get; set; }
 
 		/// <summary>
@@ -189,66 +189,66 @@ namespace Dorvimex.Game.Entity
 		/// <summary>
 		/// 入場アイテム投入最大IDは３つまで
 		/// </summary>
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("enteringItem", Translator = "StringToItemList")]
 		[global::ProtoBuf.ProtoMember(63)]
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> enteringItem { get; set; }
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> enteringItem { get; set; }
 
 		/// <summary>
 		/// 初クリア時に入手するアイテム最大IDは５つまで
 		/// </summary>
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("victoryItem", Translator = "StringToItemList")]
 		[global::ProtoBuf.ProtoMember(66)]
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> victoryItem { get; set; }
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> victoryItem { get; set; }
 
 		[global::System.ComponentModel.DataAnnotations.Schema.NotMapped]
-		private System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> _totalItem;
+		private System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> _totalItem;
 
 		/// <summary>
 		/// totalItem
 		/// </summary>
 		/// <value>The total item.</value>
 		[global::System.ComponentModel.DataAnnotations.Schema.NotMapped]
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> totalItem
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> totalItem
 		{
 			get
 			{
 				// Built once. Later changes to enteringItem or victoryItem are not reflected.
 				if (this._totalItem == null)
 				{
-					this._totalItem = new System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity>();
+					this._totalItem = new System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity>();
 					if (this.enteringItem != null)
 					{
-						foreach (global::Dorvimex.Game.Utilities.ItemDBEntity itemDBEntity in this.enteringItem)
+						foreach (global::Dorvimex.Game.Entity.ItemDBEntity itemDBEntity in this.enteringItem)
 						{
 							// The first occurrence of an item id is copied into a new entity.
 							// Quantities added to it later therefore never change the enteringItem
 							// or victoryItem entries. Example: entering [(7,1)] with victory
 							// [(7,2),(9,1)] gives [(7,3),(9,1)].
-							global::Dorvimex.Game.Utilities.ItemDBEntity itemDBEntity2 = this._totalItem.Find((global::Dorvimex.Game.Utilities.ItemDBEntity i) => i.itemId == itemDBEntity.itemId);
+							global::Dorvimex.Game.Entity.ItemDBEntity itemDBEntity2 = this._totalItem.Find((global::Dorvimex.Game.Entity.ItemDBEntity i) => i.itemId == itemDBEntity.itemId);
 							if (itemDBEntity2 != null)
 							{
 								itemDBEntity2.quantity += itemDBEntity.quantity;
 							}
 							else
 							{
-								this._totalItem.Add(new global::Dorvimex.Game.Utilities.ItemDBEntity(itemDBEntity.itemId, itemDBEntity.quantity, 0f));
+								this._totalItem.Add(new global::Dorvimex.Game.Entity.ItemDBEntity(itemDBEntity.itemId, itemDBEntity.quantity, 0f));
 							}
 						}
 					}
 					if (this.victoryItem != null)
 					{
-						foreach (global::Dorvimex.Game.Utilities.ItemDBEntity itemDBEntity3 in this.victoryItem)
+						foreach (global::Dorvimex.Game.Entity.ItemDBEntity itemDBEntity3 in this.victoryItem)
 						{
-							global::Dorvimex.Game.Utilities.ItemDBEntity itemDBEntity4 = this._totalItem.Find((global::Dorvimex.Game.Utilities.ItemDBEntity i) => i.itemId == itemDBEntity3.itemId);
+							global::Dorvimex.Game.Entity.ItemDBEntity itemDBEntity4 = this._totalItem.Find((global::Dorvimex.Game.Entity.ItemDBEntity i) => i.itemId == itemDBEntity3.itemId);
 							if (itemDBEntity4 != null)
 							{
 								itemDBEntity4.quantity += itemDBEntity3.quantity;
 							}
 							else
 							{
-								this._totalItem.Add(new global::Dorvimex.Game.Utilities.ItemDBEntity(itemDBEntity3.itemId, itemDBEntity3.quantity, 0f));
+								this._totalItem.Add(new global::Dorvimex.Game.Entity.ItemDBEntity(itemDBEntity3.itemId, itemDBEntity3.quantity, 0f));
 							}
 						}
 					}
@@ -260,7 +260,7 @@ namespace Dorvimex.Game.Entity
 		/// <summary>
 		/// 初クリア時に入手するプレイヤー経験値
 		/// </summary>
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		[global::ProtoBuf.ProtoMember(70)]
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("playerExp", Translator = "StringToInt")]
 		public int playerExp { get; set; }
@@ -269,7 +269,7 @@ namespace Dorvimex.Game.Entity
 		/// Gets or sets the hero exp.
 		/// </summary>
 		/// <value>The hero exp.</value>
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("heroExp", Translator = "StringToInt")]
 		[global::ProtoBuf.ProtoMember(73)]
 		public int heroExp { get; set; }
@@ -320,7 +320,7 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		/// <value>The base monster identifier.</value>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("baseMonsterLevel", Translator = "StringToInt")]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		[global::ProtoBuf.ProtoMember(76)]
 		public int baseMonsterLevel { get; set; }
 
@@ -378,7 +378,7 @@ namespace Dorvimex.Game.Entity
 		[global::ProtoBuf.ProtoMember(90)]
 		[global::System.ComponentModel.DataAnnotations.Schema.NotMapped]
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("realDropItems", Translator = "StringToDropGroupList")]
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.DropItemListGroup> realDropItems { get; set; }
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.DropItemListGroup> realDropItems { get; set; }
 
 		/// <summary>
 		/// 共同作戦ホストドロップ表
@@ -386,7 +386,7 @@ namespace Dorvimex.Game.Entity
 		[global::ProtoBuf.ProtoMember(92)]
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("coopHostDrops", Translator = "StringToDropGroupList")]
 		[global::System.ComponentModel.DataAnnotations.Schema.NotMapped]
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.DropItemListGroup> coopHostDrops { get; set; }
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.DropItemListGroup> coopHostDrops { get; set; }
 
 		/// <summary>
 		/// 共同作戦クライアントドロップ表
@@ -394,21 +394,21 @@ namespace Dorvimex.Game.Entity
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("coopClientDrops", Translator = "StringToDropGroupList")]
 		[global::ProtoBuf.ProtoMember(94)]
 		[global::System.ComponentModel.DataAnnotations.Schema.NotMapped]
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.DropItemListGroup> coopClientDrops { get; set; }
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.DropItemListGroup> coopClientDrops { get; set; }
 
 		/// <summary>
 		/// 強制的にItemを復活するか否か
 		/// </summary>
 		[global::ProtoBuf.ProtoMember(100)]
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("isAllowToRefresh", Translator = "StringToTFBool")]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public bool isAllowToRefresh { get; set; }
 
 		/// <summary>
 		/// Gets or sets a value indicating whether this instance is allow to sweep.
 		/// </summary>
 		/// <value><c>true</c> if this instance is allow to sweep; otherwise, <c>false</c>.</value>
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("isAllowToSweep", Translator = "StringToTFBool")]
 		[global::ProtoBuf.ProtoMember(110)]
 		public bool isAllowToSweep { get; set; }
@@ -418,8 +418,8 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("BGM")]
 		[global::ProtoBuf.ProtoMember(130)]
-		[global::System.ComponentModel.DataAnnotations.Schema.StringLength(100)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.StringLength(100)]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public string BGM { get; set; }
 
 		/// <summary>
@@ -427,7 +427,7 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		[global::ProtoBuf.ProtoMember(140)]
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("TimeLimit", Translator = "StringToInt")]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public int TimeLimit { get; set; }
 
 		/// <summary>
@@ -435,7 +435,7 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("storyStart", Translator = "StringToIntNullReturnNegative")]
 		[global::ProtoBuf.ProtoMember(150)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public int storyStart { get; set; }
 
 		/// <summary>
@@ -443,7 +443,7 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("storyBeforeLast", Translator = "StringToIntNullReturnNegative")]
 		[global::ProtoBuf.ProtoMember(153)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public int storyBeforeLast { get; set; }
 
 		/// <summary>
@@ -451,14 +451,14 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("storyFinish", Translator = "StringToIntNullReturnNegative")]
 		[global::ProtoBuf.ProtoMember(156)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public int storyFinish { get; set; }
 
 		/// <summary>
 		/// ステージ失敗時に表示するイベント/system/jp/story-[storyId]に該当する番号を入力する
 		/// </summary>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("storyLose", Translator = "StringToIntNullReturnNegative")]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		[global::ProtoBuf.ProtoMember(158)]
 		public int storyLose { get; set; }
 
@@ -518,47 +518,47 @@ namespace Dorvimex.Game.Entity
 		/// <value><c>true</c> if this instance is allow to use friend; otherwise, <c>false</c>.</value>
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("isAbleToUseFriend", Translator = "StringToTFBool")]
 		[global::ProtoBuf.ProtoMember(210)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public bool isAbleToUseFriend { get; set; }
 
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("isAbleToCoop", Translator = "StringToEnumObject", EnumType = typeof(global::Dorvimex.Game.Utilities.CampaignCoopType))]
 		[global::ProtoBuf.ProtoMember(220)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public global::Dorvimex.Game.Utilities.CampaignCoopType isAbleToCoop { get; set; }
 
 		[global::Dorvimex.Core.Libraries.CSV.CSVData("isCoopJoinNeedEnergy", Translator = "StringToTFBool")]
 		[global::ProtoBuf.ProtoMember(230)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public bool isCoopJoinNeedEnergy { get; set; }
 
 		/// <summary>
 		/// This member and xs_is_enable carry no ProtoMember, so protobuf-net leaves them out of
 		/// the serialized data.
 		/// </summary>
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
-		[global::System.ComponentModel.DataAnnotations.Schema.Key]
+		[global::System.ComponentModel.DataAnnotations.Required]
+		[global::System.ComponentModel.DataAnnotations.Key]
 		public int xs_stage_key { get; set; }
 
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public bool xs_is_enable { get; set; }
 
-		[global::System.ComponentModel.DataAnnotations.Schema.StringLength(100)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.StringLength(100)]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		[global::ProtoBuf.ProtoMember(1010)]
 		public string xs_name { get; set; }
 
 		[global::ProtoBuf.ProtoMember(1020)]
-		[global::System.ComponentModel.DataAnnotations.Schema.StringLength(300)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.StringLength(300)]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public string xs_description { get; set; }
 
 		[global::ProtoBuf.ProtoMember(1040)]
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.XS_MonsterDBEntity> xsMonsterList { get; set; }
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.XS_MonsterDBEntity> xsMonsterList { get; set; }
 
 		[global::ProtoBuf.ProtoMember(1050)]
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.XS_ItemDropDBEntity> xsItemDropList { get; set; }
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.XS_ItemDropDBEntity> xsItemDropList { get; set; }
 
-		public void absorbMonstersAndDropItems(System.Collections.Generic.List<global::Dorvimex.Game.Utilities.XS_MonsterDBEntity> monsters, System.Collections.Generic.List<global::Dorvimex.Game.Utilities.XS_ItemDropDBEntity> itemDrops)
+		public void absorbMonstersAndDropItems(System.Collections.Generic.List<global::Dorvimex.Game.Entity.XS_MonsterDBEntity> monsters, System.Collections.Generic.List<global::Dorvimex.Game.Entity.XS_ItemDropDBEntity> itemDrops)
 		{
 			// Keeps the caller's lists themselves, so later changes to them are seen by
 			// fillItemDrop.
@@ -579,9 +579,9 @@ namespace Dorvimex.Game.Entity
 			if (this.xsItemDropList != null && this.xsItemDropList.Count > 0)
 			{
 				this.displayDropItems = new System.Collections.Generic.List<int>();
-				this.realDropItems = new System.Collections.Generic.List<global::Dorvimex.Game.Utilities.DropItemListGroup>();
-				global::Dorvimex.Game.Utilities.DropItemListGroup dropItemListGroup = new global::Dorvimex.Game.Utilities.DropItemListGroup();
-				global::Dorvimex.Game.Utilities.DropItemListData dropItemListData = new global::Dorvimex.Game.Utilities.DropItemListData
+				this.realDropItems = new System.Collections.Generic.List<global::Dorvimex.Game.Entity.DropItemListGroup>();
+				global::Dorvimex.Game.Entity.DropItemListGroup dropItemListGroup = new global::Dorvimex.Game.Entity.DropItemListGroup();
+				global::Dorvimex.Game.Entity.DropItemListData dropItemListData = new global::Dorvimex.Game.Entity.DropItemListData
 				{
 					dropExcelEntityId = "xs_real_temp",
 					groupChance = 1
@@ -591,15 +591,15 @@ namespace Dorvimex.Game.Entity
 				dropItemListData.excelEntity.dropItemsData = new System.Collections.Generic.List<global::Dorvimex.Game.Entity.DropItemEntry>();
 				dropItemListGroup.dropItemListDataList.Add(dropItemListData);
 				this.realDropItems.Add(dropItemListGroup);
-				foreach (global::Dorvimex.Game.Utilities.XS_ItemDropDBEntity xs_ItemDropDBEntity in this.xsItemDropList)
+				foreach (global::Dorvimex.Game.Entity.XS_ItemDropDBEntity xs_ItemDropDBEntity in this.xsItemDropList)
 				{
 					// Display rows only add ids to the display list, and Real rows become drop
 					// entries. Any other drop type is ignored.
-					if (xs_ItemDropDBEntity.xsDropType == global::Dorvimex.Game.Utilities.XS_ItemDropType.Display)
+					if (xs_ItemDropDBEntity.xsDropType == global::Dorvimex.Game.Entity.XS_ItemDropType.Display)
 					{
 						this.displayDropItems.Add(xs_ItemDropDBEntity.itemId);
 					}
-					else if (xs_ItemDropDBEntity.xsDropType == global::Dorvimex.Game.Utilities.XS_ItemDropType.Real)
+					else if (xs_ItemDropDBEntity.xsDropType == global::Dorvimex.Game.Entity.XS_ItemDropType.Real)
 					{
 						dropItemListData.excelEntity.dropItemsData.Add(xs_ItemDropDBEntity.getDropItemEntry());
 					}
@@ -617,9 +617,9 @@ namespace Dorvimex.Game.Entity
 			}
 		}
 
-		private System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> _displayDropItemsEntity;
+		private System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> _displayDropItemsEntity;
 
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> displayDropItemsEntity
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> displayDropItemsEntity
 		{
 			get
 			{
@@ -627,10 +627,10 @@ namespace Dorvimex.Game.Entity
 				// untouched.
 				if (this._displayDropItemsEntity == null)
 				{
-					this._displayDropItemsEntity = new System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity>();
+					this._displayDropItemsEntity = new System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity>();
 					foreach (int num in this.displayDropItems)
 					{
-						global::Dorvimex.Game.Utilities.ItemDBEntity itemDBEntity = new global::Dorvimex.Game.Utilities.ItemDBEntity();
+						global::Dorvimex.Game.Entity.ItemDBEntity itemDBEntity = new global::Dorvimex.Game.Entity.ItemDBEntity();
 						itemDBEntity.itemId = num;
 						this._displayDropItemsEntity.Add(itemDBEntity);
 					}
@@ -639,19 +639,19 @@ namespace Dorvimex.Game.Entity
 			}
 		}
 
-		private System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> _displayCoopDropItemsEntity;
+		private System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> _displayCoopDropItemsEntity;
 
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> displayCoopDropItemsEntity
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> displayCoopDropItemsEntity
 		{
 			get
 			{
 				if (this._displayCoopDropItemsEntity == null)
 				{
-					this._displayCoopDropItemsEntity = new System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity>();
+					this._displayCoopDropItemsEntity = new System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity>();
 					System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
-					foreach (global::Dorvimex.Game.Utilities.DropItemListGroup dropItemListGroup in this.coopClientDrops)
+					foreach (global::Dorvimex.Game.Entity.DropItemListGroup dropItemListGroup in this.coopClientDrops)
 					{
-						foreach (global::Dorvimex.Game.Utilities.DropItemListData dropItemListData in dropItemListGroup.dropItemListDataList)
+						foreach (global::Dorvimex.Game.Entity.DropItemListData dropItemListData in dropItemListGroup.dropItemListDataList)
 						{
 							// excelEntity must already be set on every coop client entry, because
 							// StringToDropGroupList fills only dropExcelEntityId and groupChance.
@@ -668,7 +668,7 @@ namespace Dorvimex.Game.Entity
 					}
 					foreach (int num in list)
 					{
-						global::Dorvimex.Game.Utilities.ItemDBEntity itemDBEntity = new global::Dorvimex.Game.Utilities.ItemDBEntity();
+						global::Dorvimex.Game.Entity.ItemDBEntity itemDBEntity = new global::Dorvimex.Game.Entity.ItemDBEntity();
 						itemDBEntity.itemId = num;
 						this._displayCoopDropItemsEntity.Add(itemDBEntity);
 					}
@@ -677,18 +677,18 @@ namespace Dorvimex.Game.Entity
 			}
 		}
 
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> getRandomItems(System.Collections.Generic.List<global::Dorvimex.Game.Utilities.DropItemListGroup> dropGroups)
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> getRandomItems(System.Collections.Generic.List<global::Dorvimex.Game.Entity.DropItemListGroup> dropGroups)
 		{
-			System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> list = new System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity>();
+			System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> list = new System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity>();
 			// dropGroups must be non-null. Every group's result is appended before duplicates are
 			// merged.
-			foreach (global::Dorvimex.Game.Utilities.DropItemListGroup dropItemListGroup in dropGroups)
+			foreach (global::Dorvimex.Game.Entity.DropItemListGroup dropItemListGroup in dropGroups)
 			{
-				System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> randomItems = dropItemListGroup.getRandomItems();
+				System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> randomItems = dropItemListGroup.getRandomItems();
 				list.AddRange(randomItems);
 			}
-			System.Collections.Generic.Dictionary<int, global::Dorvimex.Game.Utilities.ItemDBEntity> dictionary = new System.Collections.Generic.Dictionary<int, global::Dorvimex.Game.Utilities.ItemDBEntity>();
-			foreach (global::Dorvimex.Game.Utilities.ItemDBEntity itemDBEntity in list)
+			System.Collections.Generic.Dictionary<int, global::Dorvimex.Game.Entity.ItemDBEntity> dictionary = new System.Collections.Generic.Dictionary<int, global::Dorvimex.Game.Entity.ItemDBEntity>();
+			foreach (global::Dorvimex.Game.Entity.ItemDBEntity itemDBEntity in list)
 			{
 				if (!dictionary.ContainsKey(itemDBEntity.itemId))
 				{
@@ -705,7 +705,7 @@ namespace Dorvimex.Game.Entity
 				}
 			}
 			return (from a in dictionary
-			select a.Value).ToList<global::Dorvimex.Game.Utilities.ItemDBEntity>();
+			select a.Value).ToList<global::Dorvimex.Game.Entity.ItemDBEntity>();
 		}
 
 		/// <summary>
@@ -713,7 +713,7 @@ namespace Dorvimex.Game.Entity
 		/// 
 		/// </summary>
 		/// <returns>The random drop items.</returns>
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> getRandomDropItems()
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> getRandomDropItems()
 		{
 			return this.getRandomItems(this.realDropItems);
 		}
@@ -722,15 +722,15 @@ namespace Dorvimex.Game.Entity
 		/// Gets the random sweep items.
 		/// </summary>
 		/// <returns>The random sweep items.</returns>
-		public System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> getRandomSweepItems()
+		public System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> getRandomSweepItems()
 		{
-			System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> list = new System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity>();
+			System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> list = new System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity>();
 			if (this.heroExp > 0)
 			{
 				// Sweeping pays hero experience as potions: heroExp × 2.7, rounded to a whole
 				// count with Math.Round's default midpoint-to-even rule. Example: heroExp 100
 				// gives 270 potions. A heroExp of 0 or below gives an empty list.
-				list.Add(new global::Dorvimex.Game.Utilities.ItemDBEntity(global::Dorvimex.Game.Utilities.GameDefinitions.Instance.ITEM_HERO_EXP_POTION_ID, (int)global::System.Math.Round((double)this.heroExp * 2.7, 0), 0f));
+				list.Add(new global::Dorvimex.Game.Entity.ItemDBEntity(global::Dorvimex.Game.Utilities.GameDefinitions.Instance.ITEM_HERO_EXP_POTION_ID, (int)global::System.Math.Round((double)this.heroExp * 2.7, 0), 0f));
 			}
 			return list;
 		}
@@ -744,10 +744,10 @@ namespace Dorvimex.Game.Entity
 		public object StringToDropGroupList(string str)
 		{
 			System.Collections.Generic.List<global::Dorvimex.Core.Data.StringList> list = (System.Collections.Generic.List<global::Dorvimex.Core.Data.StringList>)this.StringToListOfStringList(str);
-			System.Collections.Generic.List<global::Dorvimex.Game.Utilities.DropItemListGroup> list2 = new System.Collections.Generic.List<global::Dorvimex.Game.Utilities.DropItemListGroup>();
+			System.Collections.Generic.List<global::Dorvimex.Game.Entity.DropItemListGroup> list2 = new System.Collections.Generic.List<global::Dorvimex.Game.Entity.DropItemListGroup>();
 			foreach (global::Dorvimex.Core.Data.StringList strList in list)
 			{
-				global::Dorvimex.Game.Utilities.DropItemListGroup dropItemListGroup = this.stringListToDropListGroup(strList);
+				global::Dorvimex.Game.Entity.DropItemListGroup dropItemListGroup = this.stringListToDropListGroup(strList);
 				if (dropItemListGroup != null)
 				{
 					list2.Add(dropItemListGroup);
@@ -756,16 +756,16 @@ namespace Dorvimex.Game.Entity
 			return list2;
 		}
 
-		private global::Dorvimex.Game.Utilities.DropItemListGroup stringListToDropListGroup(global::Dorvimex.Core.Data.StringList strList)
+		private global::Dorvimex.Game.Entity.DropItemListGroup stringListToDropListGroup(global::Dorvimex.Core.Data.StringList strList)
 		{
-			global::Dorvimex.Game.Utilities.DropItemListGroup dropItemListGroup = new global::Dorvimex.Game.Utilities.DropItemListGroup();
+			global::Dorvimex.Game.Entity.DropItemListGroup dropItemListGroup = new global::Dorvimex.Game.Entity.DropItemListGroup();
 			// A row with no entries gives null and is left out. A row whose entries all fail to
 			// parse still gives an empty group.
 			if (strList.List.Count > 0)
 			{
 				foreach (string str in strList.List)
 				{
-					global::Dorvimex.Game.Utilities.DropItemListData dropItemListData = this.stringToDropListEntry(str);
+					global::Dorvimex.Game.Entity.DropItemListData dropItemListData = this.stringToDropListEntry(str);
 					if (dropItemListData != null)
 					{
 						dropItemListGroup.dropItemListDataList.Add(dropItemListData);
@@ -776,7 +776,7 @@ namespace Dorvimex.Game.Entity
 			return null;
 		}
 
-		private global::Dorvimex.Game.Utilities.DropItemListData stringToDropListEntry(string str)
+		private global::Dorvimex.Game.Entity.DropItemListData stringToDropListEntry(string str)
 		{
 			// Each entry has the form "id=chance": "A=50" gives id "A" with groupChance 50. Text
 			// without '=', or with a chance that is not an int, makes the entry null so it is
@@ -785,10 +785,10 @@ namespace Dorvimex.Game.Entity
 			{
 				'='
 			});
-			global::Dorvimex.Game.Utilities.DropItemListData result;
+			global::Dorvimex.Game.Entity.DropItemListData result;
 			try
 			{
-				result = new global::Dorvimex.Game.Utilities.DropItemListData
+				result = new global::Dorvimex.Game.Entity.DropItemListData
 				{
 					dropExcelEntityId = array[0],
 					groupChance = global::System.Convert.ToInt32(array[1])
@@ -837,10 +837,10 @@ namespace Dorvimex.Game.Entity
 			str = str.Replace("\r", string.Empty);
 			if (str == string.Empty || str == null)
 			{
-				return new System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity>();
+				return new System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity>();
 			}
 			global::Dorvimex.Core.Data.DataBase dataBase = new global::Dorvimex.Core.Data.DataBase();
-			System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity> list = new System.Collections.Generic.List<global::Dorvimex.Game.Utilities.ItemDBEntity>();
+			System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity> list = new System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity>();
 			System.Collections.Generic.List<global::Dorvimex.Core.Data.StringList> list2 = (System.Collections.Generic.List<global::Dorvimex.Core.Data.StringList>)dataBase.StringToListOfStringList(str);
 			foreach (global::Dorvimex.Core.Data.StringList stringList in list2)
 			{
@@ -851,7 +851,7 @@ namespace Dorvimex.Game.Entity
 				{
 					try
 					{
-						global::Dorvimex.Game.Utilities.ItemDBEntity itemDBEntity = new global::Dorvimex.Game.Utilities.ItemDBEntity();
+						global::Dorvimex.Game.Entity.ItemDBEntity itemDBEntity = new global::Dorvimex.Game.Entity.ItemDBEntity();
 						itemDBEntity.itemId = global::System.Convert.ToInt32(stringList.List[0]);
 						itemDBEntity.quantity = global::System.Convert.ToInt32(stringList.List[1]);
 						list.Add(itemDBEntity);
@@ -929,7 +929,7 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		/// <returns><c>true</c>, if to enter was ised alloyed, <c>false</c> otherwise.</returns>
 		/// <param name="heroTeam">Hero team.</param>
-		public bool isAllowToEnter(global::Dorvimex.Game.Utilities.HeroTeamDBEntity heroTeam)
+		public bool isAllowToEnter(global::Dorvimex.Game.Entity.HeroTeamDBEntity heroTeam)
 		{
 			using (System.Collections.Generic.List<global::Dorvimex.Game.Entity.HeroExcelEntity>.Enumerator enumerator = heroTeam.getHeroExcelList().GetEnumerator())
 			{

@@ -3,7 +3,6 @@ using Dorvimex.Game.Factory;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
-using Dorvimex.Game.XOperation.Handler;
 
 namespace Dorvimex.Game.Entity
 {

@@ -2,7 +2,6 @@ using System;
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations.Schema;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Network.ExternalInterface.Support;
 
 namespace Dorvimex.Game.Entity
 {
@@ -10,22 +9,22 @@ namespace Dorvimex.Game.Entity
 	[global::ProtoBuf.ProtoContract]
 	public class ChatLogDBEntity
 	{
-		[global::System.ComponentModel.DataAnnotations.Schema.Key]
+		[global::System.ComponentModel.DataAnnotations.Key]
 		public int LogKey { get; set; }
 
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public int playerID { get; set; }
 
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public string playerName { get; set; }
 
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public string chatType { get; set; }
 
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public int targetID { get; set; }
 
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public string targetName
 		{
 			get
@@ -44,8 +43,8 @@ namespace Dorvimex.Game.Entity
 			}
 		}
 
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
-		[global::System.ComponentModel.DataAnnotations.Schema.StringLength(500)]
+		[global::System.ComponentModel.DataAnnotations.Required]
+		[global::System.ComponentModel.DataAnnotations.StringLength(500)]
 		public string chatContent
 		{
 			get
@@ -63,7 +62,7 @@ namespace Dorvimex.Game.Entity
 			}
 		}
 
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public DateTime chatTime { get; set; }
 
 		private string _targetName;

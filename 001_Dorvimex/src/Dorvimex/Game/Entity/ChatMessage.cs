@@ -2,7 +2,6 @@ using System;
 using ProtoBuf;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.EntityData;
-using Dorvimex.Network.ExternalInterface.Support;
 
 namespace Dorvimex.Game.Entity
 {

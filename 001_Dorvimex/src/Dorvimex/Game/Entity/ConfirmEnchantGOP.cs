@@ -1,7 +1,6 @@
 using Dorvimex.Core;
 using Dorvimex.Game.Factory;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Networking;
 
 namespace Dorvimex.Game.Entity
 {

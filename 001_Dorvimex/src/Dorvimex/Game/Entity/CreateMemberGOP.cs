@@ -1,6 +1,5 @@
 namespace Dorvimex.Game.Entity
 {
-    using Dorvimex.Core.Debug;
     using Dorvimex.Game.Factory;
     using Dorvimex.Game.Utilities;
 

@@ -2,6 +2,7 @@ using System;
 using ProtoBuf;
 using Dorvimex.Game.Utilities;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 namespace Dorvimex.Game.Entity
 {

@@ -1,6 +1,7 @@
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using ProtoBuf;
 
 namespace Dorvimex.Game.Entity

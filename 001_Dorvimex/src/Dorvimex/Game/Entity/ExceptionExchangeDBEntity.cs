@@ -8,9 +8,6 @@ using Dorvimex.Core.Libraries;
 using Dorvimex.Game.Entity;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
-using Dorvimex.Core.Security;
-using Dorvimex.Network.ExternalInterface.DataType;
-using Dorvimex.Network.ExternalInterface.Support;
 
 namespace Dorvimex.Game.Entity
 {
@@ -22,7 +19,7 @@ namespace Dorvimex.Game.Entity
 	[global::ProtoBuf.ProtoContract]
 	public class ExceptionExchangeDBEntity
 	{
-		[global::System.ComponentModel.DataAnnotations.Schema.Key]
+		[global::System.ComponentModel.DataAnnotations.Key]
 		public int key { get; set; }
 
 		[global::System.ComponentModel.DataAnnotations.Schema.ForeignKey("playerKey")]
@@ -31,19 +28,19 @@ namespace Dorvimex.Game.Entity
 		public int playerKey { get; set; }
 
 		[global::ProtoBuf.ProtoMember(10)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public int mainId { get; set; }
 
 		[global::ProtoBuf.ProtoMember(20)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public int subId { get; set; }
 
 		[global::ProtoBuf.ProtoMember(30)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public DateTime lastCheckTime { get; set; }
 
-		[global::System.ComponentModel.DataAnnotations.Schema.StringLength(1000)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.StringLength(1000)]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		[global::ProtoBuf.ProtoMember(40)]
 		public string strGainItemsRule { get; set; }
 
@@ -86,7 +83,7 @@ namespace Dorvimex.Game.Entity
 		}
 
 		[global::ProtoBuf.ProtoMember(50)]
-		[global::System.ComponentModel.DataAnnotations.Schema.Required]
+		[global::System.ComponentModel.DataAnnotations.Required]
 		public int alreadyBuyCount { get; set; }
 
 		public ExceptionExchangeExcelEntity excelData

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Game.Entity;
 using Dorvimex.Core.Data;
 
@@ -29,7 +30,7 @@ namespace Dorvimex.Game.Entity
 		[ProtoMember(20)]
 		public string rankId { get; set; }
 
-		[global::System.ComponentModel.DataAnnotations.Schema.StringLength(200)]
+		[global::System.ComponentModel.DataAnnotations.StringLength(200)]
 		[ProtoMember(30)]
 		public string chestItemStr { get; set; }
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 namespace Dorvimex.Game.Entity
 {

@@ -1,10 +1,11 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Core.Entity;
+using Dorvimex.Game.Entity;
 
 using ProtoBuf;
 

@@ -3,10 +3,8 @@ using System.Xml.Serialization;
 
 using ProtoBuf;
 
-using TFBGameAPI;
 
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Helpers;
 using Dorvimex.Core.Libraries.CSV;
 
 namespace Dorvimex.Game.Entity

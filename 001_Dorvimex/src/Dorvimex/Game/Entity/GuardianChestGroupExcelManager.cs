@@ -1,5 +1,4 @@
 using Dorvimex.Core.Data;
-using Dorvimex.Core.EventHandler;
 using Dorvimex.Core.Utilities;
 
 namespace Dorvimex.Game.Entity

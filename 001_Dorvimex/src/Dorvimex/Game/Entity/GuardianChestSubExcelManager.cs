@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Dorvimex.Core.Data;
-using Dorvimex.Core.EventHandler;
 using Dorvimex.Core.Utilities;
 
 namespace Dorvimex.Game.Entity

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 
-using Dorvimex.Core.Entity;
+using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Factory;

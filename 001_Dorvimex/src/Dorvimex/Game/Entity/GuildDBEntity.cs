@@ -1,14 +1,12 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Entity;
+using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Controller;
-using Dorvimex.Game.Container;
 using Dorvimex.Game.Factory;
-using Dorvimex.Core.Net.Http;
 
 using ProtoBuf;
 

@@ -1,9 +1,10 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
-using Dorvimex.Core.Entity;
+using Dorvimex.Game.Entity;
 using Dorvimex.SevenSouls.Utilities.Localization;
 
 using ProtoBuf;

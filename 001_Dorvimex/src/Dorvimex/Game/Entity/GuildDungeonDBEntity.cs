@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Utilities;

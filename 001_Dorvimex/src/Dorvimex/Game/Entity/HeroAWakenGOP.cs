@@ -1,7 +1,6 @@
 using Dorvimex.Core;
 using Dorvimex.Game.Factory;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Networking;
 using System.Collections.Generic;
 
 namespace Dorvimex.Game.Entity

@@ -1,6 +1,4 @@
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Factory;
-using Dorvimex.Game.Helper;
 using Dorvimex.Game.Utilities;
 namespace Dorvimex.Game.Entity
 {

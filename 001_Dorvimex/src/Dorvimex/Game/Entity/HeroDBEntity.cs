@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel.DataAnnotations;
 using Dorvimex.Game.Factory;
 using Dorvimex.Core.Data;
-using ServerUtils;
 
 
 namespace Dorvimex.Game.Entity

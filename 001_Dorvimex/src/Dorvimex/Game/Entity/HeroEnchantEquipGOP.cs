@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Factory;
-using Dorvimex.Game.Helper;
 using Dorvimex.Game.Utilities;
 namespace Dorvimex.Game.Entity
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Factory;
-using Dorvimex.Game.Helper;
 using Dorvimex.Game.Utilities;
 
 namespace Dorvimex.Game.Entity

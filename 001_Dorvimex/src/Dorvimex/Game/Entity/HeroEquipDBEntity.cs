@@ -1,4 +1,3 @@
-using Dorvimex.Game.Controller;
 using Dorvimex.Game.Utilities;
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations.Schema;

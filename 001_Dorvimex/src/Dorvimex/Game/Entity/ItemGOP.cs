@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
-using AVOSCloud;
-using LeanCloud;
 using Dorvimex.Core;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Utilities;
-using Dorvimex.Core.Logic;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Factory;
-using Dorvimex.Game.Logic;
 
 namespace Dorvimex.Game.Entity
 {

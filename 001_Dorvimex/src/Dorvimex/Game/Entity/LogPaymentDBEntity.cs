@@ -6,7 +6,6 @@ using ProtoBuf;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Factory;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.GameOP;
 namespace Dorvimex.Game.Entity
 {
     /// <summary>

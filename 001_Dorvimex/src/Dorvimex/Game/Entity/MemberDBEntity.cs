@@ -1,8 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Dorvimex.Game.Entity.Excel;
 using Dorvimex.Game.Utilities;
-using Dorvimex.SevenSouls.Utilities.Log;
 using ProtoBuf;
 
 namespace Dorvimex.Game.Entity

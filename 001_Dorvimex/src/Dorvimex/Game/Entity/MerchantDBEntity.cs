@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dorvimex.Game.DB;
 using Dorvimex.Core.Data;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -7,7 +7,6 @@ using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Core.Libraries;
-using AssetBundles;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.SevenSouls.Utilities.Localization;
 namespace Dorvimex.Game.Entity

@@ -1,5 +1,4 @@
 using System;
-using Dorvimex.Game.DB;
 using Dorvimex.Core.Data;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -6,7 +6,6 @@ using ProtoBuf;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
-using AssetBundles;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.SevenSouls.Utilities.Localization;
 

@@ -4,7 +4,6 @@ using ProtoBuf;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
-using AssetBundles;
 using System.Collections.Generic;
 using Dorvimex.Core.Libraries.CSV;
 using System.Linq;

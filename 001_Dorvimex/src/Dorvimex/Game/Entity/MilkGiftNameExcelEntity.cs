@@ -2,7 +2,6 @@ using UnityEngine;
 using ProtoBuf;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Data;
-using AssetBundles;
 using Dorvimex.Core.Libraries.CSV;
 
 namespace Dorvimex.Game.Entity

@@ -1,12 +1,9 @@
 using System;
-using Dorvimex.Game.DB;
 using Dorvimex.Core.Data;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using ProtoBuf;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.serverCommon;
-using Dorvimex.Game.ServerCommon;
 namespace Dorvimex.Game.Entity
 {
     /// <summary>

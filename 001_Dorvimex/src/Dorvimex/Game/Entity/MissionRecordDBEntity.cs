@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using ProtoBuf;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Excel;
 using Dorvimex.Core.DataStructures;
 
 namespace Dorvimex.Game.Entity

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Attributes;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using Dorvimex.Game.Utilities;

@@ -4,10 +4,8 @@ using System.Xml.Serialization;
 
 using ProtoBuf;
 
-using TFBGameAPI;
 
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Helpers;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using Dorvimex.Game.Utilities;

@@ -2,7 +2,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using ProtoBuf;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Excel;
 
 namespace Dorvimex.Game.Entity
 {

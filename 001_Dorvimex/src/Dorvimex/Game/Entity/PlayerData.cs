@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Network;
 using Dorvimex.Game.Factory;
 using System.Linq;
 using ProtoBuf;

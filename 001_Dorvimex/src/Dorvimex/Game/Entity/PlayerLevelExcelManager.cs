@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Dorvimex.Core.Data;
-using Dorvimex.Core.Helpers;
-using Dorvimex.Game.Model;
 
 namespace Dorvimex.Game.Entity
 {

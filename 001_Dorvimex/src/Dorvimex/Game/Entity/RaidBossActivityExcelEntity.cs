@@ -3,7 +3,6 @@ using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.Core.Data;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using ProtoBuf;
-using Dorvimex.Game.Resource;
 using System;
 
 namespace Dorvimex.Game.Entity

@@ -1,4 +1,3 @@
-using Dorvimex.Game.DataDefinition;
 using Dorvimex.Game.Factory;
 using Dorvimex.Game.Utilities;
 using System;

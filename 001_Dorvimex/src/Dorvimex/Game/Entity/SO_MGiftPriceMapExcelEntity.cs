@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Dorvimex.Core.Data;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.Core.DataStructures;
-using Dorvimex.Game.Utilities.Managers;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Conquistador.Utilities;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using Dorvimex.Game.Entity;
 

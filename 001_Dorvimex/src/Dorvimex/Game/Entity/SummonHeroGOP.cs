@@ -5,7 +5,6 @@ using Dorvimex.Game.Utilities;
 
 namespace Dorvimex.Game.Entity
 {
-    using Dorvimex.Core.Excel.DataEntity;
     
     public class SummonHeroGOP : GameOPBase
     {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.LogicEvent;
 
 namespace Dorvimex.Game.Entity
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Factory;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.LogicEvent;
 
 namespace Dorvimex.Game.Entity
 {

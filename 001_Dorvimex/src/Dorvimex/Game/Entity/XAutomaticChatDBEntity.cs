@@ -2,6 +2,7 @@ using System;
 using Dorvimex.Core.Libraries;
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 namespace Dorvimex.Game.Entity
 {

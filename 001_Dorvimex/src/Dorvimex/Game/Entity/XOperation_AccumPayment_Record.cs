@@ -24,7 +24,7 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         AccumPaymentMainExcelEntity _excelData = null;
 
-        [System.ComponentModel.DataAnnotations.Schema.Key]
+        [System.ComponentModel.DataAnnotations.Key]
         [ProtoMember(10)]
         public int key { get; set; }
         [ProtoMember(20)]

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.XOperation;
 using ProtoBuf;
@@ -20,7 +21,7 @@ namespace Dorvimex.Game.Entity
         
         //key
         [Required]
-        [System.ComponentModel.DataAnnotations.Schema.Key]
+        [System.ComponentModel.DataAnnotations.Key]
         public int key { get; set; }
 
         [ForeignKey("rivalRoundKey")]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Utilities;
@@ -25,7 +26,7 @@ namespace Dorvimex.Game.Entity
 
         }
 
-        [System.ComponentModel.DataAnnotations.Schema.Key]
+        [System.ComponentModel.DataAnnotations.Key]
         [Required]
         public int key { get; set; }
         [ProtoMember(1)]

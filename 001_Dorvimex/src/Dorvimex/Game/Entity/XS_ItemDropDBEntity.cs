@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Game.XOperation;
 using ProtoBuf;
 
@@ -15,7 +16,7 @@ namespace Dorvimex.Game.Entity
         [Required]
 
         [ProtoMember(10)]
-        [System.ComponentModel.DataAnnotations.Schema.Key]
+        [System.ComponentModel.DataAnnotations.Key]
         public int key {get;set;}
 
         [ForeignKey("XS_StageKey")]

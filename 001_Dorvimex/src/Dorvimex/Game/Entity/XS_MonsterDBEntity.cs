@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 using Dorvimex.Game.XOperation;
 using ProtoBuf;
 
@@ -17,7 +18,7 @@ namespace Dorvimex.Game.Entity
 
         
 
-        [System.ComponentModel.DataAnnotations.Schema.Key]
+        [System.ComponentModel.DataAnnotations.Key]
         [Required]
         [ProtoMember(10)]
         public int key { get; set; }

@@ -1,7 +1,4 @@
 using Dorvimex.Core.Libraries.CSV;
-using Dorvimex.Core.Libraries.IO;
-using Dorvimex.SevenSouls.Configuration;
-using Dorvimex.SevenSouls.Service;
 using UnityEngine;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;

@@ -4,11 +4,8 @@ using Dorvimex.Game.Entity;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Dorvimex.Game.Utilities;
-using Dorvimex.Game.Photon.Resolvers;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Photon.Account;
 using System.Linq;
-using Dorvimex.Game.AssetBundleLoader;
 
 namespace Dorvimex.Game.UI
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dorvimex.Game.Photon.Resolvers;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Photon.Operations;
-using Dorvimex.Game.Photon.Resolvers;
 
 namespace Dorvimex.Game.UI
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dorvimex.Game.Data;
 
 namespace Dorvimex.Game.Utilities
 {

@@ -1,7 +1,6 @@
 using System;
 using Dorvimex.Core;
 using Dorvimex.Core.Photon;
-using Dorvimex.Game.Data;
 using ProtoBuf;
 
 namespace Dorvimex.Game.Utilities

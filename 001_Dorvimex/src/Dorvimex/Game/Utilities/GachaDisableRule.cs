@@ -16,7 +16,8 @@ namespace Dorvimex.Game.Utilities
         /// </summary>
         Disable,
         AlwaysEnable,
-        XOpEnable
+        XOpEnable,
+        NotOpen = Disable
     }
 
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using Dorvimex.Core;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
-using Dorvimex.Game.Logic;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 using Dorvimex.Game.XOperation;

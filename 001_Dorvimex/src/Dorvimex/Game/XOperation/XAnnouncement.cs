@@ -4,6 +4,7 @@ using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 
 namespace Dorvimex.Game.XOperation

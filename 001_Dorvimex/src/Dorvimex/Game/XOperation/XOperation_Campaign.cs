@@ -12,7 +12,6 @@ namespace Dorvimex.Game.XOperation
 	using ProtoBuf;
 	using Dorvimex.Core.Data;
 	using Dorvimex.Core.DataStructures;
-	using Dorvimex.Game.Grimoire;
 	using Dorvimex.Game.Entity;
 	using Dorvimex.Game.Utilities;
 

@@ -3,6 +3,7 @@ using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
 using ProtoBuf;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 namespace Dorvimex.Game.XOperation
 {
@@ -10,7 +11,7 @@ namespace Dorvimex.Game.XOperation
     [ProtoContract]
     public class XOperation_Gift : DateTimeEventDataWithID<int>
     {
-        [System.ComponentModel.DataAnnotations.Schema.Key]
+        [System.ComponentModel.DataAnnotations.Key]
         [ProtoMember(10)]
         public int key { get; set; }
 

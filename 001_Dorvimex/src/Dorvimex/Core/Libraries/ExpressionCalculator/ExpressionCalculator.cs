@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.Core.Utilities;
-using Dorvimex.Core.Data.Class;
 
 namespace Dorvimex.Core.Libraries.ExpressionCalculator
 {

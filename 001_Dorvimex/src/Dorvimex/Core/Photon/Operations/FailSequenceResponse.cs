@@ -37,12 +37,12 @@ namespace Dorvimex.Core.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<FailSequenceResponse>(this);
+            return Serialize<FailSequenceResponse>(this);
         }
 
         public override void Deserialize(string str)
         {
-            FailSequenceResponse obj = base.Deserialize<FailSequenceResponse>(str);
+            FailSequenceResponse obj = Deserialize<FailSequenceResponse>(str);
 
             if (obj != null)
             {

@@ -1,6 +1,4 @@
 using Dorvimex.Core.Data;
-using Dorvimex.Network.ExternalInterface.DataType;
-using Dorvimex.Network.ExternalInterface.Support;
 using ProtoBuf;
 using Dorvimex.Game.EntityData;
 

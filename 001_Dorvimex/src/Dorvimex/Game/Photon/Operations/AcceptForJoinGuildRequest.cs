@@ -56,7 +56,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This pairs with AcceptForJoinGuildResponse through OpAcceptForJoinGuild.
-                return (byte)Dorvimex.Core.Photon.Code.OpAcceptForJoinGuild;
+                return (byte)PhotonOperationCode.AcceptForJoinGuildOperation;
             }
         }
         public override string levelConstraintName {

@@ -57,7 +57,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This must equal the request's operation code.
-                return (byte)Dorvimex.Core.Photon.Code.OpAcceptForJoinGuild;
+                return (byte)PhotonOperationCode.AcceptForJoinGuildOperation;
             }
         }
         #endregion

@@ -2,10 +2,7 @@ using UnityEngine;
 using Dorvimex.Core.Data;
 using Photon;
 using ProtoBuf;
-using Dorvimex.Core.Photon.Operations.Event;
-using Dorvimex.Core.Photon.Operations.Request;
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Core.UI;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
@@ -37,7 +34,7 @@ namespace Dorvimex.Game.Photon.Operations
         
         public override byte Code {
             get {
-                return (byte)CommandOpType.BuyEnergy;
+                return (byte)PhotonOperationCode.BuyEnergyOperation;
             }
         }
 

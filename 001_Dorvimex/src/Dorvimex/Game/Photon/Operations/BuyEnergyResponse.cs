@@ -26,7 +26,7 @@ namespace Dorvimex.Game.Photon.Operations {
     }
 
     public override byte Code {
-      get { return (byte)GameOPCode.BuyEnergy; }
+      get { return (byte)PhotonOperationCode.BuyEnergyOperation; }
     }
 
     public override ResponseBase CreateInstanceFromString(string str) {

@@ -74,7 +74,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This must match the code in BuyGachaResponse.
-                return (byte)Dorvimex.Core.Photon.Code.OpBuyGacha;
+                return (byte)PhotonOperationCode.BuyGachaOperation;
             }
         }
         public override string levelConstraintName {

@@ -1,6 +1,6 @@
 namespace Dorvimex.Game.Photon.Operations {
     using System.Collections.Generic;
-    using Dorvimex.Core.Entity;
+    using Dorvimex.Game.Entity;
     using Dorvimex.Core.Photon.Operations;
     using Dorvimex.Game.Entity;
     using Dorvimex.Game.Utilities;
@@ -74,7 +74,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This pairs with BuyGachaRequest through OpBuyGacha.
-                return (byte)Dorvimex.Core.Photon.Code.OpBuyGacha;
+                return (byte)PhotonOperationCode.BuyGachaOperation;
             }
         }
         #endregion

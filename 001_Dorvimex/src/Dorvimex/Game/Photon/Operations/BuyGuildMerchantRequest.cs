@@ -55,7 +55,7 @@ namespace Dorvimex.Game.Photon.Operations {
         #region - Properties -
         public override byte Code {
             get {
-                return (byte)Dorvimex.Core.Photon.Code.OpBuyGuildMerchant;
+                return (byte)PhotonOperationCode.BuyGuildMerchantOperation;
             }
         }
         public override string levelConstraintName {

@@ -66,7 +66,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This shares OpBuyGuildMerchant with the request.
-                return (byte)Dorvimex.Core.Photon.Code.OpBuyGuildMerchant;
+                return (byte)PhotonOperationCode.BuyGuildMerchantOperation;
             }
         }
         #endregion

@@ -69,7 +69,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This must equal the code in BuyOneRouletteResponse.
-                return (byte)Dorvimex.Core.Photon.Code.OpBuyOneRoulette;
+                return (byte)PhotonOperationCode.BuyOneRouletteOperation;
             }
         }
 

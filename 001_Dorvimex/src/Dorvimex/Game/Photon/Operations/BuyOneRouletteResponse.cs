@@ -1,5 +1,5 @@
 namespace Dorvimex.Game.Photon.Operations {
-    using Dorvimex.Core.Entity;
+    using Dorvimex.Game.Entity;
     using Dorvimex.Core.Photon.Operations;
     using Dorvimex.Game.Entity;
     using Dorvimex.Game.Utilities;
@@ -80,7 +80,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This shares OpBuyOneRoulette with the request.
-                return (byte)Dorvimex.Core.Photon.Code.OpBuyOneRoulette;
+                return (byte)PhotonOperationCode.BuyOneRouletteOperation;
             }
         }
         #endregion

@@ -26,7 +26,7 @@ namespace Dorvimex.Game.Photon.Operations {
     }
 
     public override byte Code {
-      get { return (byte)GameOPCode.BuyVIPGift; }
+      get { return (byte)PhotonOperationCode.BuyVIPGiftOperation; }
     }
 
     public override ResponseBase CreateInstanceFromString(string str) {

@@ -60,7 +60,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This must equal the code in ChangeLevelOfGuildMemberResponse.
-                return (byte)Dorvimex.Core.Photon.Code.OpChangeLevelOfGuildMember;
+                return (byte)PhotonOperationCode.ChangeLevelOfGuildMemberOperation;
             }
         }
         public override string levelConstraintName {

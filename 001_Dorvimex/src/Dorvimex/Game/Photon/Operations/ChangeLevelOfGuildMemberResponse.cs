@@ -65,7 +65,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This pairs with the request through OpChangeLevelOfGuildMember.
-                return (byte)Dorvimex.Core.Photon.Code.OpChangeLevelOfGuildMember;
+                return (byte)PhotonOperationCode.ChangeLevelOfGuildMemberOperation;
             }
         }
         #endregion

@@ -17,7 +17,7 @@ namespace Dorvimex.Game.Photon.Operations {
     }
 
     public override byte Code {
-      get { return (byte)GameOPCode.ChangeNickName; }
+      get { return (byte)PhotonOperationCode.ChangeNickNameOperation; }
     }
 
     /// <summary>

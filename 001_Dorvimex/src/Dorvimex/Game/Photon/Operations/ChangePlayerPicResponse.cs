@@ -19,7 +19,7 @@ namespace Dorvimex.Game.Photon.Operations {
     }
 
     public override byte Code {
-      get { return (byte)GameOPCode.ChangePlayerPic; }
+      get { return (byte)PhotonOperationCode.ChangePlayerPicOperation; }
     }
 
     public override ResponseBase CreateInstanceFromString(string str) {

@@ -74,7 +74,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This must equal the code in CreateGuildResponse.
-                return (byte)Dorvimex.Core.Photon.Code.OpCreateGuild;
+                return (byte)PhotonOperationCode.CreateGuildOperation;
             }
         }
         public override string levelConstraintName {

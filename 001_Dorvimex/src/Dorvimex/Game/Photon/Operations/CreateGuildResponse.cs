@@ -1,5 +1,5 @@
 namespace Dorvimex.Game.Photon.Operations {
-    using Dorvimex.Core.Entity;
+    using Dorvimex.Game.Entity;
     using Dorvimex.Core.Photon.Operations;
     using Dorvimex.Game.Entity;
     using Dorvimex.Game.Utilities;
@@ -58,7 +58,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This shares OpCreateGuild with the request.
-                return (byte)Dorvimex.Core.Photon.Code.OpCreateGuild;
+                return (byte)PhotonOperationCode.CreateGuildOperation;
             }
         }
         #endregion

@@ -33,7 +33,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.ChangeDecoration; }
+            get { return (byte)PhotonOperationCode.ChangeDecorationOperation; }
         }
 
         public override string levelConstraintName
@@ -91,7 +91,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.ChangeDecoration; }
+            get { return (byte)PhotonOperationCode.ChangeDecorationOperation; }
         }
 
         public override ResponseBase CreateInstanceFromString(string str)
@@ -134,7 +134,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.UnlockDecoration; }
+            get { return (byte)PhotonOperationCode.UnlockDecorationOperation; }
         }
 
         public override string levelConstraintName
@@ -182,7 +182,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.UnlockDecoration; }
+            get { return (byte)PhotonOperationCode.UnlockDecorationOperation; }
         }
 
         public override ResponseBase CreateInstanceFromString(string str)

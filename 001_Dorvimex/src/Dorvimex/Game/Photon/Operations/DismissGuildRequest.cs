@@ -49,7 +49,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This must equal the code in DismissGuildResponse.
-                return (byte)Dorvimex.Core.Photon.Code.OpDismissGuild;
+                return (byte)PhotonOperationCode.DismissGuildOperation;
             }
         }
         public override string levelConstraintName {

@@ -56,7 +56,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This pairs with DismissGuildRequest through OpDismissGuild.
-                return (byte)Dorvimex.Core.Photon.Code.OpDismissGuild;
+                return (byte)PhotonOperationCode.DismissGuildOperation;
             }
         }
         #endregion

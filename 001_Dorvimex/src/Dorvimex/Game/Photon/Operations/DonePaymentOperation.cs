@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using Dorvimex.Core.Data;
 using Photon;
 using ProtoBuf;
-using Dorvimex.Core.Photon.Operations.Event;
-using Dorvimex.Core.Photon.Operations.Request;
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Core.UI;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
@@ -51,7 +48,7 @@ namespace Dorvimex.Game.Photon.Operations
         
         public override byte Code {
             get {
-                return (byte)CommandOpType.DonePayment;
+                return (byte)PhotonOperationCode.DonePaymentOperation;
             }
         }
 
@@ -124,7 +121,7 @@ namespace Dorvimex.Game.Photon.Operations
         
         public override byte Code {
             get {
-                return (byte)CommandOpType.DonePayment;
+                return (byte)PhotonOperationCode.DonePaymentOperation;
             }
         }
 

@@ -21,7 +21,7 @@ namespace Dorvimex.Game.Photon.Operations
 
     public override byte Code
     {
-      get { return (byte)EventCode.DuplicatePlayer; }
+      get { return (byte)PhotonEventCode.DuplicatePlayerOperation; }
     }
 
     public override EventBase CreateInstanceFromString(string str)

@@ -28,7 +28,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.AquireExceptionExchangeDataRequest; }
+            get { return (byte)PhotonOperationCode.AquireExceptionExchangeDataOperation; }
         }
 
         public override string levelConstraintName
@@ -88,7 +88,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.AquireExceptionExchangeDataRequest; }
+            get { return (byte)PhotonOperationCode.AquireExceptionExchangeDataOperation; }
         }
 
         public override ResponseBase CreateInstanceFromString(string str)
@@ -134,7 +134,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.BuyExceptionExchangeRequest; }
+            get { return (byte)PhotonOperationCode.BuyExceptionExchangeOperation; }
         }
 
         public override string levelConstraintName
@@ -203,7 +203,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.BuyExceptionExchangeRequest; }
+            get { return (byte)PhotonOperationCode.BuyExceptionExchangeOperation; }
         }
 
         public override ResponseBase CreateInstanceFromString(string str)

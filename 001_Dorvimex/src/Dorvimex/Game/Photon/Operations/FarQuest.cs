@@ -29,7 +29,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.FinishFarQuest; }
+            get { return (byte)PhotonOperationCode.FinishFarQuestOperation; }
         }
 
         public override string levelConstraintName
@@ -81,7 +81,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.FinishFarQuest; }
+            get { return (byte)PhotonOperationCode.FinishFarQuestOperation; }
         }
 
         public override ResponseBase CreateInstanceFromString(string str)
@@ -125,7 +125,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.OpenFarQuestChest; }
+            get { return (byte)PhotonOperationCode.OpenFarQuestChestOperation; }
         }
 
         public override string levelConstraintName
@@ -173,7 +173,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.RefreshFarQuest; }
+            get { return (byte)PhotonOperationCode.RefreshFarQuestOperation; }
         }
 
         public override string levelConstraintName
@@ -251,7 +251,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.RefreshFarQuest; }
+            get { return (byte)PhotonOperationCode.RefreshFarQuestOperation; }
         }
 
         public override ResponseBase CreateInstanceFromString(string str)
@@ -298,7 +298,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.StartCheckFarQuest; }
+            get { return (byte)PhotonOperationCode.StartCheckFarQuestOperation; }
         }
 
         public override string levelConstraintName
@@ -346,7 +346,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.StartCheckFarQuest; }
+            get { return (byte)PhotonOperationCode.StartCheckFarQuestOperation; }
         }
 
         public override ResponseBase CreateInstanceFromString(string str)

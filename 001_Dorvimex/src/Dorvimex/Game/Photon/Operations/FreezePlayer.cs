@@ -58,12 +58,12 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<FreezePlayerRequest>(this);
+            return Serialize<FreezePlayerRequest>(this);
         }
 
         public override void Deserialize(string str)
         {
-            FreezePlayerRequest obj = base.Deserialize<FreezePlayerRequest>(str);
+            FreezePlayerRequest obj = Deserialize<FreezePlayerRequest>(str);
 
             if (obj != null)
             {
@@ -109,12 +109,12 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<FreezePlayerResponse>(this);
+            return Serialize<FreezePlayerResponse>(this);
         }
 
         public override void Deserialize(string str)
         {
-            FreezePlayerResponse obj = base.Deserialize<FreezePlayerResponse>(str);
+            FreezePlayerResponse obj = Deserialize<FreezePlayerResponse>(str);
 
             if (obj != null)
             {

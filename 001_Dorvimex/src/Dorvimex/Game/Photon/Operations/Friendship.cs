@@ -28,7 +28,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.AcceptFriend; }
+            get { return (byte)PhotonOperationCode.AcceptFriendOperation; }
         }
 
         public override string levelConstraintName
@@ -75,7 +75,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.AcceptFriend; }
+            get { return (byte)PhotonOperationCode.AcceptFriendOperation; }
         }
 
         public override ResponseBase CreateInstanceFromString(string str)
@@ -116,7 +116,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.AddFriend; }
+            get { return (byte)PhotonOperationCode.AddFriendOperation; }
         }
 
         public override string levelConstraintName
@@ -163,7 +163,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.AddFriend; }
+            get { return (byte)PhotonOperationCode.AddFriendOperation; }
         }
 
         public override ResponseBase CreateInstanceFromString(string str)
@@ -212,7 +212,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.DeclineFriend; }
+            get { return (byte)PhotonOperationCode.DeclineFriendOperation; }
         }
 
         public override string levelConstraintName
@@ -259,7 +259,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override byte Code
         {
-            get { return (byte)OPCode.DeclineFriend; }
+            get { return (byte)PhotonOperationCode.DeclineFriendOperation; }
         }
 
         public override ResponseBase CreateInstanceFromString(string str)

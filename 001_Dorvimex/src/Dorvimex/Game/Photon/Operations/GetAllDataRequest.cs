@@ -20,7 +20,7 @@ namespace Dorvimex.Game.Photon.Operations {
     }
 
     public override byte Code {
-      get { return (byte)GameOPCode.GetAllData; }
+      get { return (byte)PhotonOperationCode.GetAllDataOperation; }
     }
 
     /// <summary>

@@ -29,7 +29,7 @@ namespace Dorvimex.Game.Photon.Operations {
     }
 
     public override byte Code {
-      get { return (byte)GameOPCode.GetAllData; }
+      get { return (byte)PhotonOperationCode.GetAllDataOperation; }
     }
 
     public override ResponseBase CreateInstanceFromString(string str) {

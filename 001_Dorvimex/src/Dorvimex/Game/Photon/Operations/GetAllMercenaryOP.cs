@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ProtoBuf;
-using Dorvimex.OESSchema;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;

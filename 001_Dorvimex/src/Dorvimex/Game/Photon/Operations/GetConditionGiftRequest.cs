@@ -18,7 +18,7 @@ namespace Dorvimex.Game.Photon.Operations {
     }
 
     public override byte Code {
-      get { return (byte)GameOPCode.GetConditionGift; }
+      get { return (byte)PhotonOperationCode.GetConditionGiftOperation; }
     }
 
     /// <summary>

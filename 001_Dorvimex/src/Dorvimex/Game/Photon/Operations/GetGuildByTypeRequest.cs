@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using Cryptography;
 using ExitGames.Client.Photon;
-using ExitGames.Client.Photon.LitJson;
 using Dorvimex.Core.Photon;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Core.Utilities;
@@ -21,7 +19,7 @@ namespace Dorvimex.Game.Photon.Operations
 	{
 		public override byte Code
 		{ 
-			get { return (byte)GameOperationCode.GetGuildByType;	}
+			get { return (byte)PhotonOperationCode.GetGuildByTypeOperation;	}
 		}
 
 		public override string levelConstraintName

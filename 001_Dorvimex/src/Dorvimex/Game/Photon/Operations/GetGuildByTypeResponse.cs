@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Cryptography;
 using ExitGames.Client.Photon;
-using ExitGames.Client.Photon.LitJson;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Core.Photon;
 using Dorvimex.Core.Photon.Operations;
@@ -22,7 +20,7 @@ namespace Dorvimex.Game.Photon.Operations
 
 		public override byte Code
 		{ 
-			get { return (byte)GameOperationCode.GetGuildByType;	}
+			get { return (byte)PhotonOperationCode.GetGuildByTypeOperation;	}
 		}
 
 		[ProtoMember(10)]

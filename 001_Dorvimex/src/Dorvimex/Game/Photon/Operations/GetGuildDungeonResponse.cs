@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Cryptography;
 using ExitGames.Client.Photon;
-using ExitGames.Client.Photon.LitJson;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Core.Photon;
 using Dorvimex.Core.Photon.Operations;
@@ -21,7 +19,7 @@ namespace Dorvimex.Game.Photon.Operations
 	{
 		public override byte Code
 		{ 
-			get { return (byte)GameOperationCode.GetGuildDungeon;	}
+			get { return (byte)PhotonOperationCode.GetGuildDungeonOperation;	}
 		}
 
 		[ProtoMember(10)]

@@ -1,7 +1,5 @@
 using System.Security.Cryptography;
-using Cryptography;
 using ExitGames.Client.Photon;
-using ExitGames.Client.Photon.LitJson;
 using Dorvimex.Core.Photon;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Core.Utilities;
@@ -19,7 +17,7 @@ namespace Dorvimex.Game.Photon.Operations
 	{
 		public override byte Code
 		{ 
-			get { return (byte)GameOperationCode.GetGuildMemebers;	}
+			get { return (byte)PhotonOperationCode.GetGuildMemebersOperation;	}
 		}
 
 		public override string levelConstraintName

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Cryptography;
 using ExitGames.Client.Photon;
-using ExitGames.Client.Photon.LitJson;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Core.Photon;
 using Dorvimex.Core.Photon.Operations;
@@ -20,7 +18,7 @@ namespace Dorvimex.Game.Photon.Operations
 	{
 		public override byte Code
 		{ 
-			get { return (byte)GameOperationCode.GetGuildMemebers;	}
+			get { return (byte)PhotonOperationCode.GetGuildMemebersOperation;	}
 		}
 
 		[ProtoMember(10)]

@@ -20,7 +20,7 @@ namespace Dorvimex.Game.Photon.Operations {
     }
 
     public override byte Code {
-      get { return (byte)GameOPCode.GetLegacyCode; }
+      get { return (byte)PhotonOperationCode.GetLegacyCodeOperation; }
     }
 
     public override ResponseBase CreateInstanceFromString(string str) {

@@ -26,7 +26,7 @@ namespace Dorvimex.Game.Photon.Operations {
     }
 
     public override byte Code {
-      get { return (byte)GameOPCode.GetMailData; }
+      get { return (byte)PhotonOperationCode.GetMailDataOperation; }
     }
 
     public override ResponseBase CreateInstanceFromString(string str) {

@@ -58,7 +58,7 @@ namespace Dorvimex.Game.Photon.Operations {
         #region - Properties -
         public override byte Code {
             get {
-                return (byte)Dorvimex.Core.Photon.Code.OpGetXData;
+                return (byte)PhotonOperationCode.GetXDataOperation;
             }
         }
         public override string levelConstraintName {

@@ -54,7 +54,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This must equal the code in GetXDataRequest.
-                return (byte)Dorvimex.Core.Photon.Code.OpGetXData;
+                return (byte)PhotonOperationCode.GetXDataOperation;
             }
         }
         #endregion

@@ -44,7 +44,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<GetXSBriefDatasRequest>(this);
+            return Serialize<GetXSBriefDatasRequest>(this);
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Dorvimex.Game.Photon.Operations
         /// </summary>
         public override void Deserialize(string str)
         {
-            GetXSBriefDatasRequest obj = base.Deserialize<GetXSBriefDatasRequest>(str);
+            GetXSBriefDatasRequest obj = Deserialize<GetXSBriefDatasRequest>(str);
 
             if (obj != null)
             {
@@ -99,12 +99,12 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<GetXSBriefDatasResponse>(this);
+            return Serialize<GetXSBriefDatasResponse>(this);
         }
 
         public override void Deserialize(string str)
         {
-            GetXSBriefDatasResponse obj = base.Deserialize<GetXSBriefDatasResponse>(str);
+            GetXSBriefDatasResponse obj = Deserialize<GetXSBriefDatasResponse>(str);
 
             if (obj != null)
             {
@@ -154,12 +154,12 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<GetXSDetailDataResponse>(this);
+            return Serialize<GetXSDetailDataResponse>(this);
         }
 
         public override void Deserialize(string str)
         {
-            GetXSDetailDataResponse obj = base.Deserialize<GetXSDetailDataResponse>(str);
+            GetXSDetailDataResponse obj = Deserialize<GetXSDetailDataResponse>(str);
 
             if (obj != null)
             {

@@ -23,7 +23,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         #region implemented abstract members of RequestBase
 
-        public override byte Code { get { return (byte)OperationCode.GetXSDetailData; } }
+        public override byte Code { get { return (byte)PhotonOperationCode.GetXSDetailDataOperation; } }
 
         public override string levelConstraintName { get { return SubSystemType.NoConstraint.ToString(); } }
 

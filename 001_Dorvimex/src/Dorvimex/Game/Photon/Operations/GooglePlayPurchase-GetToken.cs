@@ -24,7 +24,7 @@ namespace  Dorvimex.Game.Photon.Operations {
 		/// </summary>
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.GooglePlayPurchase_GetToken; }
+			get { return (byte)PhotonOperationCode.GooglePlayPurchaseGetTokenOperation; }
 		}
 
 		public override string levelConstraintName
@@ -74,7 +74,7 @@ namespace  Dorvimex.Game.Photon.Operations {
 		}
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.GooglePlayPurchase_GetToken; }
+			get { return (byte)PhotonOperationCode.GooglePlayPurchaseGetTokenOperation; }
 		}
 		#endregion
 

@@ -25,7 +25,7 @@ namespace Dorvimex.Game.Photon.Operations {
 		/// </summary>
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.GooglePlayPurchase_Verify; }
+			get { return (byte)PhotonOperationCode.GooglePlayPurchaseVerifyOperation; }
 		}
 		public override string levelConstraintName
         {
@@ -75,7 +75,7 @@ namespace Dorvimex.Game.Photon.Operations {
 		}
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.GooglePlayPurchase_Verify; }
+			get { return (byte)PhotonOperationCode.GooglePlayPurchaseVerifyOperation; }
 		}
 		#endregion
 

@@ -1,6 +1,4 @@
-using Cryptography;
 using ExitGames.Client.Photon;
-using ExitGames.Client.Photon.LitJson;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Core.Photon;
 using Dorvimex.Core.Photon.Operations;
@@ -19,7 +17,7 @@ namespace Dorvimex.Game.Photon.Operations
 	{
 		public override byte Code
 		{ 
-			get { return (byte)GameOperationCode.GuildBuildingExpUp;	}
+			get { return (byte)PhotonOperationCode.GuildBuildingExpUpOperation;	}
 		}
 
 		[ProtoMember(10)]

@@ -21,7 +21,7 @@ namespace Dorvimex.Game.Photon.Operations {
 		}
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.IosPurchase_Verify; }
+			get { return (byte)PhotonOperationCode.IosPurchaseVerifyOperation; }
 		}
 		public override string levelConstraintName
         {
@@ -70,7 +70,7 @@ namespace Dorvimex.Game.Photon.Operations {
 		}
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.IosPurchase_Verify; }
+			get { return (byte)PhotonOperationCode.IosPurchaseVerifyOperation; }
 		}
 		#endregion
 

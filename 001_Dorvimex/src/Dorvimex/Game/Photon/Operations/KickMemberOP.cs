@@ -1,5 +1,4 @@
 using ProtoBuf;
-using Dorvimex.OESSchema;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;

@@ -47,7 +47,7 @@ namespace Dorvimex.Game.Photon.Operations {
 		}
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.Login; }
+			get { return (byte)PhotonOperationCode.LogInOperation; }
 		}
 		public override string levelConstraintName
         {

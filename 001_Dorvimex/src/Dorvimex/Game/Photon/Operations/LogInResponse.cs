@@ -29,7 +29,7 @@ namespace Dorvimex.Game.Photon.Operations {
 		}
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.Login; }
+			get { return (byte)PhotonOperationCode.LogInOperation; }
 		}
 		#endregion
 

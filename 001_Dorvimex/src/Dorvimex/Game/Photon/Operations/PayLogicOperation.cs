@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using Dorvimex.Core.Data;
 using Photon;
 using ProtoBuf;
-using Dorvimex.Core.Photon.Operations.Event;
-using Dorvimex.Core.Photon.Operations.Request;
 using Dorvimex.Core.Photon.Operations;
-using Dorvimex.Core.UI;
 using Dorvimex.Core.Utilities;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Entity;
@@ -46,7 +43,7 @@ namespace Dorvimex.Game.Photon.Operations
         
         public override byte Code {
             get {
-                return (byte)CommandOpType.GetMerchantData;
+                return (byte)PhotonOperationCode.GetMerchantDataOperation;
             }
         }
 
@@ -114,7 +111,7 @@ namespace Dorvimex.Game.Photon.Operations
         
         public override byte Code {
             get {
-                return (byte)CommandOpType.GetMerchantData;
+                return (byte)PhotonOperationCode.GetMerchantDataOperation;
             }
         }
 
@@ -164,7 +161,7 @@ namespace Dorvimex.Game.Photon.Operations
         
         public override byte Code {
             get {
-                return (byte)CommandOpType.PayForRefreshMerchant;
+                return (byte)PhotonOperationCode.PayForRefreshMerchantOparation;
             }
         }
 
@@ -227,7 +224,7 @@ namespace Dorvimex.Game.Photon.Operations
         
         public override byte Code {
             get {
-                return (byte)CommandOpType.PayForRefreshMerchant;
+                return (byte)PhotonOperationCode.PayForRefreshMerchantOparation;
             }
         }
 

@@ -19,7 +19,7 @@ namespace Dorvimex.Game.Photon.Operations {
     }
 
     public override byte Code {
-      get { return (byte)GameOPCode.ReadMailData; }
+      get { return (byte)PhotonOperationCode.ReadMailDataOperation; }
     }
 
     /// <summary>

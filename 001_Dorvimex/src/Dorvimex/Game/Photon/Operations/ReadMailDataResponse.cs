@@ -23,7 +23,7 @@ namespace Dorvimex.Game.Photon.Operations {
     }
 
     public override byte Code {
-      get { return (byte)GameOPCode.ReadMailData; }
+      get { return (byte)PhotonOperationCode.ReadMailDataOperation; }
     }
 
     public override ResponseBase CreateInstanceFromString(string str) {

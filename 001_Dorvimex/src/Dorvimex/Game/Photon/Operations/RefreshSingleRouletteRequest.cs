@@ -64,7 +64,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This must equal the code in RefreshSingleRouletteResponse.
-                return (byte)Dorvimex.Core.Photon.Code.OpRefreshSingleRoulette;
+                return (byte)PhotonOperationCode.RefreshSingleRouletteOperation;
             }
         }
 

@@ -1,5 +1,5 @@
 namespace Dorvimex.Game.Photon.Operations {
-    using Dorvimex.Core.Entity;
+    using Dorvimex.Game.Entity;
     using Dorvimex.Core.Photon.Operations;
     using Dorvimex.Game.Entity;
     using Dorvimex.Game.Utilities;
@@ -75,7 +75,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This pairs with the request through OpRefreshSingleRoulette.
-                return (byte)Dorvimex.Core.Photon.Code.OpRefreshSingleRoulette;
+                return (byte)PhotonOperationCode.RefreshSingleRouletteOperation;
             }
         }
         #endregion

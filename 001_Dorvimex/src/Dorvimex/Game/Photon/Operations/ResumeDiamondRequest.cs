@@ -44,7 +44,7 @@ namespace Dorvimex.Game.Photon.Operations {
 		}
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.ResumeDiamond; }
+			get { return (byte)PhotonOperationCode.ResumeDiamondOperation; }
 		}
 		public override string levelConstraintName
         {

@@ -22,7 +22,7 @@ namespace Dorvimex.Game.Photon.Operations {
 		}
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.ResumeDiamond; }
+			get { return (byte)PhotonOperationCode.ResumeDiamondOperation; }
 		}
 		#endregion
 

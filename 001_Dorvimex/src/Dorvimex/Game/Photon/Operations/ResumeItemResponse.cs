@@ -22,7 +22,7 @@ namespace Dorvimex.Game.Photon.Operations {
 		}
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.ResumeItem; }
+			get { return (byte)PhotonOperationCode.ResumeItemOperation; }
 		}
 		#endregion
 

@@ -25,7 +25,7 @@ namespace Dorvimex.Game.Photon.Operations {
 		}
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.Sample; }
+			get { return (byte)PhotonOperationCode.SampleOperation; }
 		}
 		public override string levelConstraintName
         {

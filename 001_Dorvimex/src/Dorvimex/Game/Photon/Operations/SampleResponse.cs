@@ -21,7 +21,7 @@ namespace Dorvimex.Game.Photon.Operations {
 		}
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.Sample; }
+			get { return (byte)PhotonOperationCode.SampleOperation; }
 		}
 		#endregion
 

@@ -59,7 +59,7 @@ namespace Dorvimex.Game.Photon.Operations {
             get {
                 // This must equal the code in SearchPlayerResponse so the reply pairs with this
                 // request.
-                return (byte)Dorvimex.Core.Photon.Code.OpSearchPlayer;
+                return (byte)PhotonOperationCode.SearchPlayerOperation;
             }
         }
         public override string levelConstraintName {

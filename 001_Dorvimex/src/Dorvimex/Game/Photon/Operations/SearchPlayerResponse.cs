@@ -1,5 +1,5 @@
 namespace Dorvimex.Game.Photon.Operations {
-    using Dorvimex.Core.Entity;
+    using Dorvimex.Game.Entity;
     using Dorvimex.Core.Photon.Operations;
     using Dorvimex.Game.Entity;
     using Dorvimex.Game.Utilities;
@@ -79,7 +79,7 @@ namespace Dorvimex.Game.Photon.Operations {
         public override byte Code {
             get {
                 // This shares OpSearchPlayer with the request so the two are matched.
-                return (byte)Dorvimex.Core.Photon.Code.OpSearchPlayer;
+                return (byte)PhotonOperationCode.SearchPlayerOperation;
             }
         }
         #endregion

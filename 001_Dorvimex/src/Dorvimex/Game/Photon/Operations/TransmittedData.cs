@@ -1,4 +1,3 @@
-using Dorvimex.Game.Data;
 using ProtoBuf;
 using Dorvimex.Game.Entity;
 

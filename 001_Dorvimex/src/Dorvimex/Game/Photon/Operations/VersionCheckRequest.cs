@@ -35,7 +35,7 @@ namespace Dorvimex.Game.Photon.Operations {
 		}
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.VersionCheck; }
+			get { return (byte)PhotonOperationCode.VersionCheckOperation; }
 		}
 		public override string levelConstraintName
         {

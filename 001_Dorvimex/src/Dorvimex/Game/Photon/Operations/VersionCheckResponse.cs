@@ -1,5 +1,4 @@
 using System;
-using PureMVC.Patterns;
 using Dorvimex.Core;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Core.Utilities;
@@ -48,7 +47,7 @@ namespace Dorvimex.Game.Photon.Operations {
 
 		public override byte Code
 		{
-			get { return (byte)GameOPCode.VersionCheck; }
+			get { return (byte)PhotonOperationCode.VersionCheckOperation; }
 		}
 		#endregion
 

@@ -54,7 +54,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<XOpAquireAccumPaymentRequest>(this);
+            return Serialize<XOpAquireAccumPaymentRequest>(this);
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace Dorvimex.Game.Photon.Operations
         /// </summary>
         public override void Deserialize(string str)
         {
-            XOpAquireAccumPaymentRequest obj = base.Deserialize<XOpAquireAccumPaymentRequest>(str);
+            XOpAquireAccumPaymentRequest obj = Deserialize<XOpAquireAccumPaymentRequest>(str);
 
             if (obj != null)
             {
@@ -121,12 +121,12 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<XOpAquireAccumPaymentResponse>(this);
+            return Serialize<XOpAquireAccumPaymentResponse>(this);
         }
 
         public override void Deserialize(string str)
         {
-            XOpAquireAccumPaymentResponse obj = base.Deserialize<XOpAquireAccumPaymentResponse>(str);
+            XOpAquireAccumPaymentResponse obj = Deserialize<XOpAquireAccumPaymentResponse>(str);
 
             if (obj != null)
             {

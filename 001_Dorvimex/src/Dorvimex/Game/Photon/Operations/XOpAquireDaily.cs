@@ -51,7 +51,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<XOpAquireDailyRequest>(this);
+            return Serialize<XOpAquireDailyRequest>(this);
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace Dorvimex.Game.Photon.Operations
         /// </summary>
         public override void Deserialize(string str)
         {
-            XOpAquireDailyRequest obj = base.Deserialize<XOpAquireDailyRequest>(str);
+            XOpAquireDailyRequest obj = Deserialize<XOpAquireDailyRequest>(str);
 
             if (obj != null)
             {
@@ -105,12 +105,12 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<XOpAquireDailyResponse>(this);
+            return Serialize<XOpAquireDailyResponse>(this);
         }
 
         public override void Deserialize(string str)
         {
-            XOpAquireDailyResponse obj = base.Deserialize<XOpAquireDailyResponse>(str);
+            XOpAquireDailyResponse obj = Deserialize<XOpAquireDailyResponse>(str);
 
             if (obj != null)
             {

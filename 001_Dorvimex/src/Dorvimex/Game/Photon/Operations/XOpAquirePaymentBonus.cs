@@ -45,7 +45,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-			return base.Serialize<XOpAquirePaymentBonusRequest>(this);
+			return Serialize<XOpAquirePaymentBonusRequest>(this);
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace Dorvimex.Game.Photon.Operations
         /// </summary>
         public override void Deserialize(string str)
         {
-			XOpAquirePaymentBonusRequest obj = base.Deserialize<XOpAquirePaymentBonusRequest>(str);
+			XOpAquirePaymentBonusRequest obj = Deserialize<XOpAquirePaymentBonusRequest>(str);
 
             if (obj != null)
             {
@@ -99,12 +99,12 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-			return base.Serialize<XOpAquirePaymentBonusResponse>(this);
+			return Serialize<XOpAquirePaymentBonusResponse>(this);
         }
 
         public override void Deserialize(string str)
         {
-			XOpAquirePaymentBonusResponse obj = base.Deserialize<XOpAquirePaymentBonusResponse>(str);
+			XOpAquirePaymentBonusResponse obj = Deserialize<XOpAquirePaymentBonusResponse>(str);
 
             if (obj != null)
             {

@@ -22,7 +22,7 @@ namespace Dorvimex.Game.Photon.Operations {
 
 		#region implemented abstract members of RequestBase
 
-		public override byte Code { get { return (byte)OperationCode.BuyGift; } }
+		public override byte Code { get { return (byte)PhotonOperationCode.XOpBuyGiftOperation; } }
 
 		public override string levelConstraintName { get { return SubSystemType.NoConstraint.ToString(); } }
 

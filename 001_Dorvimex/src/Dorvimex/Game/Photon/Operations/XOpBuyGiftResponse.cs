@@ -62,12 +62,12 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<XOpBuyGiftResponse>(this);
+            return Serialize<XOpBuyGiftResponse>(this);
         }
 
         public override void Deserialize(string str)
         {
-            XOpBuyGiftResponse obj = base.Deserialize<XOpBuyGiftResponse>(str);
+            XOpBuyGiftResponse obj = Deserialize<XOpBuyGiftResponse>(str);
 
             if (obj != null)
             {

@@ -52,12 +52,12 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<XOpCheckGiftRequest>(this);
+            return Serialize<XOpCheckGiftRequest>(this);
         }
 
         public override void Deserialize(string str)
         {
-            XOpCheckGiftRequest obj = base.Deserialize<XOpCheckGiftRequest>(str);
+            XOpCheckGiftRequest obj = Deserialize<XOpCheckGiftRequest>(str);
 
             if (obj != null)
             {
@@ -114,7 +114,7 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<XOpCheckGiftResponse>(this);
+            return Serialize<XOpCheckGiftResponse>(this);
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace Dorvimex.Game.Photon.Operations
         /// </summary>
         public override void Deserialize(string str)
         {
-            XOpCheckGiftResponse obj = base.Deserialize<XOpCheckGiftResponse>(str);
+            XOpCheckGiftResponse obj = Deserialize<XOpCheckGiftResponse>(str);
 
             if (obj != null)
             {

@@ -47,12 +47,12 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<XOpGetLeaderBoardRequest>(this);
+            return Serialize<XOpGetLeaderBoardRequest>(this);
         }
 
         public override void Deserialize(string str)
         {
-            XOpGetLeaderBoardRequest obj = base.Deserialize<XOpGetLeaderBoardRequest>(str);
+            XOpGetLeaderBoardRequest obj = Deserialize<XOpGetLeaderBoardRequest>(str);
 
             if (obj != null)
             {
@@ -112,12 +112,12 @@ namespace Dorvimex.Game.Photon.Operations
 
         public override string Serialize()
         {
-            return base.Serialize<XOpGetLeaderBoardResponse>(this);
+            return Serialize<XOpGetLeaderBoardResponse>(this);
         }
 
         public override void Deserialize(string str)
         {
-            XOpGetLeaderBoardResponse obj = base.Deserialize<XOpGetLeaderBoardResponse>(str);
+            XOpGetLeaderBoardResponse obj = Deserialize<XOpGetLeaderBoardResponse>(str);
 
             if (obj != null)
             {

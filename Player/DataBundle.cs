@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using Dorvimex.Core.Data;
+using Dorvimex.Core.Libraries.CSV;
+using Dorvimex.SevenSouls.Utilities.Localization;
+
+namespace Player
+{
+    /// <summary>
+    /// Builds the table bundle (CSVData.unity3d) that the patcher downloads from the data server, as
+    /// the editor's bundle build did: each table's CSV (named after its row class) becomes the binary
+    /// that its manager reads, by the game's own CSVConverter, and localization.csv becomes one
+    /// localization_{language} binary per language column, by its LocalizationConverter. The bundle
+    /// is in the Unity stand-in's format: a zip whose entry names are the asset paths. The server rows
+    /// (ServerDataExcelEntity.bytes) also go beside the bundle, where the older patcher
+    /// (DorvimexAssetBundlePatcher) reads them.
+    /// </summary>
+    public static class DataBundle
+    {
+        public const string BundleName = "CSVData.unity3d";
+        public const string AssetFolder = "Assets/GameData/CSVData/";
+        public const string LocalizationFile = "localization.csv";
+
+        public static void Build(string csvFolder, string bundlePath)
+        {
+            string work = Path.Combine(Path.GetTempPath(), "csvdata-" + Guid.NewGuid().ToString("N"));
+            string assets = Path.Combine(work, AssetFolder);
+            Directory.CreateDirectory(assets);
+            try
+            {
+                CSVManager.Instance.FolderPrefix = Path.GetFullPath(csvFolder);
+                foreach (string file in Directory.GetFiles(csvFolder, "*.csv"))
+                {
+                    string name = Path.GetFileName(file);
+                    if (name == LocalizationFile)
+                        continue;
+                    Type rowType = FindRowType(Path.GetFileNameWithoutExtension(name));
+                    if (rowType == null)
+                    {
+                        Console.WriteLine("[Player] no table class for " + name);
+                        continue;
+                    }
+                    CSVConverter.CSVToBinary(rowType, name, Path.Combine(assets, rowType.Name + ".bytes"));
+                }
+
+                if (File.Exists(Path.Combine(csvFolder, LocalizationFile)))
+                {
+                    LocalizationConverter.CSVFiles = new List<string> { LocalizationFile };
+                    LocalizationConverter.CSVToBinary(Path.Combine(assets, "localization_{0}.bytes"), null);
+                }
+
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(bundlePath)));
+                File.Delete(bundlePath);
+                ZipFile.CreateFromDirectory(work, bundlePath);
+                string serverRows = Path.Combine(assets, "ServerDataExcelEntity.bytes");
+                if (File.Exists(serverRows))
+                    File.Copy(serverRows, Path.Combine(Path.GetDirectoryName(Path.GetFullPath(bundlePath)), "ServerDataExcelEntity.bytes"), true);
+            }
+            finally
+            {
+                Directory.Delete(work, true);
+            }
+        }
+
+        /// <summary>The game's table row class of that name (a DataWithID of int or string keys).</summary>
+        static Type FindRowType(string name)
+        {
+            foreach (Type type in typeof(DataWithID<int>).Assembly.GetTypes())
+            {
+                if (type.Name == name && !type.IsAbstract
+                    && (type.IsSubclassOf(typeof(DataWithID<int>)) || type.IsSubclassOf(typeof(DataWithID<string>))))
+                    return type;
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Concurrent;
+using Stopwatch = System.Diagnostics.Stopwatch;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using DataServer;
+using Dorvimex.Game.Utilities;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Player
+{
+    /// <summary>
+    /// The start. Plays Unity's part and no more: sets the folders the game reads, starts the data
+    /// server stand-in and points Config's data-server address at it, registers the scenes, loads
+    /// StartingSceneNew and runs frames. Each line typed on standard input is a tap:
+    ///   ObjectName          a tap on the active object of that name (its Button's onClick ...);
+    ///   Component.handler   a call of that public handler (no arguments) on the active component,
+    ///                       as the scene's button would make it;
+    ///   quit                ends the program (so does the end of the input).
+    /// Settings (environment): DATASERVER_PORT (the data server's port, 8181 when unset),
+    /// PLAYER_PERSISTENT_PATH (the game's saved files; the stand-in's folder when unset).
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            using (DataFolderServer server = Setup(AppContext.BaseDirectory))
+            {
+                Host.LoadScene(SceneName.StartingSceneNew.ToString());
+                Run();
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Everything before the first scene (a test calls it too): the folders, the data server
+        /// stand-in on its port serving baseDir/www with Config pointed at it, the table bundle
+        /// built into it, the scenes and prefabs registered. Disposing the result stops the server.
+        /// </summary>
+        public static DataFolderServer Setup(string baseDir)
+        {
+            Host.ResourcesRoot = Path.Combine(baseDir, "Resources");
+            string persistent = Environment.GetEnvironmentVariable("PLAYER_PERSISTENT_PATH");
+            if (!string.IsNullOrEmpty(persistent))
+            {
+                Directory.CreateDirectory(persistent);
+                Host.PersistentDataPath = persistent;
+            }
+
+            DataFolderServer server = new DataFolderServer(Path.Combine(baseDir, "www"), DataServer.Program.PortSetting());
+            server.Start();
+            Config.DataServerAddressFormat = server.BaseAddress + "Version_{0}/{1}/";
+
+            // The table bundle goes where the patcher asks for it: the data server's folder for this
+            // game version and platform.
+            string bundleFolder = Path.Combine(baseDir, "www", new Uri(Config.DataServerAddress).AbsolutePath.Trim('/'));
+            DataBundle.Build(Path.Combine(Host.ResourcesRoot, "CSVData"), Path.Combine(bundleFolder, DataBundle.BundleName));
+
+            Scenes.Register();
+            return server;
+        }
+
+        /// <summary>Runs frames in real time; taps read from standard input apply between frames.</summary>
+        static void Run()
+        {
+            BlockingCollection<string> lines = new BlockingCollection<string>();
+            Thread reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                    lines.Add(line.Trim());
+                lines.CompleteAdding();
+            }) { IsBackground = true };
+            reader.Start();
+
+            Stopwatch clock = Stopwatch.StartNew();
+            long frames = 0;
+            while (true)
+            {
+                string line;
+                while (lines.TryTake(out line))
+                {
+                    if (line == "quit")
+                        return;
+                    if (line.Length > 0)
+                        Tap(line);
+                }
+                if (lines.IsCompleted)
+                    return;
+
+                Host.RunFrame();
+                frames++;
+                long wait = (long)(frames * Host.FrameStep * 1000) - clock.ElapsedMilliseconds;
+                if (wait > 0)
+                    Thread.Sleep((int)wait);
+            }
+        }
+
+        /// <summary>One tap: "ObjectName", or "Component.handler" for a public handler without arguments.</summary>
+        public static void Tap(string line)
+        {
+            int dot = line.LastIndexOf('.');
+            if (dot > 0)
+            {
+                string typeName = line.Substring(0, dot);
+                string handler = line.Substring(dot + 1);
+                foreach (MonoBehaviour behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+                {
+                    Type type = behaviour.GetType();
+                    if (type.Name != typeName && type.FullName != typeName)
+                        continue;
+                    MethodInfo method = type.GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+                    if (method == null)
+                        break;
+                    Console.WriteLine("[Player] " + line);
+                    try
+                    {
+                        method.Invoke(behaviour, null);
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        // As Unity does for an event handler: the exception is logged, the game goes on.
+                        Debug.LogException(e.InnerException);
+                    }
+                    return;
+                }
+                Console.WriteLine("[Player] no active " + typeName + " with a public " + handler + "()");
+                return;
+            }
+
+            GameObject target = GameObject.Find(line);
+            if (target == null)
+            {
+                Console.WriteLine("[Player] no active object named " + line);
+                return;
+            }
+            Console.WriteLine("[Player] tap " + line);
+            Host.Click(target);
+        }
+    }
+}

@@ -1,0 +1,137 @@
+using System;
+using Dorvimex.Game.Utilities;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Player
+{
+    /// <summary>
+    /// What each scene of the game holds at its root, and the prefabs that the game loads from
+    /// Resources by path, registered with the Unity stand-in. No scene file exists: each scene is its
+    /// root objects with their controller components; the stand-in fills the controllers' other
+    /// serialized fields with blank objects.
+    /// </summary>
+    public static class Scenes
+    {
+        /// <summary>
+        /// The scenes that the start does not reach, with the controller that each one holds; added
+        /// by name, so that a controller left out of the build leaves its scene empty.
+        /// </summary>
+        static readonly string[,] OtherScenes =
+        {
+            { "Real_NormalFight", "BattleContorller" },
+            { "Temp_FakeData", "IngameFakeDataPrepare" },
+            { "FakeInGame", "UI_FakeInGameController" },
+            { "Temp_FakePVP", "PVPFakeDataPrepare" },
+            { "TutorialStartingScene", "TutorialStartingSceneController" },
+            { "Temp_FakeFarQuest", "FarQuestFakeDataPreparer" },
+            { "Temp_FakeSummitPVP", "SummitPVPDataPrepare" },
+            { "SkillTest", "SkillTestController" },
+            { "CoopDisconnect", "CoopDisconnectManager" },
+            { "TimeOutDisconnect", "TimeoutReconnect_Manager" },
+        };
+
+        public static void Register()
+        {
+            RegisterPrefabs();
+
+            // The start: the patcher, and the start screen's manager with its panels and pop-ups.
+            Host.RegisterScene(SceneName.StartingSceneNew.ToString(), () =>
+            {
+                MainCamera();
+                new GameObject("AssetBundlePatcher").AddComponent<DorvimexAssetBundlePatcher_New>();
+                GameObject ui = new GameObject("SUI_Manager");
+                SUI_Manager_New manager = ui.AddComponent<SUI_Manager_New>();
+                manager.nextScene = SceneName.GameHall;
+                PopUp(Child(ui, "UI_RealConfirmOnlyPopUp"), typeof(UI_RealConfirmOnlyPopUp));
+                PopUp(Child(ui, "UI_AccountFreezePopUp"), typeof(UI_AccountFreezePopUp));
+            });
+
+            Host.RegisterScene(SceneName.SceneLoading.ToString(), () =>
+            {
+                MainCamera();
+                new GameObject("SceneLoadingSystem").AddComponent<SceneLoadingSystem>();
+            });
+
+            // The hall: its manager; the panels and pop-ups come from Resources as they are asked for.
+            Host.RegisterScene(SceneName.GameHall.ToString(), () =>
+            {
+                MainCamera();
+                new GameObject("UI_MainUIManager").AddComponent<UI_MainUIManager>();
+            });
+
+            for (int i = 0; i < OtherScenes.GetLength(0); i++)
+            {
+                string controller = OtherScenes[i, 1];
+                Host.RegisterScene(OtherScenes[i, 0], () =>
+                {
+                    MainCamera();
+                    Type type = typeof(SUI_Manager_New).Assembly.GetType(controller);
+                    GameObject root = new GameObject(controller);
+                    if (type != null)
+                        root.AddComponent(type);
+                    else
+                        Debug.LogWarning("[Player] " + controller + " is not in the build");
+                });
+            }
+        }
+
+        /// <summary>
+        /// Prefab/DontDestroy (the objects kept for the whole game, made by DontDestroy.createIfNotExist)
+        /// and every panel (Panel/{type}) and pop-up (Popup/{type}) that UI_MainUIManager.tryGetInstance
+        /// loads.
+        /// </summary>
+        static void RegisterPrefabs()
+        {
+            Host.RegisterPrefab("Prefab/DontDestroy", g =>
+            {
+                // The stand-in gives the canvas field its own child; the prefab's canvas also adjusts itself.
+                DontDestroy dontDestroy = g.AddComponent<DontDestroy>();
+                dontDestroy.CanvasInDontDestory.gameObject.AddComponent<CanvasAutoAdjust>();
+                g.AddComponent<DataManager>();
+                g.AddComponent<CoroutineRunner>();
+                g.AddComponent<UI_PrefabLoader>();
+                g.AddComponent<TextAlertSystem>();
+                g.AddComponent<FacebookManager>();
+                g.AddComponent<UI_LoadingPageSystem>();
+                g.AddComponent<CoopPhotonManager>();
+                g.AddComponent<AudioManager>();
+                Child(g, "UI_LoadingPage").AddComponent<UI_LoadingPage>();
+            });
+
+            foreach (Type type in typeof(MultiUIPanelBase).Assembly.GetTypes())
+            {
+                if (type.IsAbstract || !type.IsSubclassOf(typeof(MultiUIPanelBase)))
+                    continue;
+                bool popUp = type.BaseType == typeof(MultiUIPopUpPanel)
+                    || type == typeof(UI_DailyAndAchievementPopUp) || type == typeof(UI_ChatSystemPopUp);
+                Type panelType = type;
+                if (popUp)
+                    Host.RegisterPrefab("Popup/" + type.ToString(), g => PopUp(g, panelType));
+                else
+                    Host.RegisterPrefab("Panel/" + type.ToString(), g => g.AddComponent(panelType));
+            }
+        }
+
+        static void MainCamera()
+        {
+            GameObject camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+        }
+
+        /// <summary>A pop-up is a canvas of its own (its sorting order sets it above the others).</summary>
+        static void PopUp(GameObject g, Type popUpType)
+        {
+            g.AddComponent<Canvas>();
+            g.AddComponent(popUpType);
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+    }
+}

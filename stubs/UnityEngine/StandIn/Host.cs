@@ -1,0 +1,108 @@
+// The host's handle on the Unity stand-in (no Unity counterpart): what the player program and the
+// tests call to play Unity's part.
+//   Host.RegisterScene(name, build)  what a scene holds: build creates its root objects (the order
+//                                    of registration gives the build indexes);
+//   Host.LoadScene(name)             loads a registered scene at once;
+//   Host.RunFrame() / RunFrames(n)   one frame (or n): Time advances by FrameStep, then Start,
+//                                    FixedUpdate, Update, Invoke, coroutines, LateUpdate,
+//                                    end-of-frame coroutines and deferred Destroy run;
+//   Host.Reset()                     forgets every object, scene, prefab, time and input state;
+//   Host.ResourcesRoot, PersistentDataPath, StreamingAssetsPath: the folders the game reads;
+//   Host.RegisterPrefab(path, build) a prefab for Resources.Load and asset bundles;
+//   Host.Click(target), PressKey/ReleaseKey, Touch: taps and keys.
+using System;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine.StandIn
+{
+	public static class Host
+	{
+		/// <summary>Seconds of game time per frame (30 frames a second by default).</summary>
+		public static float FrameStep { get; set; } = 1f / 30f;
+
+		public static string ResourcesRoot { get { return Resources.RootPath; } set { Resources.RootPath = value; } }
+		public static string PersistentDataPath { get { return Application.persistentDataPath; } set { Application.persistentDataPath = value; } }
+		public static string StreamingAssetsPath { get { return Application.streamingAssetsPath; } set { Application.streamingAssetsPath = value; } }
+		public static RuntimePlatform Platform { get { return Application.platform; } set { Application.platform = value; } }
+		public static string Version { get { return Application.version; } set { Application.version = value; } }
+		public static NetworkReachability InternetReachability { get { return Application.internetReachability; } set { Application.internetReachability = value; } }
+		public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
+
+		public static void RegisterScene(string name, Action build) { SceneManager.Register(name, build); }
+
+		/// <summary>Loads the scene at once: the old scene's objects go, the build action runs.</summary>
+		public static void LoadScene(string name)
+		{
+			SceneManager.LoadScene(name);
+			SceneManager.RunPendingLoad();
+		}
+
+		public static void RunFrame() { Engine.RunFrame(FrameStep); }
+		public static void RunFrames(int n) { for (int i = 0; i < n; i++) RunFrame(); }
+
+		/// <summary>Runs frames until the condition holds or maxFrames ran; true if it held.</summary>
+		public static bool RunUntil(Func<bool> condition, int maxFrames)
+		{
+			for (int i = 0; i < maxFrames; i++)
+			{
+				if (condition()) return true;
+				RunFrame();
+			}
+			return condition();
+		}
+
+		/// <summary>Creates a prefab (an object outside the scene: no life cycle runs on it, Find does not see
+		/// it) that Resources.Load and asset bundles hand out under that path or its last name.</summary>
+		public static GameObject RegisterPrefab(string path, Action<GameObject> build)
+		{
+			Engine.creatingAssets++;
+			try
+			{
+				GameObject g = new GameObject(System.IO.Path.GetFileNameWithoutExtension(path));
+				if (build != null) build(g);
+				AssetFactory.prefabs[path] = g;
+				return g;
+			}
+			finally { Engine.creatingAssets--; }
+		}
+
+		/// <summary>A tap on that object: pointer down, up and click reach its handlers (a Button's
+		/// onClick among them), as the event system sends them.</summary>
+		public static void Click(GameObject target)
+		{
+			PointerEventData data = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerPress = target, clickCount = 1 };
+			ExecuteEvents.Execute<IPointerDownHandler>(target, data, ExecuteEvents.pointerDownHandler);
+			ExecuteEvents.Execute<IPointerUpHandler>(target, data, ExecuteEvents.pointerUpHandler);
+			ExecuteEvents.Execute<IPointerClickHandler>(target, data, ExecuteEvents.pointerClickHandler);
+		}
+		public static void Click(Component target) { Click(target.gameObject); }
+
+		public static void PressKey(KeyCode key) { Input.Press(key); }
+		public static void ReleaseKey(KeyCode key) { Input.Release(key); }
+		public static void SetMousePosition(Vector2 position) { Input.mousePosition = position; }
+		public static void SetAxis(string name, float value) { Input.SetAxis(name, value); }
+
+		/// <summary>One finger touching at a point with that phase, for the next frame.</summary>
+		public static void Touch(Vector2 position, TouchPhase phase)
+		{
+			Input.mousePosition = position;
+			Input.SetTouches(new[] { new UnityEngine.Touch { position = position, phase = phase, tapCount = 1 } });
+			if (phase == TouchPhase.Began) Input.Press(KeyCode.Mouse0);
+			if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled) Input.Release(KeyCode.Mouse0);
+		}
+
+		/// <summary>Forgets everything between tests: objects (destroyed with their OnDestroy),
+		/// scenes, prefabs, coroutines, time, input and the cached PlayerPrefs (the file stays).</summary>
+		public static void Reset()
+		{
+			Engine.Reset();
+			SceneManager.Reset();
+			AssetFactory.prefabs.Clear();
+			Time.Reset();
+			Input.Reset();
+			PlayerPrefs.Reload();
+			SystemInfo.Reset();
+		}
+	}
+}
