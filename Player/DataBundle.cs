@@ -64,6 +64,37 @@ namespace Player
             }
         }
 
+        /// <summary>
+        /// A copy of the table folder (in a new temporary folder, which the caller deletes) whose
+        /// server rows (ServerDataExcelEntity.csv: serverAddress, TcpPort, UdpPort) all point at
+        /// that "host:port": the address of the game server stand-in.
+        /// </summary>
+        public static string PointServerRows(string csvFolder, string address)
+        {
+            string copy = Path.Combine(Path.GetTempPath(), "csv-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(copy);
+            foreach (string file in Directory.GetFiles(csvFolder))
+                File.Copy(file, Path.Combine(copy, Path.GetFileName(file)));
+
+            string rowsFile = Path.Combine(copy, "ServerDataExcelEntity.csv");
+            string[] lines = File.ReadAllLines(rowsFile);
+            List<string> columns = new List<string>(lines[0].Split(','));
+            string[] hostAndPort = address.Split(':');
+            // The first line names the columns, the second describes them; the rows follow.
+            for (int i = 2; i < lines.Length; i++)
+            {
+                if (lines[i].Length == 0)
+                    continue;
+                string[] cells = lines[i].Split(',');
+                cells[columns.IndexOf("serverAddress")] = hostAndPort[0];
+                cells[columns.IndexOf("TcpPort")] = hostAndPort[1];
+                cells[columns.IndexOf("UdpPort")] = hostAndPort[1];
+                lines[i] = string.Join(",", cells);
+            }
+            File.WriteAllLines(rowsFile, lines);
+            return copy;
+        }
+
         /// <summary>The game's table row class of that name (a DataWithID of int or string keys).</summary>
         static Type FindRowType(string name)
         {

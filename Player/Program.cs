@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using DataServer;
+using GameServer;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -13,20 +15,23 @@ namespace Player
 {
     /// <summary>
     /// The start. Plays Unity's part and no more: sets the folders the game reads, starts the data
-    /// server stand-in and points Config's data-server address at it, registers the scenes, loads
-    /// StartingSceneNew and runs frames. Each line typed on standard input is a tap:
+    /// server and game server stand-ins and points Config's data-server address and the server rows
+    /// at them, registers the scenes, loads StartingSceneNew and runs frames, printing each scene
+    /// loaded and each panel shown. Each line typed on standard input is a tap:
     ///   ObjectName          a tap on the active object of that name (its Button's onClick ...);
     ///   Component.handler   a call of that public handler (no arguments) on the active component,
     ///                       as the scene's button would make it;
     ///   quit                ends the program (so does the end of the input).
+    /// On the start screen: OfflineButton takes the offline path, OnlineButton the online one.
     /// Settings (environment): DATASERVER_PORT (the data server's port, 8181 when unset),
+    /// GAMESERVER_PORT (the game server's port, 5055 when unset: the server rows point at it),
     /// PLAYER_PERSISTENT_PATH (the game's saved files; the stand-in's folder when unset).
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
-            using (DataFolderServer server = Setup(AppContext.BaseDirectory))
+            using (IDisposable servers = Setup(AppContext.BaseDirectory))
             {
                 Host.LoadScene(SceneName.StartingSceneNew.ToString());
                 Run();
@@ -36,10 +41,12 @@ namespace Player
 
         /// <summary>
         /// Everything before the first scene (a test calls it too): the folders, the data server
-        /// stand-in on its port serving baseDir/www with Config pointed at it, the table bundle
-        /// built into it, the scenes and prefabs registered. Disposing the result stops the server.
+        /// stand-in on its port serving baseDir/www with Config pointed at it, the game server
+        /// stand-in on its port, the table bundle built into the data server's folder with the
+        /// server rows pointed at the game server, the scenes and prefabs registered. Disposing the
+        /// result stops both servers.
         /// </summary>
-        public static DataFolderServer Setup(string baseDir)
+        public static IDisposable Setup(string baseDir)
         {
             Host.ResourcesRoot = Path.Combine(baseDir, "Resources");
             string persistent = Environment.GetEnvironmentVariable("PLAYER_PERSISTENT_PATH");
@@ -51,15 +58,38 @@ namespace Player
 
             DataFolderServer server = new DataFolderServer(Path.Combine(baseDir, "www"), DataServer.Program.PortSetting());
             server.Start();
+            LoopbackGameServer gameServer = new LoopbackGameServer(GameServer.Program.PortSetting());
+            gameServer.Start();
             Config.DataServerAddressFormat = server.BaseAddress + "Version_{0}/{1}/";
 
             // The table bundle goes where the patcher asks for it: the data server's folder for this
             // game version and platform.
             string bundleFolder = Path.Combine(baseDir, "www", new Uri(Config.DataServerAddress).AbsolutePath.Trim('/'));
-            DataBundle.Build(Path.Combine(Host.ResourcesRoot, "CSVData"), Path.Combine(bundleFolder, DataBundle.BundleName));
+            string csvFolder = DataBundle.PointServerRows(Path.Combine(Host.ResourcesRoot, "CSVData"), gameServer.Address);
+            DataBundle.Build(csvFolder, Path.Combine(bundleFolder, DataBundle.BundleName));
+            Directory.Delete(csvFolder, true);
 
             Scenes.Register();
-            return server;
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[Player] scene " + scene.name);
+            return new Servers(server, gameServer);
+        }
+
+        sealed class Servers : IDisposable
+        {
+            readonly DataFolderServer dataServer;
+            readonly LoopbackGameServer gameServer;
+
+            public Servers(DataFolderServer dataServer, LoopbackGameServer gameServer)
+            {
+                this.dataServer = dataServer;
+                this.gameServer = gameServer;
+            }
+
+            public void Dispose()
+            {
+                gameServer.Dispose();
+                dataServer.Dispose();
+            }
         }
 
         /// <summary>Runs frames in real time; taps read from standard input apply between frames.</summary>
@@ -91,10 +121,42 @@ namespace Player
                     return;
 
                 Host.RunFrame();
+                PrintPanels();
                 frames++;
                 long wait = (long)(frames * Host.FrameStep * 1000) - clock.ElapsedMilliseconds;
                 if (wait > 0)
                     Thread.Sleep((int)wait);
+            }
+        }
+
+        /// <summary>
+        /// Runs frames in real time (a test calls it) until the condition holds or that many seconds
+        /// have passed; true if it held. Downloads and the servers answer on other threads meanwhile.
+        /// </summary>
+        public static bool RunUntil(Func<bool> condition, double seconds)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > seconds)
+                    return false;
+                Host.RunFrame();
+                PrintPanels();
+                Thread.Sleep(1);
+            }
+            return true;
+        }
+
+        static readonly HashSet<MultiUIPanelBase> shownPanels = new HashSet<MultiUIPanelBase>();
+
+        /// <summary>Prints each panel or pop-up that has been shown since the last call.</summary>
+        public static void PrintPanels()
+        {
+            shownPanels.RemoveWhere(panel => panel == null || !panel.m_isShow);
+            foreach (MultiUIPanelBase panel in UnityEngine.Object.FindObjectsOfType<MultiUIPanelBase>())
+            {
+                if (panel.m_isShow && shownPanels.Add(panel))
+                    Console.WriteLine("[Player] panel " + panel.GetType().Name);
             }
         }
 

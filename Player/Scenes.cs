@@ -2,6 +2,7 @@ using System;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 namespace Player
 {
@@ -35,16 +36,26 @@ namespace Player
         {
             RegisterPrefabs();
 
-            // The start: the patcher, and the start screen's manager with its panels and pop-ups.
+            // The start: StartingSceneController, the start screen whose mode selection holds both the
+            // offline and the online button, with its panels as children (it hides and shows its
+            // children, and the scene wires each panel to it); both patchers, as the controller reads
+            // both; the pop-up it shows errors in.
             Host.RegisterScene(SceneName.StartingSceneNew.ToString(), () =>
             {
                 MainCamera();
-                new GameObject("AssetBundlePatcher").AddComponent<DorvimexAssetBundlePatcher_New>();
-                GameObject ui = new GameObject("SUI_Manager");
-                SUI_Manager_New manager = ui.AddComponent<SUI_Manager_New>();
-                manager.nextScene = SceneName.GameHall;
-                PopUp(Child(ui, "UI_RealConfirmOnlyPopUp"), typeof(UI_RealConfirmOnlyPopUp));
-                PopUp(Child(ui, "UI_AccountFreezePopUp"), typeof(UI_AccountFreezePopUp));
+                GameObject patcher = new GameObject("AssetBundlePatcher");
+                patcher.AddComponent<DorvimexAssetBundlePatcher>();
+                patcher.AddComponent<DorvimexAssetBundlePatcher_New>();
+                PopUp(new GameObject("UI_RealConfirmOnlyPopUp"), typeof(UI_RealConfirmOnlyPopUp));
+
+                GameObject ui = new GameObject("StartingSceneController");
+                StartingSceneController controller = ui.AddComponent<StartingSceneController>();
+                controller.nextScene = SceneName.GameHall.ToString();
+                SUI_ModeSelectionPanel modeSelection = Child(ui, "SUI_ModeSelectionPanel").AddComponent<SUI_ModeSelectionPanel>();
+                modeSelection.shouldCloseButtons.Add(NewButton(modeSelection.gameObject, "OfflineButton", modeSelection.onOffLineModeClick));
+                modeSelection.shouldCloseButtons.Add(NewButton(modeSelection.gameObject, "OnlineButton", modeSelection.onOnlineModeClick));
+                controller.registerPanel(modeSelection);
+                controller.registerPanel(Child(ui, "SUI_ServerSelectionPanel").AddComponent<SUI_ServerSelectionPanel>());
             });
 
             Host.RegisterScene(SceneName.SceneLoading.ToString(), () =>
@@ -66,7 +77,7 @@ namespace Player
                 Host.RegisterScene(OtherScenes[i, 0], () =>
                 {
                     MainCamera();
-                    Type type = typeof(SUI_Manager_New).Assembly.GetType(controller);
+                    Type type = typeof(StartingSceneController).Assembly.GetType(controller);
                     GameObject root = new GameObject(controller);
                     if (type != null)
                         root.AddComponent(type);
@@ -125,6 +136,14 @@ namespace Player
         {
             g.AddComponent<Canvas>();
             g.AddComponent(popUpType);
+        }
+
+        /// <summary>A button child whose onClick calls the handler, as the scene's button does.</summary>
+        static Button NewButton(GameObject parent, string name, UnityEngine.Events.UnityAction handler)
+        {
+            Button button = Child(parent, name).AddComponent<Button>();
+            button.onClick.AddListener(handler);
+            return button;
         }
 
         static GameObject Child(GameObject parent, string name)

@@ -41,6 +41,6 @@ public class AcceptGiftCodeClientRequest : ClientRequestBaseClass<Dorvimex.Game.
 	/// Ignores its argument and only reloads all player data.
 	/// </summary>
 	public void afterResponse(Dorvimex.Game.Photon.Operations.DonePaymentResponse response){
-		UIHandleError.ReloadAllData();
+		C2S_ErrorHandleing.ReloadAllData();
 	}
 }

@@ -24,6 +24,9 @@ public class BattleContorller : MonoBehaviour
 	    GuildDungeon,
 	    SummitPVP,
 	    CoopFight,
+	    NestCoopFight,
+	    AleaCoopFight,
+	    YggdrasilTest,
 	}
 	
 	public enum BeginState

@@ -109,7 +109,7 @@ public class BattleStarManager
         // catch turns that into an unearned goal.
         try
         {
-            if (starData.ruleType == CampaignStarRuleType.None)
+            if (starData.ruleType == CampaignStarRuleType.AlwaysFalse)
             {
                 return false;
             }
@@ -225,7 +225,7 @@ public class BattleStarManager
         {
             if (starData.ruleType == CampaignStarRuleType.BattleWin ||
                 starData.ruleType == CampaignStarRuleType.AllAlive ||
-                starData.ruleType == CampaignStarRuleType.None)
+                starData.ruleType == CampaignStarRuleType.AlwaysFalse)
             {
                 return localize;
             }

@@ -9,4 +9,5 @@ public enum BattleTutorialGemType
     SelectFalse_Ultimate_ForUlt,
     SelectFalse_Normal,
     SelectFalse_Ultimate,
+    None,
 }

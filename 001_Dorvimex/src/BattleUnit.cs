@@ -289,7 +289,7 @@ public class BattleUnit
     {
         // && binds tighter than ||. Non-buffs always pass, positive buffs need isAbleToApplyBuff,
         // and negative buffs need isAbleToApplyDebuff.
-        if (buff.buffCategory == BuffCategory.NotABuff || buff.buffCategory.isPositive() && isAbleToApplyBuff || buff.buffCategory.isNegative() && isAbleToApplyDebuff)
+        if (buff.buffCategory == BuffCategory.Neutral || buff.buffCategory.isPositive() && isAbleToApplyBuff || buff.buffCategory.isNegative() && isAbleToApplyDebuff)
         {
 
             // Buffs are keyed by buffName, so a unit holds at most one buff of each name.

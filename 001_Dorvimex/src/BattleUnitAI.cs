@@ -190,7 +190,7 @@ public class BattleUnitAI : BattleUnitController
 			|| BattleContorller.Instance.m_gameMode == BattleContorller.GameMode.AleaCoopFight &&
 			GetComponent<PhotonView>().isMine) {
 			PhotonObjectCacher.RemoveGameObject(gameObject);
-		} else if (m_unitCamp == eBattleUnitCamp.PLAYER && !IsMinion) {
+		} else if (m_unitCamp == UnitCamp.PLAYER && !IsMinion) {
 			// A dead hero (not a minion) is swapped with a living bench hero if one exists.
 			int nowIndex = BattleContorller.Instance.CharaList.IndexOf (this);
 			int benchIndex = -1;
@@ -419,7 +419,7 @@ public class BattleUnitAI : BattleUnitController
 				}
 			}
 
-			if (m_unitCamp == eBattleUnitCamp.PLAYER) {
+			if (m_unitCamp == UnitCamp.PLAYER) {
 				var unit = BattleContorller.Instance.MostRightHero;
 				if (unit != null) {
 					float distance = unit.position.x - transform.position.x;
@@ -441,7 +441,7 @@ public class BattleUnitAI : BattleUnitController
 				// ATTACK_CHECK_MAXIMUM_RANGE.
 				bool isUnitInAttack = BattleContorller.Instance.IsOtherCampUnitInAttackDistance (this, Mathf.Min (BattleContorller.Instance.ATTACK_CHECK_MAXIMUM_RANGE, Width * 0.5f + m_atkCheck.localPosition.x));
 				if (!isUnitInAttack && !BattleContorller.Instance.IsOtherUnitInSafeDistance (this)) {
-					if (m_unitCamp == eBattleUnitCamp.PLAYER) {
+					if (m_unitCamp == UnitCamp.PLAYER) {
 						m_move = 1;
 					} else {
 						m_move = -1;
@@ -491,7 +491,7 @@ public class BattleUnitAI : BattleUnitController
 					}
 				}
 
-				if (m_unitCamp == eBattleUnitCamp.PLAYER) {
+				if (m_unitCamp == UnitCamp.PLAYER) {
 					var unit = BattleContorller.Instance.MostRightHero;
 					if (unit != null) {
 						float distance = unit.position.x - transform.position.x;
@@ -506,7 +506,7 @@ public class BattleUnitAI : BattleUnitController
 				if (m_moveEnable && (m_idleWalkBehavior.IsIdleOrWalk) && !m_isAtking && !m_isCasting && !m_isSkilling && !isMoveZ) {
 					bool isUnitInAttack = BattleContorller.Instance.IsOtherCampUnitInAttackDistance (this, Mathf.Min( BattleContorller.Instance.ATTACK_CHECK_MAXIMUM_RANGE, Width*0.5f+m_atkCheck.localPosition.x));
 					if (!isUnitInAttack && !BattleContorller.Instance.IsOtherUnitInSafeDistance (this)) {
-						if (m_unitCamp == eBattleUnitCamp.PLAYER) {
+						if (m_unitCamp == UnitCamp.PLAYER) {
 							newMove = 1;
 						} else {
 							newMove = -1;

@@ -2798,7 +2798,7 @@ public class BattleUnitController : MonoBehaviour
             }
 
             long finalValue = (long)Mathf.Clamp(baseDamage, 1, float.MaxValue);
-            hitted(fullData.caster, isCritical ? DamageTextController.TextType.CriDamage : DamageTextController.TextType.Damage, finalValue, isCritical, true, true, randomPosRatio);
+            hitted(fullData.caster, isCritical ? DamageTextController.TextType.DamageCritical : DamageTextController.TextType.Damage, finalValue, isCritical, true, true, randomPosRatio);
             lifeLeech(fullData, finalValue);
 
             if(fullData.caster.BattleUnitCamp == UnitCamp.PLAYER)
@@ -2839,7 +2839,7 @@ public class BattleUnitController : MonoBehaviour
                 randomPosRatio = 0.6f;
             }
             int finalValue = Mathf.RoundToInt(Mathf.Clamp(baseDamage, 1, float.MaxValue));
-            hitted(fullData.caster, isCritical ? DamageTextController.TextType.CriTrueDamage : DamageTextController.TextType.TrueDamage, finalValue, isCritical, true, true, randomPosRatio);
+            hitted(fullData.caster, isCritical ? DamageTextController.TextType.RealCritical : DamageTextController.TextType.Real, finalValue, isCritical, true, true, randomPosRatio);
             lifeLeech(fullData, finalValue);
 
             if(fullData.caster.BattleUnitCamp == UnitCamp.PLAYER)
@@ -2910,7 +2910,7 @@ public class BattleUnitController : MonoBehaviour
             }
             else if(damage.skillFinalRatio < 0)
             {
-                hitted(fullData.caster, isCritical ? DamageTextController.TextType.CriTrueDamage : DamageTextController.TextType.TrueDamage, finalValue, isCritical, true, true, 1.2f);
+                hitted(fullData.caster, isCritical ? DamageTextController.TextType.RealCritical : DamageTextController.TextType.Real, finalValue, isCritical, true, true, 1.2f);
             }
         }
         else if (damage.damageType == DamageType.RatioOfMaxLife)
@@ -2926,7 +2926,7 @@ public class BattleUnitController : MonoBehaviour
             }
             else if (damage.skillFinalRatio < 0)
             {
-                hitted(fullData.caster, isCritical ? DamageTextController.TextType.CriTrueDamage : DamageTextController.TextType.TrueDamage, finalValue, isCritical, true, true, 1.2f);
+                hitted(fullData.caster, isCritical ? DamageTextController.TextType.RealCritical : DamageTextController.TextType.Real, finalValue, isCritical, true, true, 1.2f);
                 lifeLeech(fullData, finalValue);
             }
 
@@ -3293,7 +3293,7 @@ public class BattleUnitController : MonoBehaviour
 	            //Record
 	            caster.Unit.Data.recordHeal(healPoint);
 	
-	            m_damageText.addOneString(isCritical ? DamageTextController.TextType.CriHeal : DamageTextController.TextType.Heal, healPoint.ToString(), 1.2f);
+	            m_damageText.addOneString(isCritical ? DamageTextController.TextType.HealCritical : DamageTextController.TextType.Heal, healPoint.ToString(), 1.2f);
 	
 	            m_unit.hpVariation(healPoint);
 	        }
@@ -3309,7 +3309,7 @@ public class BattleUnitController : MonoBehaviour
     {
         if (m_unit != null && !m_isDead)
         {
-            m_damageText.addOneString(isCritical ? DamageTextController.TextType.CriHeal : DamageTextController.TextType.Heal, healPoint.ToString(), 1.2f);
+            m_damageText.addOneString(isCritical ? DamageTextController.TextType.HealCritical : DamageTextController.TextType.Heal, healPoint.ToString(), 1.2f);
         }
     }
     
@@ -3478,7 +3478,7 @@ public class BattleUnitController : MonoBehaviour
     {
         if (!m_isAtking)
         {
-			if(m_spineHelper.NextMonsterAttack.skillType != MonsterAttack.SkillType.Attack)
+			if(m_spineHelper.NextMonsterAttack.skillType != MonsterAttack.SkillType.NormalAttack)
 			{
 			    HeroSkillDBEntity dbskill = new HeroSkillDBEntity();
 			    dbskill.level = 1;
@@ -3759,7 +3759,7 @@ public class BattleUnitController : MonoBehaviour
     /// <summary>
     /// Checks all passives' condition
     /// </summary>
-    public virtual void checkPassive(PSkillType checkType, List<BattleUnitController> inputUnits, int specialParam)
+    public virtual void checkPassive(PSkillType checkType, List<BattleUnitController> inputUnits = null, int specialParam = 0)
     {
         foreach (PSkillBase pSkill in pSkillList)
         {

@@ -58,18 +58,18 @@ public class BuyGuildMerchant_CR : ClientRequestBaseClass<BuyGuildMerchantRespon
             Dictionary<DimensionName, string> dimDic = DataManager.Instance.GetDimensionDic();
             if (response.merchant.excelEntity.merchantType == GuildMerchantType.guildShop)
             {
-                dimDic.Add(DimensionName.EventCategory, PathName.GuildShop.ToString());
+                dimDic.Add(DimensionName.Path, PathName.GuildShop.ToString());
             }
             else
             {
-                dimDic.Add(DimensionName.EventCategory, PathName.GuildDonate.ToString());
+                dimDic.Add(DimensionName.Path, PathName.GuildDonate.ToString());
             }
 
             // The copy is taken before EventAction is added, so the gain events are tagged Gain
             // and the price events Delete, with the same category.
             Dictionary<DimensionName, string> dimDicByItemId = new Dictionary<DimensionName, string>(dimDic);
-            dimDic.Add(DimensionName.EventAction, "Gain");
-            dimDicByItemId.Add(DimensionName.EventAction, "Delete");
+            dimDic.Add(DimensionName.GainOrDelete, "Gain");
+            dimDicByItemId.Add(DimensionName.GainOrDelete, "Delete");
 
             List<ItemDBEntity> gainItemList = response.merchant.excelEntity.itemList;
             // Gained items and the single price item are turned into separate metric sets; the

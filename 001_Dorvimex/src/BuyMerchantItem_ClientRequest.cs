@@ -61,16 +61,16 @@ public class BuyMerchantItem_ClientRequest : ClientRequestBaseClass<BuyMerchantI
 			switch (m_merchantId)
 			{
 				case "BasicMerchant":
-					dimensionDic.Add (DimensionName.Path_Lv3, PathName.Shop_General_Buy.ToString());
+					dimensionDic.Add (DimensionName.Path, PathName.Shop_General_Buy.ToString());
 					break;
 				case "RaidMerchant":
-					dimensionDic.Add (DimensionName.Path_Lv3, PathName.Shop_Raid_Buy.ToString());
+					dimensionDic.Add (DimensionName.Path, PathName.Shop_Raid_Buy.ToString());
 					break;
 				case "ArenaMerchant":
-					dimensionDic.Add (DimensionName.Path_Lv3, PathName.Shop_Arena_Buy.ToString());
+					dimensionDic.Add (DimensionName.Path, PathName.Shop_Arena_Buy.ToString());
 					break;
 				case "BlackMerchant":
-					dimensionDic.Add (DimensionName.Path_Lv3, PathName.Shop_KingHighWay_Buy.ToString());
+					dimensionDic.Add (DimensionName.Path, PathName.Shop_KingHighWay_Buy.ToString());
 					break;
 				default:
 					break;
@@ -107,7 +107,7 @@ public class BuyMerchantItem_ClientRequest : ClientRequestBaseClass<BuyMerchantI
 				 
 
 				int heroBaseval = itemResult.excelData.itemAttributes [AttributeType.ItemHero].baseValue;
-				dimensionDicHero.Add (DimensionName.Hero,heroBaseval.ToString());
+				dimensionDicHero.Add (DimensionName.HeroId,heroBaseval.ToString());
 				Dictionary<MetricName, string> metricDicHero = new Dictionary<MetricName, string>();
 				var heroExcel = HeroExcelManager.Instance.GetDataByID(heroBaseval);
 				// The hero price metric is the summon price for the hero's starting star rank.
@@ -122,7 +122,7 @@ public class BuyMerchantItem_ClientRequest : ClientRequestBaseClass<BuyMerchantI
 			else if(itemResult.excelData.itemType == ItemType.HeroSoulGem)
 			{
 				Dictionary<DimensionName, string> dimensionDicHeroGem = new Dictionary<DimensionName, string>(dimensionDic);;
-				dimensionDicHeroGem.Add (DimensionName.Hero,itemResult.excelData.itemAttributes [AttributeType.ItemHeroSoulGem].baseValue.ToString());
+				dimensionDicHeroGem.Add (DimensionName.HeroId,itemResult.excelData.itemAttributes [AttributeType.ItemHeroSoulGem].baseValue.ToString());
 				Dictionary<MetricName, string> metricDicHeroGem = new Dictionary<MetricName, string>();
 				// For soul gems the HeroPrice metric holds the gem quantity, not a price.
 				metricDicHeroGem.Add (MetricName.HeroPrice, itemResult.quantity.ToString());

@@ -45,7 +45,7 @@ public class ChangePlayerPicClientRequest : ClientRequestBaseClass<Dorvimex.Game
 		{
 			// The picture was already changed locally, so a rejection reloads all data instead of
 			// reverting just the picture.
-			UIHandleError.ReloadAllData();
+			C2S_ErrorHandleing.ReloadAllData();
 		}
 	}
 	

@@ -183,7 +183,7 @@ public class ChapterItem : MonoBehaviour
                     if (item.Value.icon == "Map_IconSBox1" || item.Value.icon == "Map_IconSBox2")
                     {
                         //未打開時 -> 取得掉落物
-                        if (stageProgress != StageProgressState.AlreadyBeaten)
+                        if (stageProgress != StageProgressState.cleared)
                         {
                             // Unopened chests show a static box sprite now and load the animated
                             // chest prefab two frames later; afterLoadChest then hides the sprite.

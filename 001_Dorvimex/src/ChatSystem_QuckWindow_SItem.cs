@@ -49,7 +49,7 @@ public class ChatSystem_QuckWindow_SItem : ScrollViewSingleItem
 			// Announcements replace the sender name with the localized announcement label.
 			sender.text = PanelContentExcelManager.GetContentText("Chat_Announce");
 		}
-		else if (chatMessage.chatMessageType == ChatMessageType.World)
+		else if (chatMessage.chatMessageType == ChatMessageType.ServerWide)
 		{
 			chatType.sprite = UI_ChatSystemPopUp.Instance.worldTag;
 		}

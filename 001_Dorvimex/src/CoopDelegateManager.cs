@@ -148,7 +148,7 @@ public class CoopDelegateManager : MonoBehaviour
             // not reloaded.
             if (SceneManager.GetActiveScene().name != SceneName.CoopDisconnect.ToString())
             {
-                ChangeSceneHelper.gotoCoopDisconnectScene();
+                ChangeSceneHelper.gotoCoopDisconnectScene(SceneName.GameHall);
             }
             if (SceneLoadingSystem.Instance != null)
             {

@@ -38,7 +38,7 @@ public class CoopDisconnectManager : MonoBehaviour {
             {
                 ChangeSceneHelper.gotoUIGameHall();
             }
-            else if (nextScene == SceneName.Start)
+            else if (nextScene == SceneName.StartingSceneNew)
             {
                 ChangeSceneHelper.gotoStartingScene();
             }

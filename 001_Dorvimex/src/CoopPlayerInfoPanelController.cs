@@ -111,8 +111,8 @@ public class CoopPlayerInfoPanelController : MonoBehaviour {
             // A model loads only when its bundle is listed in the patcher's version table;
             // otherwise the slot stays empty.
             if (DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions.ContainsKey(assetBundleName)) {
-                SingleBundleVersion sbv = DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions[assetBundleName];
-                CoroutineRunner.Instance.StartCoroutine(DorvimexAssetBundleReader.LoadAssetBundleNew(assetBundleName, sbv.version, sbv.crcCode, onLoadABDone: this.onLoadABDone));
+                Dorvimex.Game.Utilities.SingleBundleVersion sbv = DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions[assetBundleName];
+                CoroutineRunner.Instance.StartCoroutine(DorvimexAssetBundleReader.LoadAssetBundleNew(assetBundleName, sbv.version, sbv.crcCode, true, this.onLoadABDone));
             }
         }
     }
@@ -122,7 +122,7 @@ public class CoopPlayerInfoPanelController : MonoBehaviour {
         string AssetManifest = "_Character_";
         // The bundle's asset path is built from the prefab name, with the asset itself always
         // named "_Character_".
-        GameObject charObj = DorvimexAssetBundleReader.LoadAsset<GameObject>(prefabName: AssetManifest, assetPath: "Assets/Media/Ingame/Character/" + prefabName + "/{0}.prefab", assetBundleName: abName);
+        GameObject charObj = DorvimexAssetBundleReader.LoadAsset<GameObject>(AssetManifest, "Assets/Media/Ingame/Character/" + prefabName + "/{0}.prefab", abName);
         GameObject charInstance = GameObject.Instantiate(charObj);
         if(charInstance != null) {
             // Clears any model from an earlier load that finished first, so a quick hero switch

@@ -94,6 +94,19 @@ public class DataManager : MonoBehaviour
     public bool isShowUITutorial { get { return GetPlayerData.playerDBEntity.getTutorialDisplayFlagSingle((int)(TutorialHelpFlagType.TUTORIAL)); ; } }
     public bool isShowStory { get { return GetPlayerData.playerDBEntity.getTutorialDisplayFlagSingle((int)(TutorialHelpFlagType.STORY)); ; } }
 
+    /// <summary>
+    /// Whole values of tutorialDisplayFlag, built from the TutorialHelpFlagType bits, that the
+    /// tutorial mode switch steps through: the UI tutorial alone, the full tutorial, the battle
+    /// tutorial alone, and END, a non-zero value with no tutorial bit set (0 would show them all).
+    /// </summary>
+    public enum Tutorial_Type
+    {
+        UI_TUTORIAL = 1 << (int)TutorialHelpFlagType.TUTORIAL,
+        TUTORIAL = (1 << (int)TutorialHelpFlagType.FIRST_TIME) | (1 << (int)TutorialHelpFlagType.BATTLE_TUTORIAL) | (1 << (int)TutorialHelpFlagType.TUTORIAL) | (1 << (int)TutorialHelpFlagType.STORY),
+        TUTORIAL_BAR = 1 << (int)TutorialHelpFlagType.BATTLE_TUTORIAL,
+        END = 1 << ((int)TutorialHelpFlagType.STORY + 1)
+    }
+
 
     public DecorationDBEntity getCurrentDecoration(DecorationType dType) 
     {
@@ -101,7 +114,7 @@ public class DataManager : MonoBehaviour
         // id of neither type stays 0.
         m_playerData.tryToConstructDecorationTable();
         int dId = 0;
-        if (dType == DecorationType.Background)
+        if (dType == DecorationType.Main_BG)
         {
             dId = m_playerData.playerDBEntity.decorationBackground;
         }
@@ -377,9 +390,9 @@ public class DataManager : MonoBehaviour
 
 
         Dictionary<DimensionName, string> dic = new Dictionary<DimensionName, string>();
-        dic.Add(DimensionName.Total_Spent, GetRangeString(m_playerData.playerDBEntity.totalPurchaseDiamond));
-        dic.Add(DimensionName.Diamond, GetRangeString(m_playerData.getItemQuantity(GameDefinitions.Instance.ITEM_DIAMOND_ID)));
-        dic.Add(DimensionName.Gold, GetRangeString(m_playerData.getItemQuantity(GameDefinitions.Instance.ITEM_GOLD_ID)));
+        dic.Add(DimensionName.PaymentRange, GetRangeString(m_playerData.playerDBEntity.totalPurchaseDiamond));
+        dic.Add(DimensionName.DiamondRange, GetRangeString(m_playerData.getItemQuantity(GameDefinitions.Instance.ITEM_DIAMOND_ID)));
+        dic.Add(DimensionName.GoldRange, GetRangeString(m_playerData.getItemQuantity(GameDefinitions.Instance.ITEM_GOLD_ID)));
         int cardCount = 0;
         // Sums item ids 4001 to 4006; ids missing from the dictionary count as zero.
         for (int i = 4001; i < 4007; i++)
@@ -390,20 +403,20 @@ public class DataManager : MonoBehaviour
             }
         }
         dic.Add(DimensionName.Card, GetRangeString(cardCount));
-        dic.Add(DimensionName.ActionPoint, GetApRangeString());
-        dic.Add(DimensionName.PlayerID, m_playerData.playerDBEntity.playerKey.ToString());
+        dic.Add(DimensionName.ApRange, GetApRangeString());
+        dic.Add(DimensionName.PlayerKey, m_playerData.playerDBEntity.playerKey.ToString());
         // Whole days since registration, rounded down; 36.9 days gives "36".
-        dic.Add(DimensionName.RegisterDate, System.Math.Floor((m_playerData.synchronizedNowTime - m_playerData.playerDBEntity.registerTime).TotalDays).ToString());
-        dic.Add(DimensionName.Level, m_playerData.playerDBEntity.levelData.level.ToString());
+        dic.Add(DimensionName.DayFromReg, System.Math.Floor((m_playerData.synchronizedNowTime - m_playerData.playerDBEntity.registerTime).TotalDays).ToString());
+        dic.Add(DimensionName.PlayerLevel, m_playerData.playerDBEntity.levelData.level.ToString());
         // Guild id is reported only above plain member rank; no guild, or member rank or lower,
         // reports "-1".
-        if(m_playerData.guildContainer == null || m_playerData.guildContainer.guildData == null || (int)m_playerData.guildContainer.selfData.guildPosition <= (int)GuildPositionType.MEMEBER)
+        if(m_playerData.guildContainer == null || m_playerData.guildContainer.guildData == null || (int)m_playerData.guildContainer.selfData.guildPosition <= (int)GuildPositionType.Member)
         {
-            dic.Add(DimensionName.GuildID, "-1");
+            dic.Add(DimensionName.GuildId, "-1");
         }
         else
         {
-            dic.Add(DimensionName.GuildID, m_playerData.guildContainer.guildData.guildKey.ToString());
+            dic.Add(DimensionName.GuildId, m_playerData.guildContainer.guildData.guildKey.ToString());
         }
         return dic;
     }

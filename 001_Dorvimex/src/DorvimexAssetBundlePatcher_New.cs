@@ -537,7 +537,7 @@ public class DorvimexAssetBundlePatcher_New : MonoBehaviour
             // Listed bundles are considered only when marked FirstLoading.
             if (ab != null)
             {
-                if (ab.loadABTime != E_LoadABTime.FirstLoading)
+                if (ab.loadABTime != LoadABTimeType.Start)
                     continue;
             }
             else

@@ -213,7 +213,7 @@ public class EnergyBarController : MonoBehaviour {
 
     public void FeverStart() {
         if (isReadyToFever) {
-            if (BattleContorller.Instance.EndState == BattleContorller.GameOverState.None) {
+            if (BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE) {
                 NewBattleTutorialController.Instance.OnFeverStart();
                 isReadyToFever = false;
                 feverButton.interactable = false;
@@ -251,7 +251,7 @@ public class EnergyBarController : MonoBehaviour {
     }
 
     void RealFeverStart() {
-        if (BattleContorller.Instance.EndState == BattleContorller.GameOverState.None) {
+        if (BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE) {
             BattleContorller.Instance.SetAllyEnergyRecoveryRatio(100f);
             BattleContorller.Instance.RealStartFever();
             FeverUIController.Instance.Show();

@@ -48,7 +48,7 @@ public class FinishMissionClientRequest : ClientRequestBaseClass<Dorvimex.Game.P
 		Dorvimex.Game.Photon.Operations.FinishMissionRequest req = new Dorvimex.Game.Photon.Operations.FinishMissionRequest(missionId);
 		List<Action> nextActionList = new List<Action>();
 		
-		sendRequest(req, nextActionList, callback: callback);
+		sendRequest(req, nextActionList, withDataCallback: callback);
 	}
 	
 	protected override void receiveServerResponseCallBack (Dorvimex.Game.Photon.Operations.FinishMissionResponse response)

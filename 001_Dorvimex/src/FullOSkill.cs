@@ -36,7 +36,7 @@ public class FullOSkill : MonoBehaviour
     public OSkillBase GetSkillPrefab(BattleUnitController caster, OSkillInput skillInput)
     {
         OSkillBase ret = null;
-        if (skillInput.triggerType == OSkillTriggerType.Gems)
+        if (skillInput.triggerType == OSkillTriggerType.GemConnection)
         {
             // Gem triggers start at one gem, so n gems choose index n-1; counts past the list use
             // the last variant, for example five gems with three variants use the third.

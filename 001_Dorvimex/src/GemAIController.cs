@@ -102,7 +102,7 @@ public class GemAIController : MonoBehaviour
                 GemGrid grid = GemController.Instance.GridMap[i, j];
                 if (!connectGridDic.ContainsKey(grid))  //連線字典不包含當前寶石 開始
                 {
-                    if (grid.GetGem.State == Gem.GemState.IDLE)
+                    if (grid.GetGem.State == Gem.GemState.IDEL)
                     {
                         connectGridDic.Add(grid, new List<GemGrid>());
                         connectGridDic[grid].Add(grid);
@@ -144,7 +144,7 @@ public class GemAIController : MonoBehaviour
 
                         foreach (GemGrid nearGrid in nearGridList)  // #Step.3 判斷周圍格子是否連線，若是則加入字典
                         {
-                            if (nearGrid.GetGem.State == Gem.GemState.IDLE
+                            if (nearGrid.GetGem.State == Gem.GemState.IDEL
                                 && nearGrid.GetGem.Value == grid.GetGem.Value) // 週圍寶石與基礎寶石同色
                             {
                                 // Only neighbours already grouped are merged, so groups form from
@@ -200,7 +200,7 @@ public class GemAIController : MonoBehaviour
                     {                                                                            //大絕所需條件數量
                         foreach (GemGrid selectGrid in kvp.Value)   // # Step.4-1 判斷大絕技條件拉珠
                         {
-                            if (selectGrid.GetGem.State == Gem.GemState.IDLE)
+                            if (selectGrid.GetGem.State == Gem.GemState.IDEL)
                             {
                                 // Waits before each gem until dragging is allowed, and adds gems
                                 // 0.08 seconds apart.
@@ -233,7 +233,7 @@ public class GemAIController : MonoBehaviour
                         for (; j2 >= 0; --j2)//判斷Y軸
                         {
                             GemGrid grid = GemController.Instance.GridMap[i2, j2];
-                            if (grid.GetGem.State == Gem.GemState.IDLE)
+                            if (grid.GetGem.State == Gem.GemState.IDEL)
                             {
                                 idleCount++;
                             }

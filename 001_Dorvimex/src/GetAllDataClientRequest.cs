@@ -17,7 +17,7 @@ public class GetAllDataClientRequest : ClientRequestBaseClass<GetAllDataResponse
 
     public void doGopSendRequest()
     {
-        GetAllDataRequest fr = new GetAllDataRequest();
+        GetAllDataRequest fr = new GetAllDataRequest(null);
         sendRequest(fr, null, true, callback);
     }
 

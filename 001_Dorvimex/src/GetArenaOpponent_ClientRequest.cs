@@ -31,7 +31,7 @@ public class GetArenaOpponent_ClientRequest : ClientRequestBaseClass<GetArenaOpp
         // On failure the stored opponent list is left unchanged and no error text is shown here.
         if(response.result.IsGeneralSuccsess())
         {
-            DataManager.Instance.setArenaOpponentList(response.opponentList);
+            DataManager.Instance.setArenaOpponentList(response.opponentList, null);
         }
 	}
 

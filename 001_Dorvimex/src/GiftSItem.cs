@@ -82,7 +82,7 @@ public class GiftSItem : MonoBehaviour {
 			}
 		}
 		
-		if( giftExcel.priceType == GiftPaymentType.Cash){
+		if( giftExcel.priceType == GiftPaymentType.CashPaid){
 			PaymentExcelEntity payment =  PaymentExcelManager.Instance.GetDataByID (giftExcel.cashPaymentId);
 			// A missing payment row shows a price of 0 rather than failing.
 			var price = 0;

@@ -44,7 +44,7 @@ public class HPBarControl : BarControl
                 {
                     elementIcon.color = new Color(1f, 1f, 0f);
                 }
-                else if (type == ElementType.Null)
+                else if (type == ElementType.Normal)
                 {
                     elementIcon.color = new Color(.5f, .5f, .5f);
                 }

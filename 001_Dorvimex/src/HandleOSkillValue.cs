@@ -10,7 +10,7 @@ public static class HandleOSkillValue {
         if (skillInput == null || skillInput.skillEntity == null) {
             oValue.realValue = defaultValue;
         } else {
-            if (oValue.replaceType == OSkillDamageReplaceType.Specified) {
+            if (oValue.replaceType == OSkillDamageReplaceType.FromValue) {
                 if (oValue.inspectorValue == 0) {
                     oValue.realValue = defaultValue;
                 } else {

@@ -51,7 +51,7 @@ public class HeroRankUp_ClientRequest : ClientRequestBaseClass<HeroRankUpRespons
             // Dictionary.Add throws if GetDimensionDic already holds any of these keys.
             dicDimension.Add(DimensionName.ItemTypeID, response.heroId.ToString());
             dicDimension.Add(DimensionName.OPType, "HeroRankUpOperation");
-            dicDimension.Add(DimensionName.PathID, PathName.HeroRankUp.ToString());
+            dicDimension.Add(DimensionName.Path, PathName.HeroRankUp.ToString());
             dicDimension.Add(DimensionName.FlowType, "Gain");
             Dictionary<MetricName, string> dicMetric = new Dictionary<MetricName, string>();
             // Each rank-up counts as one gained item.

@@ -47,7 +47,7 @@ public class HeroStarUp_ClientRequest : ClientRequestBaseClass<HeroStarUpRespons
             // Add throws if the dimension dictionary already holds one of these keys.
             dicDimension.Add(DimensionName.ItemTypeID, response.heroId.ToString());
             dicDimension.Add(DimensionName.OPType, "HeroStarUpOperation");
-            dicDimension.Add(DimensionName.PathID, PathName.HeroStarUp.ToString());
+            dicDimension.Add(DimensionName.Path, PathName.HeroStarUp.ToString());
             GoogleAnalyticsV4.instance.LogEvent("Hero",
                                                 "StarUp",
                                                 "HeroID:" + response.heroId,

@@ -636,7 +636,7 @@ public class IngameChatSystemController  :UI_RefreshScrollView_PopUpPanel<ChatMe
             string[] strArray = str.Split(new string[] { GameDefinitions.Instance.MAIL_SPECIAL_SPLIT_MARK }, System.StringSplitOptions.RemoveEmptyEntries);
             if (strArray.Length > 0)
             {
-                string temp = Localizer.GetLocalization(LocalizationCategory.CategoryBoardcastText, strArray[0].ToString(), true);
+                string temp = Localizer.GetLocalization("CategoryBoardcastText", strArray[0].ToString(), true);
                 if (strArray.Length > 1)
                 {
                     string[] args = new string[strArray.Length - 1];

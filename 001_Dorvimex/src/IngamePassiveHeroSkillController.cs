@@ -99,16 +99,16 @@ public static class PassiveHeroSkillController
                         // 將選類型配對成功的人塞進對應的裡面
                         foreach (var individualHero in heroes)
                         {
-                            if( skill.excelData.passiveExcel.classType == AttributeType.Unspecific || skill.excelData.passiveExcel.classType == individualHero.Unit.Data.heroData.heroExcelEntity.heroType)
+                            if( skill.excelData.passiveExcel.classType == AttributeType.None || skill.excelData.passiveExcel.classType == individualHero.Unit.Data.heroData.heroExcelEntity.heroType)
                             {
-                                if (skill.excelData.passiveExcel.elementType == AttributeType.Unspecific || skill.excelData.passiveExcel.elementType == individualHero.Unit.Data.heroData.heroExcelEntity.elementType)
+                                if (skill.excelData.passiveExcel.elementType == ElementType.Normal || skill.excelData.passiveExcel.elementType == individualHero.Unit.Data.heroData.heroExcelEntity.elementType)
                                 {
                                     individualHero.Unit.Data.passiveSkillAgentList.Add(agent);
                                 }
                             }
                             else if (skill.excelData.passiveExcel.classType == AttributeType.Self)
                             {
-                                if (skill.excelData.passiveExcel.elementType == AttributeType.Unspecific || skill.excelData.passiveExcel.elementType == individualHero.Unit.Data.heroData.heroExcelEntity.elementType)
+                                if (skill.excelData.passiveExcel.elementType == ElementType.Normal || skill.excelData.passiveExcel.elementType == individualHero.Unit.Data.heroData.heroExcelEntity.elementType)
                                 {
                                     if( heroC == individualHero)
                                         individualHero.Unit.Data.passiveSkillAgentList.Add(agent);
@@ -137,16 +137,16 @@ public static class PassiveHeroSkillController
                                 // 將選類型配對成功的人塞進對應的裡面
                                 foreach (var individualHero in heroes)
                                 {
-                                    if (skill.excelData.passiveExcel.classType == AttributeType.Unspecific || skill.excelData.passiveExcel.classType == individualHero.Unit.Data.heroData.heroExcelEntity.heroType)
+                                    if (skill.excelData.passiveExcel.classType == AttributeType.None || skill.excelData.passiveExcel.classType == individualHero.Unit.Data.heroData.heroExcelEntity.heroType)
                                     {
-                                        if (skill.excelData.passiveExcel.elementType == AttributeType.Unspecific || skill.excelData.passiveExcel.elementType == individualHero.Unit.Data.heroData.heroExcelEntity.elementType)
+                                        if (skill.excelData.passiveExcel.elementType == ElementType.Normal || skill.excelData.passiveExcel.elementType == individualHero.Unit.Data.heroData.heroExcelEntity.elementType)
                                         {
                                             individualHero.Unit.Data.passiveSkillAgentList.Add(agent);
                                         }
                                     }
                                     else if (skill.excelData.passiveExcel.classType == AttributeType.Self)
                                     {
-                                        if (skill.excelData.passiveExcel.elementType == AttributeType.Unspecific || skill.excelData.passiveExcel.elementType == individualHero.Unit.Data.heroData.heroExcelEntity.elementType)
+                                        if (skill.excelData.passiveExcel.elementType == ElementType.Normal || skill.excelData.passiveExcel.elementType == individualHero.Unit.Data.heroData.heroExcelEntity.elementType)
                                         {
                                             if (heroC == individualHero)
                                                 individualHero.Unit.Data.passiveSkillAgentList.Add(agent);

@@ -294,7 +294,7 @@ public class IngameUIController : MonoBehaviour
             newObj.transform.localScale = Vector3.one;
             // Any camp other than Player goes into group 1, so all non-player pop-ups share one
             // stack.
-            int groupId = frontElem.item1.BattleUnitCamp == BattleCampType.Player ? 0 : 1;
+            int groupId = frontElem.item1.BattleUnitCamp == BattleUnitController.UnitCamp.PLAYER ? 0 : 1;
             Sprite picSprite = null;
             if (frontElem.item1.Unit.Data.heroData != null)
             {
@@ -840,7 +840,7 @@ public class IngameUIController : MonoBehaviour
 
     public void onClickTutorial()
     {
-        if (BattleContorller.Instance.EndState == BattleContorller.GameState.NotStart)
+        if (BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE)
         {
             if (tutorialPicture.activeSelf)
             {

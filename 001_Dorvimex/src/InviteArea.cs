@@ -63,7 +63,7 @@ public class InviteArea : MonoBehaviour
 		List<List<InviteGiftExcelEntity>> group = InviteGiftExcelManager.Instance.getGroup ();
 		// Cells from the previous render are cleared before rebuilding so the reward rows do not
 		// pile up.
-		rewardList.resetList ();
+		ListTool.resetList (rewardList);
 		bool isOdd = true;
 		for (int i = 0; i < group.Count; i++) {
 			GameObject cell = UI_PrefabLoader.Load (PrefabName.InviteRewardSItem, rewardArea, this.GetType ());
@@ -79,7 +79,7 @@ public class InviteArea : MonoBehaviour
 		// Old rows are removed before a new list is made; a null player list leaves it empty and
 		// shows the "no invite" object.
 		if (invitedList != null) {
-			invitedList.resetList ();
+			ListTool.resetList (invitedList);
 		}
 		invitedList = new List<GameObject> ();
 		if (response.playerListWithLeader != null) {

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
 
 
 public class ItemDetail_PopUpPanel_SItem : ScrollViewSingleItem

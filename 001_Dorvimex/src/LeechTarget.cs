@@ -4,5 +4,6 @@
 public enum LeechTarget
 {
 	Caster,
-	AllAllies
+	AllAllies,
+	None
 }

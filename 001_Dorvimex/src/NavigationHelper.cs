@@ -28,7 +28,7 @@ public static class NavigationHelper
         }
         catch (Exception) { }
 
-        if (navigationType == NavigationType.NoNavigation)
+        if (navigationType == NavigationType.None)
         {
             _return = false;
         }
@@ -78,7 +78,7 @@ public static class NavigationHelper
             }
             else
             {
-                config.addWidgetConfig(UI_NewCampaignPanel.Instance.CreateConfig("Normal"));
+                config.addWidgetConfig(UI_NewCampaignPanel.Instance.CreateConfig("Normal", -1));
             }
 
             UI_MainUIManager.Instance.switchPanels(config, true);
@@ -107,7 +107,7 @@ public static class NavigationHelper
                 config.addWidgetConfig(UI_ExtendPanel.Instance.CreateConfig(false));
                 // The episode key passed here is "specialStage"; the Weekday branch passes a
                 // different string, so the two open the episode panel with different keys.
-                config.addWidgetConfig(UI_CampaignEpisodePanel.Instance.CreateConfig("specialStage"));
+                config.addWidgetConfig(UI_CampaignEpisodePanel.Instance.CreateConfig("specialStage", 0));
 
                 UI_MainUIManager.Instance.switchPanels(config, true);
             }
@@ -130,7 +130,7 @@ public static class NavigationHelper
                 config.addWidgetConfig(UI_ResourcesPanel.Instance.CreateConfig());
                 // This key is spelled "specailStage", unlike the GoldOrExp branch; the episode
                 // panel receives the string exactly as written.
-                config.addWidgetConfig(UI_CampaignEpisodePanel.Instance.CreateConfig("specailStage"));
+                config.addWidgetConfig(UI_CampaignEpisodePanel.Instance.CreateConfig("specailStage", 0));
 
                 UI_MainUIManager.Instance.switchPanels(config, true);
             }

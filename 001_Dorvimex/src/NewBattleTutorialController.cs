@@ -142,7 +142,7 @@ public class NewBattleTutorialController : MonoBehaviour
     {
         // Trigger timers advance only while no step is active and the battle is unpaused and not
         // ended. They use unscaled time because StartTutorial sets Time.timeScale to 0.
-        if (tutorialList.Count > 0 && nowTutorial == null && !BattleContorller.Instance.IsPause && BattleContorller.Instance.EndState == BattleContorller.BattleState.NONE)
+        if (tutorialList.Count > 0 && nowTutorial == null && !BattleContorller.Instance.IsPause && BattleContorller.Instance.EndState == BattleContorller.EndGameState.NONE)
         {
             timeAfterLastTutorial += Time.unscaledDeltaTime * IngameUIController.Instance.GetBattleSpeed();
             timeAfterWave += Time.unscaledDeltaTime * IngameUIController.Instance.GetBattleSpeed();
@@ -362,7 +362,7 @@ public class NewBattleTutorialController : MonoBehaviour
         {
             int item2 = int.Parse(input[j].List[1]);
             BattleTutorialGemType battleTutorialGemType = (BattleTutorialGemType)item2;
-            if ((battleTutorialGemType == BattleTutorialGemType.SelectFalse || battleTutorialGemType == BattleTutorialGemType.SelectFalse_Ultimate_ForUlt) && input[j].List[0] != target)
+            if ((battleTutorialGemType == BattleTutorialGemType.SelectFalse_Normal_ForUlt || battleTutorialGemType == BattleTutorialGemType.SelectFalse_Ultimate_ForUlt) && input[j].List[0] != target)
             {
                 gemBlocks[j].SetActive(value: true);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.IngameData;
 using Dorvimex.Game.Utilities;
@@ -434,7 +435,7 @@ public class NewCampaignChapter : MonoBehaviour {
         int totalStar = 0;
         var stages = CampaignStageExcelManager.Instance.getStagesInOneChapter(excelEntity.ID);
         foreach (var element in stages) {
-            if (element.Value.campaignReplayAbleType != CampaignReplayAbleType.None) {
+            if (element.Value.campaignReplayAbleType != CampaignReplayAbleType.CannotReplay) {
                 totalStar += GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE;
             }
         }

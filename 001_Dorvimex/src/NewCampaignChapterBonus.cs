@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
 
 /// <summary>
 /// Shows one chapter's star progress as segmented bars, one bar and one chest per bonus entry, with
@@ -50,7 +51,7 @@ public class NewCampaignChapterBonus : MonoBehaviour {
 				foreach (var stage in chapterStages) {
 					// Only replayable stages count toward the total, each worth the per-stage
 					// maximum; a chapter of 4 replayable stages at 3 stars gives a total of 12.
-					if (stage.Value.campaignReplayAbleType != CampaignReplayAbleType.Not)
+					if (stage.Value.campaignReplayAbleType != Dorvimex.Game.Utilities.CampaignReplayAbleType.CannotReplay)
 						totalStar += GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE;
 				}
 				setFillAmount (maxStarInChapter, totalStar);

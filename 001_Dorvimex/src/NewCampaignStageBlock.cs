@@ -142,7 +142,7 @@ public class NewCampaignStageBlock : MonoBehaviour {
 				conditionIcon.sprite = ImageLoader.LoadStageConditionIcon (stage.requireHeroProperties [0]);
 			}
 			energyCost.text = stage.totalEnergy.ToString();
-			if (stage.isAbleToCoop != IsAbleToCoop.NO) {
+			if (stage.isAbleToCoop != CampaignCoopType.None) {
 				coopIcon.SetActive (true);
 			} else {
 				coopIcon.SetActive (false);

@@ -171,7 +171,7 @@ public abstract class OSkillBase : MonoBehaviour
         {
             foreach (CollisionHitType collisionHitType in singleAttackData.hit.hitTypes)
             {
-                if (collisionHitType == CollisionHitType.Land)
+                if (collisionHitType == CollisionHitType.Ground)
                 {
                     // Ground hits pass a null unit: no damage is dealt, but collision-spawned
                     // children and destroyOnHit still apply.

@@ -39,7 +39,7 @@ public abstract class OSkillCreatorBase : OSkillBase
                 // remain, destruction is requested.
                 createChildsCount++;
 
-                if (childInput.time.timeType == OSkillTimeType.ByTime)
+                if (childInput.time.timeType == OSkillTimeType.ByStarting)
                 {
                     if (aliveTime >= childInput.nonSerial.createTime)
                     {

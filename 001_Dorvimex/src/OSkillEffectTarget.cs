@@ -76,7 +76,7 @@ public class OSkillEffectTarget
 					newTargetList.Add (caster);
 				return newTargetList;
 			}
-			else if (side == Side.Enemy && caster.BattleUnitCamp==BattleUnitController.UnitCamp.ALLY ||
+			else if (side == Side.Enemy && caster.BattleUnitCamp==BattleUnitController.UnitCamp.PLAYER ||
 				side == Side.Ally && caster.BattleUnitCamp==BattleUnitController.UnitCamp.ENEMY) {
 				lookForUnits = BattleContorller.Instance.BattleEnemyList;
 			}
@@ -171,7 +171,7 @@ public class OSkillEffectTarget
 		else
 		{
 			List<float> rcList = GetRangeCenterList (caster, skillInput);
-			if ((caster.BattleUnitCamp == BattleUnitController.UnitCamp.ALLY && side == Side.Ally) ||
+			if ((caster.BattleUnitCamp == BattleUnitController.UnitCamp.PLAYER && side == Side.Ally) ||
 				(caster.BattleUnitCamp == BattleUnitController.UnitCamp.ENEMY && side == Side.Enemy))
 			{
 				foreach (BattleUnitController unit in BattleContorller.Instance.BattleHeroList)
@@ -226,7 +226,7 @@ public class OSkillEffectTarget
 			// the right edge of the rightmost hero, and the range is shifted forward for an Enemy
 			// side or backward for an Ally side. For example, range 4 and width 2 with side Enemy
 			// gives offset 2 + 1 = 3 right of that hero's x.
-			if (caster.BattleUnitCamp == BattleUnitController.UnitCamp.ALLY) {
+			if (caster.BattleUnitCamp == BattleUnitController.UnitCamp.PLAYER) {
 				BattleUnitController centerUnit = BattleContorller.Instance.MostRightHeroUnit;
 				float offset = ((side == Side.Ally)?(-1):1)*effectRange*0.5f;
 				if (centerUnit != null) {
@@ -256,7 +256,7 @@ public class OSkillEffectTarget
 		case TargetSelectCondition.NearestTargetByOffset:
 			if (unitList.Count > 0) {
 				BattleUnitController nearestUnit = unitList [0];
-				if (casterCamp == BattleUnitController.UnitCamp.ALLY) {
+				if (casterCamp == BattleUnitController.UnitCamp.PLAYER) {
 					BattleUnitController anchorUnit = BattleContorller.Instance.MostRightHeroUnit;
 					if (anchorUnit != null) {
 						// Distances are measured from the front edge pushed forward by

@@ -39,7 +39,7 @@ public class RandomGemController
             // generation waits.
             if (unit.Unit.hasUltimateEnergy())
             {
-                unit.PublicCastSkillByType(OSkillTriggerType.Ultimate, 5, isShowEffect: false);
+                unit.PublicCastSkillByType(OSkillTriggerType.Ultimate, 5);
                 flag = true;
                 break;
             }
@@ -106,7 +106,7 @@ public class RandomGemController
         }
         if (battleUnitController != null && !battleUnitController.IsDead)
         {
-            battleUnitController.PublicCastSkillByType(OSkillTriggerType.GemConnection, currentCount, isShowEffect: false);
+            battleUnitController.PublicCastSkillByType(OSkillTriggerType.GemConnection, currentCount);
         }
         currentGem = -1;
         currentCount = 0;

@@ -51,16 +51,16 @@ public class PayForRefreshMerchant_ClientRequest : ClientRequestBaseClass<PayFor
 			var dimensionDic = DataManager.Instance.GetDimensionDic();
 			switch (m_merchantId) {
 			case "BasicMerchant":
-				dimensionDic.Add (DimensionName.Path_Lv3, PathName.Shop_General_Refresh.ToString());
+				dimensionDic.Add (DimensionName.Path, PathName.Shop_Normal_Refresh.ToString());
 				break;
 			case "RaidMerchant":
-				dimensionDic.Add (DimensionName.Path_Lv3, PathName.Shop_Raid_Refresh.ToString());
+				dimensionDic.Add (DimensionName.Path, PathName.Shop_Raid_Refresh.ToString());
 				break;
 			case "ArenaMerchant":
-				dimensionDic.Add (DimensionName.Path_Lv3, PathName.Shop_Arena_Refresh.ToString());
+				dimensionDic.Add (DimensionName.Path, PathName.Shop_Arena_Refresh.ToString());
 				break;
 			case "BlackMerchant":
-				dimensionDic.Add (DimensionName.Path_Lv3, PathName.Shop_KingHighWay_Refresh.ToString());
+				dimensionDic.Add (DimensionName.Path, PathName.Shop_Black_Refresh.ToString());
 				break;
 			default:
 				break;

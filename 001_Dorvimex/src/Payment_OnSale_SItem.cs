@@ -37,7 +37,7 @@ public class Payment_OnSale_SItem : ScrollViewSingleItem
         this.txtAddValue.text = string.Empty;
         this.txtStatusLabel.text = string.Empty;
 
-        if(payment.paymentType == PaymentType.Normal)
+        if(payment.paymentType == PaymentType.CashToDiamond)
         {
             statusLabelback.SetActive(true);
 

@@ -84,7 +84,7 @@ public class RG_Ingame_BattleToGemBridge : MonoBehaviour
         // Co-op passes the network supplier callbacks. Otherwise the board is filled locally.
         if (BattleContorller.Instance.m_gameMode == BattleContorller.GameMode.CoopFight)
         {
-            ReGemController.Instance.init(RG_Ingame_GemToBattleBridge.instance, supplier_funcCheckCreateGem, supplier_funcCreateGem, isNetWork: true);
+            ReGemController.Instance.init(RG_Ingame_GemToBattleBridge.instance, supplier_funcCheckCreateGem, supplier_funcCreateGem, isCoopMode: true);
         }
         else
         {
@@ -345,7 +345,7 @@ public class RG_Ingame_BattleToGemBridge : MonoBehaviour
         }
     }
 
-    public void setMinDragCount(int minDrag)
+    public void setMinDragCount(int minDrag = 1)
     {
         if (ReGemController.Instance != null && ReGemController.Instance.isInit)
         {
@@ -600,4 +600,88 @@ public class RG_Empty_GemToBattleBridge : IRG_GemToBattleBridge
     {
     }
 
+}
+
+/// <summary>
+/// Holds what the two bridges share during one battle: the gem-to-battle bridge that the gem
+/// board reports to, and the combo each character gathers during fever, cast as its ultimate when
+/// fever ends.
+/// </summary>
+public class RG_Ingame_BridgeMaster
+{
+    static private RG_Ingame_BridgeMaster _instance = new RG_Ingame_BridgeMaster();
+
+    public static RG_Ingame_BridgeMaster instance
+    {
+        get
+        {
+            return _instance;
+        }
+    }
+
+    public bool isFever = false;
+
+    // character index -> gems gathered during fever
+    public Dictionary<int, int> feverComboByCharIndex = new Dictionary<int, int>();
+
+    // ================
+    // 每场战斗在ReGemController初始化之前调用一次
+    public void init()
+    {
+        Clear();
+        RG_Ingame_GemToBattleBridge.instance = new RG_Ingame_GemToBattleBridge();
+    }
+
+    public void Clear()
+    {
+        isFever = false;
+        feverComboByCharIndex.Clear();
+        RG_Ingame_GemToBattleBridge.instance = null;
+    }
+
+    // ================
+    public void enterFeverMode()
+    {
+        isFever = true;
+        // Every living character starts at 1, so each of them casts when fever ends.
+        feverComboByCharIndex.Clear();
+        for (int i = 0; i < BattleContorller.Instance.CharaList.Count; i++)
+        {
+            if (BattleContorller.Instance.CharaList[i] != null && !BattleContorller.Instance.CharaList[i].IsDead)
+            {
+                feverComboByCharIndex.Add(i, 1);
+            }
+        }
+    }
+
+    public void exitFeverMode()
+    {
+        isFever = false;
+        foreach (var kvp in feverComboByCharIndex)
+        {
+            BattleUnitController unit = BattleContorller.Instance.CharaList[kvp.Key];
+            if (unit != null && !unit.IsDead)
+            {
+                unit.PublicCastSkillByType(OSkillTriggerType.Ultimate, kvp.Value, true);
+            }
+        }
+
+        if (feverComboByCharIndex.Count > 0 && BattleContorller.Instance.onUltimateCast != null)
+        {
+            BattleContorller.Instance.onUltimateCast.Invoke();
+        }
+        feverComboByCharIndex.Clear();
+    }
+
+    public void addFeverCombo(int charIndex, int combo)
+    {
+        if (!feverComboByCharIndex.ContainsKey(charIndex))
+        {
+            feverComboByCharIndex.Add(charIndex, 0);
+        }
+        feverComboByCharIndex[charIndex] += combo;
+
+        FeverUIController.Instance.SetNumber(charIndex, IngameRatio.getGemRatio(feverComboByCharIndex[charIndex], true));
+        BattleContorller.Instance.cameraTrembling(0.5f);
+    }
 }

@@ -97,7 +97,7 @@ public class RaiseSkillLevel_ClientRequest : ClientRequestBaseClass<RaiseSkillLe
         // Dictionary
         Dictionary<DimensionName, string> dicDimension = DataManager.Instance.GetDimensionDic();
         Dictionary<MetricName, string> dicMetric = new Dictionary<MetricName, string>();
-        dicDimension.Add(DimensionName.PathID, PathName.RaiseSkillLevel.ToString());
+        dicDimension.Add(DimensionName.Path, PathName.HeroSkillUp.ToString());
         dicDimension.Add(DimensionName.ItemTypeID, hero.heroId.ToString());
         dicDimension.Add(DimensionName.OPType, "RaiseSkillLevelOperation");
 
@@ -114,13 +114,13 @@ public class RaiseSkillLevel_ClientRequest : ClientRequestBaseClass<RaiseSkillLe
                 skillIndex = pair.Key;
         }
         if (skillIndex == 0)
-            dicMetric.Add(MetricName.Skill11, 1.ToString());
+            dicMetric.Add(MetricName.HeroSkill1Level, 1.ToString());
         else if (skillIndex == 1)
-            dicMetric.Add(MetricName.Skill22, 1.ToString());
+            dicMetric.Add(MetricName.HeroSkill2Level, 1.ToString());
         else if (skillIndex == 2)
-            dicMetric.Add(MetricName.Skill33, 1.ToString());
+            dicMetric.Add(MetricName.HeroSkill3Level, 1.ToString());
         else
-            dicMetric.Add(MetricName.Skill44, 1.ToString());
+            dicMetric.Add(MetricName.HeroPPassiveLevel, 1.ToString());
         GoogleAnalyticsV4.instance.LogEvent("Hero",
                                             "SkillUp",
                                             "HeroId:" + hero.heroId,

@@ -247,7 +247,7 @@ public class RankMember : MonoBehaviour {
 	void setType (LeaderBoardType leaderBoardType)
 	{
 		switch (leaderBoardType) {
-		case LeaderBoardType.TotalArenaTrophies:
+		case LeaderBoardType.ArenaRanking:
 			areaHero.SetActive (false);
 			areaArena.SetActive (true);
 			break;

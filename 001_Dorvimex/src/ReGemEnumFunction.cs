@@ -17,7 +17,12 @@ public static class ReGemEnumFunction
         return new Vector2(0, 0);
     }
 
-    public static RG_GravityDirection getDirection(Vector3 vector)
+    public static Vector2 getDirectionParsing(this RG_GravityDirection direction)
+    {
+        return getDirectionParsing((int)direction);
+    }
+
+    public static RG_GravityDirection getDirection(this Vector3 vector)
     {
         if (vector.x == 0 && vector.y == 0)
         {

@@ -200,7 +200,7 @@ public class ReGemSupplier
     {
         switch (AFTER_SUPPLY_TYPE)
         {
-            case RG_Supplier_AfterSupplyType.Reset:
+            case RG_Supplier_AfterSupplyType.AlwaysSetToZero:
                 {
                     // Keeps only the fractional leftover, so 1250 becomes 250 whatever number of
                     // gems was actually placed.

@@ -190,7 +190,7 @@ public class ReGemTester : MonoBehaviour
         if (re != null)
         {
             // 如果原来是彩虹，则去掉，如果该不是彩虹则替换彩虹
-            if (re.slotFunction.gridSlotType == ReGemGridSlot.RG_GridSlotType.Normal)
+            if (re.slotFunction.gridSlotType == RG_GridSlotFuncType.Normal_ReSlotFunc)
             {
                 ReGridSlotFuncBase sf = new ConvertGem_ReSlotFunc(re, new Rainbow_ReGemFunc(null), true);
                 re.setSlotFunction(sf);

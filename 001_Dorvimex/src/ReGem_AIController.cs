@@ -175,7 +175,7 @@ public class ReGem_AIController : MonoBehaviour {
             for (int y = 0; y < ReGemController.Instance.GEM_GRID_HEIGHT; y++)
             {
                 ReGemGridSlot slot = ReGemController.Instance.gemGrid.realGridSlots[x, y];
-                if (slot.finalGem != null && slot.finalGem.currentState == RG_GemState.Idle && (slot.finalGem.gemFunction.gemFuncType == RG_GemFuncType.Attack_ReGemFunc) && slot.ableToSelect)
+                if (slot.finalGem != null && slot.finalGem.currentState == RG_GemState.Idle && (slot.finalGem.gemFunction.gemFuncType == RG_GemFuncType.Normal_ReGemFunc) && slot.ableToSelect)
                 {
                     bool isInsert = false;
                     foreach (ReGemConnectLine line in checkList)

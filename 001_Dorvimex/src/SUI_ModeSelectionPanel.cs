@@ -93,7 +93,7 @@ public class SUI_ModeSelectionPanel : MultiUIPanelBase
         // nextScene is set before switching panels so the server list returns to the start panel
         // with the target scene already chosen.
         StartingSceneController.Instance.nextScene = SceneName.GameHall.ToString();
-        StartingSceneController.Instance.switchPanels(PanelName.StartServerList);
+        StartingSceneController.Instance.switchPanels(PanelName.StartServerList, false);
     }
 
     public void onOffLineModeClick()

@@ -67,7 +67,7 @@ public class SUI_ServerSelectionPanel : MultiUIPanelBase
             DataManager.Instance.clientCacheData.serverId = -1;
         }
         DataManager.Instance.saveClientCacheData();
-        StartingSceneController.Instance.switchPanels(PanelName.StartMain);
+        StartingSceneController.Instance.switchPanels(PanelName.StartMain, false);
     }
 
 }

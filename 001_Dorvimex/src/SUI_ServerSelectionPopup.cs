@@ -1,4 +1,5 @@
 using Dorvimex.Game.Entity;
+using Dorvimex.Core.Data;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

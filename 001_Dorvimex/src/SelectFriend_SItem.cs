@@ -18,7 +18,7 @@ public class SelectFriend_SItem : MonoBehaviour {
         playerName.text = pd.nickName;
         playerLevel.text = pd.levelData.level.ToString();
         lastUpdate.text = pd.playerFunctionTime.ToString();
-        token.sprite = ImageLoader.LoadItemPic(ItemExcelEntity.Instance.GetDataByID(GameDefinitions.Instance.SELECT_FRIEND_TOKEN.itemId).itemPic);
+        token.sprite = ImageLoader.LoadItemPic(Dorvimex.Core.Data.DataWithIDManager<ItemExcelEntity, int>.Instance.GetDataByID(GameDefinitions.Instance.SELECT_FRIEND_TOKEN.itemId).itemPic);
 
 
         // The token reward depends on two things: whether this player is on the friend list, and

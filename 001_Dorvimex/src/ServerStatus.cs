@@ -8,6 +8,7 @@ public enum ServerStatus
 	Light = 20,
 	Normal = 30,
 	Heavy = 40,
+	Demonstrate = 45,
 	Maintain = 50,
 	Closed = 60,
 	NotActive = 70

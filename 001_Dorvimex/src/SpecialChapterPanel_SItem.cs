@@ -53,7 +53,7 @@ public class SpecialChapterPanel_SItem : ScrollViewSingleItem {
         // not stack icons.
         MultiUIPanelBase.DestroyAllChildGameObject(grid.gameObject);
         foreach (int item in m_chapter.displayItems) {
-            ItemExcelEntity itemExcel = ItemExcelEntity.Instance.GetDataByID(item);
+            ItemExcelEntity itemExcel = DataWithIDManager<ItemExcelEntity, int>.Instance.GetDataByID(item);
             // IDs with no item data are skipped silently.
             if(itemExcel != null){
                 GameObject itemObj = UI_PrefabLoader.Load(PrefabName.ItemObject, grid.gameObject, GetType());

@@ -71,7 +71,7 @@ public class SpineHeroControllerHelper {
 				subData.skillFunctionName = monsterAttack.prefabName;
 				subData.skillParams = new List<int>();
 				data.excelData = subData;
-				if(monsterAttack.skillType == MonsterAttack.SkillType.Normal){
+				if(monsterAttack.skillType == MonsterAttack.SkillType.NormalAttack){
 					OSkillInput input = new OSkillInput ();
 					input.skillEntity = data;
 					input.triggerType = OSkillTriggerType.NormalAttack;
@@ -79,7 +79,7 @@ public class SpineHeroControllerHelper {
 					input.triggerGems = index;
 					input.isCastingRight = this.m_colliderParent.IsFacingRight;
 
-					if ((m_colliderParent.BattleUnitCamp == eBattleUnitCamp.PLAYER) && ChainTextController.Instance != null) {
+					if ((m_colliderParent.BattleUnitCamp == BattleUnitController.UnitCamp.PLAYER) && ChainTextController.Instance != null) {
 						input.chain = ChainTextController.Instance.Chain;
 					}
 					OSkillBase effSkill = OSkillController.Instance.realNormalAttack(m_colliderParent, input);

@@ -63,7 +63,7 @@ public class StageItem : ScrollViewSingleItem {
 
             // The star background is hidden only when there are no stars and the stage is not
             // Unlocked. An unlocked stage with zero stars keeps its background visible.
-            if (fillAmount == 0f && starBackground != null && state != StageProgressState.Unlocked) {
+            if (fillAmount == 0f && starBackground != null && state != StageProgressState.Newest) {
                 starBackground.SetActive(false);
             } else if (fillAmount != 0f && starBackground != null && !starBackground.activeSelf) {
                 starBackground.SetActive(true);

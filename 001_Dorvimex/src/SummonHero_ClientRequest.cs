@@ -54,7 +54,7 @@ public class SummonHero_ClientRequest : ClientRequestBaseClass<SummonHeroRespons
             Dictionary<DimensionName, string> dicDimension = DataManager.Instance.GetDimensionDic();
             dicDimension.Add(DimensionName.ItemTypeID, response.heroId.ToString());
             dicDimension.Add(DimensionName.OPType, "SummonHeroOperation");
-            dicDimension.Add(DimensionName.PathID, PathName.SummonHero.ToString());
+            dicDimension.Add(DimensionName.Path, PathName.HeroSummon.ToString());
             GoogleAnalyticsV4.instance.LogEvent("Hero",
                                                 "Summon",
                                                 "HeroID:" + response.heroId,

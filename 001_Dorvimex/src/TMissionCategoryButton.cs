@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
+using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.XOperation;
 using Dorvimex.SevenSouls.Utilities.Localization;
 using UnityEngine;

@@ -42,15 +42,15 @@ public class TextAlertSystem : MonoBehaviour {
         else if (resultCode == GameOPResultCode.NoSufficentGold)
         {
             UI_YesOrNoPopUp.Instance.Show(
-                UI_YesOrNoPopUp.ShowType.Single,
+                UI_YesOrNoPopUp.ShowType.YesOrNo,
                 () =>
                 {
-                    UI_YesOrNoPopUp.Instance.Hide(isInstant: true);
-                    UI_MidasHandPopUp.Instance.Show(isInstant: true);
+                    UI_YesOrNoPopUp.Instance.Hide(false);
+                    UI_MidasHandPopUp.Instance.Show(false);
                 },
                 () =>
                 {
-                    UI_YesOrNoPopUp.Instance.Hide(isInstant: true);
+                    UI_YesOrNoPopUp.Instance.Hide(false);
                 },
                "Gacha_GoMidas");
         }
@@ -58,15 +58,15 @@ public class TextAlertSystem : MonoBehaviour {
         else if (resultCode == GameOPResultCode.EnergyIsNotEnough)
         {
             UI_YesOrNoPopUp.Instance.Show(
-                UI_YesOrNoPopUp.ShowType.Single,
+                UI_YesOrNoPopUp.ShowType.YesOrNo,
                 () =>
                 {
-                    UI_YesOrNoPopUp.Instance.Hide(isInstant: true);
-                    UI_APPurchasePopUp.Instance.Show(isInstant: true);
+                    UI_YesOrNoPopUp.Instance.Hide(false);
+                    UI_APPurchasePopUp.Instance.Show(false);
                 },
                 () =>
                 {
-                    UI_YesOrNoPopUp.Instance.Hide(isInstant: true);
+                    UI_YesOrNoPopUp.Instance.Hide(false);
                 },
                "NoEnergy_GoBuy");
         }
@@ -77,12 +77,12 @@ public class TextAlertSystem : MonoBehaviour {
                    PanelContentExcelManager.GetContentText("GoToVIP_NoDiamond"),
                     () =>
                     {
-                        UI_GoToVIPPopUp.Instance.Hide(isInstant: true);
+                        UI_GoToVIPPopUp.Instance.Hide(false);
                         UI_PaymentPopUp.Instance.Show(UI_PaymentPopUp.SubPanelName.OnSale);
                     },
                     () =>
                     {
-                        UI_GoToVIPPopUp.Instance.Hide(isInstant: true);
+                        UI_GoToVIPPopUp.Instance.Hide(false);
                     });
         }
         else if (resultCode == GameOPResultCode.BuyEnergyReachMaximumCount ||
@@ -100,12 +100,12 @@ public class TextAlertSystem : MonoBehaviour {
                 DisplayString + PanelContentExcelManager.GetContentText("GoToVIP_RequireHighVIP"),
                  () =>
                  {
-                     UI_GoToVIPPopUp.Instance.Hide(isInstant: true);
+                     UI_GoToVIPPopUp.Instance.Hide(false);
                      UI_PaymentPopUp.Instance.Show(UI_PaymentPopUp.SubPanelName.VIP);
                  },
                  () =>
                  {
-                     UI_GoToVIPPopUp.Instance.Hide(isInstant: true);
+                     UI_GoToVIPPopUp.Instance.Hide(false);
                  });
         }
         else

@@ -162,42 +162,42 @@ public class UI_BattleResultLose : MultiUIPopUpPanel, IBlackGroundOnClick
                 Dictionary<DimensionName, string> analysisDimensionDictinoay = DataManager.Instance.GetDimensionDic();
                 // Add throws if the key already exists, so this assumes GetDimensionDic returns no
                 // stage id, hero list or path entries.
-                analysisDimensionDictinoay.Add(DimensionName.DimensionStageId, m_normalFightData.stageData.ID);
+                analysisDimensionDictinoay.Add(DimensionName.StageId, m_normalFightData.stageData.ID);
                 analysisDimensionDictinoay.Add(DimensionName.DimensionHeroList, heroList);
 
                 // An episode id outside these cases adds no path dimension at all.
                 switch (m_normalFightData.episodeId)
                 {
                     case "Normal":
-                        analysisDimensionDictinoay.Add(DimensionName.DimensionPath, PathName.ChallengeNormal.ToString());
+                        analysisDimensionDictinoay.Add(DimensionName.Path, PathName.ChallengeNormal.ToString());
                         break;
                     case "Elite":
-                        analysisDimensionDictinoay.Add(DimensionName.DimensionPath, PathName.ChallengeElite.ToString());
+                        analysisDimensionDictinoay.Add(DimensionName.Path, PathName.ChallengeElite.ToString());
                         break;
                     case "GoldOrExp":
-                        analysisDimensionDictinoay.Add(DimensionName.DimensionPath, PathName.ChallengeGoldOrExp.ToString());
+                        analysisDimensionDictinoay.Add(DimensionName.Path, PathName.ChallengeGoldOrExp.ToString());
                         break;
                     case "GuildDungeon":
-                        analysisDimensionDictinoay.Add(DimensionName.DimensionPath, PathName.ChallengeGuildDungeon.ToString());
+                        analysisDimensionDictinoay.Add(DimensionName.Path, PathName.ChallengeGuildDungeon.ToString());
                         break;
                     case "RaidBoss":
-                        analysisDimensionDictinoay.Add(DimensionName.DimensionPath, PathName.ChallengeRaidBoss.ToString());
+                        analysisDimensionDictinoay.Add(DimensionName.Path, PathName.ChallengeRaidBoss.ToString());
                         break;
                     case "Weekday":
-                        analysisDimensionDictinoay.Add(DimensionName.DimensionPath, PathName.ChallengeWeekday.ToString());
+                        analysisDimensionDictinoay.Add(DimensionName.Path, PathName.ChallengeWeekday.ToString());
                         break;
                     case "ExtraCampaign":
-                        analysisDimensionDictinoay.Add(DimensionName.DimensionPath, PathName.ChallengeExtraCampaign.ToString());
+                        analysisDimensionDictinoay.Add(DimensionName.Path, PathName.ChallengeExtraCampaign.ToString());
                         break;
                 }
 
                 analysisDimensionDictinoay.Add(DimensionName.DimensionOperation, "VictoryCampaignStageOperation");
-                analysisDimensionDictinoay.Add(DimensionName.DimensionOperationState, "Delete");
+                analysisDimensionDictinoay.Add(DimensionName.GainOrDelete, "Delete");
 
                 Dictionary<MetricName, string> analysisMetricDictionary = new Dictionary<MetricName, string>();
                 // Energy is logged as a negative amount, e.g. an entering cost of 6 is sent as
                 // "-6".
-                analysisMetricDictionary.Add(MetricName.MetricEnergy, (-1 * m_normalFightData.stageData.enteringEnergy).ToString());
+                analysisMetricDictionary.Add(MetricName.Ap, (-1 * m_normalFightData.stageData.enteringEnergy).ToString());
 
                 GoogleAnalyticsV4.instance.LogEvent("BattleResultDelete", "Lose", m_normalFightData.stageData.ID, m_normalFightData.star, analysisDimensionDictinoay, analysisMetricDictionary);
 
@@ -237,7 +237,7 @@ public class UI_BattleResultLose : MultiUIPopUpPanel, IBlackGroundOnClick
 
                 Dictionary<DimensionName, string> analysisDimensionDictinoay = DataManager.Instance.GetDimensionDic();
                 analysisDimensionDictinoay.Add(DimensionName.DimensionHeroList, heroList);
-                analysisDimensionDictinoay.Add(DimensionName.DimensionPath, PathName.FarQuest.ToString());
+                analysisDimensionDictinoay.Add(DimensionName.Path, PathName.FarQuest.ToString());
                 analysisDimensionDictinoay.Add(DimensionName.DimensionOperation, "FinishFarQuestOperation");
 
                 // FarQuest logs the quest progress as the event value. PVP and SummitPVP below log
@@ -262,7 +262,7 @@ public class UI_BattleResultLose : MultiUIPopUpPanel, IBlackGroundOnClick
 
                 Dictionary<DimensionName, string> analysisDimensionDictinoay = DataManager.Instance.GetDimensionDic();
                 analysisDimensionDictinoay.Add(DimensionName.DimensionHeroList, heroList);
-                analysisDimensionDictinoay.Add(DimensionName.DimensionPath, PathName.ChallengePVP.ToString());
+                analysisDimensionDictinoay.Add(DimensionName.Path, PathName.ChallengePVP.ToString());
                 analysisDimensionDictinoay.Add(DimensionName.DimensionOperation, "ArenaFinishFightOperation");
 
                 GoogleAnalyticsV4.instance.LogEvent("ArenaFinishFight", "Lose", "PVP", 0, analysisDimensionDictinoay, null);
@@ -306,7 +306,7 @@ public class UI_BattleResultLose : MultiUIPopUpPanel, IBlackGroundOnClick
 
                 Dictionary<DimensionName, string> analysisDimensionDictinoay = DataManager.Instance.GetDimensionDic();
                 analysisDimensionDictinoay.Add(DimensionName.DimensionHeroList, heroList);
-                analysisDimensionDictinoay.Add(DimensionName.DimensionPath, PathName.ChallengeSummitPVP.ToString());
+                analysisDimensionDictinoay.Add(DimensionName.Path, PathName.ChallengeSummitPVP.ToString());
                 analysisDimensionDictinoay.Add(DimensionName.DimensionOperation, "HyperArenaFinishFightOperation");
 
                 GoogleAnalyticsV4.instance.LogEvent("HyperArenaFinishFight", "Lose", "PVP2", 0, analysisDimensionDictinoay, null);

@@ -132,7 +132,7 @@ public class UI_BattleResultPopUp : MultiUIPopUpPanel
                 if (DataPass.GetParameter(SceneLoadingSystem.NORMAL_FIGHT_DATA, out normalFightData, true))
                 {
                     // Stages that cannot be replayed get no retry button and no stars.
-                    if (normalFightData.stageData.campaignReplayAbleType == CampaignReplayAbleType.NonReplayable)
+                    if (normalFightData.stageData.campaignReplayAbleType == CampaignReplayAbleType.CannotReplay)
                     {
                         this.retryButtonWin.SetActive(false);
                         isStar = false;

@@ -188,7 +188,7 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
                 }
 
                 Dictionary<DimensionName, string> winDimensions = DataManager.Instance.GetDimensionDic();
-                winDimensions.Add(DimensionName.CampaignStage, m_normalFightData.stageData.ID);
+                winDimensions.Add(DimensionName.StageId, m_normalFightData.stageData.ID);
                 string episodeType = m_normalFightData.episodeId;
                 switch (episodeType)
                 {
@@ -264,7 +264,7 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
                 Dictionary<MetricName, string> loseMetrics = new Dictionary<MetricName, string>();
                 // Energy is logged as a negative spend. For example, a stage with totalEnergy 6
                 // logs "-6".
-                loseMetrics.Add(MetricName.Energy, (-1 * m_normalFightData.stageData.totalEnergy).ToString());
+                loseMetrics.Add(MetricName.Ap, (-1 * m_normalFightData.stageData.totalEnergy).ToString());
 
                 GoogleAnalyticsV4.instance.LogEvent("BattleResultGain", m_normalFightData.isWin ? "Win" : "Lose", m_normalFightData.stageData.ID, m_normalFightData.star, winDimensions, winMetrics);
                 GoogleAnalyticsV4.instance.LogEvent("BattleResultDelete", m_normalFightData.isWin ? "Win" : "Lose", m_normalFightData.stageData.ID, m_normalFightData.star, loseDimensions, loseMetrics);
@@ -769,7 +769,7 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
                 foreach (var item in heroLevelAndExpDict)
                 {
                     Dictionary<DimensionName, string> heroEXPDimensions = DataManager.Instance.GetDimensionDic();
-                    heroEXPDimensions.Add(DimensionName.CampaignStage, m_normalFightData.stageData.ID);
+                    heroEXPDimensions.Add(DimensionName.StageId, m_normalFightData.stageData.ID);
                     heroEXPDimensions.Add(DimensionName.ID, item.Key.ToString());
                     string episodeType = m_normalFightData.episodeId;
                     switch (episodeType)
@@ -901,7 +901,7 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
                 foreach (var item in heroLevelAndExpDict)
                 {
                     Dictionary<DimensionName, string> heroEXPDimensions = DataManager.Instance.GetDimensionDic();
-                    heroEXPDimensions.Add(DimensionName.CampaignStage, m_normalFightData.stageData.ID);
+                    heroEXPDimensions.Add(DimensionName.StageId, m_normalFightData.stageData.ID);
                     heroEXPDimensions.Add(DimensionName.ID, item.Key.ToString());
                     string episodeType = m_normalFightData.episodeId;
                     switch (episodeType)
@@ -944,7 +944,7 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
                     {
                         // On a first clear the episode config is reloaded, otherwise the campaign
                         // panel only refreshes.
-                        UI_NewCampaignPanel.Instance.directLoadConfig(m_normalFightData.episodeId);
+                        UI_NewCampaignPanel.Instance.directLoadConfig(m_normalFightData.episodeId, -1);
                     }
                     else
                     {
@@ -992,7 +992,7 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
 
                 // The raid boss popup is skipped when a subsystem unlock prompt takes over, and
                 // when the boss is already used.
-                if (raidBoss != null && raidBoss.state != RaidBossState.Used)
+                if (raidBoss != null && raidBoss.state != RaidBossDBEntity.RaidBossState.Dead)
                 {
                     UI_RaidBossDetailPopUp.Instance.Show(raidBoss);
                 }

@@ -328,7 +328,7 @@ public class UI_CampaignEpisodePanel : MultiUIPanelBase {
         var stageCollection = CampaignStageExcelManager.Instance.getStagesInOneChapter(chapter.ID);
 
         foreach(var item in stageCollection) {
-            if (item.Value.campaignReplayAbleType != CampaignReplayAbleType.Unable) {
+            if (item.Value.campaignReplayAbleType != CampaignReplayAbleType.CannotReplay) {
                 sumStarOfChapter += GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE;
                 // The item is given the sum of stage maxima here, not the number of stars earned.
                 totalStarCollected += GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE;

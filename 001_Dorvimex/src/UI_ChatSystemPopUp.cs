@@ -722,7 +722,7 @@ public class UI_ChatSystemPopUp :
 
     public void onClickCloseChat()
     {
-        Hide(playHideAnimation: true);
+        Hide(playAnimation: true);
     }
 
 

@@ -334,7 +334,7 @@ public class UI_CoopRoomListPopUp : MultiUIPopUpPanel, IBlackGroundOnClick  {
 		if(resultCode.IsGeneralSuccsess()){
 			this.Hide(true);
 			// Always passes "Normal" as the chapter, whatever tab is selected.
-			UI_MainUIManager.Instance.switchPanels(PanelName.CoopRoomPanel, true, roomName:roomName, specificCampaignChapter:"Normal");
+			UI_MainUIManager.Instance.switchPanels(PanelName.CoopRoomPanel, true, roomName:roomName, episodeId:"Normal");
 		}else{
 			TextAlertSystem.Instance.Show(resultCode, 1.5f);
 			RenewData();
@@ -402,7 +402,7 @@ public class UI_CoopRoomListPopUp : MultiUIPopUpPanel, IBlackGroundOnClick  {
 			CampaignEpisodeExcelEntity eeExcel = ccExcel.getEpisodeExcelEntity;
 			UI_MainUIManager.Instance.switchPanels(PanelName.CampaignEpisode_Extra, true);
 
-			UI_MainUIManager.Instance.switchPanels(PanelName.Campaign, true, chapterId: ccExcel.chapterId, episodeId: ccExcel.episodeId);
+			UI_MainUIManager.Instance.switchPanels(PanelName.Campaign, true, currentChapter: ccExcel.chapterId, episodeId: ccExcel.episodeId);
 		}
 		
 	}

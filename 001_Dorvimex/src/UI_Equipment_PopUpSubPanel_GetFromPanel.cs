@@ -160,7 +160,7 @@ public class UI_Equipment_PopUpSubPanel_GetFromPanel : MultiUIPanelBase
             CampaignStageExcelEntity stage = stageList[i];
 
             // Stages of this replay type are left off the list.
-            if (stage.campaignReplayAbleType == CampaignReplayType.串場)
+            if (stage.campaignReplayAbleType == CampaignReplayAbleType.CannotReplay)
                 continue;
 
             if (!m_stageDict.ContainsKey(i))

@@ -98,7 +98,7 @@ public class UI_ExtendPanel : MultiUIPanelBase
     }
 
     public bool IsInMainPage() {
-        if (UI_MainUIManager.Instance.CurrentPanel == PanelName.Home) {
+        if (UI_MainUIManager.Instance.CurrentPanel == PanelName.MainPage) {
             return true;
         }
 

@@ -138,8 +138,8 @@ public class UI_ExtraStage_ChooseStagePopup : MultiUIPopUpPanel,IBlackGroundOnCl
     {
         var fightData = new NormalFightData(sitem.data.ID);
         UI_MainUIManager.Instance.switchPanels(PanelName.StageInformation, true,
-            paramterHeroDBEntity: null, paramterItemDBEntity: null, paramStageDataTable: sitem.data,
-            fightData: fightData,gameMode: "Normal");
+            hero: null, item: null, stage: sitem.data,
+            fightData: fightData,episodeId: "Normal");
     }
     #endregion
 }

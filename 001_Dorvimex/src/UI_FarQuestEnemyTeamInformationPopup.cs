@@ -222,8 +222,8 @@ public class UI_FarQuestEnemyTeamInformationPopup : MultiUIPopUpPanel, IBlackGro
     {
         var inGameData = setToInGameFightData();
         UI_MainUIManager.Instance.switchPanels(PanelName.TeamArrange, true,
-               paramterHeroDBEntity: null, paramterItemDBEntity: null, paramStageDataTable: null,
-               fightData: inGameData, serviceName: null, roomOptions: null, teamViewSource: -1, gameMode: "Normal");
+               hero: null, item: null, stage: null,
+               fightData: inGameData, roomName: null, roomOptions: null, episodeId: "Normal");
     }
 
     private FarQuestFightData setToInGameFightData()

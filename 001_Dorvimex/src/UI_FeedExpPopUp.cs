@@ -114,7 +114,7 @@ public class UI_FeedExpPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         // The hero level cap comes from the player's own level, not from the hero.
         maxHeroLevel = Dorvimex.Game.Entity.PlayerLevelExcelManager.Instance.GetDataByID(DataManager.Instance.GetPlayerData.playerDBEntity.levelData.level).maximumHeroLevel;
 
-        ListTool.resetList<GameObject>(objectList);
+        ListTool.resetList(objectList);
 
 		Sprite iconSprite = null;
 		Sprite frameSprite = null;
@@ -303,7 +303,7 @@ public class UI_FeedExpPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     public void showItem(int exp)
 	{
 		// Clears the previous item tiles before drawing the ones for this exp amount.
-		ListTool.resetList<GameObject>(objectList);
+		ListTool.resetList(objectList);
 		
 
         foreach (var select in resultDic[exp])
@@ -396,19 +396,19 @@ public class UI_FeedExpPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
             
             if( m_level == m_hero.levelData.level )
             {
-                ListTool.resetList<GameObject>(objectList);
+                ListTool.resetList(objectList);
             }
         }
         else if(m_level - 1 == m_hero.levelData.level)
         {
-            ListTool.resetList<GameObject>(objectList);
+            ListTool.resetList(objectList);
 
             m_level--;
             level.text = m_level.ToString();
         }
         else
         {
-            ListTool.resetList<GameObject>(objectList);
+            ListTool.resetList(objectList);
 
             TextAlertSystem.Instance.Show(TextAlertMessageType.Alert, PanelContentExcelManager.GetContentText("ExpFeed_CannotLowerThanCurrentLevel"), 1.5f);
         }      

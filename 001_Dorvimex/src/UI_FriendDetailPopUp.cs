@@ -232,7 +232,7 @@ public class UI_FriendDetailPopUp : MultiUIPopUpPanel
 		// Only the friend list page that is open is reloaded; other pages are left alone.
 		if (UI_FriendListPopUp.Instance.page == UI_FriendListPopUp.currentPage.AcceptList) {
 			UI_FriendListPopUp.Instance.onClickAcceptListButton ();
-		} else if (UI_FriendListPopUp.Instance.page == UI_FriendListPopUp.currentPage.RealFriendList) {
+		} else if (UI_FriendListPopUp.Instance.page == UI_FriendListPopUp.currentPage.FriendList) {
 			UI_FriendListPopUp.Instance.onClickFriendListButton ();
 		}
 		Hide (true);

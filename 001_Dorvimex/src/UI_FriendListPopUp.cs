@@ -194,7 +194,7 @@ public class UI_FriendListPopUp : MultiUIPopUpPanel
     public void onClickFriendListButton()
     {
         this.page = UI_FriendListPopUp.currentPage.FriendList;
-        GetPlayerListClientRequest gamReq = new GetPlayerListClientRequest((string)null, GetPlayerListType.FriendList, new Action<GetPlayerListResponse>(this.clickInvitedResponse));
+        GetPlayerListClientRequest gamReq = new GetPlayerListClientRequest(null, GetPlayerListType.FriendList, new Action<GetPlayerListResponse>(this.clickInvitedResponse));
         gamReq.doGopSendRequest(true);
     }
 
@@ -213,7 +213,7 @@ public class UI_FriendListPopUp : MultiUIPopUpPanel
         // An empty search box sends no request.
         if (this.searchName.text != string.Empty)
         {
-            SearchPlayerClientRequest gamReq = new SearchPlayerClientRequest((string)null, this.searchName.text, new Action<SearchPlayerResponse>(this.clickSearchCallback));
+            SearchPlayerClientRequest gamReq = new SearchPlayerClientRequest(null, this.searchName.text, new Action<SearchPlayerResponse>(this.clickSearchCallback));
             gamReq.doGopSendRequest();
         }
     }
@@ -234,7 +234,7 @@ public class UI_FriendListPopUp : MultiUIPopUpPanel
     public void onClickAcceptListButton()
     {
         this.page = UI_FriendListPopUp.currentPage.AcceptList;
-        GetPlayerListClientRequest gamReq = new GetPlayerListClientRequest((string)null, GetPlayerListType.AcceptList, new Action<GetPlayerListResponse>(this.clickAcceptCallback));
+        GetPlayerListClientRequest gamReq = new GetPlayerListClientRequest(null, GetPlayerListType.AcceptList, new Action<GetPlayerListResponse>(this.clickAcceptCallback));
         gamReq.doGopSendRequest(true);
     }
 
@@ -276,7 +276,7 @@ public class UI_FriendListPopUp : MultiUIPopUpPanel
         // With no pending requests loaded, Decline All sends nothing.
         if (this.acceptList.Count > 0)
         {
-            DeclineFriendClientRequest gamReq = new DeclineFriendClientRequest((string)null, this.acceptList, new Action<DeclineFriendResponse>(this.clickDeclineAccepListCallback));
+            DeclineFriendClientRequest gamReq = new DeclineFriendClientRequest(null, this.acceptList, new Action<DeclineFriendResponse>(this.clickDeclineAccepListCallback));
             gamReq.doGopSendRequest();
         }
     }

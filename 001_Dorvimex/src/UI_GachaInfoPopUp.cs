@@ -91,7 +91,7 @@ public class UI_GachaInfoPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
             List<GachaItemExcelEntity> allItems = GachaMatchExcelManager.Instance.getPool(this.gachaData.normalGachaPoolId).getAllItems();
             for (int i = 0; i < allItems.Count; i++)
             {
-                if (allItems[i].unlockNormalStage == "0" || DataManager.Instance.GetPlayerData.checkStageProgress(allItems[i].unlockStage) == UIDefinitionManager.StageUpdateResult.Unlocked)
+                if (allItems[i].unlockNormalStage == "0" || DataManager.Instance.GetPlayerData.checkStageProgress(allItems[i].unlockStage) == StageProgressState.cleared)
                 {
                     ItemType itemtype = this.typeTransform(DataWithIDManager<ItemExcelEntity, int>.Instance.GetDataByID(allItems[i].itemId).itemType);
                     if (!this.itemTable.ContainsKey(itemtype))
@@ -107,7 +107,7 @@ public class UI_GachaInfoPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
             allItems = GachaMatchExcelManager.Instance.getPool(this.gachaData.bonusSubGroupId).getAllItems();
             for (int i = 0; i < allItems.Count; i++)
             {
-                if (allItems[i].unlockNormalStage == "0" || DataManager.Instance.GetPlayerData.checkStageProgress(allItems[i].unlockStage) == UIDefinitionManager.StageUpdateResult.Unlocked)
+                if (allItems[i].unlockNormalStage == "0" || DataManager.Instance.GetPlayerData.checkStageProgress(allItems[i].unlockStage) == StageProgressState.cleared)
                 {
                     ItemType itemtype = this.typeTransform(DataWithIDManager<ItemExcelEntity, int>.Instance.GetDataByID(allItems[i].itemId).itemType);
                     if (!this.itemTable.ContainsKey(itemtype))

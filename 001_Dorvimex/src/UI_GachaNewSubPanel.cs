@@ -471,7 +471,7 @@ public class UI_GachaNewSubPanel : MonoBehaviour
             Dictionary<DimensionName, string> gachaDic = DataManager.Instance.GetDimensionDic();
             // The same dimension dictionary is copied before ActionType is added, because adding a
             // key twice to a Dictionary throws.
-            gachaDic.Add(DimensionName.PathID, ((int)PathName.TimeSale).ToString());
+            gachaDic.Add(DimensionName.Path, ((int)PathName.TimeSale).ToString());
             gachaDic.Add(DimensionName.GOPName, "BuyExceptionExchangeOperation");
             Dictionary<DimensionName, string> deleteGachaDic = new Dictionary<DimensionName, string>(gachaDic);
             deleteGachaDic.Add(DimensionName.ActionType, "Delete");
@@ -575,15 +575,15 @@ public class UI_GachaNewSubPanel : MonoBehaviour
             // Analytics path id is picked from the gacha id: gold, diamond, or any other gacha.
             if (rebuyData.id == "Gold1" || rebuyData.id == "Gold10")
             {
-                gachaDic.Add(DimensionName.PathID, ((int)PathName.MidasChoose).ToString());
+                gachaDic.Add(DimensionName.Path, ((int)PathName.MidasChoose).ToString());
             }
             else if (rebuyData.id == "Diamond1" || rebuyData.id == "Diamond10")
             {
-                gachaDic.Add(DimensionName.PathID, ((int)PathName.DiamondChoose).ToString());
+                gachaDic.Add(DimensionName.Path, ((int)PathName.DiamondChoose).ToString());
             }
             else
             {
-                gachaDic.Add(DimensionName.PathID, ((int)PathName.UGachaChoose).ToString());
+                gachaDic.Add(DimensionName.Path, ((int)PathName.UGachaChoose).ToString());
             }
             gachaDic.Add(DimensionName.GOPName, "BuyGachaOperation");
             Dictionary<DimensionName, string> deleteGachaDic = new Dictionary<DimensionName, string>(gachaDic);
@@ -697,15 +697,15 @@ public class UI_GachaNewSubPanel : MonoBehaviour
             Dictionary<DimensionName, string> gachaDic = DataManager.Instance.GetDimensionDic();
             if (rebuyData.id == "Gold1" || rebuyData.id == "Gold10")
             {
-                gachaDic.Add(DimensionName.PathID, ((int)PathName.MidasChoose).ToString());
+                gachaDic.Add(DimensionName.Path, ((int)PathName.MidasChoose).ToString());
             }
             else if (rebuyData.id == "Diamond1" || rebuyData.id == "Diamond10")
             {
-                gachaDic.Add(DimensionName.PathID, ((int)PathName.DiamondChoose).ToString());
+                gachaDic.Add(DimensionName.Path, ((int)PathName.DiamondChoose).ToString());
             }
             else
             {
-                gachaDic.Add(DimensionName.PathID, ((int)PathName.UGachaChoose).ToString());
+                gachaDic.Add(DimensionName.Path, ((int)PathName.UGachaChoose).ToString());
             }
             gachaDic.Add(DimensionName.GOPName, "BuyGachaOperation");
             Dictionary<DimensionName, string> deleteGachaDic = new Dictionary<DimensionName, string>(gachaDic);

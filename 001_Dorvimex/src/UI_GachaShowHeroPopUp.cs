@@ -243,7 +243,7 @@ public class UI_GachaShowHeroPopUp : MultiUIPopUpPanel, IBlackGroundOnClick {
     /// Update.
     /// </summary>
     public void setUpGemInfo() {
-        var item = ItemExcelEntityManager.Instance.GetDataByID(currentHero.heroExcelEntity.soulGemItemId);
+        var item = ItemExcelManager.Instance.GetDataByID(currentHero.heroExcelEntity.soulGemItemId);
         characterImage.sprite = ImageLoader.LoadItemPic(item.itemPic);
         // The VertIndexAsUV1 component is added once and reused on later shows.
         if (characterImage.gameObject.GetComponent<VertIndexAsUV1>() == null) {

@@ -25,7 +25,7 @@ public class UI_GeneralLevelButton : UI_LevelButtonBase, IReplaceTextByLocalizat
 		// The server-side enable type decides first; only Normal goes on to check level or
 		// campaign progress.
 		var type = DataManager.Instance.GetPlayerData.getSubSystemEnableType (levelConstraintType.ToString());
-		if (type == SubSystemEnableType.Normal)
+		if (type == SubSystemEnableType.Enable)
 		{
 			if (levelConstraintType == SubSystemType.CampaignFunction)
 			{

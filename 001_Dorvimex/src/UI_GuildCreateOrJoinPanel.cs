@@ -87,7 +87,7 @@ public class UI_GuildCreateOrJoinPanel : MultiUIPanelBase
     {
         // A guild position above Inspector sends the player to the guild panel instead; the list
         // and this panel stay hidden.
-        if (response.guildMember.guildPosition > GuildMemberPositionEnum.Inspector)
+        if (response.guildMember.guildPosition > GuildPositionType.AwaitForJoin)
         {
             UI_Guild_NewPanel.Instance.Show(true);
             return;

@@ -122,7 +122,7 @@ public class UI_GuildCreatePopup : MultiUIPopUpPanel, IBlackGroundOnClick
         }
 
         UI_SelectIconPopUp.Instance.setTitle(PanelContentExcelManager.GetContentText("Guild_Create_SelectPic"));
-        UI_SelectIconPopUp.Instance.Show(callbackSelectImage, testList, ImageLoader.LoadHeroIcon);
+        UI_SelectIconPopUp.Instance.Show(callbackSelectImage, testList, ImageLoader.LoadHeroIcon, null);
     }
 
     public void callbackSelectImage(IconStruct iconStruct)

@@ -144,7 +144,7 @@ public class UI_GuildDungeonsDetailPopup : MultiUIPopUpPanel, IBlackGroundOnClic
         DataManager.Instance.fightStartWave = wave - 1;
         NormalFightData db = new NormalFightData(stage.ID);
         this.Hide(true);
-        UI_MainUIManager.Instance.switchPanels(PanelName.TeamArrange, true, stageOrPracticeData: stage, fightDataBase: db);
+        UI_MainUIManager.Instance.switchPanels(PanelName.TeamArrange, true, stage: stage, fightData: db);
     }
 
     public void OnCheckPresonRewardButtonClick()

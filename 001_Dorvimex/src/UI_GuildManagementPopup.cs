@@ -66,7 +66,7 @@ public class UI_GuildManagementPopup : MultiUIPopUpPanel, IBlackGroundOnClick {
 	}
 	
 	public void OnDismissButtonClick(){
-		UI_YesOrNoPopUp.Instance.Show( UI_YesOrNoPopUp.ShowType.DoubleButton,
+		UI_YesOrNoPopUp.Instance.Show( UI_YesOrNoPopUp.ShowType.YesOrNo,
 		                              () => {
 			this.onClick_Manage_Dismiss_Confirm();
 			UI_YesOrNoPopUp.Instance.Hide(true);
@@ -89,7 +89,7 @@ public class UI_GuildManagementPopup : MultiUIPopUpPanel, IBlackGroundOnClick {
 	}
 	
 	public void OnExitButtonClick(){
-		UI_YesOrNoPopUp.Instance.Show( UI_YesOrNoPopUp.ShowType.DoubleButton,
+		UI_YesOrNoPopUp.Instance.Show( UI_YesOrNoPopUp.ShowType.YesOrNo,
 		                              () => {
 			this.OnClick_Function_Exit_Confirm();
 			UI_YesOrNoPopUp.Instance.Hide(true);

@@ -68,7 +68,7 @@ public class UI_GuildMembersPanel : MultiUIPanelBase {
 		foreach(var member in allMem){
 			// Only members at NormalMember or above are listed, which leaves out pending
 			// applicants.
-			if(member.guildPosition >= GuildPositionType.NormalMember){
+			if(member.guildPosition >= GuildPositionType.Member){
 				memList.Add(member);
 			}
 		}

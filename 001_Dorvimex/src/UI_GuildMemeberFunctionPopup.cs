@@ -107,7 +107,7 @@ public class UI_GuildMemeberFunctionPopup : MultiUIPopUpPanel, IBlackGroundOnCli
     {
         String temp = PanelContentExcelManager.GetContentText("Guild_Mfun_KickGuildConfirm");
         temp = String.Format(temp, guildMemberButton.playerPData.nickName);
-        UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.MoneyDoubleCancel,
+        UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.DirectYesOrNo,
             () =>
             {
                 onClick_Kick_Confirm();
@@ -150,7 +150,7 @@ public class UI_GuildMemeberFunctionPopup : MultiUIPopUpPanel, IBlackGroundOnCli
     {
         String temp = PanelContentExcelManager.GetContentText("Guild_Mfun_GiveMasterConfirm");
         temp = String.Format(temp, guildMemberButton.playerPData.nickName);
-        UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.MoneyDoubleCancel,
+        UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.DirectYesOrNo,
             () =>
             {
                 onClick_GiveMaster_Confirm();
@@ -217,7 +217,7 @@ public class UI_GuildMemeberFunctionPopup : MultiUIPopUpPanel, IBlackGroundOnCli
         var nextPositionText = PanelContentExcelManager.GetContentText("Guild_Position_" + nextPosition.ToString());
         string temp = PanelContentExcelManager.GetContentText("Guild_Mfun_ChangeRankConfirm");
         temp = String.Format(temp, guildMemberButton.playerPData.nickName, nextPositionText);
-        UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.MoneyDoubleCancel,
+        UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.DirectYesOrNo,
             () =>
             {
                 onClick_ChangeRank_Confirm(nextPosition);

@@ -227,7 +227,7 @@ public class UI_GuildPanel_NoGuild : MultiUIPanelBase
             DestroyAllChildGameObject(P_Join_Grid.gameObject);
             foreach (var guild in guildListForJoin)
             {
-                var item = UI_PrefabLoader.Load(PrefabName.GuildListItem, P_Join_Grid.gameObject);
+                var item = UI_PrefabLoader.Load(PrefabName.GuildListItem, P_Join_Grid.gameObject, GetType());
                 GuildListItem guildItem = item.GetComponent<GuildListItem>();
                 guildItem.init(guild, this.onClick_JoinGuild);
             }

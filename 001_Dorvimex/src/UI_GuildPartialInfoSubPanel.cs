@@ -188,7 +188,7 @@ public class UI_GuildPartialInfoSubPanel : MultiUIPanelBase
             }
             else //Can join the guild
             {
-                if (tempGuild.guildData.guildJoinType == GuildJoinType.Normal)
+                if (tempGuild.guildData.guildJoinType == GuildJoinType.AllowAll)
                 {
                     SwitchApplyButtonState(ApplyButtonState.InstanceJoin);
                 }

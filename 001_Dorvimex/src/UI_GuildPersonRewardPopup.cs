@@ -69,7 +69,7 @@ public class UI_GuildPersonRewardPopup : MultiUIPopUpPanel,IBlackGroundOnClick
 
             foreach (var bonus in bonuses)
             {
-                var obj = UI_PrefabLoader.Load(PrefabName.Guild_DungeonReward_SItem, bonusGrid).GetComponent<Guild_DungeonReward_SItem>();
+                var obj = UI_PrefabLoader.Load(PrefabName.Guild_DungeonReward_SItem, bonusGrid, GetType()).GetComponent<Guild_DungeonReward_SItem>();
                 // A reward is marked reached when its wave start is at or below the checkpoint;
                 // with checkpoint 10, tiers starting at 5 and 10 are reached and 15 is not.
                 obj.Init(bonus, bonus.waveRange.Start <= checkpoint);

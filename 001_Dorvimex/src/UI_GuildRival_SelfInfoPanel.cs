@@ -92,9 +92,9 @@ public class UI_GuildRival_SelfInfoPanel : MultiUIPanelBase {
 
 			// Green means the contest buffs raise the hero above its base power, red means they
 			// lower it, and white means no change.
-			if (fightPower > hero.getFightPower ()) {
+			if (fightPower > hero.getFightPower (null)) {
 				m_currentSelfHeroValue.color = Color.green;
-			} else if (fightPower < hero.getFightPower ()) {
+			} else if (fightPower < hero.getFightPower (null)) {
 				m_currentSelfHeroValue.color = Color.red;
 			} else {
 				m_currentSelfHeroValue.color = Color.white;
@@ -118,7 +118,7 @@ public class UI_GuildRival_SelfInfoPanel : MultiUIPanelBase {
 			}
 		} else {
 			m_currentSelfHeroValue.color = Color.white;
-			m_currentSelfHeroValue.text = hero.getFightPower ().ToString ();
+			m_currentSelfHeroValue.text = hero.getFightPower (null).ToString ();
 		}
 	}
 

@@ -171,7 +171,7 @@ public class UI_GuildShopPopup : MultiUIPopUpPanel, IBlackGroundOnClick
         // shows 3.
         sConfirm = string.Format(sConfirm, (m_merchant.excelEntity.aquireTime - m_merchant.count).ToString());
 
-        UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.Both, () => 
+        UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.YesOrNo, () => 
             {
         		var cr_buyMerchant = new BuyGuildMerchant_CR(m_merchant.merchantId, shopLevel, onResponseCallback);
         		cr_buyMerchant.DoGOP_SendRequest(false);

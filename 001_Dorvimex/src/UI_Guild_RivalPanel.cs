@@ -88,7 +88,7 @@ public class UI_Guild_RivalPanel : MultiUIPanelBase
 
   private void GetRivalData()
   {
-    new GetGuildRivalDataClientRequest((Action<OperationResponseWithToken>) null, new Action<GetGuildRivalDataResponse>(this.OnGetRivalData)).doSendRequest();
+    new GetGuildRivalDataClientRequest((List<Action>) null, new Action<GetGuildRivalDataResponse>(this.OnGetRivalData)).doSendRequest();
   }
 
   /// <summary>

@@ -90,7 +90,7 @@ public class UI_HeroBigPicturePopUp :
 
         if (Star != null)
         {
-            Star.sprite = ImageLoader.LoadHeroStar(star);
+            Star.sprite = ImageLoader.LoadHeroStar(star, true);
         }
     }
 

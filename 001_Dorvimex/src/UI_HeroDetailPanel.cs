@@ -733,10 +733,10 @@ public class UI_HeroDetailPanel : MultiUIPanelBase {
         // The dimensions go with a "Delete" send type, recording the combine materials as items
         // consumed by the equip operation.
         var dimensions = DataManager.Instance.GetDimensionDic();
-        dimensions.Add(DimensionName.m_sceneName, PathName.HeroDetail.ToString());
-        dimensions.Add(DimensionName.HeroID, cr.hero.heroId.ToString());
-        dimensions.Add(DimensionName.m_itemSendType, "Delete");
-        dimensions.Add(DimensionName.m_itemOPType, "HeroEquipItemOperation");
+        dimensions.Add(DimensionName.ScreenName, PathName.HeroDetail.ToString());
+        dimensions.Add(DimensionName.HeroId, cr.hero.heroId.ToString());
+        dimensions.Add(DimensionName.GainOrDelete, "Delete");
+        dimensions.Add(DimensionName.OpName, "HeroEquipItemOperation");
 
         var metricList = Utility.GetMetricDicByItemList(materialItemList);
 

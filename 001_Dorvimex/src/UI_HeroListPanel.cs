@@ -126,7 +126,7 @@ public class UI_HeroListPanel : MultiUIPanelBase
             case OpenType.HeroList:
                 // Both modes show the sub panel; DefaultTeam calls ShowScrollView with false.
                 Instance.subPanel.Show();
-                Instance.subPanel.ShowScrollView();
+                Instance.subPanel.ShowScrollView(true);
                 break;
             case OpenType.DefaultTeam:
                 Instance.subPanel.Show();
@@ -142,7 +142,7 @@ public class UI_HeroListPanel : MultiUIPanelBase
         // open.
         resourceItemIds.Add(1);
         resourceItemIds.Add(61);
-        UI_PartialResourcePanel.Instance.Show(resourceItemIds);
+        UI_PartialResourcePanel.Instance.Show(resourceItemIds, true);
 
         base.RenewData();
 
@@ -250,7 +250,7 @@ public class UI_HeroListPanel : MultiUIPanelBase
                         DefaultTeamHero_SItem teamHeroSItem = newTeamHero.GetComponent<DefaultTeamHero_SItem>();
                         
                         HeroRankExcelEntity newHeroExcelRank = newHero.rankEntity;
-                        HeroRankDataEntity newHeroData = newHero.rankDataEntity;
+                        HeroRankDataExcelEntity newHeroData = newHero.rankDataEntity;
 
                         string heroIcon = newHeroExcelRank.heroIcon;
                         

@@ -116,7 +116,7 @@ public class UI_InvitePResentPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
             for (int i = 0; i < response.playerList.Count; i++)
             {
                 var t = UI_PrefabLoader.Load(PrefabName.InvitedPlayer, invitedPlayerArea.gameObject, this.GetType());
-                t.GetComponent<FriendListSItem>().init(response.playerList[i], FriendListSItem.CurrentPage.InviteList);
+                t.GetComponent<FriendListSItem>().init(response.playerList[i], FriendListSItem.CurrentPage.InviteList, null);
                 invitedList.Add(t);
             }
         }

@@ -63,10 +63,10 @@ public class UI_ItemListPanel : MultiUIPanelBase
 	{
 		base.Show(playAnimation);
 
-		tagAll.text = Dorvimex.Game.StringTable.PanelContentExcelManager.GetContentText("Item_TagAll");
-		tagEquipment.text = Dorvimex.Game.StringTable.PanelContentExcelManager.GetContentText("Item_TagEquipment");
-		tagSoulGem.text = Dorvimex.Game.StringTable.PanelContentExcelManager.GetContentText("Item_TagSoulGem");
-		tagConsumption.text = Dorvimex.Game.StringTable.PanelContentExcelManager.GetContentText("Item_TagConsumption");
+		tagAll.text = PanelContentExcelManager.GetContentText("Item_TagAll");
+		tagEquipment.text = PanelContentExcelManager.GetContentText("Item_TagEquipment");
+		tagSoulGem.text = PanelContentExcelManager.GetContentText("Item_TagSoulGem");
+		tagConsumption.text = PanelContentExcelManager.GetContentText("Item_TagConsumption");
 
 		subPanel.Show(true);
 	}

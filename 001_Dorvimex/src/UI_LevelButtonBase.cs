@@ -110,7 +110,7 @@ public class UI_LevelButtonBase : MonoBehaviour
 			// Without a constraint record the alert shows an empty name and level 0.
 			var name = entity != null ? entity.getName : string.Empty;
 			var lvRequire = entity != null ? entity.levelRequire : 0;
-			if (type == SubSystemEnableType.Normal)
+			if (type == SubSystemEnableType.Enable)
 			{
 				TextAlertSystem.Instance.Show (GameOPResultCode.SubSystem_PlayerLevelIsNotEnough, 1.5f, name, lvRequire.ToString());
 			} else if (type == SubSystemEnableType.DisableAndGrey)

@@ -112,8 +112,8 @@ public class UI_LevelUpSubPopUp_HeroStarUp : MultiUIPanelBase
 
 		if (HeroLevel_after != null)
 		{
-			string level = hero.levelData.level.ToString();
-			HeroLevel_after.text = level;
+			string strLevel = hero.levelData.level.ToString();
+			HeroLevel_after.text = strLevel;
 		}
 
 		//Table after attribute

@@ -154,7 +154,7 @@ public class UI_MailPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     {
         // Only Normal mode reads real player mail; other modes show the single placeholder mail
         // keyed 0.
-        if (UI_MainUIManager.Instance.Mode == MainUIMode.Normal)
+        if (UI_MainUIManager.Instance.Mode == UI_Mode.Normal)
         {
             getItemList = new List<GameObject>();
             var data = pd.mailDictionary[id];
@@ -237,7 +237,7 @@ public class UI_MailPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
     public void onClickExitMail()
     {
-        if (UI_MainUIManager.Instance.Mode == MainUIMode.Normal)
+        if (UI_MainUIManager.Instance.Mode == UI_Mode.Normal)
         {
             mailContent.SetActive(false);
             //讀取調這個郵件

@@ -10,6 +10,7 @@ using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.XOperation;
+using Dorvimex.Game.UI;
 
 /// <summary>
 /// Lobby panel. Owns the background and character layers, the speech bubble timer, the chat quick
@@ -493,7 +494,7 @@ public class UI_MainPagePanel : MultiUIPanelBase {
 	{
         // A player with no member record, or with a position below Member, is sent to create or
         // join instead of the guild panel.
-        if (DataManager.Instance.GetPlayerData.guildContainer.selfData == null || DataManager.Instance.GetPlayerData.guildContainer.selfData.guildPosition < GuildMemberPositionType.Member)
+        if (DataManager.Instance.GetPlayerData.guildContainer.selfData == null || DataManager.Instance.GetPlayerData.guildContainer.selfData.guildPosition < GuildPositionType.Member)
         {
             UI_MainUIManager.Instance.switchPanels(PanelName.Guild_CreateOrJoin);
         }

@@ -1070,7 +1070,7 @@ public class UI_MainUIManager : MultiUIManager
 			UnityIABController.buyProductErrorCallback = onUnityIAPBuyProductErrorCallback;
 			UnityIABController.purchaseFailedCallback = onUnitypurchaseFailedCallback;
 			
-			List<PaymentExcelEntity> paymentList = PaymentDBManager.Instance.GetList;
+			List<PaymentExcelEntity> paymentList = PaymentExcelManager.Instance.GetList;
 			DontDestroy.Instance.initUnityIAPPlugin(paymentList);
 		}
 	}
@@ -1122,12 +1122,12 @@ public class UI_MainUIManager : MultiUIManager
 	{
 		if (response.result.IsGeneralSuccsess())
 		{
-			var payment = PaymentDBManager.Instance.GetDataByID(paymentId);
+			var payment = PaymentExcelManager.Instance.GetDataByID(paymentId);
 			
 			//Analytic
 			FacebookManager.Instance.LogPurchase(payment, response.gainItems);
 			
-			if ( payment.paymentType == PaymentType.Recharge )
+			if ( payment.paymentType == PaymentType.CashToDiamond )
 			{
 				List<ItemDBEntity> reallyItemList = UtilitiesFunctions.getDisplayItemList(response.gainItems);
 				
@@ -1161,7 +1161,7 @@ public class UI_MainUIManager : MultiUIManager
 			UI_XOP_Popup.Instance.setDetailSide();
 			RenewResourcesPanelAction();
 			
-			PaymentExcelEntity entity = PaymentDBManager.Instance.GetDataByID(paymentId);
+			PaymentExcelEntity entity = PaymentExcelManager.Instance.GetDataByID(paymentId);
 			
 			var dimesionDir = DataManager.Instance.GetDimensionDic();
 			dimesionDir.Add(DimensionName.Path,PathName.Payment.ToString());

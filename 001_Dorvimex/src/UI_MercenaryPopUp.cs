@@ -1,4 +1,5 @@
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -53,7 +53,7 @@ public class UI_MissionPopup : MultiUIPopUpPanel
 	{
 		switch (showType)
 		{
-		case MissionShowType.Main:
+		case MissionShowType.Achievement:
 			txtTitle.text = LevelConstraintExcelManager.Instance.GetDataByType(SubSystemType.MissionPage).getName;
 			break;
 		case MissionShowType.Daily:

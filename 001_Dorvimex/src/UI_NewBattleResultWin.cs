@@ -142,25 +142,25 @@ public class UI_NewBattleResultWin : MultiUIPopUpPanel, IPointerDownHandler, IBl
                     switch (m_normalFightData.episodeId)
                     {
                         case "Normal":
-                            dimensions.Add(DimensionName.Path, PathName.CampaignNormal.ToString());
+                            dimensions.Add(DimensionName.Path, PathName.NormalCampaign.ToString());
                             break;
                         case "Elite":
-                            dimensions.Add(DimensionName.Path, PathName.CampaignElite.ToString());
+                            dimensions.Add(DimensionName.Path, PathName.EliteCampaign.ToString());
                             break;
                         case "GoldOrExp":
-                            dimensions.Add(DimensionName.Path, PathName.CampaignGoldExp.ToString());
+                            dimensions.Add(DimensionName.Path, PathName.PVE_GoldorExp.ToString());
                             break;
                         case "GuildDungeon":
-                            dimensions.Add(DimensionName.Path, PathName.CampaignGuildDungeon.ToString());
+                            dimensions.Add(DimensionName.Path, PathName.GuildDungeon.ToString());
                             break;
                         case "RaidBoss":
-                            dimensions.Add(DimensionName.Path, PathName.CampaignRaidBoss.ToString());
+                            dimensions.Add(DimensionName.Path, PathName.RaidBoss.ToString());
                             break;
                         case "Weekday":
-                            dimensions.Add(DimensionName.Path, PathName.CampaignWeekday.ToString());
+                            dimensions.Add(DimensionName.Path, PathName.Weekday.ToString());
                             break;
                         case "ExtraCampaign":
-                            dimensions.Add(DimensionName.Path, PathName.CampaignExtra.ToString());
+                            dimensions.Add(DimensionName.Path, PathName.ExtraCampaign.ToString());
                             break;
                         // An unknown episode sends the event without a Path dimension.
                         default: //unknow scenario
@@ -358,25 +358,25 @@ public class UI_NewBattleResultWin : MultiUIPopUpPanel, IPointerDownHandler, IBl
                 switch (m_normalFightData.episodeId)
                 {
                     case "Normal":
-                        dimensions.Add(DimensionName.Path, PathName.CampaignNormal.ToString());
+                        dimensions.Add(DimensionName.Path, PathName.NormalCampaign.ToString());
                         break;
                     case "Elite":
-                        dimensions.Add(DimensionName.Path, PathName.CampaignElite.ToString());
+                        dimensions.Add(DimensionName.Path, PathName.EliteCampaign.ToString());
                         break;
                     case "GoldOrExp":
-                        dimensions.Add(DimensionName.Path, PathName.CampaignGoldExp.ToString());
+                        dimensions.Add(DimensionName.Path, PathName.PVE_GoldorExp.ToString());
                         break;
                     case "GuildDungeon":
-                        dimensions.Add(DimensionName.Path, PathName.CampaignGuildDungeon.ToString());
+                        dimensions.Add(DimensionName.Path, PathName.GuildDungeon.ToString());
                         break;
                     case "RaidBoss":
-                        dimensions.Add(DimensionName.Path, PathName.CampaignRaidBoss.ToString());
+                        dimensions.Add(DimensionName.Path, PathName.RaidBoss.ToString());
                         break;
                     case "Weekday":
-                        dimensions.Add(DimensionName.Path, PathName.CampaignWeekday.ToString());
+                        dimensions.Add(DimensionName.Path, PathName.Weekday.ToString());
                         break;
                     case "ExtraCampaign":
-                        dimensions.Add(DimensionName.Path, PathName.CampaignExtra.ToString());
+                        dimensions.Add(DimensionName.Path, PathName.ExtraCampaign.ToString());
                         break;
                     default: //unknow scenario
                         break;

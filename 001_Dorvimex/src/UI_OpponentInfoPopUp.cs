@@ -84,7 +84,7 @@ public class UI_OpponentInfoPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
             // would go past the end of the list.
             foreach (HeroDBEntity hero in _arenaData.arenaDefendTeam.Keys)
             {
-                heroes[index].SetInformation(hero);
+                heroes[index].SetInformation(hero, TeamArrangePanel_SItem.ShowType.Common);
                 heroes[index].ActiveSelectHint(false);
                 // Fight power is computed with the local player's data passed in, not the
                 // opponent's; the total is rounded to a whole number for display.

@@ -120,7 +120,7 @@ public class UI_PVPResultWinPopup : MultiUIPopUpPanel
 
 		var operationDimensions = DataManager.Instance.GetDimensionDic();
 		operationDimensions.Add( DimensionName.PvP_Hero, CollectHeroes);
-		operationDimensions.Add( DimensionName.Fight_PathName, PathName.Main .ToString());
+		operationDimensions.Add( DimensionName.Fight_PathName, PathName.PVP .ToString());
 		operationDimensions.Add( DimensionName.Operation_Name, "ArenaFinishFightOperation");
 		GoogleAnalyticsV4.instance.LogEvent("ArenaFinishFight","Win","PVP",0,operationDimensions);
 

@@ -85,7 +85,7 @@ public class UI_PaymentPopUp_OnSale : MultiUIPanelBase
         //個數
         foreach (PaymentExcelEntity PSitem in DataWithIDManager<PaymentExcelEntity, string>.Instance.GetList)
         {
-            if (PSitem.paymentType == PaymentExcelEntity.PaymentType.Normal)
+            if (PSitem.paymentType == PaymentType.CashToDiamond || PSitem.paymentType == PaymentType.MonthlyPayment)
             {
                 GameObject PaymentSItemGameObject = UI_PrefabLoader.Load(PrefabName.Payment_OnSale_SItem, PaymentScrollView.content.gameObject, GetType());
                 //實體物件載入

@@ -6,6 +6,7 @@ using Dorvimex.Game.Photon.Operations;
 using Facebook.Unity;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Utilities;
+using Dorvimex.Game.UI;
 
 /// <summary>
 /// Header with the player's portrait, name, level, experience bar, VIP badge, star count and

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
+using Dorvimex.Game.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -231,7 +231,7 @@ public class UI_PvPPanel : MultiUIPanelBase
                     itemScript.setItem(item);
 
                     itemScript.setDisplayParameter(true, true, true, true);
-                    itemScript.setCallback(clickCallback: null, downCallback: onDown_Item, upCallback: onUp_Item);
+                    itemScript.setCallback(onClick: null, onPointerDown: onDown_Item, onPointerUp: onUp_Item);
                 }
             }
         }
@@ -460,7 +460,7 @@ public class UI_PvPPanel : MultiUIPanelBase
 
         ArenaFightData arenaFightData = new ArenaFightData(new PlayerArenaData(), teamArena , 0);
 
-        UI_MainUIManager.Instance.switchPanels(PanelName.TeamArrange, true, arenaFightData: arenaFightData);
+        UI_MainUIManager.Instance.switchPanels(PanelName.TeamArrange, true, fightData: arenaFightData);
     }
 
     /// <summary>
@@ -527,7 +527,7 @@ public class UI_PvPPanel : MultiUIPanelBase
             // panel.
             ArenaFightData arenaFightData = new ArenaFightData(opponent.playerArenaData, teamMe, 0);
 
-            UI_MainUIManager.Instance.switchPanels(PanelName.TeamArrange, true, arenaFightData: arenaFightData);
+            UI_MainUIManager.Instance.switchPanels(PanelName.TeamArrange, true, fightData: arenaFightData);
         }
     }
 

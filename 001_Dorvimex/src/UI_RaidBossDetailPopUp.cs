@@ -155,7 +155,7 @@ public class UI_RaidBossDetailPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         goButtonText.text = buttonText;
 
         //紀錄
-        recordGrid.gameObject.DestroyAllChildGameObject();
+        MultiUIPanelBase.DestroyAllChildGameObject(recordGrid.gameObject);
         if (mRaidBossData.recordList != null)
         {
             // Newest attacks first, so the record limit below keeps the most recent ones.

@@ -140,7 +140,7 @@ public class UI_RaidBossListPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
     public void UpdateBossList()
     {
-        bossGrid.gameObject.DestroyAllChildGameObject();
+        MultiUIPanelBase.DestroyAllChildGameObject(bossGrid.gameObject);
 
         int playerKey = DataManager.Instance.GetPlayerData.playerDBEntity.playerKey;
         // Order: ongoing bosses first, then bosses whose reward this player can still claim, then

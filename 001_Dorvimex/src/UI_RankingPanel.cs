@@ -94,7 +94,7 @@ public class UI_RankingPanel : MultiUIPanelBase
 
 		// Only deputy masters and above may use the guild-only filter. Positions are compared as
 		// ordered values.
-		if( DataManager.Instance.GetPlayerData.guildContainer.selfData == null || DataManager.Instance.GetPlayerData.guildContainer.selfData.guildPosition < GuildMemberPosition.deputyMaster ){
+		if( DataManager.Instance.GetPlayerData.guildContainer.selfData == null || DataManager.Instance.GetPlayerData.guildContainer.selfData.guildPosition < GuildPositionType.Elder ){
 			guildOnlyButton.SetActive(false);
 		}
 
@@ -412,7 +412,7 @@ public class UI_RankingPanel : MultiUIPanelBase
 	public void selectGuildMember( bool isSelect ){
 		// Rows that match the player's guild key stay visible. Every other row is hidden while the
 		// filter is on. Regular members and players without a guild cannot filter.
-		if (DataManager.Instance.GetPlayerData.guildContainer.selfData != null && DataManager.Instance.GetPlayerData.guildContainer.selfData.guildPosition > GuildMemberPosition.regular ) {
+		if (DataManager.Instance.GetPlayerData.guildContainer.selfData != null && DataManager.Instance.GetPlayerData.guildContainer.selfData.guildPosition > GuildPositionType.Member ) {
 			List<RankMember> members = rankArea.GetComponentsInChildren<RankMember> (true).ToList ();
 			for (int i = 0; i < members.Count; i++) {
 				if (DataManager.Instance.GetPlayerData.guildContainer.guildData.guildKey == members [i].getPlayerData ()) {
@@ -437,7 +437,7 @@ public class UI_RankingPanel : MultiUIPanelBase
 			guildOnlyButton.SetActive( true );
 		}
 
-		if( DataManager.Instance.GetPlayerData.guildContainer.selfData == null || DataManager.Instance.GetPlayerData.guildContainer.selfData.guildPosition < GuildMemberPosition.deputyMaster ){
+		if( DataManager.Instance.GetPlayerData.guildContainer.selfData == null || DataManager.Instance.GetPlayerData.guildContainer.selfData.guildPosition < GuildPositionType.Elder ){
 			guildOnlyButton.SetActive(false);
 		}
 	}

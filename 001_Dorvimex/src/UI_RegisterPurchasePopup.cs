@@ -75,7 +75,7 @@ public class UI_RegisterPurchasePopup : MultiUIPopUpPanel
 		timer.setData(temp);
 
 		// Old item icons are cleared so reopening does not duplicate them.
-		gridItems.gameObject.DestroyAllChildGameObject();
+		MultiUIPanelBase.DestroyAllChildGameObject(gridItems.gameObject);
 		foreach (var item in excel.basicItemGainList)
 		{
 			ItemObject obj = UI_PrefabLoader.Load(PrefabName.ItemObject, gridItems.gameObject, GetType()).GetComponent<ItemObject>();

@@ -373,7 +373,7 @@ public class UI_RoulettePanel : MultiUIPanelBase {
 		string txt = PanelContentExcelManager.GetContentText("Roulette_RefreshConfirm");
 		txt = string.Format(txt, cost.quantity, cost.excelData.getName, current + " / " + max);
 
-		UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.YesOnly, delegate {
+		UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.DirectYesOrNo, delegate {
 
 			// Sends a refresh with reset true and redraws through the same callback as a normal
 			// load.

@@ -98,7 +98,7 @@ public class UI_SpecialGachaPanelPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
                 }
             }
 
-            gachaPanel.setData(mData);
+            gachaPanel.setData(mData, null);
         }
         else
         {

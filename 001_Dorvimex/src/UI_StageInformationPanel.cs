@@ -592,7 +592,7 @@ public partial class UI_StageInformationPanel : MultiUIPanelBase
             // stage ids.
             Dictionary<DimensionName, string> campaignDimensionDic = DataManager.Instance.GetDimensionDic();
             campaignDimensionDic.Add(DimensionName.ChapterId, quotaStage.chapterId.ToString());
-            campaignDimensionDic.Add(DimensionName.CampaignId, quotaStage.ID);
+            campaignDimensionDic.Add(DimensionName.StageId, quotaStage.ID);
 
             string path = quotaStage.getChapterExcelEntity.episodeId;
             // An episode id that matches none of the cases adds no Path dimension; the events are
@@ -645,7 +645,7 @@ public partial class UI_StageInformationPanel : MultiUIPanelBase
             // Costs are logged as negative numbers, e.g. totalEnergy 6 gives "-6" and a sweepCount
             // of 10 gives "-10". The energy figure is the stage's own totalEnergy.
             campaignDeleteMetricDic.Add(MetricName.EpCost, (-1 * quotaStage.totalEnergy).ToString());
-            campaignDeleteMetricDic.Add(MetricName.SweepTickets, (-1 * response.sweepCount).ToString());
+            campaignDeleteMetricDic.Add(MetricName.SweepTicket, (-1 * response.sweepCount).ToString());
 
             //送出LOG
             GoogleAnalyticsV4.instance.LogEvent("SweepCampaignGain", "Sweep", quotaStage.ID, response.sweepCount, campaignDimensionDic, campaignGainMetricDic);
@@ -667,7 +667,7 @@ public partial class UI_StageInformationPanel : MultiUIPanelBase
                         Dictionary<MetricName, string> ticketGainMetricDic = new Dictionary<MetricName, string>();
                         HeroExcelEntity hero = HeroExcelManager.Instance.GetDataByID(heroID);
                         HeroStarPriceExcelEntity price = HeroStarPriceExcelManager.Instance.GetDataByID(hero.startingStar);
-                        ticketGainMetricDic.Add(MetricName.SoulGem, price.summonPrice.ToString());
+                        ticketGainMetricDic.Add(MetricName.HeroSoulGem, price.summonPrice.ToString());
 
                         //送出LOG
                         GoogleAnalyticsV4.instance.LogEvent("SweepCampaignGain", "Sweep", quotaStage.ID, response.sweepCount, campaignGainTicketDic, ticketGainMetricDic);
@@ -680,7 +680,7 @@ public partial class UI_StageInformationPanel : MultiUIPanelBase
                         campaignGainTicketDic.Add(DimensionName.HeroId, item.excelData.itemAttributes[AttributeType.ItemHeroSoulGem].baseValue.ToString());
                         Dictionary<MetricName, string> ticketGainMetricDic = new Dictionary<MetricName, string>();
                         // For soul gem items the metric is the quantity received, not a price.
-                        ticketGainMetricDic.Add(MetricName.SoulGem, item.quantity.ToString());
+                        ticketGainMetricDic.Add(MetricName.HeroSoulGem, item.quantity.ToString());
                         //送出LOG
                         GoogleAnalyticsV4.instance.LogEvent("SweepCampaignGain", "Sweep", quotaStage.ID, response.sweepCount, campaignGainTicketDic, ticketGainMetricDic);
                     }
@@ -858,7 +858,7 @@ public partial class UI_StageInformationPanel : MultiUIPanelBase
     /// </summary>
     public void ResetQuotaButton_OnClick()
     {
-        CheckCampaignStageGOP checkQuotaData = new CheckCampaignStageGOP(m_stage.ID);//檢查關卡是否可reset
+        CheckCampaignStageGOP checkQuotaData = new CheckCampaignStageGOP(m_stage.ID, false, false, false);//檢查關卡是否可reset
         // Executing the check fills quotaData, which the confirm popup shows.
         checkQuotaData.execute(DataManager.Instance.GetPlayerData);//檢查
 

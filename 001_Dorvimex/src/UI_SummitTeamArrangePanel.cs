@@ -142,7 +142,7 @@ public class UI_SummitTeamArrangePanel : MultiUIPanelBase
         HeroTeamType type = HeroTeamType.HyperArenaDefence;
         if (summitTeamArrangePanel_Type == UI_SummitTeamArrangePanel_Type.AttackEnemy)
             type = HeroTeamType.HyperArenaAttack;
-        else if (summitTeamArrangePanel_Type == UI_SummitTeamArrangePanel_Type.DefenseMyself)
+        else if (summitTeamArrangePanel_Type == UI_SummitTeamArrangePanel_Type.DefenceTeam)
             type = HeroTeamType.HyperArenaDefence;
 
         HeroTeamDBEntity heroTeam = null;
@@ -313,7 +313,7 @@ public class UI_SummitTeamArrangePanel : MultiUIPanelBase
             btnNext.SetActive(true);
         else
         {
-            if (summitTeamArrangePanel_Type == UI_SummitTeamArrangePanel_Type.DefenseMyself)
+            if (summitTeamArrangePanel_Type == UI_SummitTeamArrangePanel_Type.DefenceTeam)
                 btnConfirm.SetActive(true);
             else
                 btnGo.SetActive(true);

@@ -137,7 +137,7 @@ public class UI_SystemSettingPanel : MultiUIPanelBase
             {
                 // The restart request goes to the server first; then all local PlayerPrefs are
                 // wiped and the game returns to the starting scene.
-                var aOperator = new Dorvimex.Game.Photon.Operations.RestartGameRequest();
+                var aOperator = new Dorvimex.Game.Photon.Operations.RestartGameRequest(0);
                 DorvimexPhotonClientWrapper.Instance.SendRequest(aOperator,false);
                 // DeleteAll removes every PlayerPrefs key this app has stored, not only the
                 // settings shown in this panel.

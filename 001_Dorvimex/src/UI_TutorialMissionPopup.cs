@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
+using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
 using UnityEngine;
 using UnityEngine.UI;

@@ -242,7 +242,7 @@ public class UI_UseItemToHeroPopUp : MultiUIPopUpPanel
         msg = string.Format(msg, heroData.heroExcelEntity.getName, m_usingItem.excelData.getName);
 
         var yesOrNoPopUpInst = UI_YesOrNoPopUp.Instance;
-        var type             = UI_YesOrNoPopUp.ShowType.Confirm;
+        var type             = UI_YesOrNoPopUp.ShowType.DirectYesOrNo;
         var confirmResponse = new System.Action(() =>
         {
             // If the held quantity is zero the request is built from an empty entity with no id or

@@ -523,7 +523,7 @@ public static class UI_Utility
     /// </summary>
     /// <param name="item">Item.</param>
     /// <param name="matName">Mat name.</param>
-    public static void ChangeImageMaterial(Image item, MaterialName matName)
+    public static void ChangeImageMaterial(this Image item, MaterialName matName)
     {
         if (item == null)
         {

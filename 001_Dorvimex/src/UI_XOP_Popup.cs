@@ -321,7 +321,7 @@ public class UI_XOP_Popup : MultiUIPopUpPanel,IBlackGroundOnClick {
     /// unparseable name is ignored and nothing changes.
     /// </summary>
     public void onClick_Sub_Navigation(UI_XOperationSubPanelBase sub) {
-        if (sub.data.clickAction == NavigationType.NoNavigation) {
+        if (sub.data.clickAction == NavigationType.None) {
             return;
         }
         else if (sub.data.clickAction == NavigationType.XOperation) {

@@ -115,7 +115,7 @@ public class UI_XOperationSubPanel_BuyAbleLevel : UI_XOperationSubPanelBase
     public void refreshData()
     {
         // Unlike the gift panel, this check gets no server record table and feeds no limit labels.
-        XOpBuyGiftGOP buyGiftGOP = new XOpBuyGiftGOP(data.key, gift.key);
+        XOpBuyGiftGOP buyGiftGOP = new XOpBuyGiftGOP(data.key, gift.key, null);
         GameOPResultCode checkCode = buyGiftGOP.check(DataManager.Instance.GetPlayerData);
 
         // set button

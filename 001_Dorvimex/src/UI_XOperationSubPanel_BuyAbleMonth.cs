@@ -67,7 +67,7 @@ public class UI_XOperationSubPanel_BuyAbleMonth : UI_XOperationSubPanelBase {
 			if( giftExcelData .priceType == GiftPaymentType.ItemPaid ) {
 				XOpBuyGift_ClientRequest request = new XOpBuyGift_ClientRequest( giftExcelData.id, (res)=>{
 					if( res .resultCode .IsGeneralSuccsess() ) {
-						string title = "GetRewardTitle" .GetContentText();
+						string title = PanelContentExcelManager.GetContentText("GetRewardTitle");
 						UI_ConfirmOnlyPopUp.Instance .Show( title, res.gainItems );
 					}
 					else {
@@ -98,7 +98,7 @@ public class UI_XOperationSubPanel_BuyAbleMonth : UI_XOperationSubPanelBase {
 		if( sitem .gop != null && sitem .gop .periodExcel != null ) {
 			AquirePeriodBonus_ClientRequest request = new AquirePeriodBonus_ClientRequest( sitem .gop .periodExcel.id, (response)=>{
 				if( response.result .IsGeneralSuccsess() ) {
-					string title = "GetRewardTitle" .GetContentText();
+					string title = PanelContentExcelManager.GetContentText("GetRewardTitle");
 					UI_ConfirmOnlyPopUp.Instance .Show( title, response.gainItems );
 
 					UI_MainUIManager.Instance .RenewResourcesPanelAction.Invoke();

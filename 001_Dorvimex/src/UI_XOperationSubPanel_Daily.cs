@@ -132,7 +132,7 @@ public class UI_XOperationSubPanel_Daily : UI_XOperationSubPanelBase {
 			XOperation_Daily dailyExcel = XOperation_DailyManager.Instance.byOperationTable[data.key][response.aqurieDays];
 			// The VIP part stays an empty money item unless the player's VIP level reaches a
 			// nonzero double level, in which case the normal reward is doubled.
-			ItemDBEntity vipItem = new ItemDBEntity(ItemType.Money, 0, 0.0f);
+			ItemDBEntity vipItem = new ItemDBEntity(GameDefinitions.Instance.ITEM_GOLD_ID, 0, 0.0f);
 			if( dailyExcel.doubleVIPLevel > 0 && DataManager.Instance.GetPlayerData .playerDBEntity .VIPLevelData.level >= dailyExcel .doubleVIPLevel ){
 				vipItem = dailyExcel.normalItem;
 			}

@@ -285,11 +285,11 @@ public class Utility
                     break;
                 case 2:
                     {
-                        if (!result.ContainsKey(MetricName.amount_Diamond))
+                        if (!result.ContainsKey(MetricName.Diamond))
                         {
-                            result.Add(MetricName.amount_Diamond, "0");
+                            result.Add(MetricName.Diamond, "0");
                         }
-                        result[MetricName.amount_Diamond] = (int.Parse(result[MetricName.amount_Diamond]) + mul * itemDB.quantity).ToString(); ;
+                        result[MetricName.Diamond] = (int.Parse(result[MetricName.Diamond]) + mul * itemDB.quantity).ToString(); ;
                     }
                     break;
                 case 3:
@@ -303,20 +303,20 @@ public class Utility
                     break;
                 case 1:
                     {
-                        if (!result.ContainsKey(MetricName.amount_Gold))
+                        if (!result.ContainsKey(MetricName.Gold))
                         {
-                            result.Add(MetricName.amount_Gold, "0");
+                            result.Add(MetricName.Gold, "0");
                         }
-                        result[MetricName.amount_Gold] = (int.Parse(result[MetricName.amount_Gold]) + mul * itemDB.quantity).ToString();
+                        result[MetricName.Gold] = (int.Parse(result[MetricName.Gold]) + mul * itemDB.quantity).ToString();
                     }
                     break;
                 case 4:
                     {
-                        if (!result.ContainsKey(MetricName.amount_Stamina))
+                        if (!result.ContainsKey(MetricName.Ap))
                         {
-                            result.Add(MetricName.amount_Stamina, "0");
+                            result.Add(MetricName.Ap, "0");
                         }
-                        result[MetricName.amount_Stamina] = (int.Parse(result[MetricName.amount_Stamina]) + mul * itemDB.quantity).ToString();
+                        result[MetricName.Ap] = (int.Parse(result[MetricName.Ap]) + mul * itemDB.quantity).ToString();
                     }
                     break;
                 case 5:
@@ -335,22 +335,22 @@ public class Utility
                 case 4046:
                 case 4047:
                     {
-                        if (!result.ContainsKey(MetricName.amount_ExpToHero))
+                        if (!result.ContainsKey(MetricName.HeroExp))
                         {
-                            result.Add(MetricName.amount_ExpToHero, "0");
+                            result.Add(MetricName.HeroExp, "0");
                         }
                         // Hero experience is quantity times the item's ItemIncreaseHeroExp base
                         // value, so 3 items worth 500 each add 1500.
-                        result[MetricName.amount_ExpToHero] = (int.Parse(result[MetricName.amount_ExpToHero]) + mul * itemDB.quantity * itemDB.excelData.itemAttributes[AttributeType.ItemIncreaseHeroExp].baseValue ).ToString();
+                        result[MetricName.HeroExp] = (int.Parse(result[MetricName.HeroExp]) + mul * itemDB.quantity * itemDB.excelData.itemAttributes[AttributeType.ItemIncreaseHeroExp].baseValue ).ToString();
                     }
                     break;
                 case 11:
                     {
-                        if (!result.ContainsKey(MetricName.amount_ArenaMedal))
+                        if (!result.ContainsKey(MetricName.ArenaToken))
                         {
-                            result.Add(MetricName.amount_ArenaMedal, "0");
+                            result.Add(MetricName.ArenaToken, "0");
                         }
-                        result[MetricName.amount_ArenaMedal] = (int.Parse(result[MetricName.amount_ArenaMedal]) + mul * itemDB.quantity).ToString();
+                        result[MetricName.ArenaToken] = (int.Parse(result[MetricName.ArenaToken]) + mul * itemDB.quantity).ToString();
                     }
                     break;
                 case 202:
@@ -364,20 +364,20 @@ public class Utility
                     break;
                 case 211:
                     {
-                        if (!result.ContainsKey(MetricName.amount_GuildExp))
+                        if (!result.ContainsKey(MetricName.GuildExp))
                         {
-                            result.Add(MetricName.amount_GuildExp, "0");
+                            result.Add(MetricName.GuildExp, "0");
                         }
-                        result[MetricName.amount_GuildExp] = (int.Parse(result[MetricName.amount_GuildExp]) + mul * itemDB.quantity).ToString();
+                        result[MetricName.GuildExp] = (int.Parse(result[MetricName.GuildExp]) + mul * itemDB.quantity).ToString();
                     }
                     break;
                 case 61:
                     {
-                        if (!result.ContainsKey(MetricName.amount_GuildDonation))
+                        if (!result.ContainsKey(MetricName.GuildToken))
                         {
-                            result.Add(MetricName.amount_GuildDonation, "0");
+                            result.Add(MetricName.GuildToken, "0");
                         }
-                        result[MetricName.amount_GuildDonation] = (int.Parse(result[MetricName.amount_GuildDonation]) + mul * itemDB.quantity).ToString();
+                        result[MetricName.GuildToken] = (int.Parse(result[MetricName.GuildToken]) + mul * itemDB.quantity).ToString();
                     }
                     break;
             }

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
 using System;
 
 /// <summary>
@@ -117,7 +118,7 @@ public class VIP_Rule_SItem: ScrollViewSingleItem {
 			Dictionary<DimensionName,string> dimensionDict = DataManager.Instance.GetDimensionDic();
 			// GetDimensionDic's result is added to directly; if it hands back a shared dictionary,
 			// a second call here would throw on the duplicate Function key.
-			dimensionDict.Add(DimensionName.Function, PathName.VIP.ToString());
+			dimensionDict.Add(DimensionName.Function, PathName.VIPGift.ToString());
 			dimensionDict.Add(DimensionName.Action, "BuyVIPGiftOperation");
 			
 			// Copied before Location is added, because the same base dictionary later gets

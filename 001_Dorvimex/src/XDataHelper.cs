@@ -35,8 +35,8 @@ public static class XDataHelper
                 Dorvimex.Game.Utilities.XOperationStatus xopStatus = xop.getOperationStatus(DataManager.Instance.GetPlayerData.synchronizedNowTime, DataManager.Instance.GetPlayerData);
             }
 
-            XOperationRatioManager.Instance.clearAllAndSetAsInit();
-            XOperationRatioManager.Instance.absorbAllData(xData.xOprationRatioList);
+            DataWithIDManager<XOperation_Ratio, int>.Instance.clearAllAndSetAsInit();
+            DataWithIDManager<XOperation_Ratio, int>.Instance.absorbAllData(xData.xOprationRatioList);
 
             XOperation_ItemDropManager.Instance.clearAllAndSetAsInit();
             XOperation_ItemDropManager.Instance.absorbAllData(xData.xOperationItemDropList);
@@ -89,8 +89,8 @@ public static class XDataHelper
         // store.
         if (xData.includeTypes == null || xData.includeTypes.Contains(Dorvimex.Game.Entity.PlayerDataType.XAnnoucement))
         {
-            XAnnoucementManager.Instance.clearAllAndSetAsInit();
-            XAnnoucementManager.Instance.absorbAllData(xData.aAnnouncementList);
+            DataWithIDManager<XAnnouncement, int>.Instance.clearAllAndSetAsInit();
+            DataWithIDManager<XAnnouncement, int>.Instance.absorbAllData(xData.aAnnouncementList);
         }
     }
 

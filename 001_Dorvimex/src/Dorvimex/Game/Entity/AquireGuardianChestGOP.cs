@@ -72,7 +72,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.NoAction)
+            if (result == GameOPResultCode.NotExcute)
             {
                 result = check(playerData);
 
@@ -117,7 +117,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.NoAction;
+            return result = GameOPResultCode.NotExcute;
         }
 
     }

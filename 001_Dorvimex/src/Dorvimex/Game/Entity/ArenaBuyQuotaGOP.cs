@@ -30,16 +30,16 @@ namespace Dorvimex.Game.Entity
             // A locked arena page fails before any other check or cost.
             if (!playerData.isSubSystemAvalible(levelConstriantName))
             {
-                return result = GameOPResultCode.ERROR_SUBSYSTEM_LOCKED; // 該系統尚未開啟
+                return result = GameOPResultCode.PlayerLevelIsNotEnough; // 該系統尚未開啟
             }
 
             // Only a fresh op, with result still NONE, runs. A second execute returns the earlier
             // result without buying again.
-            if (result == GameOPResultCode.NONE)
+            if (result == GameOPResultCode.NotExcute)
             {
                 // A player with no arena exp returns NONE_EXCEPTION and nothing is charged.
                 if (playerData.playerDBEntity.arenaExp <= 0)
-                    return result = GameOPResultCode.NONE_EXCEPTION;
+                    return result = GameOPResultCode.ArenaIsNotStartYet;
 
                 int oldBuyCount = playerData.playerDBEntity.arenaBuyCount;
                 int newBuyCount = this.count;
@@ -50,14 +50,14 @@ namespace Dorvimex.Game.Entity
                 // count 3 is accepted, so a repeated or stale request is rejected.
                 if (oldBuyCount + 1 != newBuyCount)
                 {
-                    return result = GameOPResultCode.ERROR_ARENA_QUOTA_ALREADY_UPDATE;
+                    return result = GameOPResultCode.BuyArenaNextCountIsNotMatch;
                 }
 
                 // The VIP table caps total purchases. With a cap of 5, the sixth purchase fails
                 // here before any diamonds are taken.
                 if (newBuyCount > maxBuyCount)
                 {
-                    return result = GameOPResultCode.ERROR_ARENA_QUOTA_IS_MAX;
+                    return result = GameOPResultCode.BuyArenaReachMaximumCount;
                 }
 
                 // 取得此次購買所擁有消耗的花費
@@ -82,7 +82,7 @@ namespace Dorvimex.Game.Entity
                 playerData.playerDBEntity.arenaQuota += gainArenaQuota;
 
 
-                return result = GameOPResultCode.SUCCESS;
+                return result = GameOPResultCode.Success;
             }
             else
             {
@@ -93,7 +93,7 @@ namespace Dorvimex.Game.Entity
         // 沒有錯誤情況
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.NONE;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

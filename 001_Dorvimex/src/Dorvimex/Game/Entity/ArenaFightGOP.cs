@@ -23,12 +23,12 @@ namespace Dorvimex.Game.Entity
         public GameOPResultCode check(PlayerData playerData)
         {
             if (heroTeam == null || heroTeam.heroCount() == 0)
-                return result = GameOPResultCode.ArenaFightHasNoTeamSetting;
+                return result = GameOPResultCode.NoHeroSelected;
 
             // The team must hold exactly HEROES_PER_TEAM heroes; both too few and too many are
             // reported as not enough.
             if (heroTeam.heroCount() != GameDefinitions.Instance.HEROES_PER_TEAM)
-                return result = GameOPResultCode.ArenaFightTeamMemberIsNotEnough;
+                return result = GameOPResultCode.HeroPerTeamNotMatched;
 
             if (!playerData.isSubSystemAvalible(levelConstriantName))
                 return result = GameOPResultCode.PlayerLevelIsNotEnough;
@@ -53,7 +53,7 @@ namespace Dorvimex.Game.Entity
         {
             // Runs only once per instance; a later call returns the stored result without charging
             // quota again.
-            if (result == GameOPResultCode.NoAction)
+            if (result == GameOPResultCode.NotExcute)
             {
                 result = check(playerData);
 
@@ -73,7 +73,7 @@ namespace Dorvimex.Game.Entity
         public override GameOPResultCode rollback(PlayerData playerData)
         {
             // Only resets the result; quota, cooldown and mission count are not restored.
-            return result = GameOPResultCode.NoAction;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

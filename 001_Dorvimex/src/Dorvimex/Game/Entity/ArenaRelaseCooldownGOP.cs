@@ -21,11 +21,11 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.NoAction)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(levelConstriantName)) return result = GameOPResultCode.PlayerLevelIsNotEnough;
                 if (playerData.playerDBEntity.arenaExp < 0)
-                    return result = GameOPResultCode.ArenaFightNotAvalibleAtBeginning;
+                    return result = GameOPResultCode.ArenaIsNotStartYet;
 
                 System.TimeSpan span = playerData.getNextArenaFightCooldown();
                 // Refuses when no cooldown is running, so diamonds are never spent on a fight that
@@ -41,7 +41,7 @@ namespace Dorvimex.Game.Entity
                 deleteGop.execute(playerData);
                 // Any result at or below NoAction counts as failure, and the cooldown stays as it
                 // was.
-                if (deleteGop.result <= GameOPResultCode.NoAction)
+                if (deleteGop.result <= GameOPResultCode.NotExcute)
                 {
                     return result = deleteGop.result;
                 }
@@ -56,7 +56,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.NoAction;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

@@ -190,7 +190,7 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.NotExecuted;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

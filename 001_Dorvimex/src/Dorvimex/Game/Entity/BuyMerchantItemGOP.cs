@@ -27,27 +27,27 @@ namespace Dorvimex.Game.Entity {
 		public override GameOPResultCode execute (PlayerData playerData)
 		{
 			if(!playerData.isSubSystemAvalible(levelConstriantName)) {
-				return result = GameOPResultCode.SubSystemLockedByLv;
+				return result = GameOPResultCode.PlayerLevelIsNotEnough;
 			}
 			
 			MerchantExcelEntity excel = DataWithIDManager<MerchantExcelEntity,string>.Instance.GetDataByID(merchantId);
 			if(excel==null){
-				return result = GameOPResultCode.MerchantIdNotExists;
+				return result = GameOPResultCode.MerchantNotFoundInExcel;
 			}
 			
 			if(!playerData.merchantDictionary.ContainsKey(merchantId)){
-				return result = GameOPResultCode.MerchantIdNotFound;
+				return result = GameOPResultCode.MerchantIsNotExist;
 			}
 			MerchantDBEntity merchantDB = playerData.merchantDictionary[merchantId];
 			
 			// Slots are keyed by position, which is 0 based and contiguous after a refresh.
 			if(!merchantDB.itemTable.ContainsKey(pos)){
-				return result = GameOPResultCode.MerchantItemPosNotFound;
+				return result = GameOPResultCode.MerchantItemPosIsNotExist;
 			}
 			MerchantItemDBEntity merchantItemDB = merchantDB.itemTable[pos];
 			
 			if(merchantItemDB.isSoldOut){
-				return result = GameOPResultCode.MerchantItemIsSoledOut;
+				return result = GameOPResultCode.MerchantItemIsSoldOut;
 			}
 			
 			DeleteItemGOP costAct = new DeleteItemGOP(
@@ -82,7 +82,7 @@ namespace Dorvimex.Game.Entity {
 		
 		public override GameOPResultCode rollback (PlayerData playerData)
 		{
-			return result = GameOPResultCode.Undefined;
+			return result = GameOPResultCode.NotExcute;
 		}
 	}
 }

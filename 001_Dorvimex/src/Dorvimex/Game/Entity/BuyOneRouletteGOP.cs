@@ -57,7 +57,7 @@ namespace Dorvimex.Game.Entity
                 // Example: with a VIP maximum of 5, draws 0 to 4 are allowed and the sixth is
                 // refused.
                 if (count >= maxV)
-                    return result = GameOPResultCode.RouletteMaxDrawCounterReached;
+                    return result = GameOPResultCode.BuyRoutelleReachMaximumCount;
 
                 // The price depends on how many draws have been made so far, so it is read before
                 // the counter goes up.

@@ -31,11 +31,11 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.Unknown)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(levelConstriantName))
                 {
-                    return result = GameOPResultCode.ConstraintLevelInsufficient;
+                    return result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
 
                 int nowCount = playerData.playerDBEntity.skillPointBuyCount;
@@ -46,12 +46,12 @@ namespace Dorvimex.Game.Entity
 
                 if (nowCount + 1 != nextCount)
                 {
-                    return result = GameOPResultCode.SkillBuyCountNotSeq;
+                    return result = GameOPResultCode.BuySPNextCountIsNotMatch;
                 }
 	        
                 if (nextCount > maxBuyCount)
                 {
-                    return result = GameOPResultCode.SkillBuyCountReachCap;
+                    return result = GameOPResultCode.BuySPReachMaximumCount;
                 }
 
                 priceItem.itemId = GameDefinitions.Instance.ITEM_DIAMOND_ID;
@@ -88,7 +88,7 @@ namespace Dorvimex.Game.Entity
         
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.Unknown;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

@@ -98,7 +98,7 @@ namespace Dorvimex.Game.Entity
         {
             // Does the work only while in Wait. Later calls return the stored result without
             // charging again.
-            if (this.result == GameOPResultCode.Wait)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 var checkResult = this.check(playerData);
                 if (!checkResult.IsGeneralSuccsess())
@@ -146,7 +146,7 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.Wait;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

@@ -599,7 +599,7 @@ namespace Dorvimex.Game.Entity
 					{
 						this.displayDropItems.Add(xs_ItemDropDBEntity.itemId);
 					}
-					else if (xs_ItemDropDBEntity.xsDropType == global::Dorvimex.Game.Entity.XS_ItemDropType.Real)
+					else if (xs_ItemDropDBEntity.xsDropType == global::Dorvimex.Game.Entity.XS_ItemDropType.NormalDrop)
 					{
 						dropItemListData.excelEntity.dropItemsData.Add(xs_ItemDropDBEntity.getDropItemEntry());
 					}

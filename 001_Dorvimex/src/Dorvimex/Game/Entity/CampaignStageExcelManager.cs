@@ -81,7 +81,7 @@ namespace Dorvimex.Game.Entity
 					currentReplayAbleType = t.Value.campaignReplayAbleType;
 
 					// if campaign ReplayAble type != 0, addToOutput
-					if (t.Value.campaignReplayAbleType != CampaignReplayAbleType.None) {
+					if (t.Value.campaignReplayAbleType != CampaignReplayAbleType.CannotReplay) {
 						stopFlag = true;
 					}
 

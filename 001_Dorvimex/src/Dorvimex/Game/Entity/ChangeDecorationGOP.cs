@@ -39,7 +39,7 @@ namespace Dorvimex.Game.Entity
             {
                 return GameOPResultCode.DecorationTypeNotMatch;
             }
-            if (tempDecoraion.decorationUnlock == Utilities.DecorationUnlockType.Lock)
+            if (tempDecoraion.decorationUnlock == Utilities.DecorationUnlockType.NotUnlock)
             {
                 return GameOPResultCode.DecorationIsNotUnlockYet;
             }
@@ -50,7 +50,7 @@ namespace Dorvimex.Game.Entity
             result = check(playerData);
             if (result.IsGeneralSuccsess())
             {
-                if (decorationType == DecorationType.Main_Background)
+                if (decorationType == DecorationType.Main_BG)
                 {
                     playerData.playerDBEntity.decorationBackground = decorationId;
                 }

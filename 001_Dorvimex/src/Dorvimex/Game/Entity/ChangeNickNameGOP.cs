@@ -49,32 +49,32 @@ namespace Dorvimex.Game.Entity
         public override GameOPResultCode execute(PlayerData playerData)
         {
 
-            if (this.result == GameOPResultCode.Wait)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 // Stored before any check, so the old name is known even when the rename fails.
                 this.oldNickName = playerData.playerDBEntity.nickname;
 
                 if (!playerData.isSubSystemAvalible(this.levelConstriantName))
                 {
-                    return this.result = GameOPResultCode.PlayerLevelIsNotEnoughException;
+                    return this.result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
 
                 if (!(this.newNickName != null && this.newNickName != string.Empty))
                 {
-                    return this.result = GameOPResultCode.InvalidNickName;
+                    return this.result = GameOPResultCode.NewNicknameIsEmpty;
                 }
 
                 // Only the plain space character is tested here.
                 if (this.newNickName.Contains(" "))
                 {
-                    return this.result = GameOPResultCode.NickNameContainsSpace;
+                    return this.result = GameOPResultCode.NicknameInvalidInput;
                 }
 
                 // Rejects stale or repeated requests. With a stored count of 2, only a request
                 // carrying 3 is accepted.
                 if (!(playerData.playerDBEntity.changeNickNameCount + 1 == this.changeNickNameCount))
                 {
-                    return this.result = GameOPResultCode.PlayerAlreadyExecutedThisAction;
+                    return this.result = GameOPResultCode.ChangeNickNameCountNotMatch;
                 }
 
                 // 如果是第一次改名字，計費為0
@@ -115,7 +115,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.Wait;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

@@ -43,11 +43,11 @@ namespace Dorvimex.Game.Entity
         /// <returns> Success，發生錯誤則回傳原因 </returns>
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (this.result == GameOPResultCode.Wait)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(this.levelConstriantName))
                 {
-                    return this.result = GameOPResultCode.PlayerLevelIsNotEnoughException;
+                    return this.result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
 
                 // Old values are stored before validation, so they are known even when the new
@@ -60,7 +60,7 @@ namespace Dorvimex.Game.Entity
                 if (this.newPicName == null || this.newPicName == string.Empty ||
                     this.newFrameName == null || this.newFrameName == string.Empty)
                 {
-                    return this.result = GameOPResultCode.InvalidPlayerPic;
+                    return this.result = GameOPResultCode.NoNicknameOrPicNameData;
                 }
 
                 playerData.playerDBEntity.picName = this.newPicName;
@@ -77,7 +77,7 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.Wait;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Dorvimex.Game.Entity
 
             if (chapter == null || stages.Count == 0)
             {
-                return result = GameOPResultCode.CampainDru_ChapterNotFoundOrNotOpen;
+                return result = GameOPResultCode.CampaignNotFound;
             }
 
             // The first stage decides the progress check and the replay type for the whole
@@ -51,7 +51,7 @@ namespace Dorvimex.Game.Entity
 
             episodeExcel = CampaignEpisodeExcelManager.Instance.GetDataByID(chapter.episodeId);
             if (episodeExcel == null)
-                return result = GameOPResultCode.CampainDru_ChapterNotFoundOrNotOpen;
+                return result = GameOPResultCode.CampaignNotFound;
 
             //检验战备条件
             var unlock = UtilitiesFunctions.getCampaignValids(episodeExcel.unlock, playerData);
@@ -65,7 +65,7 @@ namespace Dorvimex.Game.Entity
                         // The first parameter of a Level condition is the required level shown to
                         // the player.
                         this.epidsodeReasonParam = tuple.item2[0];
-                        return result = GameOPResultCode.CampaignConditionReason_Level; //等级不满足
+                        return result = GameOPResultCode.CampaignLevelIsNotEnough; //等级不满足
                     }
                     if (tuple.item1 == CampaignCondition.Progress)
                     {
@@ -73,9 +73,9 @@ namespace Dorvimex.Game.Entity
                         // is shown.
                         CampaignStageExcelEntity entity = CampaignStageExcelManager.Instance.GetDataByID(tuple.item2[0]);
                         this.epidsodeReasonParam = entity.getName;
-                        return result = GameOPResultCode.CampaignConditionReason_Chapter;             //进度不满足，关卡没有打通
+                        return result = GameOPResultCode.NotReachThisCampaignChapter;             //进度不满足，关卡没有打通
                     }
-                    return result = GameOPResultCode.CampaignConditionReason_Unkwon;     //未知原因
+                    return result = GameOPResultCode.ThisChapterIsNotOpen;     //未知原因
                 }
             }
 
@@ -97,7 +97,7 @@ namespace Dorvimex.Game.Entity
                 }
 
                 if (!isWorking)
-                    return result = GameOPResultCode.XOpNotWorkingCampaignNotOpen;
+                    return result = GameOPResultCode.ExtraStageIsClosed;
             }
             else
             {
@@ -107,24 +107,24 @@ namespace Dorvimex.Game.Entity
                 // "Open".
                 if (lastEvent.item2 != "Open")
                 {
-                    return result = GameOPResultCode.CampaignChapterIsClosed;
+                    return result = GameOPResultCode.ThisChapterIsNotOpen;
                 }
             }
 
             //检测进度是否满足
             if (playerData.checkStageProgress(firstStage) == StageProgressState.OverProgress)
-                return result = GameOPResultCode.StageIsOverProgress;
+                return result = GameOPResultCode.NotReachThisCampaignStage;
 
             //检测等级是否满足
             if (chapter.requireLevel > playerData.playerDBEntity.levelData.level)
-                return result = GameOPResultCode.LevelIsNotEqualToCampaignChapterLevel;
+                return result = GameOPResultCode.CampaignLevelIsNotEnough;
 
             //章节格式的检查次数
             if (firstStage.campaignReplayAbleType == CampaignReplayAbleType.ByChapter)
             {
                 chapterQuota = playerData.campaignQuotaContainer.getData(firstStage, playerData);
                 // Only a quota of exactly 0 blocks entry.
-                if (chapterQuota.quota == 0) return result = GameOPResultCode.CareerQuestHasNoQuota;
+                if (chapterQuota.quota == 0) return result = GameOPResultCode.ThisChapterHasNoQuotaToPlayable;
                 return result = GameOPResultCode.Success;
             }
             else
@@ -135,7 +135,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.NoAction;
+            return result = GameOPResultCode.NotExcute;
         }
 
     }

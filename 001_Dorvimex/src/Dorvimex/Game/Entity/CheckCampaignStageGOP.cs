@@ -19,7 +19,7 @@ namespace Dorvimex.Game.Entity
         public CampaignStageExcelEntity stage;
         public CampaignQuotaDBEntity quotaData;
 
-        public CheckCampaignStageGOP(string _id, bool pretentDone, bool isCoop, bool isHostClient)
+        public CheckCampaignStageGOP(string _id, bool pretentDone = false, bool isCoop = false, bool isHostClient = false)
          : base()
         {
             id = _id;
@@ -44,7 +44,7 @@ namespace Dorvimex.Game.Entity
             // The sub-system gate runs before the stage lookup, so a closed system reports that
             // even for an unknown stage id.
             if (!playerData.isSubSystemAvalible(levelConstriantName))
-                return result = GameOPResultCode.System_SubSystemIsNotOpen;
+                return result = GameOPResultCode.PlayerLevelIsNotEnough;
 
             stage = CampaignStageExcelManager.Instance.GetDataByID(id);
             if (stage == null)
@@ -62,7 +62,7 @@ namespace Dorvimex.Game.Entity
                 return result = GameOPResultCode.CampaignNotFound;
 
             if (stage.requireLevel > playerData.playerDBEntity.levelData.level)
-                return result = GameOPResultCode.Chapter_LevelDoesNotReach;
+                return result = GameOPResultCode.CampaignLevelIsNotEnough;
 
 
             CheckCampaignChapterGOP chpGOP = new CheckCampaignChapterGOP(chapter.ID);
@@ -77,7 +77,7 @@ namespace Dorvimex.Game.Entity
             // Over-progress is rejected before the time-limited branch, so even an active raid
             // boss window cannot admit a stage past the player's progress.
             if (currProgressState == StageProgressState.OverProgress)
-                return result = GameOPResultCode.Stage_OverProgress;
+                return result = GameOPResultCode.NotReachThisCampaignStage;
 
             // quotaData is filled here for callers that read it after execute; the raid boss
             // branch below returns without using it.
@@ -100,15 +100,15 @@ namespace Dorvimex.Game.Entity
 
                 // Reached both when no activity row names this stage and when every matching row
                 // is outside its window.
-                return result = GameOPResultCode.RaidBossChapter_CurrStageNotInRunning;
+                return result = GameOPResultCode.RaidBossActivityIsNotInTime;
             }
 
-            if (currProgressState == StageProgressState.Current)
+            if (currProgressState == StageProgressState.Newest)
                 return result = GameOPResultCode.Success;
 
             // Any progress state other than Current or OverProgress ends here, including already
             // cleared stages outside raid boss chapters.
-            return result = GameOPResultCode.Stage_HadToDoAPreviousStage;
+            return result = GameOPResultCode.NotReachThisCampaignStage;
         }
 
         public override GameOPResultCode rollback(PlayerData playerData)

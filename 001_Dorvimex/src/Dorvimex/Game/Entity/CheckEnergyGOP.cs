@@ -53,7 +53,7 @@ namespace Dorvimex.Game.Entity
             var lvData = playerData.playerDBEntity.levelData;
 
             if (lvData == null)
-                return this.result = GameOPResultCode.Exception;
+                return this.result = GameOPResultCode.PlayerLevelDataError;
 
             // Maps each active energy-recovery boost event to its next start or end after the last
             // energy update.
@@ -90,7 +90,7 @@ namespace Dorvimex.Game.Entity
                 nextEnergyTime = playerData.synchronizedNowTime;
                 fullEnergyTime = playerData.synchronizedNowTime;
                 currentTimeEnergy = playerData.playerDBEntity.currentEnergy;
-                return this.result = GameOPResultCode.Finished;
+                return this.result = GameOPResultCode.SuccessButFullEnergy;
             }
 
 
@@ -202,7 +202,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.Wait;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

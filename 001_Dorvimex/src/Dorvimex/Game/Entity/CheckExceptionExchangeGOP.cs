@@ -36,7 +36,7 @@ namespace Dorvimex.Game.Entity
             mainExcel = ExceptionExchangeExcelManager.Instance.GetDataByID(mainId);
             if (mainExcel == null)
             {
-                return result = GameOPResultCode.ExceptionExchangeIdIsWrong;
+                return result = GameOPResultCode.ExceptionExchangeNotExist;
             }
             //先檢查是否存在玩家的資料
 
@@ -58,12 +58,12 @@ namespace Dorvimex.Game.Entity
                 {
                     return result = GameOPResultCode.Success;
                 }
-                return result = GameOPResultCode.ExceptionExchangeBuyCountHadReached;
+                return result = GameOPResultCode.ExceptionExchangeAllowBuyCountNotEnough;
             }
             //檢查是否通過冷卻時間，如果不通過的則回報錯誤
             if (dbData.lastCheckTime.Add(mainExcel.cooldownTime) >= playerData.synchronizedNowTime)
             {
-                return result = GameOPResultCode.ExceptionExchangeIsInCooldown;
+                return result = GameOPResultCode.ExceptionExchangeIsCoolDown;
             }
             //取得所有sub exchange 依序符合再來更新資料_
             List<ExceptionExchangeSubExcelEntity> subExcelList = ExceptionExchangeSubExcelManager.Instance.getAllByMainId(mainId);
@@ -78,14 +78,14 @@ namespace Dorvimex.Game.Entity
             }
             if (subExcel == null)
             {
-                return result = GameOPResultCode.ExceptionExchangeAllSubIdIsNotMatch;
+                return result = GameOPResultCode.ExceptionExchangeNoConditionMatch;
             }
             dbData.subId = subExcel.subId;
             List<ExceptionExchangeItemEntry> itemEntries = subExcel.getItemEntries();
             dbData.gainItemsRule = itemEntries;
             dbData.lastCheckTime = playerData.synchronizedNowTime;
             dbData.alreadyBuyCount = 0;
-            return result = GameOPResultCode.ExceptionExchangeUpdateSuccess;
+            return result = GameOPResultCode.SuccessButExExchangeIsNewData;
         }
     }
 }

@@ -37,14 +37,14 @@ namespace Dorvimex.Game.Entity
         public override GameOPResultCode execute(PlayerData playerData)
         {
             if (!playerData.isSubSystemAvalible(this.levelConstriantName))
-                return result = GameOPResultCode.SubSystemUnlockFailed;
+                return result = GameOPResultCode.PlayerLevelIsNotEnough;
 
             if (!DataWithIDManager<GachaExcelEntity, string>.Instance.GetTable.ContainsKey(gachaId))
-                return result = GameOPResultCode.GachaNotFound;
+                return result = GameOPResultCode.GachaIsNotFound;
 
             GachaExcelEntity info = DataWithIDManager<GachaExcelEntity, string>.Instance.GetTable[gachaId];
             if (info.enableRule == GachaEnableMode.NotOpen)
-                return result = GameOPResultCode.GachaNotFound;
+                return result = GameOPResultCode.GachaIsNotFound;
             // Only XOpEnable gachas check the operation. For other rules, xopId is used only as
             // the record key.
             if (info.enableRule == GachaEnableMode.XOpEnable)
@@ -59,7 +59,7 @@ namespace Dorvimex.Game.Entity
 
 
             if (!info.isAvalibleByVIP(playerData))
-                return result = GameOPResultCode.CheckGachaModeIsAvalibleByVIPDisable;
+                return result = GameOPResultCode.GachaRequireHigherVipLevel;
 
             if (!playerData.gachaDictionary.ContainsKey(gachaId))
             {
@@ -81,9 +81,9 @@ namespace Dorvimex.Game.Entity
             bool isAvalbileFree = false;
             // A maxGachaCount of 0 means there is no limit.
             if (info.maxGachaCount > 0 && gachaDB.bonusPoolTime >= info.maxGachaCount)
-                return result = GameOPResultCode.GachaSpinCounterOverflow;
+                return result = GameOPResultCode.GachaNoQuota;
             if (info.disableRule == GachaDisableRule.OneBonusDisable && gachaDB.alreadyGetOneBonus)
-                return result = GameOPResultCode.GachaAlreadyGetOneBonus;
+                return result = GameOPResultCode.GachaIsDisable;
 
             if (gachaDB.excelEntity.freeGachaRule == null)
             {
@@ -115,21 +115,21 @@ namespace Dorvimex.Game.Entity
             if (isAvalbileFree && gachaDB.isFirstTime)
             {
                 allowType = BuyGachaAllowType.IsFree;
-                return result = GameOPResultCode.CheckFreeModeButFirstTime;
+                return result = GameOPResultCode.GachaModeIsFreeAndFirst;
             }
             else if (isAvalbileFree)
             {
                 allowType = BuyGachaAllowType.IsFree;
-                return result = GameOPResultCode.CheckFreeMode;
+                return result = GameOPResultCode.GachaModeIsFree;
             }
             if (gachaDB.isFirstTime)
             {
                 allowType = BuyGachaAllowType.NoMatter;
-                return result = GameOPResultCode.CheckFirstTimeDiscountMode;
+                return result = GameOPResultCode.GachaModeIsFirst;
             }
 
             allowType = BuyGachaAllowType.NoMatter;
-            return result = GameOPResultCode.CheckNormalMode;
+            return result = GameOPResultCode.GachaModeIsNormal;
 
         }
         public override GameOPResultCode rollback(PlayerData playerData)

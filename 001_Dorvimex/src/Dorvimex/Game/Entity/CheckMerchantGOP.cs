@@ -31,12 +31,12 @@ namespace Dorvimex.Game.Entity {
 		public override GameOPResultCode execute (PlayerData playerData)
 		{
 			if(!playerData.isSubSystemAvalible(levelConstriantName)) {
-				return result = GameOPResultCode.SubSystemLockedByLv;
+				return result = GameOPResultCode.PlayerLevelIsNotEnough;
 			}
 			
 			MerchantExcelEntity excel = DataWithIDManager<MerchantExcelEntity,string>.Instance.GetDataByID(merchantId);
 			if(excel==null){
-				return result = GameOPResultCode.MerchantIdNotExists;
+				return result = GameOPResultCode.MerchantNotFoundInExcel;
 			}
 			
 			// enableStatus and merchantDB are filled before any early return, so callers can read
@@ -46,8 +46,8 @@ namespace Dorvimex.Game.Entity {
 				merchantDB = playerData.merchantDictionary[merchantId];
 			}
 			
-			if(enableStatus==MerchantEnableStatus.NotEnable){
-				return result = GameOPResultCode.MerchantNotEnable;
+			if(enableStatus==MerchantEnableStatus.DisableDueToLevel){
+				return result = GameOPResultCode.MerchantIsNotEnableDueToLevel;
 			}				
 			
 			if(enableStatus==MerchantEnableStatus.EnableAndAutoRefresh){
@@ -55,7 +55,7 @@ namespace Dorvimex.Game.Entity {
 				// An auto refreshing shop with no stored state must be created, so it reports a
 				// refresh rather than closed.
 				if(merchantDB==null){
-					return result = GameOPResultCode.MerchantNeedRefresh;
+					return result = GameOPResultCode.MerchantShouldBeRefreshed;
 				}
 
 				// has update rule event
@@ -77,7 +77,7 @@ namespace Dorvimex.Game.Entity {
 					return result = GameOPResultCode.Success;
 				}else{
 					// an update event has passed since the latest update
-					return result = GameOPResultCode.MerchantNeedRefresh;
+					return result = GameOPResultCode.MerchantShouldBeRefreshed;
 				}
 			}else if(enableStatus==MerchantEnableStatus.EnableAndNotAutoRefresh){
 				// not enable shop
@@ -94,12 +94,12 @@ namespace Dorvimex.Game.Entity {
 					return result = GameOPResultCode.Success;
 				}
 			}
-			return result = GameOPResultCode.Undefined;
+			return result = GameOPResultCode.NotExcute;
 		}
 		
 		public override GameOPResultCode rollback (PlayerData playerData)
 		{
-			return result = GameOPResultCode.Undefined;
+			return result = GameOPResultCode.NotExcute;
 		}
 	}
 }

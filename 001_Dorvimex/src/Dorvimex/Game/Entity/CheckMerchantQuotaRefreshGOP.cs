@@ -28,12 +28,12 @@ namespace Dorvimex.Game.Entity {
 		public override GameOPResultCode execute (PlayerData playerData)
 		{
 			if(!playerData.isSubSystemAvalible(levelConstriantName)) {
-				return result = GameOPResultCode.SubSystemLockedByLv;
+				return result = GameOPResultCode.PlayerLevelIsNotEnough;
 			}
 			
 			MerchantExcelEntity excel = DataWithIDManager<MerchantExcelEntity,string>.Instance.GetDataByID(merchantId);
 			if(excel==null){
-				return result = GameOPResultCode.MerchantIdNotExists;
+				return result = GameOPResultCode.MerchantNotFoundInExcel;
 			}
 			
 			if(playerData.merchantDictionary.ContainsKey(merchantId)){
@@ -49,7 +49,7 @@ namespace Dorvimex.Game.Entity {
 						// This mutates player data, and MerchantHasQuotaReset tells the caller a
 						// reset happened.
 						merchantDB.refreshCount=0;
-						return result = GameOPResultCode.MerchantHasQuotaReset;
+						return result = GameOPResultCode.SuccessButRefreshTime;
 					}else{
 						return result = GameOPResultCode.Success;
 					}
@@ -57,13 +57,13 @@ namespace Dorvimex.Game.Entity {
 					return result = GameOPResultCode.Success;
 				}
 			}else{
-				return result = GameOPResultCode.MerchantIdNotFound;
+				return result = GameOPResultCode.MerchantIsNotExist;
 			}
 		}
 		
 		public override GameOPResultCode rollback (PlayerData playerData)
 		{
-			return result = GameOPResultCode.Undefined;
+			return result = GameOPResultCode.NotExcute;
 		}
 	}
 }

@@ -47,17 +47,17 @@ namespace Dorvimex.Game.Entity
         /// <returns>Success，發生錯誤則回傳原因</returns>
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (this.result == GameOPResultCode.Wait)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(this.levelConstriantName))
                 {
-                    return this.result = GameOPResultCode.PlayerLevelIsNotEnoughException;
+                    return this.result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
 
                 // Without a refresh rule, the operation stays in Wait and changes nothing.
                 if (GameDefinitions.Instance.PLAYER_FUNCTION_REFRESH_RULE == null)
                 {
-                    return this.result = GameOPResultCode.Wait;
+                    return this.result = GameOPResultCode.NotExcute;
                 }
 
                 DateTimeEvent refreshRule = GameDefinitions.Instance.PLAYER_FUNCTION_REFRESH_RULE;
@@ -177,7 +177,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.Wait;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

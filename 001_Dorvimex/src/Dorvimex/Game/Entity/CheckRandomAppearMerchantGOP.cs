@@ -36,7 +36,7 @@ namespace Dorvimex.Game.Entity {
 		public override GameOPResultCode execute (PlayerData playerData)
 		{
 			if(!playerData.isSubSystemAvalible(levelConstriantName)) {
-				return result = GameOPResultCode.SubSystemLockedByLv;
+				return result = GameOPResultCode.PlayerLevelIsNotEnough;
 			}
 			
 			foreach(MerchantExcelEntity excel in DataWithIDManager<MerchantExcelEntity,string>.Instance.GetList){
@@ -59,12 +59,12 @@ namespace Dorvimex.Game.Entity {
 				}
 			}
 			// Always Undefined; callers read createdDict to see which shops opened.
-			return result = GameOPResultCode.Undefined;
+			return result = GameOPResultCode.NotExcute;
 		}
 		
 		public override GameOPResultCode rollback (PlayerData playerData)
 		{
-			return result = GameOPResultCode.Undefined;
+			return result = GameOPResultCode.NotExcute;
 		}
 	}
 }

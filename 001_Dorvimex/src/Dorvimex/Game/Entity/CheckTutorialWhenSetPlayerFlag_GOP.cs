@@ -104,13 +104,13 @@ namespace Dorvimex.Game.Entity
             // blocks a second grant.
             if(!playerData.isSubSystemAvalible(this.levelConstriantName))
             {
-                return this.result = GameOPResultCode.SystemNotOpen;
+                return this.result = GameOPResultCode.PlayerLevelIsNotEnough;
             }
 
             // A flag that is already set means its gift was given, so nothing is granted again.
             if (playerData.flagTable.ContainsKey(flagId))
             {
-                return this.result = GameOPResultCode.FlagIsAlreadySet;
+                return this.result = GameOPResultCode.YouAlreadySetThisFlag;
             }
             PlayerFlagDBEntity newFlag = DataFactoryBase.Instance.CreatePlayerFlag(playerData, flagId);
             newFlag.recordTime = playerData.synchronizedNowTime;
@@ -147,7 +147,7 @@ namespace Dorvimex.Game.Entity
             if (this.result == GameOPResultCode.Success)
             {
             }
-            return this.result = GameOPResultCode.Null;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

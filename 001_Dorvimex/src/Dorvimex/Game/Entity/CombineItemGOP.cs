@@ -42,11 +42,11 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.Unknown)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(levelConstriantName))
                 {
-                    return result = GameOPResultCode.ConstraintLevelInsufficient;
+                    return result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
 
                 if (null == targetItem)
@@ -56,19 +56,19 @@ namespace Dorvimex.Game.Entity
 
                 if (quantity <= 0)
                 {
-                    return result = GameOPResultCode.CanNotBeCombined;
+                    return result = GameOPResultCode.ThisItemCannotBeCombined;
                 }
 	        
                 if (0 == targetItem.excelData.combineMatrialsItemList.Count)
                 {
-                    return result = GameOPResultCode.CanNotBeCombined;
+                    return result = GameOPResultCode.ThisItemCannotBeCombined;
                 }
 	        
                 // The product is taken as long so a large quantity cannot overflow the gold
                 // comparison.
                 if (playerData.getGoldValue() < (long)targetItem.excelData.combineGoldPrice * quantity)
                 {
-                    return result = GameOPResultCode.GoldNotEnough;
+                    return result = GameOPResultCode.NoSufficentGold;
                 }
 	        
                 GameOPResultCode r = GameOPResultCode.Success;
@@ -83,7 +83,7 @@ namespace Dorvimex.Game.Entity
 
                     if (materialQuantity > int.MaxValue || materialQuantity < 0)
                     {
-                        r = GameOPResultCode.CanNotBeCombined;
+                        r = GameOPResultCode.ThisItemCannotBeCombined;
 
                         break;
                     }

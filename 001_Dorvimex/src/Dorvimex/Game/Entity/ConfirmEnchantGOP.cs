@@ -33,7 +33,7 @@ namespace Dorvimex.Game.Entity
         {
             // The checks run only while nothing has been executed; afterwards this returns Success
             // without checking.
-            if (result == GameOPResultCode.NotExecuted)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (pd.isSubSystemAvalible(this.levelConstriantName) == false)
                     return result = GameOPResultCode.PlayerLevelIsNotEnough;

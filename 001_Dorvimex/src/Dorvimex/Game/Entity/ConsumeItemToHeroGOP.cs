@@ -1,4 +1,4 @@
-using Dorvimex.Core;
+using Dorvimex.Core.Data;
 using Dorvimex.Game.Factory;
 using Dorvimex.Game.Utilities;
 
@@ -32,7 +32,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.NotExecuted)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (playerData.isSubSystemAvalible(this.levelConstriantName) == false)
                     return result = GameOPResultCode.PlayerLevelIsNotEnough;
@@ -43,7 +43,7 @@ namespace Dorvimex.Game.Entity
                 ItemExcelEntity itemExcelEntity = DataWithIDManager<ItemExcelEntity, int>.Instance.GetDataByID(itemId);
                 if (itemExcelEntity == null)
                 {
-                    return result = GameOPResultCode.ItemNotExist;
+                    return result = GameOPResultCode.ItemNotFound;
                 }
                 if (itemExcelEntity.itemType == ItemType.HeroConsumable)
                 {
@@ -93,12 +93,12 @@ namespace Dorvimex.Game.Entity
                             if (hero.levelData.level >= value.baseValue)
                             {
                                 deleteGop.rollback(playerData);
-                                return result = GameOPResultCode.FailByReachMaxNedadLevel;
+                                return result = GameOPResultCode.ReachMaxLevelByHeroLevel;
                             }
                             if (hero.levelData.level < itemExcelEntity.requireLevel)
                             {
                                 deleteGop.rollback(playerData);
-                                return result = GameOPResultCode.HeroNotReachRequireLevel;
+                                return result = GameOPResultCode.HeroLevelIsNotEnough;
                             }
 
                             // Gives exactly the exp still missing for the next level, so one use
@@ -113,7 +113,7 @@ namespace Dorvimex.Game.Entity
                         }
                     }
                 }
-                else return result = GameOPResultCode.ItemUsedFailedByNotConsumableType;
+                else return result = GameOPResultCode.ItemCannotBeConsumed;
             }
             // Also reached when the item has no exp or level attribute; the items stay spent and
             // the result stays NotExecuted.
@@ -122,7 +122,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.NotExecuted;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

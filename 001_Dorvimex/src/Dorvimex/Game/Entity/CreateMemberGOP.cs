@@ -47,7 +47,7 @@ namespace Dorvimex.Game.Entity
         /// <param name="playerData"> ProxyData類型，由其上層呼叫附帶 </param>
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (this.result == GameOPResultCode.Wait)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 playerData.memberDBEntity = DataFactoryBase.Instance.createMember(playerData);
                 // The factory result then gets its login type, machine code and source from the

@@ -33,12 +33,12 @@ namespace Dorvimex.Game.Entity {
 		public override GameOPResultCode execute (PlayerData playerData)
 		{
 			if(!playerData.isSubSystemAvalible(levelConstriantName)) {
-				return result = GameOPResultCode.SubSystemLockedByLv;
+				return result = GameOPResultCode.PlayerLevelIsNotEnough;
 			}
 			
 			// Runs once per instance; later calls return the stored result without restocking
 			// again.
-			if(result == GameOPResultCode.Undefined) {
+			if(result == GameOPResultCode.NotExcute) {
 				if(!playerData.merchantDictionary.ContainsKey(merchantId)){
 					playerData.merchantDictionary.Add(
 						merchantId,
@@ -97,7 +97,7 @@ namespace Dorvimex.Game.Entity {
 		
 		public override GameOPResultCode rollback (PlayerData playerData)
 		{
-			return result = GameOPResultCode.Undefined;
+			return result = GameOPResultCode.NotExcute;
 		}
 	}
 }

@@ -44,7 +44,7 @@ namespace Dorvimex.Game.Entity
         /// <returns> Success，發生錯誤則回傳原因 </returns>
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (this.result == GameOPResultCode.Wait)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 // Needs playerData.memberDBEntity to be set first.
                 playerData.playerDBEntity
@@ -82,7 +82,7 @@ namespace Dorvimex.Game.Entity
             {
             }
 
-            return this.result = GameOPResultCode.Wait;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

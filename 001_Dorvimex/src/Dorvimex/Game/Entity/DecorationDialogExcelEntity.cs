@@ -62,7 +62,7 @@ namespace Dorvimex.Game.Entity
 
         public string GetContentString(string decorationPicName)
         {
-            return Localizer.GetLocalization(s_decorationDialogCategory, decorationPicName + "_" + contentId, ignoreWarning: true);
+            return Localizer.GetLocalization(s_decorationDialogCategory, decorationPicName + "_" + contentId, isShowErrorLog: false);
         }
 
         public object StirngToConditionDic(string str)

@@ -36,7 +36,7 @@ namespace Dorvimex.Game.Entity
         {
             get
             {
-                return Localizer.GetLocalization(s_DialogLeftCategory, ID + "", ignoreWarning: true);
+                return Localizer.GetLocalization(s_DialogLeftCategory, ID + "", isShowErrorLog: false);
             }
         }
         [ProtoMember(40)][CSVData("leftIcon")]
@@ -46,7 +46,7 @@ namespace Dorvimex.Game.Entity
         {
             get
             {
-                return Localizer.GetLocalization(s_DialogRightCategory, ID + "", ignoreWarning: true);
+                return Localizer.GetLocalization(s_DialogRightCategory, ID + "", isShowErrorLog: false);
             }
         }
         [ProtoMember(60)][CSVData("rightIcon")]
@@ -60,7 +60,7 @@ namespace Dorvimex.Game.Entity
         {
             get
             {
-                return Localizer.GetLocalization(s_DialogContentCategory, ID.ToString(), ignoreWarning: true);
+                return Localizer.GetLocalization(s_DialogContentCategory, ID.ToString(), isShowErrorLog: false);
             }
         }
         [ProtoMember(100)][CSVData("command")]

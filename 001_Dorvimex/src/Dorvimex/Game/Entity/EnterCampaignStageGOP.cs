@@ -113,7 +113,7 @@ namespace Dorvimex.Game.Entity
             quotaData = playerData.campaignQuotaContainer.getData(targetStage, playerData);
 
 
-            if (targetStage.campaignReplayAbleType == CampaignReplayAbleType.NotReplayable)
+            if (targetStage.campaignReplayAbleType == CampaignReplayAbleType.CannotReplay)
             {
                 // A non-replayable stage is open only when the check reports it as the current
                 // stage; any other success is rejected.

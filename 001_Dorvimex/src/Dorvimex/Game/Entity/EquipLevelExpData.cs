@@ -6,5 +6,13 @@ namespace Dorvimex.Game.Entity
     public class EquipLevelExpData : LevelExpData
     {
         public EquipRankExcelEntity rankData;
+
+        /// <summary>
+        /// The enchant points of the rank's last level, the most an item of this rank can hold.
+        /// </summary>
+        public int getMaxEnchantValue
+        {
+            get { return rankData == null || rankData.enchantTable.Count == 0 ? 0 : System.Linq.Enumerable.Max(rankData.enchantTable.Values); }
+        }
     }
 }

@@ -128,7 +128,7 @@ namespace Dorvimex.Game.Entity
 			}
 			DataBase dataBase = new DataBase();
 			List<ItemDBEntity> list = new List<ItemDBEntity>();
-			foreach (StringList stringList in dataBase.StringToListOfStringList(str))
+			foreach (StringList stringList in (List<StringList>)dataBase.StringToListOfStringList(str))
 			{
 				if (stringList.List.Count == 2)
 				{

@@ -12,6 +12,10 @@ namespace Dorvimex.Game.Entity
         SR,
         NorR,
         R,
-        N
+        N,
+        /// <summary>
+        /// token is 5: the entry gives the fixed token item instead of a drawn rarity.
+        /// </summary>
+        token
     }
 }

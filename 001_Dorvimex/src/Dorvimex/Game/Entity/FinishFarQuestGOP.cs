@@ -20,7 +20,7 @@ namespace Dorvimex.Game.Entity
         }
         public override Utilities.GameOPResultCode execute(PlayerData playerData)
         {
-            if(result == GameOPResultCode.NoChecking)
+            if(result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(levelConstriantName))
                 {
@@ -28,7 +28,7 @@ namespace Dorvimex.Game.Entity
                 }
                 if (fightData.playerHeroTeam.heroCount() <= 0)
                 {
-                    return result = GameOPResultCode.TeamCountZero;
+                    return result = GameOPResultCode.NoHeroSelected;
                 }
                 if (!playerData.playerDBEntity.isFarQuestEnable)
                 {
@@ -36,19 +36,19 @@ namespace Dorvimex.Game.Entity
                 }
                 if(fightData.farQuestProgress < playerData.playerDBEntity.farQuestProgress)
                 {
-                    return result = GameOPResultCode.FarQuestProgressIsTooLow;
+                    return result = GameOPResultCode.FarQuestIsAlreadyPass;
                 }
                 if (fightData.farQuestProgress > playerData.playerDBEntity.farQuestProgress)
                 {
-                    return result = GameOPResultCode.FarQuestProgressIsTooHigh;
+                    return result = GameOPResultCode.FarQuestIsNotReach;
                 }
                 if (fightData.farQuestProgress != playerData.playerDBEntity.farQuestChestProgress)
                 {
-                    return result = GameOPResultCode.FarQuestChestProgressNotMatch;
+                    return result = GameOPResultCode.FarQuestPreviousChestIsNotOpen;
                 }
                 if (!playerData.farQuestEnemyTable.ContainsKey(fightData.farQuestProgress))
                 {
-                    return result = GameOPResultCode.FarQuestChestIsNotExist;
+                    return result = GameOPResultCode.ReachLastOfFarQuest;
                 }
                 if (fightData.isWin)
                 {
@@ -77,7 +77,7 @@ namespace Dorvimex.Game.Entity
         }
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.NoChecking;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.NotExecuted)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (playerData.isSubSystemAvalible(this.levelConstriantName) == false)
                     return result = GameOPResultCode.PlayerLevelIsNotEnough;
@@ -68,7 +68,7 @@ namespace Dorvimex.Game.Entity
                     item.itemId = targetHero.heroExcelEntity.soulGemItemId;
                     if (item.excelData == null)
                     {
-                        return result = GameOPResultCode.HeroSoulGemItemIdNotFound;
+                        return result = GameOPResultCode.GainSoulGemButItemNotFound;
                     }
                     item.quantity = GameDefinitions.Instance.COUNT_OF_SOULGEMS_WHEN_DUPLICATE_HERO;
 
@@ -96,7 +96,7 @@ namespace Dorvimex.Game.Entity
                     deleteGop.execute(playerData);
                     break;
             }
-            return result = GameOPResultCode.NotExecuted;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

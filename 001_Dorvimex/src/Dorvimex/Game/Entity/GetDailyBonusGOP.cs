@@ -28,7 +28,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.NoAction)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(levelConstriantName)) return result = GameOPResultCode.PlayerLevelIsNotEnough;
 
@@ -36,14 +36,14 @@ namespace Dorvimex.Game.Entity
                 // month is rejected.
                 DateTime now = playerData.playerDBEntity.playerFunctionTime;
                 if (now.Year != year || now.Month != month)
-                    return result = GameOPResultCode.DailyBonusMonthError;
+                    return result = GameOPResultCode.CannotGetDailyBonusOfThisMonth;
 
                 DailyBonusExcelEntity entity = DailyBonusExcelManager.Instance.getDataByYMD(year, month, dayCount);
-                if (entity == null) return result = GameOPResultCode.DailyBonusMonthError;
+                if (entity == null) return result = GameOPResultCode.CannotGetDailyBonusOfThisMonth;
                 // dayCount must equal the stored daily bonus count, so days cannot be skipped or
                 // claimed again.
-                if (dayCount != playerData.playerDBEntity.dailyBonusCount) return result = GameOPResultCode.DailyBonusDayCountError;
-                if (playerData.playerDBEntity.isNormalDailyBonusGot) return result = GameOPResultCode.DailyBonusRepeatAccept;
+                if (dayCount != playerData.playerDBEntity.dailyBonusCount) return result = GameOPResultCode.CannotGetDailyBonusOfThisDayCount;
+                if (playerData.playerDBEntity.isNormalDailyBonusGot) return result = GameOPResultCode.DailyBonusAlreadTaken;
 
                 gainNormalItem = new ItemDBEntity(entity.normalItem.itemId, entity.normalItem.quantity, 0);
                 GainItemGOP gain = new GainItemGOP(gainNormalItem);
@@ -70,7 +70,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.NoAction;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

@@ -127,7 +127,7 @@ namespace Dorvimex.Game.Entity
 
                 //从table里获得奖励
                 RaidBossActivityExcelEntity RBA
-                    = TableManager.Instance.getDataEntity<RaidBossActivityExcelEntity>(raidBossData.activityId);
+                    = DataWithIDManager<RaidBossActivityExcelEntity, string>.Instance.GetDataByID(raidBossData.activityId);
 
                 //塞奖励，和规定世界boss一次，并且所有成员都可以收到
                 List<ItemDBEntity> itemList = RBA.GetRewardItemList(raidBossData.level);
@@ -167,7 +167,7 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.Null;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Dorvimex.Game.Entity
             {
                 foreach (GiftExcelEntity entity in m_list)
                 {
-                    if (entity.priceType == GiftPriceType.CASH)
+                    if (entity.priceType == Utilities.GiftPaymentType.CashPaid)
                     {
                         // Indexed by assignment, so when two cash gifts share a payment id the
                         // later row in the list wins without an error.

@@ -86,7 +86,7 @@ namespace Dorvimex.Game.Entity
                         {
                             // Only members whose position ranks above Old are added to the level
                             // total.
-                            if (pData.guildPosition > GuildPositionType.Old)
+                            if (pData.guildPosition > GuildPositionType.AwaitForJoin)
                             {
                                 sumLevel += pData.levelData.level;
                             }

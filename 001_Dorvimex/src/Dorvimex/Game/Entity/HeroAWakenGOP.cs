@@ -41,7 +41,7 @@ namespace Dorvimex.Game.Entity
             // awakenDic is indexed by tier directly, so a tier missing from the hero's dictionary
             // throws.
             if (hero.awakenDic[tier].Level >= GameDefinitions.Instance.MAX_AWAKEN_LEVEL)
-                return result = GameOPResultCode.MaxLevelAchieved;
+                return result = GameOPResultCode.ReachMaxLevel;
 
             // Materials depend on the current rank and level, so this must be read before the
             // level changes.
@@ -49,9 +49,9 @@ namespace Dorvimex.Game.Entity
             for (int i = 0; i < materialList.Count; i++)
             {
                 if (!playerData.itemDictionary.ContainsKey(materialList[i].itemId))
-                    return result = GameOPResultCode.Fail;
+                    return result = GameOPResultCode.NoSufficentItems;
                 if (playerData.itemDictionary[materialList[i].itemId].quantity < materialList[i].quantity)
-                    return result = GameOPResultCode.Fail;
+                    return result = GameOPResultCode.NoSufficentItems;
             }
 
             return result = GameOPResultCode.Success;
@@ -60,7 +60,7 @@ namespace Dorvimex.Game.Entity
         public override GameOPResultCode execute(PlayerData playerData)
         {
             // Runs only once per instance; a later call returns the stored result unchanged.
-            if (result == GameOPResultCode.NotExecuted)
+            if (result == GameOPResultCode.NotExcute)
             {
                 GameOPResultCode code = checkaWakenLevelUp(playerData);
                 if (code != GameOPResultCode.Success)
@@ -126,14 +126,14 @@ namespace Dorvimex.Game.Entity
             // Awaken data is keyed as heroId_tier, for example hero 12 at tier 3 gives "12_3".
             HeroAwakenExcelEntity data = HeroAwakenExcelManager.Instance.GetDataByID(id);
             if (hero.awakenDic[tier].Level < GameDefinitions.Instance.MAX_AWAKEN_LEVEL)
-                return result = GameOPResultCode.AwakenLevelIsNotEnough;
+                return result = GameOPResultCode.AwakenLevelNotEnough;
             // Uses equality, so a rank already above the maximum passes this check.
             if (hero.awakenDic[tier].rank == GameDefinitions.Instance.MAX_AWAKEN_RANK)
-                return result = GameOPResultCode.MaxLevelAchieved;
+                return result = GameOPResultCode.ReachMaxRank;
 
             bool unlock = data.checkUnlock(hero,playerData);
             if (!unlock)
-                return result = GameOPResultCode.AwakenHeroInsufficientStarLevel;
+                return result = GameOPResultCode.NotMeetAwakenCondition;
 
             // Rank-up materials are looked up with the pre-increment rank and level, both here and
             // in execute.
@@ -141,9 +141,9 @@ namespace Dorvimex.Game.Entity
             for (int i = 0; i < materialList.Count; i++)
             {
                 if (!playerData.itemDictionary.ContainsKey(materialList[i].itemId))
-                    return result = GameOPResultCode.Fail;
+                    return result = GameOPResultCode.NoSufficentItems;
                 if (playerData.itemDictionary[materialList[i].itemId].quantity < materialList[i].quantity)
-                    return result = GameOPResultCode.Fail;
+                    return result = GameOPResultCode.NoSufficentItems;
             }
 
             return result = GameOPResultCode.Success;
@@ -152,7 +152,7 @@ namespace Dorvimex.Game.Entity
         public override GameOPResultCode execute(PlayerData playerData)
         {
 
-            if (result == GameOPResultCode.NotExecuted)
+            if (result == GameOPResultCode.NotExcute)
             {
                 GameOPResultCode code = checkaWakenRankUp(playerData);
                 if (code != GameOPResultCode.Success)

@@ -28,7 +28,7 @@ namespace Dorvimex.Game.Entity
         }
         public GameOPResultCode check(PlayerData pd)
         {
-            if (result == GameOPResultCode.Success)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (!pd.isSubSystemAvalible(levelConstriantName))
                 {

@@ -462,7 +462,7 @@ namespace Dorvimex.Game.Entity
 
                 if (playerData != null)
                 {
-                    if (playerData.guildContainer.guildData != null && playerData.guildContainer.guildBuildings != null && playerData.guildContainer.selfData != null && playerData.guildContainer.selfData.guildPosition > GuildRolesEnum.CEO)
+                    if (playerData.guildContainer.guildData != null && playerData.guildContainer.guildBuildings != null && playerData.guildContainer.selfData != null && playerData.guildContainer.selfData.guildPosition > GuildPositionType.AwaitForJoin)
                         foreach (GuildBuildingDBEntity building in playerData.guildContainer.guildBuildings)
                         {
                             GuildBuildingExcelEntity buildingExcel = DataWithIDManager<GuildBuildingExcelEntity, int>.Instance.GetDataByID(building.buildingId);
@@ -526,7 +526,7 @@ namespace Dorvimex.Game.Entity
         }
 
         /// <returns>fight power.</returns>
-        public int getFightPower(PlayerData playerData, bool forceRefresh = false)
+        public int getFightPower(PlayerData playerData = null, bool forceRefresh = false)
         {
             float result = 0;
             // Uses the attributes without player data, so guild building bonuses are never part of

@@ -32,7 +32,7 @@ namespace Dorvimex.Game.Entity
         }
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.Success)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(levelConstriantName))
                 {

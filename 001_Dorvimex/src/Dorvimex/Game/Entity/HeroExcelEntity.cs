@@ -156,7 +156,7 @@ namespace Dorvimex.Game.Entity
                     return false;
 
                 StageProgressState progressState = playerData.checkStageProgress(campaignStageData);
-                if (progressState == StageProgressState.ACCOMPLISHED)
+                if (progressState == StageProgressState.cleared)
                     return true;
                 else
                     return false;

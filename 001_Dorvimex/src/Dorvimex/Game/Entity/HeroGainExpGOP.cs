@@ -26,7 +26,7 @@ namespace Dorvimex.Game.Entity
         }
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.Success)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(levelConstriantName))
                 {
@@ -61,11 +61,11 @@ namespace Dorvimex.Game.Entity
                     // hero, so the code says so.
                     if(targetMaxExp < maxExp)
                     {
-                        return result = (GameOPResultCode.MaxPlayerLevel);
+                        return result = (GameOPResultCode.ReachMaxLevelByPlayerLevel);
                     }
                     else
                     {
-                        return result = (GameOPResultCode.MaxHeroLevel);
+                        return result = (GameOPResultCode.ReachMaxLevelByHeroLevel);
                     }
                 }
                 // The excess over the cap is dropped, e.g. 900 exp + 300 with a cap of 1000 is

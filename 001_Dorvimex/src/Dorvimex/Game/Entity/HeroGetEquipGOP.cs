@@ -65,7 +65,7 @@ namespace Dorvimex.Game.Entity
         }
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.Success)
+            if (result == GameOPResultCode.NotExcute)
             {
                 // check() sets hero and item, so execute() depends on it running first.
                 result = check(playerData);

@@ -37,14 +37,14 @@ namespace Dorvimex.Game.Entity
             HeroDBEntity curHero;
             int enchantSum;
 
-            if (result != GameOPResultCode.Unknown)
+            if (result != GameOPResultCode.NotExcute)
             {
                 return result;
             }
 
             if (!pd.isSubSystemAvalible(levelConstriantName))
             {
-                return result = GameOPResultCode.ConstraintLevelInsufficient;
+                return result = GameOPResultCode.PlayerLevelIsNotEnough;
             }
 
             if(!pd.heroDictionary.ContainsKey(heroId))
@@ -61,7 +61,7 @@ namespace Dorvimex.Game.Entity
             {
                 if (tmpEquip.enchantValue < 0)
                 {
-                    return result = GameOPResultCode.UnknownEquipEnchantLevel;
+                    return result = GameOPResultCode.SystemError;
                 }
                     
                 enchantSum += tmpEquip.enchantValue;
@@ -70,7 +70,7 @@ namespace Dorvimex.Game.Entity
             // A null entry for rank + 1 means the hero is already at its top rank.
             if (null == HeroRankExcelManager.Instance.getHeroRankEntity(curHero.heroId, curHero.rank + 1))
             {
-                return result = GameOPResultCode.HeroReachLevelCap;
+                return result = GameOPResultCode.HeroHasNoNextRank;
             }
                     
             return result = GameOPResultCode.Success;

@@ -65,6 +65,24 @@ namespace Dorvimex.Game.Entity
         }
 
         /// <summary>
+        /// The skill's parameters at its current level, in the order of the skill table.
+        /// </summary>
+        public System.Collections.Generic.List<float> getSkillParamsList()
+        {
+            return excelData.getSkillParamsList(level);
+        }
+
+        /// <summary>
+        /// The skill's parameter at position index of its list at the current level; 0 when the
+        /// list has no such position.
+        /// </summary>
+        public float getSkillParam(int index)
+        {
+            System.Collections.Generic.List<float> paramList = getSkillParamsList();
+            return index >= 0 && index < paramList.Count ? paramList[index] : 0f;
+        }
+
+        /// <summary>
         /// The highest level the skill may reach at the hero's current level.
         /// </summary>
         public int getMaxLevel(HeroDBEntity hero)

@@ -39,7 +39,7 @@ namespace Dorvimex.Game.Entity
 
             if (!playerData.isSubSystemAvalible(levelConstriantName))
             {
-                return result = GameOPResultCode.ConstraintLevelInsufficient;
+                return result = GameOPResultCode.PlayerLevelIsNotEnough;
             }
 
             if (!playerData.heroDictionary.ContainsKey(heroId))
@@ -54,7 +54,7 @@ namespace Dorvimex.Game.Entity
 
             if (null == nextStarPriceExcelEntity)
             {
-                return result = GameOPResultCode.HeroReachStarCap;
+                return result = GameOPResultCode.HeroHasNoNextStar;
             }
             
             // The cost comes from the hero's current starPriceEntity, not from the star + 1 entry
@@ -73,11 +73,11 @@ namespace Dorvimex.Game.Entity
         
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.Unknown)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(levelConstriantName))
                 {
-                    return result = GameOPResultCode.ConstraintLevelInsufficient;
+                    return result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
 
                 if (!playerData.heroDictionary.ContainsKey(heroId))
@@ -95,7 +95,7 @@ namespace Dorvimex.Game.Entity
                         
                 if (null == nextStarPriceExcelEntity)
                 {
-                    return result = GameOPResultCode.HeroReachStarCap;
+                    return result = GameOPResultCode.HeroHasNoNextStar;
                 }
                         
                 DeleteItemGOP deleteItemGOP = new DeleteItemGOP(hero.heroExcelEntity.soulGemItemId, hero.starPriceEntity.addStarPrice);

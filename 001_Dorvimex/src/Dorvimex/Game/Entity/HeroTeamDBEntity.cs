@@ -57,6 +57,28 @@ namespace Dorvimex.Game.Entity
         }
 
         /// <summary>
+        /// How many of the player's own heroes in the team have no life left.
+        /// </summary>
+        public int deadCount()
+        {
+            int count = 0;
+            foreach (SingleHeroFightData data in heroList.Values)
+            {
+                if (data.lifePercentage <= 0f)
+                    count++;
+            }
+            return count;
+        }
+
+        /// <summary>
+        /// How many of the player's own heroes in the team still have life left.
+        /// </summary>
+        public int aliveCount()
+        {
+            return heroList.Count - deadCount();
+        }
+
+        /// <summary>
         /// The team's heroes as the player owns them (ids the player does not own are left out),
         /// and with includeMercenary the friend's hero last.
         /// </summary>

@@ -22,11 +22,11 @@ namespace Dorvimex.Game.Entity
         public GameOPResultCode check(PlayerData playerData)
         {
             if (heroTeam == null || heroTeam.heroCount() == 0)
-                return result = GameOPResultCode.ArenaFightHasNoTeamSetting;
+                return result = GameOPResultCode.NoHeroSelected;
 
             // With HEROES_PER_TEAM of 5 the combined team must hold exactly 15 heroes.
             if (heroTeam.heroCount() != GameDefinitions.Instance.HEROES_PER_TEAM*3)
-                return result = GameOPResultCode.ArenaFightTeamMemberIsNotEnough;
+                return result = GameOPResultCode.HeroPerTeamNotMatched;
 
             if (!playerData.isSubSystemAvalible(levelConstriantName))
                 return result = GameOPResultCode.PlayerLevelIsNotEnough;
@@ -48,7 +48,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.NoAction)
+            if (result == GameOPResultCode.NotExcute)
             {
                 result = check(playerData);
 
@@ -66,7 +66,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.NoAction;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

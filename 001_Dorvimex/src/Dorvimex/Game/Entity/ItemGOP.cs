@@ -34,19 +34,19 @@ namespace Dorvimex.Game.Entity
             if (result == GameOPResultCode.NotExcute) {
                 if (!playerData.isSubSystemAvalible(levelConstriantName))
                 {
-                    result = GameOPResultCode.GameSubSystemNotAvalible;
+                    result = GameOPResultCode.PlayerLevelIsNotEnough;
                     return result;
                 }
                 ItemExcelEntity itemExcel = DataWithIDManager<ItemExcelEntity, int>.Instance.GetDataByID(itemId);
                 if (itemExcel == null) {
-                    result = GameOPResultCode.ErrorExcelData;
+                    result = GameOPResultCode.ItemNotFound;
                     return result;
                 }
                 
                 // The level requirement is checked before deleting, so an under-level player keeps
                 // the items.
                 if (itemExcel.requireLevel > playerData.playerDBEntity.levelData.level) {
-                    result = GameOPResultCode.PlayerLevelNotQualified;
+                    result = GameOPResultCode.PlayerLevelIsNotEnough;
                     return result;
                 }
                 
@@ -104,7 +104,7 @@ namespace Dorvimex.Game.Entity
                             DecorationExcelEntity decorationExcelEntity = DecorationExcelManager.Instance.GetDataByID(decorationId);
                             if (decorationExcelEntity == null) {
                                 deleteItemGOP.rollback(playerData); 
-                                result = GameOPResultCode.DecorationExcelDataNotFound;
+                                result = GameOPResultCode.DecorationNotExist;
                                 return result;
                             }
                             // A decoration can be unlocked only once. A duplicate refunds the
@@ -112,7 +112,7 @@ namespace Dorvimex.Game.Entity
                             if (playerData.decorationTable.ContainsKey(decorationId))
                             {
                                 deleteItemGOP.rollback(playerData);
-                                result = GameOPResultCode.DecorationExists;
+                                result = GameOPResultCode.DecorationAlreadyUnlock;
                                 return result;
                             }
                             DecorationDBEntity newDecorationDBEntity = DataFactoryBase.Instance.createDecorationData(playerData);
@@ -130,7 +130,7 @@ namespace Dorvimex.Game.Entity
                             // Returning here ends the loop, so any attributes listed after
                             // UnlockDecoration are not applied, and the result is
                             // DecorationItemUnlock rather than Success.
-                            result = GameOPResultCode.DecorationItemUnlock;
+                            result = GameOPResultCode.SuccessUnlock;
                             return result;
                         } else {
                             executeResult = GameOPResultCode.NotExcute;
@@ -144,7 +144,7 @@ namespace Dorvimex.Game.Entity
                 }
                 else
                 {
-                    result = GameOPResultCode.ErrorExcelData;
+                    result = GameOPResultCode.ItemCannotBeConsumed;
                     return result;
                 }
             }
@@ -197,32 +197,32 @@ namespace Dorvimex.Game.Entity
         public GameOPResultCode checkDeletable(PlayerData playerData) {
             if (!playerData.isSubSystemAvalible(levelConstriantName))
             {
-                result = GameOPResultCode.GameSubSystemNotAvalible;
+                result = GameOPResultCode.PlayerLevelIsNotEnough;
                 return result;
             }
             playerId = playerData.playerDBEntity.playerKey;
             if (targetItem.excelData == null) {
-                result = GameOPResultCode.ErrorExcelData;
+                result = GameOPResultCode.ItemNotFound;
                 return result;
             }
             
             // Zero and negative quantities are rejected. Otherwise a negative delete would add
             // items.
             if (quantity <= 0) {
-                result = GameOPResultCode.InvalidItemQuantity;
+                result = GameOPResultCode.InvalidInput;
                 return result;
             }
             // Gold and diamond shortages get their own result codes so callers can tell them apart
             // from an ordinary item shortage.
             if (playerData.getItemQuantity(itemId) < quantity) {
                 if (itemId == GameDefinitions.Instance.ITEM_GOLD_ID) {
-                    result = GameOPResultCode.NoEnoughGold;
+                    result = GameOPResultCode.NoSufficentGold;
                     return result;
                 } else if (itemId == GameDefinitions.Instance.ITEM_DIAMOND_ID) {
-                    result = GameOPResultCode.NoEnoughrDiamond;
+                    result = GameOPResultCode.NoSufficentDiamond;
 					return result;
 				}else {
-                    result = GameOPResultCode.NoEnoughItemQuantity;
+                    result = GameOPResultCode.NoSufficentItems;
 					return result;
 				}
 			}
@@ -332,7 +332,7 @@ namespace Dorvimex.Game.Entity
         public GameOPResultCode checkDeletable(PlayerData playerData) {
             if (!playerData.isSubSystemAvalible(levelConstriantName))
             {
-                result = GameOPResultCode.GameSubSystemNotAvalible;
+                result = GameOPResultCode.PlayerLevelIsNotEnough;
                 return result;
             }
             playerId = playerData.playerDBEntity.playerKey;
@@ -341,7 +341,7 @@ namespace Dorvimex.Game.Entity
             foreach (ItemDBEntity item in targetItemList) {
                 DeleteItemGOP deleteItemGOP = new DeleteItemGOP(item.itemId, item.quantity);
                 if (!deleteItemGOP.checkDeletable(playerData).IsGeneralSuccsess()) {
-                    result = GameOPResultCode.WeakestItemNotEnough;
+                    result = GameOPResultCode.NoSufficentItems;
                     return result;
                 }
             }
@@ -432,12 +432,12 @@ namespace Dorvimex.Game.Entity
             if (result == GameOPResultCode.NotExcute) {
                 if (!playerData.isSubSystemAvalible(levelConstriantName))
                 {
-                    result = GameOPResultCode.GameSubSystemNotAvalible;
+                    result = GameOPResultCode.PlayerLevelIsNotEnough;
                     return result;
                 }
                 playerId = playerData.playerDBEntity.playerKey;
                 if (targetItem.excelData == null) {
-                    result = GameOPResultCode.ErrorExcelData;
+                    result = GameOPResultCode.ItemNotFound;
                     return result;
                 }
 
@@ -519,7 +519,7 @@ namespace Dorvimex.Game.Entity
                         // The guild exp is taken out of the stack even when the player has no
                         // guild or is only a Candidate. In that case it is discarded and the
                         // result is still Success.
-                        if (playerData.guildContainer.guildData != null && playerData.guildContainer.selfData.guildPosition > GuildMemberPositionType.Candidate) {
+                        if (playerData.guildContainer.guildData != null && playerData.guildContainer.selfData.guildPosition > GuildPositionType.AwaitForJoin) {
                             playerData.guildContainer.addGuildExp(gainGuildExpCount);
                         }
                         result = GameOPResultCode.Success;
@@ -601,17 +601,17 @@ namespace Dorvimex.Game.Entity
             if (result == GameOPResultCode.NotExcute) {
                 if (!playerData.isSubSystemAvalible(levelConstriantName))
                 {
-                    result = GameOPResultCode.GameSubSystemNotAvalible;
+                    result = GameOPResultCode.PlayerLevelIsNotEnough;
                     return result;
                 }
                 if (targetItem.excelData == null) {
-                    result = GameOPResultCode.ErrorExcelData;
+                    result = GameOPResultCode.ItemNotFound;
                     return result;
                 }
 
                 // A price of zero or less marks the item as not sellable.
                 if (targetItem.excelData.sellGoldPrice <= 0) {
-                    result = GameOPResultCode.NotSaleable;
+                    result = GameOPResultCode.ThisItemCannotBeSold;
                     return result;
                 }
 

@@ -37,11 +37,11 @@ namespace Dorvimex.Game.Entity
         /// <returns> Success，發生錯誤則回傳原因 </returns>
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (this.result == GameOPResultCode.Wait)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(this.levelConstriantName))
                 {
-                    return this.result = GameOPResultCode.PlayerLevelIsNotEnoughException;
+                    return this.result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
 
                 {
@@ -74,7 +74,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.Wait;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

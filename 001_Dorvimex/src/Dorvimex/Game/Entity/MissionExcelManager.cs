@@ -35,7 +35,7 @@ namespace Dorvimex.Game.Entity {
 
                         this.dictByDailyGroupTable[entity.groupId].Add(entity);
                     }
-                    else if(entity.missionType == MissionType.Achievement)
+                    else if(entity.missionType == MissionType.Normal)
                     {
                         if (!this.dictByAchievementGroupTable.ContainsKey(entity.groupId))
                         {

@@ -251,8 +251,8 @@ namespace Dorvimex.Game.Entity
 						if ( campaignStageEntity == null )
 							return notFinish;
 
-						CampaignStageProgress progress = playerData.checkStageProgress( campaignStageEntity );
-						if ( progress == CampaignStageProgress.CLEAR )
+						StageProgressState progress = playerData.checkStageProgress( campaignStageEntity );
+						if ( progress == StageProgressState.cleared )
 						{
 							return finish;
 						}

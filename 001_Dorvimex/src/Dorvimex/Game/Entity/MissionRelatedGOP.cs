@@ -34,7 +34,7 @@ namespace Dorvimex.Game.Entity
         {
             if (!playerData.isSubSystemAvalible(this.levelConstriantName))
             {
-                return result = GameOPResultCode.OperationNotYetUnlock;
+                return result = GameOPResultCode.PlayerLevelIsNotEnough;
             }
             this.mission = MissionExcelManager.Instance.GetDataByID(this.missionId);
             if (this.mission == null)
@@ -90,7 +90,7 @@ namespace Dorvimex.Game.Entity
         }
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (this.result == GameOPResultCode.Undefine)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 this.result = this.check(playerData);
                 MissionRecordDBEntity record = playerData.missionController.recordTable.ContainsKey(this.missionId) ? playerData.missionController.recordTable[this.missionId] : null;
@@ -124,13 +124,13 @@ namespace Dorvimex.Game.Entity
             }
             else
             {
-                return this.result = GameOPResultCode.NotExecuteAnything;
+                return this.result = GameOPResultCode.NotExcute;
             }
         }
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.NotExecuteAnything;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 
@@ -153,7 +153,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (this.result == GameOPResultCode.Undefine)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 // Reset on each execute so the list holds only the bonuses collected during this
                 // call.
@@ -248,7 +248,7 @@ namespace Dorvimex.Game.Entity
 
                             switch (record.excelData.ruleType)
                             {
-                                case AccumRuleType.PaySum:
+                                case AccumRuleType.Accumulate:
                                     record.totalPayment += this.accumPaymentValue;
                                     break;
                                 case AccumRuleType.FirstOnly:
@@ -256,7 +256,7 @@ namespace Dorvimex.Game.Entity
                                     // Once totalPayment is above zero, later payments leave it
                                     // unchanged. The reached tier is collected at once instead of
                                     // waiting for a separate claim.
-                                    if (this.paymentType == PaymentType.Money && record.totalPayment <= 0)
+                                    if (this.paymentType == PaymentType.CashToDiamond && record.totalPayment <= 0)
                                     {
                                         record.totalPayment = this.accumPaymentValue;
                                         this.collectNonAquireItem(record);
@@ -287,7 +287,7 @@ namespace Dorvimex.Game.Entity
             }
             else
             {
-                return this.result = GameOPResultCode.NotExecuteAnything;
+                return this.result = GameOPResultCode.NotExcute;
             }
         }
 
@@ -316,7 +316,7 @@ namespace Dorvimex.Game.Entity
                     record.aquireSubId = maxIndex;
                 }
             }
-            else if (record.excelData.ruleType == AccumRuleType.PaySum)
+            else if (record.excelData.ruleType == AccumRuleType.Accumulate)
             {
                 int minIndex = record.aquireSubId;
                 int maxIndex = record.maxBonusShouldGet;
@@ -340,7 +340,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.NotExecuteAnything;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 
@@ -368,7 +368,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (this.result == GameOPResultCode.Undefine)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 if (xopKey != 0)
                 {
@@ -411,7 +411,7 @@ namespace Dorvimex.Game.Entity
                 // No new tier has been reached since the last claim.
                 if (maxSubIndex <= currentSubIndex)
                 {
-                    return this.result = GameOPResultCode.ItemNotEnough;
+                    return this.result = GameOPResultCode.AccumPaymentNoItemCanAquire;
                 }
 
                 foreach (KeyValuePair<int, AccumPaymentSubExcelEntity> sub in dbRecord.excelData.subExcels)
@@ -437,13 +437,13 @@ namespace Dorvimex.Game.Entity
             }
             else
             {
-                return this.result = GameOPResultCode.NotExecuteAnything;
+                return this.result = GameOPResultCode.NotExcute;
             }
         }
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.NotExecuteAnything;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 
@@ -467,7 +467,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (this.result == GameOPResultCode.Undefine)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 this.excelEntity = DataWithIDManager<PeriodBonusExcelEntity, string>.Instance.GetDataByID(this.periodId);
 
@@ -482,14 +482,14 @@ namespace Dorvimex.Game.Entity
                 }
                 else
                 {
-                    return this.result = GameOPResultCode.PeriodBonusIsNotExist;
+                    return this.result = GameOPResultCode.HaveNotBuyPeriod;
                 }
 
                 // An avalibleDays value of -1 means the period never runs out. Otherwise the claim
                 // stops once currentDays reaches avalibleDays.
                 if (this.dbEntity.avalibleDays != -1 && this.dbEntity.currentDays >= this.dbEntity.avalibleDays)
                 {
-                    return this.result = GameOPResultCode.PeriodBonusIsOver;
+                    return this.result = GameOPResultCode.PeriodBonusIsExpire;
                 }
 
                 if (this.dbEntity.isAquireToday)
@@ -518,13 +518,13 @@ namespace Dorvimex.Game.Entity
             }
             else
             {
-                return this.result = GameOPResultCode.NotExecuteAnything;
+                return this.result = GameOPResultCode.NotExcute;
             }
         }
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.NotExecuteAnything;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 
@@ -545,23 +545,23 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (this.result == GameOPResultCode.Undefine)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 PaymentExcelEntity paymentExcel = DataWithIDManager<PaymentExcelEntity, string>.Instance.GetDataByID(paymentId);
                 if (paymentExcel == null)
                 {
-                    return this.result = GameOPResultCode.ThePaymentIsNotExist;
+                    return this.result = GameOPResultCode.PaymentIsNotExist;
                 }
                 if (paymentExcel.paymentType != PaymentType.RegisterPurchase)
                 {
-                    return this.result = GameOPResultCode.ThePaymentTypeIsNotMatch;
+                    return this.result = GameOPResultCode.RegisterPurchaseIsNotFound;
                 }
 
                 // Any entry for this payment id in the payment log means it was already bought, so
                 // it can be bought only once.
                 if (playerData.logPaymentTable.ContainsKey(this.paymentId))
                 {
-                    return this.result = GameOPResultCode.ThePaymentFinishAlready;
+                    return this.result = GameOPResultCode.RegisterPurchaseAlreadyGet;
                 }
 
                 // The offer can be bought until registerTime plus timeAfterRegister. A purchase at
@@ -569,20 +569,20 @@ namespace Dorvimex.Game.Entity
                 DateTime endTime = playerData.playerDBEntity.registerTime.Add(paymentExcel.timeAfterRegister);
                 if (endTime < playerData.synchronizedNowTime)
                 {
-                    return this.result = GameOPResultCode.ThePaymentEnableOutOfTime;
+                    return this.result = GameOPResultCode.RegisterPurchaseTimeIsOver;
                 }
 
                 return this.result = GameOPResultCode.Success;
             }
             else
             {
-                return this.result = GameOPResultCode.NotExecuteAnything;
+                return this.result = GameOPResultCode.NotExcute;
             }
         }
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.NotExecuteAnything;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 
@@ -603,11 +603,11 @@ namespace Dorvimex.Game.Entity
         }
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (this.result == GameOPResultCode.Undefine)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(this.levelConstriantName))
                 {
-                    return result = GameOPResultCode.OperationNotYetUnlock;
+                    return result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
 
                 int resetTime = playerData.playerDBEntity.buyEnergyCount;
@@ -619,14 +619,14 @@ namespace Dorvimex.Game.Entity
                 // This rejects replayed or skipped requests.
                 if (resetTime + 1 != buyTime)
                 {
-                    return result = GameOPResultCode.BuyEnergyCountNotMatch;
+                    return result = GameOPResultCode.BuyEnergyNextCountIsNotMatch;
                 }
 
                 // The VIP level sets the highest allowed ordinal. For example, with a maximum of 5
                 // the sixth purchase is refused.
                 if (buyTime > maxTime)
                 {
-                    return result = GameOPResultCode.BuyEnergyCountMoreThanMax;
+                    return result = GameOPResultCode.BuyEnergyReachMaximumCount;
                 }
 
                 this.priceItem.itemId = GameDefinitions.Instance.ITEM_DIAMOND_ID;
@@ -665,7 +665,7 @@ namespace Dorvimex.Game.Entity
 
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.NotExecuteAnything;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 

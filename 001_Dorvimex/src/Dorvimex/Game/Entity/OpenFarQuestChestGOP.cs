@@ -35,19 +35,19 @@ namespace Dorvimex.Game.Entity
             }
             if (farQuestChestProgress > playerData.playerDBEntity.farQuestChestProgress)
             {
-                return result = GameOPResultCode.FarQuestProgressIsTooLow;
+                return result = GameOPResultCode.FarQuestPreviousChestIsNotOpen;
             }
             if (farQuestChestProgress >= playerData.playerDBEntity.farQuestProgress)
             {
-                return result = GameOPResultCode.FarQuestProgressIsTooLow;
+                return result = GameOPResultCode.FarQuestIsNotReach;
             }
             if (farQuestChestProgress < playerData.playerDBEntity.farQuestChestProgress)
             {
-                return result = GameOPResultCode.FarQuestChestIsOpened;
+                return result = GameOPResultCode.ThisFarQuestChestIsAlreadyOpen;
             }
             if (!playerData.farQuestChestTable.ContainsKey(farQuestChestProgress))
             {
-                return result = GameOPResultCode.FarQuestChestIsNotExist;
+                return result = GameOPResultCode.ReachLastOfFarQuest;
             }
             playerData.playerDBEntity.farQuestChestProgress++;
             itemList = playerData.farQuestChestTable[farQuestChestProgress].chestItemList;
@@ -76,7 +76,7 @@ namespace Dorvimex.Game.Entity
         }
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.NoChecking;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

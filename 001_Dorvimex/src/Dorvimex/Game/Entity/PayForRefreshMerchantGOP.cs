@@ -28,23 +28,23 @@ namespace Dorvimex.Game.Entity {
 		public override GameOPResultCode execute (PlayerData playerData)
 		{
 			if(!playerData.isSubSystemAvalible(levelConstriantName)) {
-				return result = GameOPResultCode.SubSystemLockedByLv;
+				return result = GameOPResultCode.PlayerLevelIsNotEnough;
 			}
 			
 			MerchantExcelEntity excel = DataWithIDManager<MerchantExcelEntity,string>.Instance.GetDataByID(merchantId);
 			if(excel==null){
-				return result = GameOPResultCode.MerchantIdNotExists;
+				return result = GameOPResultCode.MerchantNotFoundInExcel;
 			}
 			
 			if(!playerData.merchantDictionary.ContainsKey(merchantId)){
-				return result = GameOPResultCode.MerchantIdNotFound;
+				return result = GameOPResultCode.MerchantIsNotExist;
 			}			
 			MerchantDBEntity merchant = playerData.merchantDictionary[merchantId];
 			
 			// The client must name the next refresh number; e.g. after 2 paid refreshes only
 			// nextRefreshCount 3 is accepted, which rejects stale or repeated requests.
 			if(merchant.refreshCount + 1 != nextRefreshCount){
-				return result = GameOPResultCode.MerchantRefreshCostLocked;
+				return result = GameOPResultCode.MerchantRefreshCountNotMatched;
 			}
 			
 			int refreshCount = 0;
@@ -55,7 +55,7 @@ namespace Dorvimex.Game.Entity {
 			}
 			
 			if(merchant.refreshCount >= refreshCount){
-				return result = GameOPResultCode.MerchantMaxRefreshCountReached;
+				return result = GameOPResultCode.MerchantQuotaReachMaximumTimes;
 			}else{
 				// The cost comes from the merchant's current count; no cost item is treated as
 				// having reached the limit.
@@ -71,14 +71,14 @@ namespace Dorvimex.Game.Entity {
 					}
 					return result = itemAct.result;
 				}else{
-					return result = GameOPResultCode.MerchantMaxRefreshCountReached;
+					return result = GameOPResultCode.MerchantQuotaReachMaximumTimes;
 				}
 			}
 		}
 		
 		public override GameOPResultCode rollback (PlayerData playerData)
 		{
-			return result = GameOPResultCode.Undefined;
+			return result = GameOPResultCode.NotExcute;
 		}
 	}
 }

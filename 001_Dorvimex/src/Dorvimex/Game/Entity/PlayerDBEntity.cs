@@ -567,7 +567,7 @@ namespace Dorvimex.Game.Entity
         {
             switch (rankType)
             {
-                case LeaderBoardType.Arena:
+                case LeaderBoardType.ArenaRanking:
                     return this.arenaExp;
                 case LeaderBoardType.MaxHeroFightPower:
                     return this.maxHeroFightPower;
@@ -585,7 +585,7 @@ namespace Dorvimex.Game.Entity
         {
             switch (rankType)
             {
-                case LeaderBoardType.Arena:
+                case LeaderBoardType.ArenaRanking:
                     this.arenaExp = afterValue;
                     break;
                 case LeaderBoardType.MaxHeroFightPower:

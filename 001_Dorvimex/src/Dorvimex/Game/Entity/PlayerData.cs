@@ -732,7 +732,7 @@ namespace Dorvimex.Game.Entity
             LevelConstraintExcelEntity excelEntity = LevelConstraintExcelManager.Instance.GetDataByID(name);
             if (excelEntity != null)
             {
-                if (excelEntity.enableMode != SubSystemEnableType.LockAndShow)
+                if (excelEntity.enableMode != SubSystemEnableType.Enable)
                 {
                     return false;
                 }
@@ -799,7 +799,7 @@ namespace Dorvimex.Game.Entity
         public void refreshGacha()
         {
             // Only always-enabled gachas are checked here. Other enable rules are left untouched.
-            foreach (var gachaData in GachaExcelManager.Instance.GetList)
+            foreach (var gachaData in DataWithIDManager<GachaExcelEntity, string>.Instance.GetList)
             {
                 //強制檢查轉蛋模式 (常駐(才會重設今日轉蛋，每週轉蛋) )
                 if (gachaData.enableRule == GachaEnableMode.AlwaysEnable)
@@ -824,7 +824,7 @@ namespace Dorvimex.Game.Entity
                     var decoration = DataFactoryBase.Instance.createDecorationData(this);
                     decoration.decorationId = excelData.id;
                     // Both starting states stamp the current synchronized time as the unlock time.
-                    if(excelData.startingStatus == DecorationStartingType.Unlocked)
+                    if(excelData.startingStatus == DecorationStartingType.StartOpen)
                     {
                         decoration.decorationUnlock = DecorationUnlockType.StartUnlock;
                         decoration.unlockTime = this.synchronizedNowTime;

@@ -39,17 +39,17 @@ namespace Dorvimex.Game.Entity
         {
             // A non-Null result means this op already ran, so a repeated execute returns the
             // stored result without granting exp again.
-            if(this.result == GameOPResultCode.Null)
+            if(this.result == GameOPResultCode.NotExcute)
             {
                 if(!playerData.isSubSystemAvalible(this.levelConstriantName))
                 {
-                    return this.result = GameOPResultCode.SystemNotOpen;
+                    return this.result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
 
                 //如果玩家已经达到了最大等级
                 if (playerData.playerDBEntity.exp >= PlayerLevelExcelManager.Instance.getMaximumPlayerExp())
                 {
-                    return this.result = GameOPResultCode.PlayerHasReachedMaxLevel;
+                    return this.result = GameOPResultCode.ReachMaxPlayerLevel;
                 }
 
                 //1.记录玩家现在的等级信息(老等级)
@@ -110,7 +110,7 @@ namespace Dorvimex.Game.Entity
             { 
                 playerData.playerDBEntity.exp = oldLevel.totalExp; 
             }
-            return this.result = GameOPResultCode.Null;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

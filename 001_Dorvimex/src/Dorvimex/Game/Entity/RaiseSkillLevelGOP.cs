@@ -36,11 +36,11 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.Unknown)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(levelConstriantName))
                 {
-                    return result = GameOPResultCode.ConstraintLevelInsufficient;
+                    return result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
 
                 if (!playerData.heroDictionary.ContainsKey(heroId))
@@ -53,12 +53,12 @@ namespace Dorvimex.Game.Entity
                 
                 if (null == targetSkill)
                 {
-                    return result = GameOPResultCode.SkillNotFound;
+                    return result = GameOPResultCode.ThisHeroDoesNotHasThisSkill;
                 }
                 
                 if (quantity <= 0)
                 {
-                    return result = GameOPResultCode.SkillLevelShouldBePositive;
+                    return result = GameOPResultCode.UnknownSkillLevel;
                 }
                 
                 //refreshSkillPoint
@@ -67,13 +67,13 @@ namespace Dorvimex.Game.Entity
                 
                 if (playerData.playerDBEntity.skillPointQuota < quantity)
                 {
-                    return result = GameOPResultCode.SkillPointInsufficient;
+                    return result = GameOPResultCode.SkillPointIsNotEnough;
                 }
                 
                 // The skill needs the hero's current rank to be unlocked.
                 if (!targetSkill.excelData.isUnlock(targetHero.rank))
                 {
-                    return result = GameOPResultCode.SkillRankLevelInsufficient;
+                    return result = GameOPResultCode.SkillIsNotUnlock;
                 }
                 
                 int maxLevel = targetSkill.getMaxLevel(targetHero);
@@ -82,7 +82,7 @@ namespace Dorvimex.Game.Entity
                 
                 if (afterLevel > maxLevel)
                 {
-                    return result = GameOPResultCode.SkillLevelReachCap;
+                    return result = GameOPResultCode.SkillCannotExceedMaxLevel;
                 }
 
                 int defaultFightPower = targetHero.getFightPower(playerData);
@@ -115,7 +115,7 @@ namespace Dorvimex.Game.Entity
 
                 deleteItemGOP.execute(playerData);
 
-                if (deleteItemGOP.result < GameOPResultCode.Unknown)
+                if (deleteItemGOP.result < GameOPResultCode.NotExcute)
                 {
                     return result = deleteItemGOP.result;
                 }
@@ -153,7 +153,7 @@ namespace Dorvimex.Game.Entity
         
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.Unknown;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

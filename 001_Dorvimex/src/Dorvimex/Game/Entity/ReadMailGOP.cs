@@ -36,22 +36,22 @@ namespace Dorvimex.Game.Entity
         {
             // A non-Null result means this op already ran, which blocks granting the attachments
             // twice.
-            if (this.result == GameOPResultCode.Null)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 if(!playerData.isSubSystemAvalible(this.levelConstriantName))
                 {
-                    return this.result = GameOPResultCode.SystemNotOpen;
+                    return this.result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
                 //0检测邮件存在 
                 if (!playerData.mailDictionary.ContainsKey(mailKey))
                 {
-                    return this.result = GameOPResultCode.MailNotExist;
+                    return this.result = GameOPResultCode.NoMailFound;
                 }
                 //0检测邮件是否已读
                 mail = playerData.mailDictionary[mailKey];
                 if (mail.isRead)
                 {
-                    return this.result = GameOPResultCode.AlreadyReaded;
+                    return this.result = GameOPResultCode.SuccessButMailAlreadyRead;
                 }
                 //1设置为已读
                 mail.isRead = true;
@@ -85,7 +85,7 @@ namespace Dorvimex.Game.Entity
             if (this.result == GameOPResultCode.Success)
             {
             }
-            return this.result = GameOPResultCode.Null;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

@@ -42,19 +42,19 @@ namespace Dorvimex.Game.Entity
             // Buying extra plays is allowed only for per-stage quota; per-chapter quota is
             // rejected.
             if (stageExcel.campaignReplayAbleType != CampaignReplayAbleType.ByStage)
-                return result = GameOPResultCode.CampaignType_ThisRefreshIsNotAvaliable;
+                return result = GameOPResultCode.ThisCampaignCannotBeRefreshed;
 
             // targetCount must be exactly the next refresh number, so a repeated or skipped
             // request fails instead of being charged twice.
             if (quotaData.refreshCount + 1 != targetCount)
-                return result = GameOPResultCode.CampaignStage_RefreshCountError;
+                return result = GameOPResultCode.CampaignIsNotMatchRefreshCount;
 
             // Extra plays can be bought only once the quota has run out.
             if (quotaData.quota > 0)
-                return result = GameOPResultCode.NotViewThisStage;
+                return result = GameOPResultCode.CampaignStillHaveQuotaToPlay;
 
             if (targetCount > playerData.playerDBEntity.VIPLevelData.vipExcelData.refreshEliteStageCount)
-                return result = GameOPResultCode.VIP_RefreshTimesMoreThanVIPLevelAvalibleRefreshTimes;
+                return result = GameOPResultCode.ThisCampaignReachMaxmimumRefreshTime;
 
             int requirePrice = 0;
 

@@ -31,17 +31,17 @@ namespace Dorvimex.Game.Entity
         {
             // Energy is recomputed from energyTime up to synchronizedNowTime in steps, one step
             // for each interval between bonus-event boundaries.
-            if (this.result == GameOPResultCode.Null)
+            if (this.result == GameOPResultCode.NotExcute)
             {
                 if(!playerData.isSubSystemAvalible(this.levelConstriantName))
                 {
-                    return this.result = GameOPResultCode.SystemNotOpen;
+                    return this.result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
                 //0获得玩家等级
                 PlayerLevelExpData levelData = playerData.playerDBEntity.levelData;
                 if(levelData == null)
                 {
-                    return this.result = GameOPResultCode.PlayerLevelExpDataNotFound;
+                    return this.result = GameOPResultCode.PlayerLevelDataError;
                 }
                 //1检测当前体力是否到最大值
                 if(playerData.playerDBEntity.currentEnergy >= levelData.playerLevelData.maximumEnergy)
@@ -49,7 +49,7 @@ namespace Dorvimex.Game.Entity
                     // At full energy the clock is moved to now, so time spent at the cap never
                     // turns into energy later.
                     playerData.playerDBEntity.energyTime = playerData.synchronizedNowTime;
-                    return this.result = GameOPResultCode.EnergyReachMax;
+                    return this.result = GameOPResultCode.SuccessButFullEnergy;
                 }
 
                 //2 获得与体力时间相关的正在工作的XOpertaion
@@ -142,7 +142,7 @@ namespace Dorvimex.Game.Entity
                         // the remaining time is dropped.
                         playerData.playerDBEntity.currentEnergy = levelData.playerLevelData.maximumEnergy;
                         playerData.playerDBEntity.energyTime = now;
-                        return this.result = GameOPResultCode.EnergyReachMax;
+                        return this.result = GameOPResultCode.SuccessButFullEnergy;
                     }
                 }
                 //4正常结束 
@@ -157,7 +157,7 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.Null;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

@@ -24,12 +24,12 @@ namespace Dorvimex.Game.Entity
 		{
 			if (result == GameOPResultCode.NotExcute) {
                 if (!playerData.isSubSystemAvalible(this.levelConstriantName))
-                    return result = GameOPResultCode.SubSystemUnlockFailed;
+                    return result = GameOPResultCode.PlayerLevelIsNotEnough;
 
 				// A quota of zero or below is refused before anything changes, so a failed call
 				// leaves the player data untouched.
 				if (playerData.playerDBEntity.farQuestRefreshQuota <= 0)
-                    return result = GameOPResultCode.RefreshFarQuestRefreshQuotaNotEnough;
+                    return result = GameOPResultCode.NoFarQuestRefreshQuota;
 
                 playerData.playerDBEntity.farQuestRefreshQuota -= 1;
 				// Progress and chest progress both go back to 1. The start check needs the two to
@@ -90,34 +90,34 @@ namespace Dorvimex.Game.Entity
             {
 
                 if (!playerData.isSubSystemAvalible(this.levelConstriantName))
-                    return result = GameOPResultCode.SubSystemUnlockFailed;
+                    return result = GameOPResultCode.PlayerLevelIsNotEnough;
 
                 // Dead heroes are checked before the alive count, so a team with casualties
                 // reports the dead-hero code rather than the not-enough-heroes code.
                 if (fightData.playerHeroTeam.deadCount() > 0)
-                    return result = GameOPResultCode.CheckFarQuestFailedHavePlayerTeamHeroDead;
+                    return result = GameOPResultCode.DeadHeroCannotBeSelected;
 
                 if (fightData.playerHeroTeam.aliveCount() != GameDefinitions.Instance.HEROES_PER_TEAM)
-                    return result = GameOPResultCode.FarQuestPlayerTeamHeroAmountNotEnough;
+                    return result = GameOPResultCode.HeroPerTeamNotMatched;
 
                 if (!playerData.playerDBEntity.isFarQuestEnable)
-                    return result = GameOPResultCode.StartFarQuestFailedFarQuestNotEnable;
+                    return result = GameOPResultCode.FarQuestIsNotEnable;
 
                 // Progress that is lower and progress that is higher than stored give different
                 // codes. Equal progress falls through to the chest check.
                 if (fightData.farQuestProgress < playerData.playerDBEntity.farQuestProgress)
-                    return result = GameOPResultCode.StartFarQuestFailedFarQuestProgressNotMatch;
+                    return result = GameOPResultCode.FarQuestIsAlreadyPass;
 
                 if (fightData.farQuestProgress > playerData.playerDBEntity.farQuestProgress)
-                    return result = GameOPResultCode.StartFarQuestFailedFarQuestProgressMismatch;
+                    return result = GameOPResultCode.FarQuestIsNotReach;
 
                 if (fightData.farQuestProgress != playerData.playerDBEntity.farQuestChestProgress)
-                    return result = GameOPResultCode.StartFarQuestFailedFarQuestChestProgressNotMatch;
+                    return result = GameOPResultCode.FarQuestPreviousChestIsNotOpen;
 
                 // The enemy table must have an entry for this progress step, or the fight cannot
                 // be set up.
                 if (!playerData.farQuestEnemyTable.ContainsKey(fightData.farQuestProgress))
-                    return result = GameOPResultCode.FarQuestEnemyTableNotContainsTargetProgress;
+                    return result = GameOPResultCode.ReachLastOfFarQuest;
 
                 return result = GameOPResultCode.Success;
             }

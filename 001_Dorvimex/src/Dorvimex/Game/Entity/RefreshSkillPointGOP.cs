@@ -27,18 +27,18 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.Unknown)
+            if (result == GameOPResultCode.NotExcute)
             {
                 if (!playerData.isSubSystemAvalible(levelConstriantName))
                 {
-                    return result = GameOPResultCode.ConstraintLevelInsufficient;
+                    return result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
 
                 VIPExcelEntity playerVipExcelData = playerData.playerDBEntity.VIPLevelData.vipExcelData;
                 
                 if (null == playerVipExcelData)
                 {
-                    return result = GameOPResultCode.VipExcelNotFound;
+                    return result = GameOPResultCode.VIPDataError;
                 }
                 
                 int maxSkillPoint = playerVipExcelData.maxSkillPoint;
@@ -55,7 +55,7 @@ namespace Dorvimex.Game.Entity
                 // changes.
                 if (refreshPoint <= 0)
                 {
-                    return result = GameOPResultCode.DontNeedExecute;
+                    return result = GameOPResultCode.SkillPointNoChange;
                 }
 
                 playerData.playerDBEntity.skillPointQuota += refreshPoint;
@@ -64,7 +64,7 @@ namespace Dorvimex.Game.Entity
                 if (playerData.playerDBEntity.skillPointQuota == maxSkillPoint)
                 {
                     playerData.playerDBEntity.skillRefreshTime = playerData.synchronizedNowTime;
-                    return result = GameOPResultCode.SkillPointReachMax;
+                    return result = GameOPResultCode.SuccessButFullSkillPoint;
                 }
 
                 // Otherwise the clock advances only by the periods consumed, keeping the leftover
@@ -80,7 +80,7 @@ namespace Dorvimex.Game.Entity
         
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = GameOPResultCode.Unknown;
+            return result = GameOPResultCode.NotExcute;
         }
     }
 }

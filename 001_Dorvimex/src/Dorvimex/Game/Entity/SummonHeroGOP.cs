@@ -33,7 +33,7 @@ namespace Dorvimex.Game.Entity
         {
             if (!playerData.isSubSystemAvalible(levelConstriantName))
             {
-                return result = GameOPResultCode.ConstraintLevelInsufficient;
+                return result = GameOPResultCode.PlayerLevelIsNotEnough;
             }
 
             targetHero = new HeroDBEntity();
@@ -79,7 +79,7 @@ namespace Dorvimex.Game.Entity
         
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if (result == GameOPResultCode.Unknown)
+            if (result == GameOPResultCode.NotExcute)
             {
                 // If check fails before setting soulGemData, the deletion below uses the empty
                 // ItemDBEntity made at construction.

@@ -45,7 +45,7 @@ namespace Dorvimex.Game.Entity
 
 
             if (!stageExcel.isAllowToSweep)
-                return result = GameOPResultCode.CampaignCannotSweep;
+                return result = GameOPResultCode.ThisStageCannotBeSweeped;
 
             // A zero or negative count would turn every cost below into zero or a refund, so it is
             // rejected first.
@@ -53,13 +53,13 @@ namespace Dorvimex.Game.Entity
                 return result = GameOPResultCode.SystemError;
 
             if (sweepCount > playerData.playerDBEntity.VIPLevelData.vipExcelData.multipleSweepTimes)
-                return result = GameOPResultCode.VIP_SweepTimesMoreThanVIPLevelAvalibleMultiSweepTimes;
+                return result = GameOPResultCode.YouCannotSweepStageSoManyTimes;
 
             // Only stages already cleared with enough stars can be swept.
             if (starData.star < GameDefinitions.Instance.ALLOW_STAR_OF_SWEEP_CAMPAIGN_STAGE)
-                return result = GameOPResultCode.SweepRequireMoreStars;
+                return result = GameOPResultCode.StageNeedMoreStarsToSweep;
 
-            if (quotaData.replayAbleType == CampaignReplayAbleType.NotReplayable)
+            if (quotaData.replayAbleType == CampaignReplayAbleType.CannotReplay)
                 return result = GameOPResultCode.ThisStageIsNotReplayAble;
 
             if (quotaData.replayAbleType == CampaignReplayAbleType.ByChapter ||
@@ -83,13 +83,13 @@ namespace Dorvimex.Game.Entity
                 int existingTicketCount = playerData.getItemQuantity(GameDefinitions.Instance.ITEM_SWEEP_TICKET_ID);
                 if (priceItem.quantity > existingTicketCount)
                 {
-                    return result = GameOPResultCode.Campaign_SweepTicketNotEnough;
+                    return result = GameOPResultCode.SweepTicketIsNotEnough;
                 }
             }
             else
             {
                 if (!playerData.playerDBEntity.VIPLevelData.vipExcelData.allowDiamondSweep)
-                    return result = GameOPResultCode.CampaignVIP_NeedFurtherVIPLevelForDiamondSweep;
+                    return result = GameOPResultCode.YouCannotSweepStageWithDiamond;
 
                 priceItem.itemId = GameDefinitions.Instance.ITEM_DIAMOND_ID;
                 // Diamond price scales with the count: a price of 5 with three sweeps needs 15
@@ -99,7 +99,7 @@ namespace Dorvimex.Game.Entity
                 int existingDiamondCount = playerData.getItemQuantity(GameDefinitions.Instance.ITEM_DIAMOND_ID);
                 if (priceItem.quantity > existingDiamondCount)
                 {
-                    return result = GameOPResultCode.PlayerCurrencyNotEnough_Diamond;
+                    return result = GameOPResultCode.NoSufficentDiamond;
                 }
             }
 
@@ -119,7 +119,7 @@ namespace Dorvimex.Game.Entity
             DeleteMultiItemGOP items = new DeleteMultiItemGOP(buffer);
             GameOPResultCode checkResult = items.checkDeletable(playerData);
             if (!checkResult.IsGeneralSuccsess())
-                return result = GameOPResultCode.ItemIsNotEnoughToSweepStage;
+                return result = GameOPResultCode.NoSufficentItems;
 
             // All checks are done before the first deduction, so a rejected sweep changes nothing.
             LoseEnergyGOP energyGOP = new LoseEnergyGOP(stageExcel.totalEnergy * sweepCount);

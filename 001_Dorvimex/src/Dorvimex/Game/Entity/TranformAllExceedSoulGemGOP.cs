@@ -48,16 +48,16 @@ namespace Dorvimex.Game.Entity {
 		{
 			// Once result is set, repeated execute calls return the stored result without touching
 			// player data again.
-			if(result == GameOPResultCode.Undefined) {
+			if(result == GameOPResultCode.NotExcute) {
 				if(!playerData.isSubSystemAvalible(levelConstriantName)) {
-					return result = GameOPResultCode.SubSystemLockedByLv;
+					return result = GameOPResultCode.PlayerLevelIsNotEnough;
 				}
 				// Recomputed here so the conversion uses the inventory as it is now, not whatever
 				// an earlier check saw.
 				check(playerData);
 				
 				if(targetItems.Count==0){
-					return result = GameOPResultCode.NoAvailableItem;
+					return result = GameOPResultCode.NoSoulGemTransform;
 				}else{
 					int removeCount = 0;
 					// Delete results are not checked here; dust is granted from totaldust
@@ -78,7 +78,7 @@ namespace Dorvimex.Game.Entity {
 		
 		public override GameOPResultCode rollback (PlayerData playerData)
 		{
-			return result = GameOPResultCode.Undefined;
+			return result = GameOPResultCode.NotExcute;
 		}
 	}
 }

@@ -48,19 +48,19 @@ namespace Dorvimex.Game.Entity {
 
 		public override GameOPResultCode execute (PlayerData playerData)
 		{
-			if(result == GameOPResultCode.Undefined) {
+			if(result == GameOPResultCode.NotExcute) {
 				if(!playerData.isSubSystemAvalible(levelConstriantName)) {
-					return result = GameOPResultCode.SubSystemLockedByLv;
+					return result = GameOPResultCode.PlayerLevelIsNotEnough;
 				}
 				
 				if(targetItem.excelData==null){
-					return result = GameOPResultCode.ItemIdNotExists;
+					return result = GameOPResultCode.ItemNotFound;
 				}
 				
 				// Only items carrying the hero soul gem attribute can be targets; its baseValue is
 				// the hero id used below.
 				if(!targetItem.excelData.itemAttributes.ContainsKey(AttributeType.ItemHeroSoulGem)){
-					return result = GameOPResultCode.NotOmniSoulgemOrTargetItem;
+					return result = GameOPResultCode.CannotTransformToThisItem;
 				}
 				
 				bool isAvaliable = false;
@@ -73,7 +73,7 @@ namespace Dorvimex.Game.Entity {
 					}
 				}
 				if(!isAvaliable){
-					return result = GameOPResultCode.TargetHeroNotAvailable;
+					return result = GameOPResultCode.HeroNotFound;
 				}else{
 					DeleteItemGOP itemAct = new DeleteItemGOP(omniSoulgem.itemId, omniSoulgem.quantity);
 					itemAct.execute(playerData);
@@ -95,7 +95,7 @@ namespace Dorvimex.Game.Entity {
 		
 		public override GameOPResultCode rollback (PlayerData playerData)
 		{
-			return result = GameOPResultCode.Undefined;
+			return result = GameOPResultCode.NotExcute;
 		}
 	}
 }

@@ -33,7 +33,7 @@ namespace Dorvimex.Game.Entity
         {
             get
             {
-                return Localizer.GetLocalization(s_tutorialContentCategory, id.ToString(), ignoreWarning: true);
+                return Localizer.GetLocalization(s_tutorialContentCategory, id.ToString(), isShowErrorLog: false);
             }
         }
         [ProtoMember(50)]
@@ -47,7 +47,7 @@ namespace Dorvimex.Game.Entity
             get
             {
                 // The title is looked up by tutorialTitleNameID, not by the row id.
-                return Localizer.GetLocalization(s_tutorialTitleNameCategory, tutorialTitleNameID.ToString(), ignoreWarning: true);
+                return Localizer.GetLocalization(s_tutorialTitleNameCategory, tutorialTitleNameID.ToString(), isShowErrorLog: false);
             }
         }
         [ProtoMember(70)]

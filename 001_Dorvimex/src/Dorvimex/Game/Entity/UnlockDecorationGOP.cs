@@ -43,7 +43,7 @@ namespace Dorvimex.Game.Entity
             {
                 return result = GameOPResultCode.DecorationTypeNotMatch;
             }
-            if (dbData.decorationUnlock != DecorationUnlockType.Lock)
+            if (dbData.decorationUnlock != DecorationUnlockType.NotUnlock)
             {
                 return result = GameOPResultCode.DecorationAlreadyUnlock;
             }
@@ -51,7 +51,7 @@ namespace Dorvimex.Game.Entity
             if (dbData.excelData.startingStatus != DecorationStartingType.Locked
                 && dbData.excelData.startingStatus != DecorationStartingType.Hide)
             {
-                return result = GameOPResultCode.DecorationIsNotLockedAndHideType;
+                return result = GameOPResultCode.DecorationCannotUnlock;
             }
             //直接解鎖
             if(decorationUnlockType == DecorationUnlockType.DiamondUnlock)
@@ -86,7 +86,7 @@ namespace Dorvimex.Game.Entity
                 dbData.decorationUnlock = DecorationUnlockType.ItemUnlock;
                 return result = GameOPResultCode.Success;
             }
-            return result = GameOPResultCode.IllegaleDecorationUnlockType;
+            return result = GameOPResultCode.DecorationUnlockTypeError;
         }
 
     }

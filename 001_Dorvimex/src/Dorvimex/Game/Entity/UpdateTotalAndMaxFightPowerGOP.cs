@@ -33,7 +33,7 @@ namespace Dorvimex.Game.Entity
         }
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if(this.result == GameOPResultCode.Null)
+            if(this.result == GameOPResultCode.NotExcute)
             {
                 // Only a gain is added to the total, and it goes to the leaderboard only;
                 // playerDBEntity.totalHeroFightPower is not updated here.

@@ -35,11 +35,11 @@ namespace Dorvimex.Game.Entity
         /// <param name="playerData"></param>
         public override GameOPResultCode execute(PlayerData playerData)
         {
-            if(this.result == GameOPResultCode.Null)
+            if(this.result == GameOPResultCode.NotExcute)
             {
                 if(!playerData.isSubSystemAvalible(this.levelConstriantName))
                 {
-                    return this.result = GameOPResultCode.SystemNotOpen;
+                    return this.result = GameOPResultCode.PlayerLevelIsNotEnough;
                 }
  
                 // midasHandCount is the number of uses so far, and the request must be exactly the
@@ -50,12 +50,12 @@ namespace Dorvimex.Game.Entity
                 //0.判断前提条件
                 if ((access + 1) != useCountValue)
                 {
-                    return this.result = GameOPResultCode.MidasHandCountIsNotFit;
+                    return this.result = GameOPResultCode.MidasHandNextCountIsNotMatch;
                 }
                 // The VIP level limits the total number of uses, not the uses in a single call.
                 if(useCountValue > vipMaxValue)
                 {
-                    return this.result = GameOPResultCode.MidasHandCountIsOVerVip;
+                    return this.result = GameOPResultCode.MidasHandReachMaximumCount;
                 }
  
                 //1.消耗价格
@@ -73,7 +73,7 @@ namespace Dorvimex.Game.Entity
                 deleteItemGOP.execute(playerData);
                 // A Null or lower result means the diamonds could not be taken, so no gold is
                 // granted and the count stays unchanged.
-                if (deleteItemGOP.result <= GameOPResultCode.Null)
+                if (deleteItemGOP.result <= GameOPResultCode.NotExcute)
                 {
                     return this.result = deleteItemGOP.result;
                 }
@@ -96,7 +96,7 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            return this.result = GameOPResultCode.Null;
+            return this.result = GameOPResultCode.NotExcute;
         }
     }
 }

@@ -63,7 +63,7 @@ namespace Dorvimex.Game.Entity
             
             if(heroTeam == null || heroTeam.heroCount() == 0)
             {
-                result = Utilities.GameOPResultCode.TeamCountZero;
+                result = Utilities.GameOPResultCode.NoHeroSelected;
                 return result;
             }
 
@@ -73,7 +73,7 @@ namespace Dorvimex.Game.Entity
             }
             if(!stageData.isAllowToEnter(heroTeam))
             {
-                result = Utilities.GameOPResultCode.HeroCountIsNotInRange;
+                result = Utilities.GameOPResultCode.SomeHeroCannotEnterThisStage;
                 return result;
             }
             //取得次數
@@ -99,11 +99,11 @@ namespace Dorvimex.Game.Entity
             }
             //檢查此次戰鬥是否是在進入當下檢查的關卡
             //不能重打的話則檢查是否為當前關卡
-            if(stageData.campaignReplayAbleType == Utilities.CampaignReplayAbleType.Unable)
+            if(stageData.campaignReplayAbleType == Utilities.CampaignReplayAbleType.CannotReplay)
             {
                 if(isCurrentFightStageOP.result != Utilities.GameOPResultCode.SuccessAndIsCurrentStage)
                 {
-                    result = Utilities.GameOPResultCode.StageIdNotMatch;
+                    result = Utilities.GameOPResultCode.NotMatchEnteringCampaignStage;
                     return result;
                 }
             }
@@ -113,7 +113,7 @@ namespace Dorvimex.Game.Entity
             {
                 if(quotaData.quota <= 0)
                 {
-                    result = Utilities.GameOPResultCode.CampaignStageQuotaIsNotEnough;
+                    result = Utilities.GameOPResultCode.ThisStageHasNoQuotaToPlayable;
                     return result;
                 }
                 
@@ -196,7 +196,7 @@ namespace Dorvimex.Game.Entity
                     //如果有工會而且是正式工會
                     if(playerData.guildContainer != null 
                         && playerData.guildContainer.guildMissionController != null
-                        && playerData.guildContainer.selfData.guildPosition > Utilities.GuildMemberPosition.Applied)
+                        && playerData.guildContainer.selfData.guildPosition > Utilities.GuildPositionType.AwaitForJoin)
                     {
                         playerData.guildContainer.guildMissionController.addMissionCount(Utilities.GuildMissionRequireType.MemberKillBossMonsterCount, killBossCount);
                         playerData.guildContainer.guildMissionController.addMissionCount(Utilities.GuildMissionRequireType.MemberKillMinionMonsterCount, killMinionCount);
@@ -216,7 +216,7 @@ namespace Dorvimex.Game.Entity
         }
         public override Utilities.GameOPResultCode rollback(PlayerData playerData)
         {
-            return result = Utilities.GameOPResultCode.NoChecking;
+            return result = Utilities.GameOPResultCode.NotExcute;
         }
     }
 }

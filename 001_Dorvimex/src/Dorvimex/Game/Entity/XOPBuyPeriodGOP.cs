@@ -77,7 +77,7 @@ namespace Dorvimex.Game.Entity
                     switch (periodExcel.rebuyRuleType)
                     {
                         // 可多次購買型的時間商品
-                        case PeriodBonusExcelEntity.RebuyRuleType.Strengthen:
+                        case PeriodRebuyRuleType.Strengthen:
                             if (dbEntiy != null)
                             {
                                 // -1 marks a permanent period, which can never be bought again.
@@ -121,7 +121,7 @@ namespace Dorvimex.Game.Entity
 
             // Check codes other than these two, such as CannotBuyPeriod, still reach this branch,
             // so whether an entity gets written depends only on the rebuy rule.
-            if (result != GameOPResultCode.SuccessButNoPeriod && result != GameOPResultCode.SystemError && periodExcel.rebuyRuleType == PeriodBonusExcelEntity.RebuyRuleType.Strengthen)
+            if (result != GameOPResultCode.SuccessButNoPeriod && result != GameOPResultCode.SystemError && periodExcel.rebuyRuleType == PeriodRebuyRuleType.Strengthen)
             {
                 if (dbEntiy == null)
                 {

@@ -232,7 +232,7 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public static float getFightPowerWithBuff(HeroDBEntity heroData, HeroPropertyType compareType,  Dictionary<string, float> buffParams)
         {
-            var fightPower = heroData.getFightPower(null, true);
+            float fightPower = heroData.getFightPower(null, true);
             foreach (var kvp  in buffParams)
             {
                 var excel = Core.Data.DataWithIDManager<HeroPropertyExcelEntity, string>.Instance.GetDataByID(kvp.Key);

@@ -88,8 +88,8 @@ namespace Dorvimex.Game.UI
 		private void CheckReminders()
 		{
 			// A reminder shows while any decoration of that type is still NotUnlocked.
-			if (charReminder != null) charReminder.SetActive(DataManager.Instance.GetPlayerData.decorationTable.Any((a)=> a.Value.decorationUnlock == DecorationUnlockType.NotUnlocked && a.Value.excelData.decorationType == DecorationType.Main_Char));
-			if (bgReminder != null) bgReminder.SetActive(DataManager.Instance.GetPlayerData.decorationTable.Any((a)=> a.Value.decorationUnlock == DecorationUnlockType.NotUnlocked && a.Value.excelData.decorationType == DecorationType.Main_BG));
+			if (charReminder != null) charReminder.SetActive(DataManager.Instance.GetPlayerData.decorationTable.Any((a)=> a.Value.decorationUnlock == DecorationUnlockType.NotUnlock && a.Value.excelData.decorationType == DecorationType.Main_Char));
+			if (bgReminder != null) bgReminder.SetActive(DataManager.Instance.GetPlayerData.decorationTable.Any((a)=> a.Value.decorationUnlock == DecorationUnlockType.NotUnlock && a.Value.excelData.decorationType == DecorationType.Main_BG));
 		}
 
 		protected override void OnHide()
@@ -144,7 +144,7 @@ namespace Dorvimex.Game.UI
 		{
 			// Reselecting the current item or picking a locked one does nothing. The indexer on
 			// the next line assumes the current selection has an item in this tab's grid.
-			if (currentSelection.ContainsKey(sItem.data.excelData.decorationType) && currentSelection[sItem.data.excelData.decorationType] != sItem.data.decorationId && sItem.data.decorationUnlock != DecorationUnlockType.NotUnlocked)
+			if (currentSelection.ContainsKey(sItem.data.excelData.decorationType) && currentSelection[sItem.data.excelData.decorationType] != sItem.data.decorationId && sItem.data.decorationUnlock != DecorationUnlockType.NotUnlock)
 			{
 				sItemTable[currentSelection[sItem.data.excelData.decorationType]].setCheckMark(false);
 				sItem.setCheckMark(true);
@@ -164,7 +164,7 @@ namespace Dorvimex.Game.UI
 			{
 				string text = PanelContentExcelManager.GetContentText("Decoration_UnlockConfirmText");
 				text = string.Format(text, sItem.data.excelData.directlyUnlockDiamond.ToString());
-				UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.YesNo, () => {
+				UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.YesOrNo, () => {
 					UnlockDecoration_ClientRequest request = new UnlockDecoration_ClientRequest(sItem.data.excelData.decorationType, sItem.data.excelData.id, DecorationUnlockType.DiamondUnlock, unlockCallback);
 					request.DoGOP_SendRequest();
 					UI_YesOrNoPopUp.Instance.Hide(true);

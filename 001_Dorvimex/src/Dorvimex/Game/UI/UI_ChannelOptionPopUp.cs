@@ -135,7 +135,7 @@ namespace Dorvimex.Game.UI
 					check = true;
 				}
 			}
-			else if (message.chatMessageType == ChatMessageType.World)
+			else if (message.chatMessageType == ChatMessageType.ServerWide)
 			{
 				// 월드 체크
 				if (DataManager.Instance.clientCacheData.isWorldChannel)

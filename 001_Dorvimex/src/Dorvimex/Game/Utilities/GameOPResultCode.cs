@@ -414,5 +414,8 @@ namespace Dorvimex.Game.Utilities
 
         // God Hero override related
         HeroLevelIsOverLimit = -414,
+
+        // Returned by a rollback that does not undo its operation
+        NotSupportRollback = -415,
     }
 }

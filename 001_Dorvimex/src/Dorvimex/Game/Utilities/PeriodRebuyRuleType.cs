@@ -1,10 +1,14 @@
 namespace Dorvimex.Game.Utilities
 {
 	/// <summary>
-	/// CannotRebuy is the only member, value 0, so it is also the default.
+	/// CannotRebuy is value 0, so it is also the default.
 	/// </summary>
 	public enum PeriodRebuyRuleType
 	{
-		CannotRebuy
+		CannotRebuy,
+		/// <summary>
+		/// Strengthen is 1: the period may be bought again, its days added to those left.
+		/// </summary>
+		Strengthen
 	}
 }

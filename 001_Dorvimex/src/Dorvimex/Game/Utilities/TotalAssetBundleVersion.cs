@@ -249,7 +249,7 @@ namespace Dorvimex.Game.Utilities
         /// Target conditions the text must contain "{0}" for the hero name, e.g. "Reach {0} level "
         /// + "30". Unlike isUnlock, bad parameters throw here.
         /// </summary>
-        public string getDisplayString(Dorvimex.Game.Entity.PlayerData pd, Dorvimex.Game.Entity.HeroAwakenExcelEntity awakenExcel)
+        public string getDisplayString(Dorvimex.Game.Entity.PlayerData pd, Dorvimex.Game.Entity.HeroAwakenExcelEntity awakenExcel = null)
         {
             var localizeKey = Dorvimex.SevenSouls.Utilities.Localization.Localizer.GetLocalization(s_AwakeConditionCategory, this.condition.ToString(), true);
             if (condition == AwakenCondition.HeroLevel)

@@ -171,7 +171,7 @@ namespace Dorvimex.Game.XOperation
 						ConstraintExcelEntity constraint = ConstraintExcelManager.Instance.GetDataByID(id.Trim());
 						// Unknown ids and constraints of type None are skipped rather than
 						// failing, so a bad id silently loosens the condition.
-						if (constraint == null || constraint.constraintType == ConstraintType.None)
+						if (constraint == null || constraint.constraintType == ConstrinatType.None)
 						{
 							continue;
 						}
@@ -204,7 +204,7 @@ namespace Dorvimex.Game.XOperation
 						ConstraintExcelEntity constraint = ConstraintExcelManager.Instance.GetDataByID(id.Trim());
 						// Same skipping rule as constraintList: unknown or None-typed ids are
 						// dropped.
-						if (constraint == null || constraint.constraintType == ConstraintType.None)
+						if (constraint == null || constraint.constraintType == ConstrinatType.None)
 						{
 							continue;
 						}

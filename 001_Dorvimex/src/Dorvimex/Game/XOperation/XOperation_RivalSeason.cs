@@ -56,7 +56,7 @@ namespace Dorvimex.Game.XOperation
                     {
                         GuildConstraintExcelEntity constraintEntity = GuildConstraintExcelManager.Instance.GetDataByID(key.Trim());
                         // Unknown keys and OP_ATMOST constraints are dropped.
-                        if (constraintEntity == null || constraintEntity.constraintType == GuildConstraint_C8TYPE.OP_ATMOST)
+                        if (constraintEntity == null || constraintEntity.constraintType == GuildConstrinatType.None)
                         {
                             continue;
                         }

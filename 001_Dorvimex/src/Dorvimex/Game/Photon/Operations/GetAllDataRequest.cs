@@ -10,7 +10,7 @@ namespace Dorvimex.Game.Photon.Operations {
   /// </summary>
   [ProtoContract]
   public class GetAllDataRequest : RequestBase {
-    private GetAllDataRequest() : base() {}
+    public GetAllDataRequest() : base() {}
 
     /// <summary>
     /// The set is kept by reference, not copied. Passing null replaces the empty default.

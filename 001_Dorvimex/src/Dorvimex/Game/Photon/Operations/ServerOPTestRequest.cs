@@ -19,6 +19,19 @@ namespace Dorvimex.Game.Photon.Operations
         }
 
         /// <summary>
+        /// The test actions the server carries out, sent as value; AddDate moves the player's data
+        /// one day back so that the daily refreshes run again.
+        /// </summary>
+        public enum ActionType
+        {
+            AddDate
+        }
+
+        public ServerOPTestRequest(ActionType actionType) : this((int)actionType)
+        {
+        }
+
+        /// <summary>
         /// Code is a byte, so every code must stay between 0 and 255.
         /// </summary>
         public override byte Code { get { return 199; } }
