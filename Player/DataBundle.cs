@@ -49,6 +49,8 @@ namespace Player
                 {
                     LocalizationConverter.CSVFiles = new List<string> { LocalizationFile };
                     LocalizationConverter.CSVToBinary(Path.Combine(assets, "localization_{0}.bytes"), null);
+                    // The older patcher reads one "localization" asset: the default language's.
+                    File.Copy(Path.Combine(assets, "localization_zh-TW.bytes"), Path.Combine(assets, "localization.bytes"));
                 }
 
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(bundlePath)));

@@ -43,9 +43,6 @@ namespace Player
             Host.RegisterScene(SceneName.StartingSceneNew.ToString(), () =>
             {
                 MainCamera();
-                GameObject patcher = new GameObject("AssetBundlePatcher");
-                patcher.AddComponent<DorvimexAssetBundlePatcher>();
-                patcher.AddComponent<DorvimexAssetBundlePatcher_New>();
                 PopUp(new GameObject("UI_RealConfirmOnlyPopUp"), typeof(UI_RealConfirmOnlyPopUp));
 
                 GameObject ui = new GameObject("StartingSceneController");
@@ -69,6 +66,8 @@ namespace Player
             {
                 MainCamera();
                 new GameObject("UI_MainUIManager").AddComponent<UI_MainUIManager>();
+                new GameObject("NewToolTip").AddComponent<NewToolTip>();
+                new GameObject("NewContentReminder").AddComponent<NewContentReminder>();
             });
 
             for (int i = 0; i < OtherScenes.GetLength(0); i++)
@@ -100,6 +99,10 @@ namespace Player
                 DontDestroy dontDestroy = g.AddComponent<DontDestroy>();
                 dontDestroy.CanvasInDontDestory.gameObject.AddComponent<CanvasAutoAdjust>();
                 g.AddComponent<DataManager>();
+                // The patchers outlive the start: the loading scene reads their bundle lists.
+                g.AddComponent<DorvimexAssetBundlePatcher>();
+                g.AddComponent<DorvimexAssetBundlePatcher_New>();
+                g.AddComponent<AssetBundleCacheManager>();
                 g.AddComponent<CoroutineRunner>();
                 g.AddComponent<UI_PrefabLoader>();
                 g.AddComponent<TextAlertSystem>();

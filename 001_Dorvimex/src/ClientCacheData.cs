@@ -129,9 +129,8 @@ public class ClientCacheData
         data.isWhisperChannel = System.Convert.ToBoolean(PlayerPrefs.GetString("isWhisperChannel", "True"));
 
         ClientCacheData binaryData = null;
-        // FileMode.Open throws if the file has never been saved, so a first run fails here unless
-        // the caller handles it.
-        using (Stream fileStream = new FileStream(Application.persistentDataPath + "/" + ClientCacheData.CLIENT_DATA_FILE_NAME, FileMode.Open))
+        // A file never saved before is created empty, which reads back as no per-player tables.
+        using (Stream fileStream = new FileStream(Application.persistentDataPath + "/" + ClientCacheData.CLIENT_DATA_FILE_NAME, FileMode.OpenOrCreate))
         {
             binaryData = Serializer.Deserialize<ClientCacheData>(fileStream);
             if (binaryData != null)

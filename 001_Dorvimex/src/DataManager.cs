@@ -291,6 +291,9 @@ public class DataManager : MonoBehaviour
         if (!m_isRegisterServerCallback)
         {
             DorvimexPhotonClientWrapper.Instance.registerCallback<DuplicatePlayerEvent>(HandleDuplicatePlayerEvent, true);
+            DorvimexPhotonClientWrapper.Instance.registerCallback<LogInResponse>(HandleLogInResponseEvents, true);
+            DorvimexPhotonClientWrapper.Instance.registerCallback<VersionCheckResponse>(HandleVersionCheckResponseEvents, true);
+            DorvimexPhotonClientWrapper.Instance.registerCallback<GetAllDataResponse>(HandleGetAllResponseEvents, true);
         }
     }
 

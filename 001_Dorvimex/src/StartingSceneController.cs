@@ -89,9 +89,9 @@ public class StartingSceneController : MultiUIManager
 
         else if (state == StartingSceneControllerState.StartingDefaultData)
         {
-            // This waits for the patcher to reach at least the excel-data start (its bundles are loaded) before loading the
-            // client cache and showing the main panel.
-            if (DorvimexAssetBundlePatcher.Instance.patcherState >= AssetBundlePatcherState.ExcelDataStartLoad)
+            // This waits for the patcher to have loaded the default data (the server list) before
+            // loading the client cache and showing the main panel.
+            if (DorvimexAssetBundlePatcher.Instance.patcherState >= AssetBundlePatcherState.ServerListLoaded)
             {
                 // goto next state
                 state = StartingSceneControllerState.StartingLoadingUI;
@@ -232,6 +232,7 @@ public class StartingSceneController : MultiUIManager
         // later online click creates a new one.
         DorvimexPhotonClient.Instance = null;
 
+        DorvimexAssetBundlePatcher.Instance.stateChange(AssetBundlePatcherState.NotActive);
         DorvimexAssetBundlePatcher.Instance.init();
         // The patcher is re-inited and started with different flags than at startup.
         DorvimexAssetBundlePatcher.Instance.activePatcher(false, false, true);
@@ -342,6 +343,7 @@ public class StartingSceneController : MultiUIManager
 
     public void HandleVersionCheckResponseEvents(VersionCheckResponse response)
     {
+        DorvimexAssetBundlePatcher.Instance.startLoadNewVersion(response.assetBundleVersion);
     }
 
     public void HandleGetAllResponseEvents(GetAllDataResponse response)

@@ -4,7 +4,8 @@
 // request's text (Base64 protobuf), 202 part index, 203 last part. Once whole it is rebuilt by its
 // code into the game's request class; the answer goes back under the same operation code, its text
 // cut into parts the same way (201, 202, 203).
-//   VersionCheck (1): Succeed, with the version that the client sent as the server's version.
+//   VersionCheck (1): Succeed, with the version that the client sent as the server's version and the
+//                     asset-bundle versions that the server was given (AssetBundleVersion).
 //   LogIn (2):        Success, with the member that the client sent, given a member key (the same
 //                     key for the same account while the server runs).
 //   GetAllData (11):  the player record of the logged-in member (a fresh one at its first request),
@@ -41,6 +42,9 @@ namespace GameServer
         readonly Dictionary<int, PlayerData> playersByMember = new Dictionary<int, PlayerData>();
 
         public int Port { get; private set; }
+
+        /// <summary>The asset bundles that a version check announces (none unless set).</summary>
+        public TotalAssetBundleVersion AssetBundleVersion = new TotalAssetBundleVersion();
 
         /// <summary>"127.0.0.1:port": what a server row's address holds.</summary>
         public string Address { get { return "127.0.0.1:" + Port; } }
@@ -131,7 +135,7 @@ namespace GameServer
                     {
                         VersionCheckRequest request = Read<VersionCheckRequest>(text);
                         Console.WriteLine("[GameServer] VersionCheckRequest " + request.VersionText + " " + request.DeviceType);
-                        return new VersionCheckResponse(VersionCheckResultCode.Succeed, request.Version, new TotalAssetBundleVersion(), new Dictionary<string, byte[]>());
+                        return new VersionCheckResponse(VersionCheckResultCode.Succeed, request.Version, AssetBundleVersion, new Dictionary<string, byte[]>());
                     }
                 case PhotonOperationCode.LogInOperation:
                     {

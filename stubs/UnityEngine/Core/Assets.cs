@@ -312,12 +312,14 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		bool done;
+		// A scene load waiting for its activation holds at 0.9, as Unity's does.
+		internal float heldProgress;
 
 		public AsyncOperation() { }
 		internal AsyncOperation(bool done) { this.done = done; }
 
 		public bool isDone { get { return done; } }
-		public virtual float progress { get { return isDone ? 1f : 0f; } }
+		public virtual float progress { get { return isDone ? 1f : heldProgress; } }
 		public bool allowSceneActivation { get; set; } = true;
 		public int priority { get; set; }
 		internal void SetDone() { done = true; }

@@ -81,6 +81,7 @@ namespace UnityEngine.SceneManagement
 			LoadScene(sceneName, mode);
 			if (pendingName == null) return null;
 			pendingOperation = new AsyncOperation();
+			pendingOperation.heldProgress = 0.9f;
 			return pendingOperation;
 		}
 

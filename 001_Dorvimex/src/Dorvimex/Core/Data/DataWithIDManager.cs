@@ -8,7 +8,8 @@ namespace Dorvimex.Core.Data
     /// <summary>
     /// Holds one table: the rows in file order (m_list) and by ID (m_tbl). The rows come from
     /// DataStream, a protobuf list of TEntity written by CSVConverter, read on the first Init;
-    /// records sent by the server are added with AddDataByID or absorbAllData instead.
+    /// records sent by the server are added with AddDataByID or absorbAllData instead. Reads do not
+    /// load: the loader calls Initialize, and a manager's own Init may rebuild its indexes there.
     /// A subclass declaring its own static Instance registers itself as the shared instance when
     /// it is created, so DataWithIDManager&lt;TEntity, TKey&gt;.Instance and the subclass's
     /// Instance are the same object.
@@ -23,7 +24,15 @@ namespace Dorvimex.Core.Data
             {
                 if (s_instance == null)
                 {
-                    new DataWithIDManager<TEntity, TKey>();
+                    // A table's own manager class registers itself from its static Instance, so it
+                    // is created first wherever the table is reached from.
+                    foreach (System.Type type in typeof(TEntity).Assembly.GetTypes())
+                    {
+                        if (type.BaseType == typeof(DataWithIDManager<TEntity, TKey>))
+                            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                    }
+                    if (s_instance == null)
+                        new DataWithIDManager<TEntity, TKey>();
                 }
                 return s_instance;
             }
@@ -89,7 +98,6 @@ namespace Dorvimex.Core.Data
         {
             get
             {
-                Init();
                 return m_list;
             }
         }
@@ -98,7 +106,6 @@ namespace Dorvimex.Core.Data
         {
             get
             {
-                Init();
                 return m_tbl;
             }
         }
@@ -108,7 +115,6 @@ namespace Dorvimex.Core.Data
         /// </summary>
         public virtual TEntity GetDataByID(TKey id)
         {
-            Init();
             TEntity result;
             if (id != null && m_tbl.TryGetValue(id, out result))
                 return result;
@@ -120,7 +126,6 @@ namespace Dorvimex.Core.Data
         /// </summary>
         public virtual void AddDataByID(TEntity value, TKey id)
         {
-            Init();
             TEntity old;
             if (m_tbl.TryGetValue(id, out old))
             {
@@ -139,7 +144,6 @@ namespace Dorvimex.Core.Data
 
         public virtual void DelDataByID(TKey id)
         {
-            Init();
             TEntity old;
             if (m_tbl.TryGetValue(id, out old))
             {

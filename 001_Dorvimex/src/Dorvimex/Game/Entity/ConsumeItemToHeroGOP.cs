@@ -69,7 +69,7 @@ namespace Dorvimex.Game.Entity
                             int exp = value.baseValue * quantity;
                             gainExpGOP = new HeroGainExpGOP(heroId, exp);
                             gainExpGOP.execute(playerData);
-                            if (gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel || gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel)
+                            if (gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel || gainExpGOP.result == GameOPResultCode.ReachMaxLevelByPlayerLevel)
                                 deleteGop.rollback(playerData);
 
                             if (gainExpGOP.result.IsGeneralSuccsess())
@@ -106,7 +106,7 @@ namespace Dorvimex.Game.Entity
                             int exp = hero.levelData.nextLevelExp - hero.levelData.currentExp;
                             gainExpGOP = new HeroGainExpGOP(heroId, exp);
                             gainExpGOP.execute(playerData);
-                            if (gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel || gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel)
+                            if (gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel || gainExpGOP.result == GameOPResultCode.ReachMaxLevelByPlayerLevel)
                                 deleteGop.rollback(playerData);
 
                             return result = gainExpGOP.result;

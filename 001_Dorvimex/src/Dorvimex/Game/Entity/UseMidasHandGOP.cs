@@ -59,7 +59,7 @@ namespace Dorvimex.Game.Entity
                 }
  
                 //1.消耗价格
-                int priceValue = UtilitiesFunctions.getIndexOrDefault<int>(GameDefinitions.Instance.MIDAS_HAND_PRICE, this.count);
+                int priceValue = UtilitiesFunctions.getIndexOrDefault<int>(GameDefinitions.Instance.MIDAS_HAND_PRICE, access);
                 this.priceItem.itemId = GameDefinitions.Instance.ITEM_DIAMOND_ID;
                 this.priceItem.quantity = priceValue;
 

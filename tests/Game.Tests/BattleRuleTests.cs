@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using System.Linq;
+using Dorvimex.Core.DataStructures;
+using Dorvimex.Game.Utilities;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("tcore")]
+    public class BattleRuleTests
+    {
+        static ReGemGridSlot Slot(int x, int y, int owner)
+        {
+            ReGemGridSlot slot = new GameObject("Slot").AddComponent<ReGemGridSlot>();
+            slot.init(x, y);
+            ReGemContainer gem = new GameObject("Gem").AddComponent<ReGemContainer>();
+            gem.gemFunction = owner < 0 ? (ReGemFuncBase)new Rainbow_ReGemFunc(gem) : new Normal_ReGemFunc(gem, owner);
+            gem.finalGemSlot = slot;
+            slot.finalGem = gem;
+            return slot;
+        }
+
+        // A gem joins the line when it is a true neighbour (diagonals too) of the last gem and
+        // that gem is of its owner or a rainbow (owner -1).
+        [Theory]
+        [InlineData(false, 0, 0, 1, 1, 1, 1, true)]
+        [InlineData(false, 0, 0, 1, 2, 0, 1, false)]
+        [InlineData(false, 0, 0, 1, 0, 0, 1, false)]
+        [InlineData(false, 0, 0, 1, 1, 0, 2, false)]
+        [InlineData(false, 0, 0, -1, 1, 0, 2, true)]
+        [InlineData(true, 0, 0, 1, 3, 1, 2, true)]
+        public void GemJoinsTheLine_OnlyBesideTheLastGemAndOfItsColour(bool emptyLine, int lastX, int lastY, int lastOwner, int x, int y, int owner, bool expected)
+        {
+            Host.Reset();
+            ReGemConnectLine line = new ReGemConnectLine();
+            if (!emptyLine)
+            {
+                ReGemGridSlot last = Slot(lastX, lastY, lastOwner);
+                line.list.Add(new DorvimexTuple<ReGemContainer, ReGemGridSlot>(last.finalGem, last));
+            }
+            Assert.Equal(expected, Slot(x, y, owner).isConnectAble(line));
+        }
+
+        [Fact]
+        public void EmptySlot_NeverJoinsTheLine()
+        {
+            Host.Reset();
+            ReGemGridSlot slot = new GameObject("Slot").AddComponent<ReGemGridSlot>();
+            slot.init(0, 0);
+            Assert.False(slot.isConnectAble(new ReGemConnectLine()));
+        }
+
+        // The slots a falling gem passes, in the order it passes them; none for a diagonal jump.
+        [Theory]
+        [InlineData(0, 3, 0, 1, "0,3 0,2 0,1")]
+        [InlineData(1, 0, 3, 0, "1,0 2,0 3,0")]
+        [InlineData(0, 0, 1, 1, "")]
+        public void GemFall_PassesEverySlotOfAStraightLine(int x1, int y1, int x2, int y2, string expected)
+        {
+            List<DorvimexTuple<int, int>> slots = ReGemController.getSequence(new DorvimexTuple<int, int>(x1, y1), new DorvimexTuple<int, int>(x2, y2));
+            Assert.Equal(expected, string.Join(" ", slots.Select(s => s.item1 + "," + s.item2)));
+        }
+
+        [Fact]
+        public void GemDestroyEvents_ComeOutOfTheTimeHeapEarliestFirst()
+        {
+            MinHeap<ParamEvent> heap = new MinHeap<ParamEvent>(new ParamEventComparer());
+            foreach (float time in new[] { 0.15f, 0f, 0.4f, 0.05f, 0.1f, 0.05f, 0.3f })
+                heap.Add(new ParamEvent(time, null, null));
+            List<float> order = new List<float>();
+            while (heap.Count > 0)
+            {
+                float min = heap.GetMin().time;
+                order.Add(heap.ExtractDominating().time);
+                Assert.Equal(min, order[order.Count - 1]);
+            }
+            Assert.Equal(new[] { 0f, 0.05f, 0.05f, 0.1f, 0.15f, 0.3f, 0.4f }, order);
+        }
+
+        // Gem ratio from the param lists: INGAME_GEM_RATIO by gems in the line (scaled up past its
+        // end), halved in fever, times GEMCOMBO_ATK_RATIO_LIST by combo (its last past the end, 0
+        // for a negative combo).
+        [Theory]
+        [InlineData(2, false, 1, 200)]
+        [InlineData(6, false, 1, 400)]
+        [InlineData(1, true, 2, 90)]
+        [InlineData(-1, false, 5, 120)]
+        [InlineData(1, false, -1, 0)]
+        public void GemRatio_FollowsTheParamTables(int gems, bool fever, int combo, double expected)
+        {
+            Tcore.SetParams("INGAME_GEM_RATIO,100:150:200", "INGAME_NERF_GEM_RATIO_IN_FEVER,0.5", "GEMCOMBO_ATK_RATIO_LIST,0:1:1.2");
+            Assert.Equal(expected, IngameRatio.getGemRatio(gems, fever, combo), 3);
+        }
+
+        // Fire > Nature > Water > Fire; Light and Darkness beat each other and resist their own kind.
+        [Theory]
+        [InlineData(ElementType.Fire, ElementType.Nature, 1.5)]
+        [InlineData(ElementType.Fire, ElementType.Water, 0.75)]
+        [InlineData(ElementType.Water, ElementType.Fire, 1.5)]
+        [InlineData(ElementType.Nature, ElementType.Fire, 0.75)]
+        [InlineData(ElementType.Light, ElementType.Light, 0.75)]
+        [InlineData(ElementType.Darkness, ElementType.Light, 1.5)]
+        [InlineData(ElementType.Nature, ElementType.Light, 1)]
+        [InlineData(ElementType.Normal, ElementType.Fire, 1)]
+        public void ElementRatio_RestrainsAndResists(ElementType attacker, ElementType defender, double expected)
+        {
+            Host.Reset();
+            Tcore.SetParams("ELEMENT_RESTRAINT_RATIO,1.5", "ELEMENT_RESIST_RATIO,0.75");
+            BattleUnitController unit = new GameObject("Unit").AddComponent<BattleUnitController>();
+            Assert.Equal(expected, unit.GetElementRatio(attacker, defender), 3);
+        }
+    }
+}

@@ -1,0 +1,393 @@
+using System.Collections.Generic;
+using System.IO;
+using Dorvimex.Core.Data;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.Factory;
+using Dorvimex.Game.Utilities;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// An offline PlayerData built as DataManager.fakeDataInitialize builds it, over tables filled
+    /// with rows made here (the tables are static, so every test refills them).
+    /// Hero levels: 1 at 0 exp, 2 at 100, 3 at 250, 4 at 450, 5 at 700. Player level 1 (exp 0)
+    /// allows hero level 3; player level 2 (exp 100) names hero level 9, missing from the table.
+    /// </summary>
+    static class HeroAndItemWorld
+    {
+        public const int Gold = 1, Diamond = 2, SoulGem = 20, ExpPotion = 30, LevelScroll = 31,
+            Sellable = 40, EquipA = 50, EquipB = 51, EquipC = 52, Product = 60, HeroId = 10;
+
+        public static void Table<T, K>(params T[] rows) where T : DataWithID<K>
+        {
+            DataWithIDManager<T, K>.Instance.clearAllAndSetAsInit();
+            foreach (T row in rows)
+                DataWithIDManager<T, K>.Instance.AddDataByID(row, row.ID);
+        }
+
+        /// <summary>Loads a table from protobuf bytes, as the patcher loads a downloaded table.</summary>
+        public static void Stream<T, K>(params T[] rows) where T : DataWithID<K>
+        {
+            var stream = new MemoryStream();
+            ProtoBuf.Serializer.Serialize(stream, new List<T>(rows));
+            stream.Position = 0;
+            DataWithIDManager<T, K>.Instance.DataStream = stream;
+            DataWithIDManager<T, K>.Instance.Initialize(true);
+        }
+
+        static ItemExcelEntity Item(int id, ItemType type, AttributeType attr = AttributeType.None, int baseValue = 0)
+        {
+            var item = new ItemExcelEntity { id = id, itemType = type };
+            if (attr != AttributeType.None)
+                item.itemAttributesList.Add(new ItemAttribute { attributeType = attr, baseValue = baseValue });
+            return item;
+        }
+
+        public static PlayerData NewPlayer(int playerExp = 0)
+        {
+            DataFactoryBase.setInstance(new ClientDataFactory());
+            // Managers with their own static Instance register on first touch; touch them before
+            // the shared DataWithIDManager instance is used, or they would replace the filled one.
+            object[] managers = { HeroLevelExcelManager.Instance, PlayerLevelExcelManager.Instance,
+                HeroRankExcelManager.Instance, HeroStarPriceExcelManager.Instance, HeroExcelManager.Instance,
+                LevelConstraintExcelManager.Instance, HeroAwakenExcelManager.Instance, HeroEnchantExcelManager.Instance };
+            Table<ParamExcelEntity, string>(
+                new ParamExcelEntity { paramId = "ITEM_GOLD_ID", paramValue = "1" },
+                new ParamExcelEntity { paramId = "ITEM_DIAMOND_ID", paramValue = "2" });
+            Table<LevelConstraintExcelEntity, string>();
+            Table<PlayerLevelExcelEntity, int>(
+                new PlayerLevelExcelEntity { level = 1, totalExp = 0, maximumHeroLevel = 3 },
+                new PlayerLevelExcelEntity { level = 2, totalExp = 100, maximumHeroLevel = 9 });
+            Table<HeroLevelExcelEntity, int>(
+                new HeroLevelExcelEntity { level = 1, totalExp = 0 },
+                new HeroLevelExcelEntity { level = 2, totalExp = 100 },
+                new HeroLevelExcelEntity { level = 3, totalExp = 250 },
+                new HeroLevelExcelEntity { level = 4, totalExp = 450 },
+                new HeroLevelExcelEntity { level = 5, totalExp = 700 });
+            var product = Item(Product, ItemType.Equipment);
+            product.combineMaterials.Add(Sellable, 2);
+            product.combineGoldPrice = 100;
+            var sellable = Item(Sellable, ItemType.SellForGold);
+            sellable.sellGoldPrice = 15;
+            var equipB = Item(EquipB, ItemType.Equipment);
+            equipB.requireLevel = 2;
+            Table<ItemExcelEntity, int>(
+                Item(Gold, ItemType.Currency), Item(Diamond, ItemType.Currency),
+                Item(SoulGem, ItemType.HeroSoulGem),
+                Item(ExpPotion, ItemType.HeroConsumable, AttributeType.ItemIncreaseHeroExp, 100),
+                Item(LevelScroll, ItemType.HeroConsumable, AttributeType.ItemIncreaseHeroLevel, 3),
+                sellable, product,
+                Item(EquipA, ItemType.Equipment), equipB, Item(EquipC, ItemType.Equipment));
+            Table<HeroExcelEntity, int>(new HeroExcelEntity { id = HeroId, soulGemItemId = SoulGem, isOpen = true });
+            Table<HeroStarPriceExcelEntity, int>(
+                new HeroStarPriceExcelEntity { star = 1, addStarPrice = 10 },
+                new HeroStarPriceExcelEntity { star = 2, addStarPrice = 30 });
+            Stream<HeroRankExcelEntity, int>(
+                new HeroRankExcelEntity { id = 1, heroId = HeroId, rank = 1, equipList = new List<int> { EquipA, EquipB } },
+                new HeroRankExcelEntity { id = 2, heroId = HeroId, rank = 2, equipList = new List<int> { EquipC } });
+
+            var pd = new PlayerData();
+            pd.init();
+            new ImportTutorialDataGOP().execute(pd);
+            pd.playerDBEntity.exp = playerExp;
+            return pd;
+        }
+
+        public static HeroDBEntity AddHero(PlayerData pd, int exp = 0, int star = 1, int rank = 1)
+        {
+            var hero = DataFactoryBase.Instance.createHero(pd, pd.playerDBEntity);
+            hero.heroId = HeroId;
+            hero.exp = exp;
+            hero.star = star;
+            hero.rank = rank;
+            pd.heroDictionary.Add(HeroId, hero);
+            return hero;
+        }
+
+        public static void Give(PlayerData pd, int itemId, int quantity)
+        {
+            new GainItemGOP(itemId, quantity).execute(pd);
+        }
+    }
+
+    [Collection("PlayerData tables")]
+    public class HeroAndItemActionTests
+    {
+        // ---- hero gain exp ----
+
+        [Fact]
+        public void HeroGainExp_AddsExpAndCountsTheLevelsGained()
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            var hero = HeroAndItemWorld.AddHero(pd, exp: 0);
+
+            var gop = new HeroGainExpGOP(HeroAndItemWorld.HeroId, 120);
+            Assert.Equal(GameOPResultCode.Success, gop.execute(pd));
+
+            Assert.Equal(120, hero.exp);
+            Assert.Equal(1, gop.oldLevel.level);
+            Assert.Equal(2, gop.newLevel.level);
+            Assert.Equal(1, pd.missionController.getHistoryCount(PlayerHistroyType.HeroLevelUp));
+        }
+
+        [Theory]
+        // player level 1 caps the hero at level 3 (250 exp): the excess is dropped
+        [InlineData(0, 200, 100, 250, GameOPResultCode.SuccessButMaxPlayerLevel)]
+        // already at the player's cap: refused, nothing added
+        [InlineData(0, 250, 10, 250, GameOPResultCode.ReachMaxLevelByPlayerLevel)]
+        // player level 2 names a hero level missing from the table: the table maximum caps
+        [InlineData(100, 650, 100, 700, GameOPResultCode.SuccessButMaxHeroLevel)]
+        [InlineData(100, 700, 10, 700, GameOPResultCode.ReachMaxLevelByHeroLevel)]
+        public void HeroGainExp_IsCappedByPlayerLevelOrTableMaximum(int playerExp, int heroExp, int gain, int expectedExp, GameOPResultCode expected)
+        {
+            var pd = HeroAndItemWorld.NewPlayer(playerExp);
+            var hero = HeroAndItemWorld.AddHero(pd, exp: heroExp);
+
+            Assert.Equal(expected, new HeroGainExpGOP(HeroAndItemWorld.HeroId, gain).execute(pd));
+            Assert.Equal(expectedExp, hero.exp);
+        }
+
+        [Fact]
+        public void HeroGainExp_UnknownHeroIsRefused()
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            Assert.Equal(GameOPResultCode.HeroNotFound, new HeroGainExpGOP(HeroAndItemWorld.HeroId, 10).execute(pd));
+        }
+
+        // ---- consume item to hero ----
+
+        [Fact]
+        public void ConsumeItemToHero_ExpPotionSpendsItemsAndGivesExpPerItem()
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            var hero = HeroAndItemWorld.AddHero(pd, exp: 0);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.ExpPotion, 5);
+
+            var gop = new ConsumeItemToHeroGOP(HeroAndItemWorld.HeroId, HeroAndItemWorld.ExpPotion, 2);
+            Assert.Equal(GameOPResultCode.Success, gop.execute(pd));
+
+            Assert.Equal(3, pd.getItemQuantity(HeroAndItemWorld.ExpPotion));
+            Assert.Equal(200, hero.exp);
+            Assert.Equal(2, hero.levelData.level);
+        }
+
+        [Fact]
+        public void ConsumeItemToHero_LevelScrollGivesExactlyTheExpToTheNextLevel()
+        {
+            var pd = HeroAndItemWorld.NewPlayer(playerExp: 100);
+            var hero = HeroAndItemWorld.AddHero(pd, exp: 120);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.LevelScroll, 2);
+
+            Assert.Equal(GameOPResultCode.Success,
+                new ConsumeItemToHeroGOP(HeroAndItemWorld.HeroId, HeroAndItemWorld.LevelScroll, 1).execute(pd));
+
+            Assert.Equal(250, hero.exp);
+            Assert.Equal(1, pd.getItemQuantity(HeroAndItemWorld.LevelScroll));
+        }
+
+        [Theory]
+        [InlineData(HeroAndItemWorld.ExpPotion, 1, 0, false, GameOPResultCode.HeroNotFound)]
+        [InlineData(HeroAndItemWorld.ExpPotion, 6, 0, true, GameOPResultCode.NoSufficentItems)]
+        [InlineData(HeroAndItemWorld.Sellable, 1, 0, true, GameOPResultCode.ItemCannotBeConsumed)]
+        // scroll capped at hero level 3: refused and refunded
+        [InlineData(HeroAndItemWorld.LevelScroll, 1, 250, true, GameOPResultCode.ReachMaxLevelByHeroLevel)]
+        // hero already at the player's level cap: refused and refunded
+        [InlineData(HeroAndItemWorld.ExpPotion, 1, 250, true, GameOPResultCode.ReachMaxLevelByPlayerLevel)]
+        public void ConsumeItemToHero_RefusalKeepsTheItems(int itemId, int quantity, int heroExp, bool hasHero, GameOPResultCode expected)
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            if (hasHero) HeroAndItemWorld.AddHero(pd, exp: heroExp);
+            HeroAndItemWorld.Give(pd, itemId, 5);
+
+            Assert.Equal(expected, new ConsumeItemToHeroGOP(HeroAndItemWorld.HeroId, itemId, quantity).execute(pd));
+            Assert.Equal(5, pd.getItemQuantity(itemId));
+        }
+
+        // ---- sell items ----
+
+        [Fact]
+        public void SellItem_TakesTheItemsAndPaysPriceTimesQuantity()
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Sellable, 4);
+
+            Assert.Equal(GameOPResultCode.Success, new SellItemGOP(HeroAndItemWorld.Sellable, 3).execute(pd));
+
+            Assert.Equal(1, pd.getItemQuantity(HeroAndItemWorld.Sellable));
+            Assert.Equal(45, pd.getGoldValue());
+        }
+
+        [Theory]
+        [InlineData(HeroAndItemWorld.Product, 1, GameOPResultCode.ThisItemCannotBeSold)]
+        [InlineData(HeroAndItemWorld.Sellable, 5, GameOPResultCode.NoSufficentItems)]
+        [InlineData(99, 1, GameOPResultCode.ItemNotFound)]
+        public void SellItem_RefusalPaysNothing(int itemId, int quantity, GameOPResultCode expected)
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Sellable, 4);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Product, 4);
+
+            Assert.Equal(expected, new SellItemGOP(itemId, quantity).execute(pd));
+            Assert.Equal(0, pd.getGoldValue());
+            Assert.Equal(4, pd.getItemQuantity(HeroAndItemWorld.Sellable));
+        }
+
+        // ---- combine items ----
+
+        [Fact]
+        public void CombineItem_SpendsMaterialsAndGoldForEachProduct()
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Sellable, 5);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Gold, 250);
+
+            var gop = new CombineItemGOP(HeroAndItemWorld.Product, 2);
+            Assert.Equal(GameOPResultCode.Success, gop.execute(pd));
+
+            Assert.Equal(2, pd.getItemQuantity(HeroAndItemWorld.Product));
+            Assert.Equal(1, pd.getItemQuantity(HeroAndItemWorld.Sellable));
+            Assert.Equal(50, pd.getGoldValue());
+            Assert.Equal(200, gop.costGold);
+        }
+
+        [Theory]
+        [InlineData(HeroAndItemWorld.Product, 150, 5, GameOPResultCode.NoSufficentGold)]
+        [InlineData(HeroAndItemWorld.Product, 250, 3, GameOPResultCode.NoSufficentItems)]
+        [InlineData(HeroAndItemWorld.Sellable, 250, 5, GameOPResultCode.ThisItemCannotBeCombined)]
+        public void CombineItem_RefusalTakesNothing(int itemId, int gold, int materials, GameOPResultCode expected)
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Sellable, materials);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Gold, gold);
+
+            Assert.Equal(expected, new CombineItemGOP(itemId, 2).execute(pd));
+            Assert.Equal(materials, pd.getItemQuantity(HeroAndItemWorld.Sellable));
+            Assert.Equal(gold, pd.getGoldValue());
+            Assert.Equal(0, pd.getItemQuantity(HeroAndItemWorld.Product));
+        }
+
+        // ---- star up ----
+
+        [Fact]
+        public void HeroStarUp_SpendsTheCurrentStarsPriceInSoulGems()
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            var hero = HeroAndItemWorld.AddHero(pd, star: 1);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.SoulGem, 15);
+
+            Assert.Equal(GameOPResultCode.Success, new HeroStarUpGOP(HeroAndItemWorld.HeroId).execute(pd));
+
+            Assert.Equal(2, hero.star);
+            Assert.Equal(5, pd.getItemQuantity(HeroAndItemWorld.SoulGem));
+        }
+
+        [Theory]
+        [InlineData(true, 2, 50, GameOPResultCode.HeroHasNoNextStar)]
+        [InlineData(true, 1, 5, GameOPResultCode.NoSufficentItems)]
+        [InlineData(false, 1, 50, GameOPResultCode.HeroNotFound)]
+        public void HeroStarUp_RefusalKeepsStarAndSoulGems(bool hasHero, int star, int gems, GameOPResultCode expected)
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            HeroDBEntity hero = hasHero ? HeroAndItemWorld.AddHero(pd, star: star) : null;
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.SoulGem, gems);
+
+            Assert.Equal(expected, new HeroStarUpGOP(HeroAndItemWorld.HeroId).execute(pd));
+            Assert.Equal(gems, pd.getItemQuantity(HeroAndItemWorld.SoulGem));
+            if (hasHero) Assert.Equal(star, hero.star);
+        }
+
+        // ---- rank up ----
+
+        [Fact]
+        public void HeroRankUp_RaisesTheRankAndTakesOffEveryEquip()
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            var hero = HeroAndItemWorld.AddHero(pd, rank: 1);
+            hero.changeEquipValue(pd, 0, 0);
+            hero.changeEquipValue(pd, 1, 0);
+
+            Assert.Equal(GameOPResultCode.Success, new HeroRankUpGOP(HeroAndItemWorld.HeroId).execute(pd));
+
+            Assert.Equal(2, hero.rank);
+            Assert.All(hero.equipDict.Values, e => Assert.Equal(-1, e.enchantValue));
+        }
+
+        [Theory]
+        // one of the two rank-1 slots is still empty
+        [InlineData(true, 1, GameOPResultCode.SystemError)]
+        // rank 2 is the last rank in the table
+        [InlineData(true, 2, GameOPResultCode.HeroHasNoNextRank)]
+        [InlineData(false, 1, GameOPResultCode.HeroNotFound)]
+        public void HeroRankUp_RefusalKeepsTheRank(bool hasHero, int rank, GameOPResultCode expected)
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            HeroDBEntity hero = hasHero ? HeroAndItemWorld.AddHero(pd, rank: rank) : null;
+            if (hasHero) hero.changeEquipValue(pd, 0, 0);
+
+            Assert.Equal(expected, new HeroRankUpGOP(HeroAndItemWorld.HeroId).execute(pd));
+            if (hasHero) Assert.Equal(rank, hero.rank);
+        }
+
+        // ---- equip item ----
+
+        [Fact]
+        public void HeroGetEquip_SpendsTheItemAndFillsTheSlot()
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            var hero = HeroAndItemWorld.AddHero(pd);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.EquipA, 1);
+
+            Assert.Equal(GameOPResultCode.Success, new HeroGetEquipGOP(HeroAndItemWorld.HeroId, 0).execute(pd));
+
+            Assert.Equal(0, pd.getItemQuantity(HeroAndItemWorld.EquipA));
+            Assert.Equal(0, hero.equipItemDict[0].enchantValue);
+            Assert.Equal(-1, hero.equipItemDict[1].enchantValue);
+        }
+
+        [Theory]
+        [InlineData(0, true, 1, GameOPResultCode.HeroEquipIsAlreadyExist)]
+        [InlineData(5, false, 1, GameOPResultCode.HeroEquipPositionError)]
+        [InlineData(0, false, 0, GameOPResultCode.NoSufficentItems)]
+        // slot 1 holds an item that needs hero level 2
+        [InlineData(1, false, 1, GameOPResultCode.HeroLevelIsNotEnough)]
+        public void HeroGetEquip_RefusalKeepsTheItem(int pos, bool alreadyEquipped, int owned, GameOPResultCode expected)
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            var hero = HeroAndItemWorld.AddHero(pd);
+            if (alreadyEquipped) hero.changeEquipValue(pd, pos, 0);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.EquipA, owned);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.EquipB, owned);
+
+            Assert.Equal(expected, new HeroGetEquipGOP(HeroAndItemWorld.HeroId, pos).execute(pd));
+            Assert.Equal(owned, pd.getItemQuantity(HeroAndItemWorld.EquipA));
+            Assert.Equal(owned, pd.getItemQuantity(HeroAndItemWorld.EquipB));
+        }
+
+        // ---- confirm enchant ----
+
+        [Theory]
+        // applied within the cap (table factor 1.5 allows params up to 0.5)
+        [InlineData(true, 0.1f, 0.2f, 0.3f)]
+        [InlineData(true, 0.4f, 0.3f, 0.5f)]
+        [InlineData(true, 0.1f, -0.3f, 0f)]
+        // discarded: the param stays
+        [InlineData(false, 0.1f, 0.2f, 0.1f)]
+        public void ConfirmEnchant_AppliesThePendingRollWithinTheCapOrDropsIt(bool apply, float param, float roll, float expected)
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            var hero = HeroAndItemWorld.AddHero(pd);
+            var enchant = new HeroEnchantExcelEntity { heroId = HeroAndItemWorld.HeroId, enchantId = 1 };
+            enchant.enchantAttribute.Add(AttributeType.Atk, 1.5f);
+            HeroAndItemWorld.Table<HeroEnchantExcelEntity, string>(enchant);
+            var slot = new EnchantDBEntity { enchantId = 1, type = AttributeType.Atk, param = param, addValue = roll };
+            hero.enchantDic.Add(1, new HeroEnchantData());
+            hero.enchantDic[1].attributeDic.Add(AttributeType.Atk, slot);
+
+            Assert.Equal(GameOPResultCode.Success, new ConfirmEnchantGOP(HeroAndItemWorld.HeroId, 1, apply).execute(pd));
+
+            Assert.Equal(expected, slot.param, 5);
+            Assert.Equal(0f, slot.addValue);
+        }
+    }
+}
