@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("tcore")]
+    public class StartTests
+    {
+        static string FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port.ToString();
+        }
+
+        [Fact]
+        public void StartingSceneNew_ReachesGameHallOffline()
+        {
+            Host.Reset();
+            Environment.SetEnvironmentVariable("DATASERVER_PORT", FreePort());
+            Environment.SetEnvironmentVariable("GAMESERVER_PORT", FreePort());
+            Environment.SetEnvironmentVariable("PLAYER_PERSISTENT_PATH", Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N")));
+            using (Player.Program.Setup(AppContext.BaseDirectory))
+            {
+                Host.LoadScene("StartingSceneNew");
+                Assert.True(Player.Program.RunUntil(() => StartingSceneController.Instance.state == StartingSceneControllerState.startingDone, 30));
+                Player.Program.Tap("OfflineButton");
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall", 60));
+                Assert.True(Player.Program.RunUntil(() => DataManager.Instance.GetPlayerData != null, 10));
+            }
+        }
+    }
+}
