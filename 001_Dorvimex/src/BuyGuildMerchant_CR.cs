@@ -58,7 +58,7 @@ public class BuyGuildMerchant_CR : ClientRequestBaseClass<BuyGuildMerchantRespon
             Dictionary<DimensionName, string> dimDic = DataManager.Instance.GetDimensionDic();
             if (response.merchant.excelEntity.merchantType == GuildMerchantType.guildShop)
             {
-                dimDic.Add(DimensionName.Path, PathName.GuildShop.ToString());
+                dimDic.Add(DimensionName.Path, PathName.Shop_Guild.ToString());
             }
             else
             {

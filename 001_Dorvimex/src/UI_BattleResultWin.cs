@@ -193,22 +193,22 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
                 switch (episodeType)
                 {
                     case "Normal":
-                        winDimensions.Add(DimensionName.Path,PathName.CampaignNormal.ToString());
+                        winDimensions.Add(DimensionName.Path,PathName.PVE_Normal.ToString());
                         break;
                     case "Elite":
-                        winDimensions.Add(DimensionName.Path, PathName.CampaignElite.ToString());
+                        winDimensions.Add(DimensionName.Path, PathName.PVE_Elite.ToString());
                         break;
                     case "GoldOrExp":
-                        winDimensions.Add(DimensionName.Path, PathName.CampaignGoldOrExp.ToString());
+                        winDimensions.Add(DimensionName.Path, PathName.PVE_GoldorExp.ToString());
                         break;
                     case "GuildDungeon":
-                        winDimensions.Add(DimensionName.Path, PathName.CampaignGuild.ToString());
+                        winDimensions.Add(DimensionName.Path, PathName.PVE_Guild.ToString());
                         break;
                     case "RaidBoss":
-                        winDimensions.Add(DimensionName.Path, PathName.CampaignRaidBoss.ToString());
+                        winDimensions.Add(DimensionName.Path, PathName.PVE_RaidBoss.ToString());
                         break;
                     case "Weekday":
-                        winDimensions.Add(DimensionName.Path, PathName.CampaignWeekDay.ToString());
+                        winDimensions.Add(DimensionName.Path, PathName.Weekday.ToString());
                         break;
                     case "ExtraCampaign":
                         winDimensions.Add(DimensionName.Path, PathName.CampaignOriginal.ToString());
@@ -775,22 +775,22 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
                     switch (episodeType)
                     {
                         case "Normal":
-                            heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignNormal.ToString());
+                            heroEXPDimensions.Add(DimensionName.Path, PathName.PVE_Normal.ToString());
                             break;
                         case "Elite":
-                            heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignElite.ToString());
+                            heroEXPDimensions.Add(DimensionName.Path, PathName.PVE_Elite.ToString());
                             break;
                         case "GoldOrExp":
-                            heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignGoldOrExp.ToString());
+                            heroEXPDimensions.Add(DimensionName.Path, PathName.PVE_GoldorExp.ToString());
                             break;
                         case "GuildDungeon":
-                            heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignGuild.ToString());
+                            heroEXPDimensions.Add(DimensionName.Path, PathName.PVE_Guild.ToString());
                             break;
                         case "RaidBoss":
-                            heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignRaidBoss.ToString());
+                            heroEXPDimensions.Add(DimensionName.Path, PathName.PVE_RaidBoss.ToString());
                             break;
                         case "Weekday":
-                            heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignWeekDay.ToString());
+                            heroEXPDimensions.Add(DimensionName.Path, PathName.Weekday.ToString());
                             break;
                         case "ExtraCampaign":
                             heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignOriginal.ToString());
@@ -907,22 +907,22 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
                     switch (episodeType)
                     {
                         case "Normal":
-                            heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignNormal.ToString());
+                            heroEXPDimensions.Add(DimensionName.Path, PathName.PVE_Normal.ToString());
                             break;
                         case "Elite":
-                            heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignElite.ToString());
+                            heroEXPDimensions.Add(DimensionName.Path, PathName.PVE_Elite.ToString());
                             break;
                         case "GoldOrExp":
-                            heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignGoldOrExp.ToString());
+                            heroEXPDimensions.Add(DimensionName.Path, PathName.PVE_GoldorExp.ToString());
                             break;
                         case "GuildDungeon":
-                            heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignGuild.ToString());
+                            heroEXPDimensions.Add(DimensionName.Path, PathName.PVE_Guild.ToString());
                             break;
                         case "RaidBoss":
-                            heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignRaidBoss.ToString());
+                            heroEXPDimensions.Add(DimensionName.Path, PathName.PVE_RaidBoss.ToString());
                             break;
                         case "Weekday":
-                            heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignWeekDay.ToString());
+                            heroEXPDimensions.Add(DimensionName.Path, PathName.Weekday.ToString());
                             break;
                         case "ExtraCampaign":
                             heroEXPDimensions.Add(DimensionName.Path, PathName.CampaignOriginal.ToString());

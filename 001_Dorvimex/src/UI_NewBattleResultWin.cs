@@ -142,19 +142,19 @@ public class UI_NewBattleResultWin : MultiUIPopUpPanel, IPointerDownHandler, IBl
                     switch (m_normalFightData.episodeId)
                     {
                         case "Normal":
-                            dimensions.Add(DimensionName.Path, PathName.NormalCampaign.ToString());
+                            dimensions.Add(DimensionName.Path, PathName.PVE_Normal.ToString());
                             break;
                         case "Elite":
-                            dimensions.Add(DimensionName.Path, PathName.EliteCampaign.ToString());
+                            dimensions.Add(DimensionName.Path, PathName.PVE_Elite.ToString());
                             break;
                         case "GoldOrExp":
                             dimensions.Add(DimensionName.Path, PathName.PVE_GoldorExp.ToString());
                             break;
                         case "GuildDungeon":
-                            dimensions.Add(DimensionName.Path, PathName.GuildDungeon.ToString());
+                            dimensions.Add(DimensionName.Path, PathName.PVE_Guild.ToString());
                             break;
                         case "RaidBoss":
-                            dimensions.Add(DimensionName.Path, PathName.RaidBoss.ToString());
+                            dimensions.Add(DimensionName.Path, PathName.PVE_RaidBoss.ToString());
                             break;
                         case "Weekday":
                             dimensions.Add(DimensionName.Path, PathName.Weekday.ToString());
@@ -358,19 +358,19 @@ public class UI_NewBattleResultWin : MultiUIPopUpPanel, IPointerDownHandler, IBl
                 switch (m_normalFightData.episodeId)
                 {
                     case "Normal":
-                        dimensions.Add(DimensionName.Path, PathName.NormalCampaign.ToString());
+                        dimensions.Add(DimensionName.Path, PathName.PVE_Normal.ToString());
                         break;
                     case "Elite":
-                        dimensions.Add(DimensionName.Path, PathName.EliteCampaign.ToString());
+                        dimensions.Add(DimensionName.Path, PathName.PVE_Elite.ToString());
                         break;
                     case "GoldOrExp":
                         dimensions.Add(DimensionName.Path, PathName.PVE_GoldorExp.ToString());
                         break;
                     case "GuildDungeon":
-                        dimensions.Add(DimensionName.Path, PathName.GuildDungeon.ToString());
+                        dimensions.Add(DimensionName.Path, PathName.PVE_Guild.ToString());
                         break;
                     case "RaidBoss":
-                        dimensions.Add(DimensionName.Path, PathName.RaidBoss.ToString());
+                        dimensions.Add(DimensionName.Path, PathName.PVE_RaidBoss.ToString());
                         break;
                     case "Weekday":
                         dimensions.Add(DimensionName.Path, PathName.Weekday.ToString());

@@ -603,19 +603,19 @@ public partial class UI_StageInformationPanel : MultiUIPanelBase
                 switch (path)
                 {
                     case "Normal": //[NOR] - 一般關
-                        campaignDimensionDic.Add(DimensionName.Path, PathName.NormalCampaign.ToString());
+                        campaignDimensionDic.Add(DimensionName.Path, PathName.PVE_Normal.ToString());
                         break;
                     case "Elite": //[ELT] - 菁英關
-                        campaignDimensionDic.Add(DimensionName.Path, PathName.EliteCampaign.ToString());
+                        campaignDimensionDic.Add(DimensionName.Path, PathName.PVE_Elite.ToString());
                         break;
                     case "Weekday": //[DYL] - 每日關
                         campaignDimensionDic.Add(DimensionName.Path, PathName.Weekday.ToString());
                         break;
                     case "GuildDungeon": //[GDD] - 公會關
-                        campaignDimensionDic.Add(DimensionName.Path, PathName.GuildDungeon.ToString());
+                        campaignDimensionDic.Add(DimensionName.Path, PathName.PVE_Guild.ToString());
                         break;
                     case "RaidBoss": //[RDB] - 世界boss
-                        campaignDimensionDic.Add(DimensionName.Path, PathName.RaidBoss.ToString());
+                        campaignDimensionDic.Add(DimensionName.Path, PathName.PVE_RaidBoss.ToString());
                         break;
                     case "ExtraCampaign": //[EXR] - 額外
                         campaignDimensionDic.Add(DimensionName.Path, PathName.ExtraCampaign.ToString());
