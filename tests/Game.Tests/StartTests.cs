@@ -35,6 +35,8 @@ namespace Game.Tests
                 Player.Program.Tap("OfflineButton");
                 Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall", 60));
                 Assert.True(Player.Program.RunUntil(() => DataManager.Instance.GetPlayerData != null, 10));
+                Assert.True(Player.Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_MainPagePanel>() != null
+                    && UnityEngine.Object.FindObjectOfType<UI_MainPagePanel>().m_isShow, 10));
             }
         }
     }

@@ -155,8 +155,7 @@ namespace Dorvimex.Game.Entity
         public int routelleResetMaxCount { get; set; }
 
         /// <summary>
-        /// The declared type is a dictionary, yet empty input or any failed conversion returns an
-        /// empty item list instead, so the property receives a value of another type.
+        /// Empty input or any failed conversion gives an empty table.
         /// </summary>
         public object StringToRefreshCountDic(string str)
         {
@@ -164,7 +163,7 @@ namespace Dorvimex.Game.Entity
             str = str.Replace("\r", String.Empty);
             if (str == string.Empty || str == null)
             {
-                return new List<ItemDBEntity>();
+                return new Dictionary<string, int>();
             }
             Dictionary<string, int> table = new Dictionary<string, int>();
             List<StringList> strLists = (List<StringList>)this.StringToListOfStringList(str);
@@ -182,7 +181,7 @@ namespace Dorvimex.Game.Entity
                 }
                 catch (Exception)
                 {
-                    return new List<ItemDBEntity>();
+                    return new Dictionary<string, int>();
                 }
             }
             return table;
