@@ -235,6 +235,12 @@ namespace Dorvimex.SevenSouls.Utilities.Localization
             if (!s_inited)
             {
                 s_inited = true;
+                // A language binary handed over in DataStream is read once.
+                if (DataStream != null)
+                {
+                    BinaryToData(null, DataStream);
+                    DataStream = null;
+                }
             }
         }
 
