@@ -55,6 +55,7 @@ namespace Dorvimex.Game.Entity
                 {
                     playerData.playerDBEntity.energyTime = playerData.synchronizedNowTime;
                 }
+                this.result = GameOPResultCode.Success;
             }
 
             return this.result;
