@@ -103,12 +103,12 @@ namespace Dorvimex.Game.Entity
                 return result = GameOPResultCode.RaidBossActivityIsNotInTime;
             }
 
+            // The newest stage reports itself as the current one (a stage that cannot be replayed
+            // is entered and won only then); a cleared stage may be replayed or swept.
             if (currProgressState == StageProgressState.Newest)
-                return result = GameOPResultCode.Success;
+                return result = GameOPResultCode.SuccessAndIsCurrentStage;
 
-            // Any progress state other than Current or OverProgress ends here, including already
-            // cleared stages outside raid boss chapters.
-            return result = GameOPResultCode.NotReachThisCampaignStage;
+            return result = GameOPResultCode.Success;
         }
 
         public override GameOPResultCode rollback(PlayerData playerData)
