@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -20,7 +21,6 @@ namespace Player
         /// </summary>
         static readonly string[,] OtherScenes =
         {
-            { "Real_NormalFight", "BattleContorller" },
             { "Temp_FakeData", "IngameFakeDataPrepare" },
             { "FakeInGame", "UI_FakeInGameController" },
             { "Temp_FakePVP", "PVPFakeDataPrepare" },
@@ -68,6 +68,25 @@ namespace Player
                 new GameObject("UI_MainUIManager").AddComponent<UI_MainUIManager>();
                 new GameObject("NewToolTip").AddComponent<NewToolTip>();
                 new GameObject("NewContentReminder").AddComponent<NewContentReminder>();
+            });
+
+            // The fight: its controller, the prefab handler holding a unit model for each hero's and
+            // monster's prefab name (the scene's inspector list), and the scene's other singletons
+            // that the controller calls.
+            Host.RegisterScene(SceneName.Real_NormalFight.ToString(), () =>
+            {
+                MainCamera();
+                new GameObject("BattleContorller").AddComponent<BattleContorller>();
+                GameplayPrefabHandler prefabs = new GameObject("GameplayPrefabHandler").AddComponent<GameplayPrefabHandler>();
+                prefabs.m_heroPrefabs = Dorvimex.Game.Entity.HeroExcelManager.Instance.GetList.Select(h => h.heroPrefab)
+                    .Concat(Dorvimex.Game.Entity.MonsterExcelManager.Instance.GetList.Select(m => m.prefab))
+                    .Distinct().Select(UnitModel).ToArray();
+                new GameObject("BackgroundManager").AddComponent<BackgroundManager>();
+                new GameObject("OSkillController").AddComponent<OSkillController>();
+                new GameObject("TargetObjectPoolController").AddComponent<TargetObjectPoolController>();
+                new GameObject("IngameUIController").AddComponent<IngameUIController>();
+                new GameObject("NewBattleTutorialController").AddComponent<NewBattleTutorialController>();
+                new GameObject("UIHandler").AddComponent<UIHandler>();
             });
 
             for (int i = 0; i < OtherScenes.GetLength(0); i++)
@@ -125,6 +144,18 @@ namespace Player
                 else
                     Host.RegisterPrefab("Panel/" + type.ToString(), g => g.AddComponent(panelType));
             }
+        }
+
+        /// <summary>A unit's model as its prefab holds it: the collider, the body and the unit controller.</summary>
+        static PrefabOfNameToModel UnitModel(string name)
+        {
+            GameObject model = Host.RegisterPrefab("Character/" + name, g =>
+            {
+                g.AddComponent<BoxCollider2D>();
+                g.AddComponent<Rigidbody2D>();
+                g.AddComponent<BattleUnitAI>();
+            });
+            return new PrefabOfNameToModel { name = name, model = model };
         }
 
         static void MainCamera()

@@ -12,7 +12,7 @@ namespace Game.Tests
     [Collection("tcore")]
     public class StartTests
     {
-        static string FreePort()
+        internal static string FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -21,11 +21,23 @@ namespace Game.Tests
             return port.ToString();
         }
 
+        /// <summary>
+        /// The game reads its data-server address once per process (Config.DataServerAddress): after
+        /// an earlier start in this process the data server must come back on that start's port.
+        /// </summary>
+        internal static string DataServerPort()
+        {
+            Uri earlier;
+            if (Uri.TryCreate(Config.DataServerAddressFormat, UriKind.Absolute, out earlier) && earlier.IsLoopback)
+                return earlier.Port.ToString();
+            return FreePort();
+        }
+
         [Fact]
         public void StartingSceneNew_ReachesGameHallOffline()
         {
             Host.Reset();
-            Environment.SetEnvironmentVariable("DATASERVER_PORT", FreePort());
+            Environment.SetEnvironmentVariable("DATASERVER_PORT", DataServerPort());
             Environment.SetEnvironmentVariable("GAMESERVER_PORT", FreePort());
             Environment.SetEnvironmentVariable("PLAYER_PERSISTENT_PATH", Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N")));
             using (Player.Program.Setup(AppContext.BaseDirectory))

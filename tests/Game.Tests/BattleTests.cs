@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Dorvimex.Game.Entity;
+using Dorvimex.Game.IngameData;
+using Dorvimex.Game.Utilities;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("tcore")]
+    public class BattleTests
+    {
+        /// <summary>
+        /// A campaign fight started from the hall as the team panel's Go button starts it
+        /// (UI_MainUIManager.SwitchToInGameScene): the loading scene opens Real_NormalFight, whose
+        /// controller reads the fight data from DataPass and builds one unit per hero and the wave's
+        /// monster table. Hero 1 (star 1, level 1): Life = star's 10 x level base 100 = 1000, and the
+        /// unit starts at full life.
+        /// </summary>
+        [Fact]
+        public void NormalFight_FromGameHall_BuildsHeroUnitsAndWaveMonsters()
+        {
+            Host.Reset();
+            Environment.SetEnvironmentVariable("DATASERVER_PORT", StartTests.DataServerPort());
+            Environment.SetEnvironmentVariable("GAMESERVER_PORT", StartTests.FreePort());
+            Environment.SetEnvironmentVariable("PLAYER_PERSISTENT_PATH", Path.Combine(Path.GetTempPath(), "battle-test-" + Guid.NewGuid().ToString("N")));
+            using (Player.Program.Setup(AppContext.BaseDirectory))
+            {
+                Host.LoadScene("StartingSceneNew");
+                Assert.True(Player.Program.RunUntil(() => StartingSceneController.Instance.state == StartingSceneControllerState.startingDone, 30));
+                Player.Program.Tap("OfflineButton");
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall" && DataManager.Instance.GetPlayerData != null, 60));
+
+                Assert.Equal(GameOPResultCode.Success, new GainHeroGOP(1).execute(DataManager.Instance.GetPlayerData));
+                NormalFightData fight = new NormalFightData("E1_1_1");
+                fight.playerHeroTeam = new HeroTeamDBEntity();
+                fight.playerHeroTeam.heroList.Add(1, new SingleHeroFightData(1, 100, 0));
+                UI_MainUIManager.Instance.SwitchToInGameScene(fight);
+
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "Real_NormalFight"
+                    && BattleContorller.Instance != null && BattleContorller.Instance.CharaList.Count > 0, 30));
+                BattleContorller battle = BattleContorller.Instance;
+                Assert.Equal(BattleContorller.GameMode.NormalFight, battle.m_gameMode);
+                Assert.Equal("GameHall", battle.comeFromScene);
+                BattleUnitController hero = Assert.Single(battle.CharaList);
+                Assert.Equal(BattleUnitController.UnitCamp.PLAYER, hero.BattleUnitCamp);
+                Assert.Equal("Hero_001", hero.Unit.Data.m_prefabName);
+                Assert.Equal(1000, hero.Unit.MaxHP);
+                Assert.Equal(1000, hero.Unit.HP);
+                Assert.Equal("Monster_001", Assert.Single(EnemyDataList.DataTable).Value.m_prefabName);
+                Assert.Single(EnemyDataList.waveData);
+            }
+        }
+    }
+}
