@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    internal static class HallStart
+    {
+        /// <summary>Starts offline, as StartTests does, and waits until the hall's UI manager is Done.</summary>
+        internal static IDisposable ToHall()
+        {
+            Host.Reset();
+            Environment.SetEnvironmentVariable("DATASERVER_PORT", StartTests.DataServerPort());
+            Environment.SetEnvironmentVariable("GAMESERVER_PORT", StartTests.FreePort());
+            Environment.SetEnvironmentVariable("PLAYER_PERSISTENT_PATH", Path.Combine(Path.GetTempPath(), "hall-test-" + Guid.NewGuid().ToString("N")));
+            IDisposable run = Player.Program.Setup(AppContext.BaseDirectory);
+            Host.LoadScene("StartingSceneNew");
+            Assert.True(Player.Program.RunUntil(() => StartingSceneController.Instance.state == StartingSceneControllerState.startingDone, 30));
+            Player.Program.Tap("OfflineButton");
+            Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall" && DataManager.Instance.GetPlayerData != null, 60));
+            Assert.True(Player.Program.RunUntil(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 20));
+            return run;
+        }
+    }
+
+    [Collection("tcore")]
+    public class HallTests
+    {
+        /// <summary>
+        /// The main page's mail button (onClickMail) opens the mail box: the box takes the player's
+        /// mail, hides the mail content and asks the server for newer mail; the list is built only
+        /// when the server answers, so offline the box stays empty.
+        /// </summary>
+        [Fact]
+        public void MailButton_OpensMailBoxAndWaitsForServer()
+        {
+            using (HallStart.ToHall())
+            {
+                DataManager.Instance.GetPlayerData.mailDictionary[1] = new Dorvimex.Game.Entity.MailDBEntity { mailKey = 1, title = "A" };
+                UI_MainPagePanel.Instance.onClickMail();
+                UI_MailPopUp box = UI_MailPopUp.Instance;
+                Assert.True(box.m_isShow);
+                Assert.False(box.mailContent.activeSelf);
+                Assert.Empty(box.mailArea.GetComponentsInChildren<MailPrefab>(true));
+            }
+        }
+    }
+}
