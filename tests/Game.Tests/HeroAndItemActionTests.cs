@@ -5,6 +5,7 @@ using Dorvimex.Game.Entity;
 using Dorvimex.Game.Factory;
 using Dorvimex.Game.Utilities;
 using Xunit;
+using static Game.Tests.Tables;
 
 namespace Game.Tests
 {
@@ -19,22 +20,7 @@ namespace Game.Tests
         public const int Gold = 1, Diamond = 2, SoulGem = 20, ExpPotion = 30, LevelScroll = 31,
             Sellable = 40, EquipA = 50, EquipB = 51, EquipC = 52, Product = 60, HeroId = 10;
 
-        public static void Table<T, K>(params T[] rows) where T : DataWithID<K>
-        {
-            DataWithIDManager<T, K>.Instance.clearAllAndSetAsInit();
-            foreach (T row in rows)
-                DataWithIDManager<T, K>.Instance.AddDataByID(row, row.ID);
-        }
 
-        /// <summary>Loads a table from protobuf bytes, as the patcher loads a downloaded table.</summary>
-        public static void Stream<T, K>(params T[] rows) where T : DataWithID<K>
-        {
-            var stream = new MemoryStream();
-            ProtoBuf.Serializer.Serialize(stream, new List<T>(rows));
-            stream.Position = 0;
-            DataWithIDManager<T, K>.Instance.DataStream = stream;
-            DataWithIDManager<T, K>.Instance.Initialize(true);
-        }
 
         static ItemExcelEntity Item(int id, ItemType type, AttributeType attr = AttributeType.None, int baseValue = 0)
         {
@@ -379,7 +365,7 @@ namespace Game.Tests
             var hero = HeroAndItemWorld.AddHero(pd);
             var enchant = new HeroEnchantExcelEntity { heroId = HeroAndItemWorld.HeroId, enchantId = 1 };
             enchant.enchantAttribute.Add(AttributeType.Atk, 1.5f);
-            HeroAndItemWorld.Table<HeroEnchantExcelEntity, string>(enchant);
+            Tables.Table<HeroEnchantExcelEntity, string>(enchant);
             var slot = new EnchantDBEntity { enchantId = 1, type = AttributeType.Atk, param = param, addValue = roll };
             hero.enchantDic.Add(1, new HeroEnchantData());
             hero.enchantDic[1].attributeDic.Add(AttributeType.Atk, slot);

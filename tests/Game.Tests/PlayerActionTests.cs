@@ -7,6 +7,7 @@ using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
 using Dorvimex.Game.Photon.Operations;
 using Xunit;
+using static Game.Tests.Tables;
 
 namespace Game.Tests
 {
@@ -18,12 +19,6 @@ namespace Game.Tests
     {
         public const int Gold = 1, Diamond = 2;
 
-        public static void Table<T, K>(params T[] rows) where T : DataWithID<K>
-        {
-            DataWithIDManager<T, K>.Instance.clearAllAndSetAsInit();
-            foreach (T row in rows)
-                DataWithIDManager<T, K>.Instance.AddDataByID(row, row.ID);
-        }
 
         public static ParamExcelEntity P(string id, string value)
         {
@@ -265,7 +260,7 @@ namespace Game.Tests
         public void CheckGachaMode_FirstDrawMakesTheRecordAndIsTheFirstTimeMode()
         {
             var pd = PlayerActionWorld.NewPlayer();
-            PlayerActionWorld.Table<GachaExcelEntity, string>(new GachaExcelEntity { id = "g", enableRule = GachaEnableMode.AlwaysEnable });
+            Tables.Table<GachaExcelEntity, string>(new GachaExcelEntity { id = "g", enableRule = GachaEnableMode.AlwaysEnable });
             var gop = new CheckGachaModeGOP("g", 0);
             Assert.Equal(GameOPResultCode.GachaModeIsFirst, gop.execute(pd));
             Assert.Equal(BuyGachaAllowType.NoMatter, gop.allowType);
@@ -278,7 +273,7 @@ namespace Game.Tests
             var pd = PlayerActionWorld.NewPlayer();
             var daily = (DateTimeEvent)new DateTimeEventDataWithID<string>()
                 .StringToDateTimeEvent("reset:EveryInterval:2000-01-01 00-00-00:1-0-0-0");
-            PlayerActionWorld.Table<GachaExcelEntity, string>(new GachaExcelEntity
+            Tables.Table<GachaExcelEntity, string>(new GachaExcelEntity
             {
                 id = "g", enableRule = GachaEnableMode.AlwaysEnable, freeGachaRule = daily, freeGachaQuota = 1,
                 freeGachaCooldown = TimeSpan.FromMinutes(10),
@@ -300,7 +295,7 @@ namespace Game.Tests
         public void CheckGachaMode_RefusesAClosedGachaAndOneAboveThePlayersVip(GachaEnableMode rule, int requireVip, GameOPResultCode expected)
         {
             var pd = PlayerActionWorld.NewPlayer();
-            PlayerActionWorld.Table<GachaExcelEntity, string>(new GachaExcelEntity { id = "g", enableRule = rule, requireVIP = requireVip });
+            Tables.Table<GachaExcelEntity, string>(new GachaExcelEntity { id = "g", enableRule = rule, requireVIP = requireVip });
             Assert.Equal(expected, new CheckGachaModeGOP("g", 0).execute(pd));
             Assert.False(pd.gachaDictionary.ContainsKey("g"));
         }
@@ -333,7 +328,7 @@ namespace Game.Tests
         static PlayerData DailyBonusPlayer()
         {
             var pd = PlayerActionWorld.NewPlayer();
-            PlayerActionWorld.Table<DailyBonusExcelEntity, int>(new DailyBonusExcelEntity
+            Tables.Table<DailyBonusExcelEntity, int>(new DailyBonusExcelEntity
             {
                 id = 1, year = 2024, month = 5, dayCount = 3,
                 normalItem = new ItemDBEntity(PlayerActionWorld.Gold, 100), vipItem = new ItemDBEntity(PlayerActionWorld.Diamond, 5),

@@ -7,6 +7,7 @@ using Dorvimex.Game.Factory;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XOperation;
 using Xunit;
+using static Game.Tests.Tables;
 
 namespace Game.Tests
 {
@@ -20,22 +21,7 @@ namespace Game.Tests
     {
         public const int Gold = 1, Diamond = 2, EnergyDrink = 70, ExpBook = 71, Trinket = 72, LockedDrink = 73, HeroId = 10;
 
-        public static void Table<T, K>(params T[] rows) where T : DataWithID<K>
-        {
-            DataWithIDManager<T, K>.Instance.clearAllAndSetAsInit();
-            foreach (T row in rows)
-                DataWithIDManager<T, K>.Instance.AddDataByID(row, row.ID);
-        }
 
-        /// <summary>Loads a table from protobuf bytes, as the patcher loads a downloaded table.</summary>
-        public static void Stream<T, K>(params T[] rows) where T : DataWithID<K>
-        {
-            var stream = new MemoryStream();
-            ProtoBuf.Serializer.Serialize(stream, new List<T>(rows));
-            stream.Position = 0;
-            DataWithIDManager<T, K>.Instance.DataStream = stream;
-            DataWithIDManager<T, K>.Instance.Initialize(true);
-        }
 
         public static ItemExcelEntity Item(int id, ItemType type, AttributeType attr = AttributeType.None, int baseValue = 0)
         {

@@ -25,7 +25,7 @@ namespace Game.Tests
         {
             var param = new List<ParamExcelEntity>(CampaignWorld.CampaignParams) { CampaignWorld.P("MAXIMUM_STAR_OF_CAMPAIGN_STAGE", "3") };
             var pd = CampaignWorld.NewPlayer(param.ToArray());
-            CampaignWorld.Table<MissionExcelEntity, int>();
+            Tables.Table<MissionExcelEntity, int>();
             CampaignWorld.Campaign(pd, stars1, stars2);
             foreach (CampaignStageExcelEntity stage in CampaignStageExcelManager.Instance.GetTable.Values)
                 stage.stageWaveIdList = new List<int>();
@@ -54,21 +54,21 @@ namespace Game.Tests
             var pd = CampaignWorld.NewPlayer();
             GC.KeepAlive(new object[] { XOperation_DailyManager.Instance, XOperation_GiftManager.Instance,
                 GiftExcelManager.Instance, ConstraintExcelManager.Instance });
-            CampaignWorld.Table<XOperationBase, int>(Op(DailyOp, XOpeartionType.ExtraDailyBonus), Op(GiftOp, XOpeartionType.BuyableGift),
+            Tables.Table<XOperationBase, int>(Op(DailyOp, XOpeartionType.ExtraDailyBonus), Op(GiftOp, XOpeartionType.BuyableGift),
                 Op(OtherOp, XOpeartionType.ItemExchange), Op(ClosedOp, XOpeartionType.BuyableGift, false));
-            CampaignWorld.Table<XOperation_Daily, int>(
+            Tables.Table<XOperation_Daily, int>(
                 new XOperation_Daily { key = 201, xOp_key = DailyOp, dayCount = 1, stringNormalItem = "1:100", doubleVIPLevel = 1 },
                 new XOperation_Daily { key = 202, xOp_key = DailyOp, dayCount = 2, stringNormalItem = "2:10", doubleVIPLevel = 0 });
-            CampaignWorld.Table<XOperation_Gift, int>(
+            Tables.Table<XOperation_Gift, int>(
                 new XOperation_Gift { key = 301, xOp_key = GiftOp, giftId = 3001 }, new XOperation_Gift { key = 302, xOp_key = GiftOp, giftId = 3002 },
                 new XOperation_Gift { key = 303, xOp_key = GiftOp, giftId = 3003 }, new XOperation_Gift { key = 411, xOp_key = ClosedOp, giftId = 3001 });
-            CampaignWorld.Table<GiftExcelEntity, int>(
+            Tables.Table<GiftExcelEntity, int>(
                 Gift(3001, 2, 0, new List<string>()), Gift(3002, 0, 0, new List<string> { "Lv2" }), Gift(3003, 0, 1, new List<string>()));
-            CampaignWorld.Table<ConstraintExcelEntity, string>(new ConstraintExcelEntity
+            Tables.Table<ConstraintExcelEntity, string>(new ConstraintExcelEntity
             {
                 id = "Lv2", constraintType = ConstrinatType.MoreThanLevel, constraintParams = new List<string> { "2" },
             });
-            CampaignWorld.Table<GachaExcelEntity, string>(new GachaExcelEntity
+            Tables.Table<GachaExcelEntity, string>(new GachaExcelEntity
             {
                 id = "G", enableRule = gachaMode, freeGachaQuota = 1, freeGachaCooldown = TimeSpan.FromHours(1),
                 freeGachaRule = (DateTimeEvent)new DateTimeEventDataWithID<string>().StringToDateTimeEvent("reset:OneTime:2000-01-01 00-00-00:0-0-0-0"),
@@ -109,20 +109,20 @@ namespace Game.Tests
         public static HeroAwakenEquipDBEntity Awaken(PlayerData pd, int level, int rank, int tierNeedsHeroRank = 1)
         {
             GC.KeepAlive(new object[] { HeroAwakenExcelManager.Instance, AwakenMaterialExcelManager.Instance, AwakenQuantityExcelManager.Instance });
-            CampaignWorld.Table<ParamExcelEntity, string>(CampaignWorld.P("ITEM_GOLD_ID", "1"), CampaignWorld.P("ITEM_DIAMOND_ID", "2"),
+            Tables.Table<ParamExcelEntity, string>(CampaignWorld.P("ITEM_GOLD_ID", "1"), CampaignWorld.P("ITEM_DIAMOND_ID", "2"),
                 CampaignWorld.P("MAX_AWAKEN_LEVEL", "3"), CampaignWorld.P("MAX_AWAKEN_RANK", "2"));
-            CampaignWorld.Table<HeroExcelEntity, int>(new HeroExcelEntity { id = CampaignWorld.HeroA, isOpen = true });
-            CampaignWorld.Stream<HeroAwakenExcelEntity, string>(new HeroAwakenExcelEntity
+            Tables.Table<HeroExcelEntity, int>(new HeroExcelEntity { id = CampaignWorld.HeroA, isOpen = true });
+            Tables.Stream<HeroAwakenExcelEntity, string>(new HeroAwakenExcelEntity
             {
                 heroId = CampaignWorld.HeroA, tier = 1, material = "M", tierUnlock = new List<AwakenConditionData> {
                     new AwakenConditionData(AwakenCondition.HeroRank, new List<string> { tierNeedsHeroRank.ToString() }) },
             });
-            CampaignWorld.Table<AwakenMaterialExcelEntity, string>(new AwakenMaterialExcelEntity
+            Tables.Table<AwakenMaterialExcelEntity, string>(new AwakenMaterialExcelEntity
             {
                 id = "M", rank = rank, levelUpmaterial1 = CampaignWorld.Key.ToString(), levelUpmaterial1Quntity = "Q",
                 rankMaterial1 = CampaignWorld.Gold.ToString(), rankMaterial1Quantitiy = "Q",
             });
-            CampaignWorld.Table<AwakenQuantityExcelEntity, string>(new AwakenQuantityExcelEntity
+            Tables.Table<AwakenQuantityExcelEntity, string>(new AwakenQuantityExcelEntity
             {
                 id = "Q", multiplier = 10, baseHasLevel = true, baseConstant = 0, IndexConstant = 1,
             });

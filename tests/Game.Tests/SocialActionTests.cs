@@ -26,7 +26,7 @@ namespace Game.Tests
             var vip = VIPExcelManager.Instance.GetDataByID(0);
             vip.routelleMaxCount = 2;
             vip.routelleResetMaxCount = 1;
-            CampaignWorld.Table<RouletteExcelEntity, string>(new RouletteExcelEntity
+            Tables.Table<RouletteExcelEntity, string>(new RouletteExcelEntity
             {
                 id = Wheel, enableRule = GachaEnableMode.AlwaysEnable,
                 price = CampaignWorld.Items(CampaignWorld.Gold, 10, CampaignWorld.Gold, 20),
@@ -58,11 +58,11 @@ namespace Game.Tests
             var vip = VIPExcelManager.Instance.GetDataByID(0);
             vip.guardianChestMaxCount = 3;
             vip.guardianChestRechargeRatio = 100;
-            CampaignWorld.Table<GuardianChestGroupExcelEntity, int>(new GuardianChestGroupExcelEntity
+            Tables.Table<GuardianChestGroupExcelEntity, int>(new GuardianChestGroupExcelEntity
             {
                 groupId = Chest, rechargeBaseTime = TimeSpan.FromHours(1),
             });
-            CampaignWorld.Stream<GuardianChestSubExcelEntity, string>(
+            Tables.Stream<GuardianChestSubExcelEntity, string>(
                 new GuardianChestSubExcelEntity
                 {
                     groupId = Chest, subId = 1, missionRequireType = MissionRequireType.True, requireParams = new List<string>(),
@@ -97,12 +97,12 @@ namespace Game.Tests
         {
             var pd = CampaignWorld.NewPlayer();
             GC.KeepAlive(new object[] { GiftExcelManager.Instance, PeriodBonusDaysExcelManager.Instance });
-            CampaignWorld.Table<GiftExcelEntity, int>(
+            Tables.Table<GiftExcelEntity, int>(
                 new GiftExcelEntity { id = PeriodGift, additionalPeriodBonus = new List<string> { "M", "5", "30" } },
                 new GiftExcelEntity { id = PlainGift, additionalPeriodBonus = new List<string>() },
                 new GiftExcelEntity { id = BrokenGift, additionalPeriodBonus = new List<string> { "N", "5", "30" } });
-            CampaignWorld.Table<PeriodBonusExcelEntity, string>(new PeriodBonusExcelEntity { id = "M", rebuyRuleType = PeriodRebuyRuleType.Strengthen });
-            CampaignWorld.Stream<PeriodBonusDaysExcelEntity, int>(new PeriodBonusDaysExcelEntity
+            Tables.Table<PeriodBonusExcelEntity, string>(new PeriodBonusExcelEntity { id = "M", rebuyRuleType = PeriodRebuyRuleType.Strengthen });
+            Tables.Stream<PeriodBonusDaysExcelEntity, int>(new PeriodBonusDaysExcelEntity
             {
                 id = 1, periodId = "M", fromDay = -1, toDay = -1, gainItemList = CampaignWorld.Items(CampaignWorld.Diamond, 10),
             });
