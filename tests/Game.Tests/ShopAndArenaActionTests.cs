@@ -90,15 +90,27 @@ namespace Game.Tests
             };
         }
 
-        /// <summary>An arena player (teams of two, ten minutes between fights).</summary>
+        /// <summary>
+        /// An arena player (teams of two, ten minutes between fights; 20 diamonds end the wait).
+        /// The team arena takes three teams of two, three fights a day, an hour apart.
+        /// </summary>
         public static PlayerData ArenaPlayer(int arenaExp, int quota, int lastFightMinutesAgo)
         {
-            var pd = CampaignWorld.NewPlayer(CampaignWorld.CampaignParams);
+            var pd = CampaignWorld.NewPlayer(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(
+                CampaignWorld.CampaignParams, CampaignWorld.P("ARENA_RELEASE_COOLDOWN_DIAMOND_COST", "20"))));
+            VIPExcelManager.Instance.GetDataByID(0).hyperArenaCount = 3;
+            VIPExcelManager.Instance.GetDataByID(0).hyperArenaCd = TimeSpan.FromHours(1);
             VIPExcelManager.Instance.GetDataByID(0).arenaCooldown = TimeSpan.FromMinutes(10);
             pd.playerDBEntity.arenaExp = arenaExp;
             pd.playerDBEntity.arenaQuota = quota;
             pd.playerDBEntity.arenaCooldown = pd.synchronizedNowTime.AddMinutes(-lastFightMinutesAgo);
             return pd;
+        }
+
+        /// <summary>Three teams of two, as the team arena sends them (one team of six heroes).</summary>
+        public static HeroTeamDBEntity SixHeroes()
+        {
+            return CampaignWorld.Team(10, 11, 12, 13, 14, 15);
         }
 
         /// <summary>
@@ -413,6 +425,68 @@ namespace Game.Tests
             Assert.Equal(expected, new ArenaFightGOP(team).execute(pd));
 
             Assert.Equal(quota, pd.playerDBEntity.arenaQuota);
+        }
+        [Fact]
+        public void ArenaRelaseCooldown_PaysDiamondsAndEndsTheWait()
+        {
+            var pd = ShopWorld.ArenaPlayer(0, 5, 5);
+            CampaignWorld.Give(pd, CampaignWorld.Diamond, 25);
+
+            Assert.Equal(GameOPResultCode.Success, new ArenaRelaseCooldownGOP().execute(pd));
+
+            Assert.Equal(5, pd.getDiamondValue());
+            Assert.True(pd.getNextArenaFightCooldown() <= TimeSpan.Zero);
+            Assert.Equal(GameOPResultCode.Success, new ArenaFightGOP(CampaignWorld.Team(CampaignWorld.HeroA, CampaignWorld.HeroB)).check(pd));
+        }
+
+        [Theory]
+        [InlineData(0, 20, 25, GameOPResultCode.ArenaFightIsNotOnCooldown)]
+        [InlineData(0, 5, 19, GameOPResultCode.NoSufficentDiamond)]
+        [InlineData(-1, 5, 25, GameOPResultCode.ArenaIsNotStartYet)]
+        public void ArenaRelaseCooldown_RefusalKeepsDiamondsAndTheWait(int arenaExp, int lastFightMinutesAgo, int diamonds, GameOPResultCode expected)
+        {
+            var pd = ShopWorld.ArenaPlayer(arenaExp, 5, lastFightMinutesAgo);
+            CampaignWorld.Give(pd, CampaignWorld.Diamond, diamonds);
+            TimeSpan wait = pd.getNextArenaFightCooldown();
+
+            Assert.Equal(expected, new ArenaRelaseCooldownGOP().execute(pd));
+
+            Assert.Equal(diamonds, pd.getDiamondValue());
+            Assert.Equal(wait.TotalMinutes, pd.getNextArenaFightCooldown().TotalMinutes, 1);
+        }
+
+            // ---- team (hyper) arena: start a fight ----
+
+        [Fact]
+        public void HyperArenaFight_CountsTheFightAndStartsItsWait()
+        {
+            var pd = ShopWorld.ArenaPlayer(0, 5, 20);
+            pd.playerDBEntity.isHyperArena = true;
+            pd.playerDBEntity.hyperArenaAttackTime = pd.synchronizedNowTime.AddHours(-2);
+
+            Assert.Equal(GameOPResultCode.Success, new HyperArenaFightGOP(ShopWorld.SixHeroes()).execute(pd));
+
+            Assert.Equal(1, pd.playerDBEntity.hyperArenaAttackCount);
+            Assert.Equal(GameOPResultCode.HyperArenaFightAttckTimeLimit, new HyperArenaFightGOP(ShopWorld.SixHeroes()).check(pd));
+        }
+
+        [Theory]
+        [InlineData(2, true, 2, 0, GameOPResultCode.HeroPerTeamNotMatched)]
+        [InlineData(6, false, 2, 0, GameOPResultCode.HyperArenaNotAvailable)]
+        [InlineData(6, true, 0.5, 0, GameOPResultCode.HyperArenaFightAttckTimeLimit)]
+        [InlineData(6, true, 2, 3, GameOPResultCode.HyperArenaNoQuota)]
+        public void HyperArenaFight_RefusalCountsNothing(int heroes, bool open, double hoursSinceLast, int fought, GameOPResultCode expected)
+        {
+            var pd = ShopWorld.ArenaPlayer(0, 5, 20);
+            pd.playerDBEntity.isHyperArena = open;
+            pd.playerDBEntity.hyperArenaAttackTime = pd.synchronizedNowTime.AddHours(-hoursSinceLast);
+            pd.playerDBEntity.hyperArenaAttackCount = fought;
+            var team = ShopWorld.SixHeroes();
+            while (team.heroCount() > heroes) team.heroList.Remove(System.Linq.Enumerable.First(team.heroList.Keys));
+
+            Assert.Equal(expected, new HyperArenaFightGOP(team).execute(pd));
+
+            Assert.Equal(fought, pd.playerDBEntity.hyperArenaAttackCount);
         }
             // ---- awaken equipment: level-up and rank-up (as their client requests run them first) ----
 

@@ -118,6 +118,29 @@ namespace Game.Tests
             pd.periodBonusTable["M"] = record;
             return record;
         }
+
+        // ---- profile: nickname, portrait, hall decorations ----
+
+        public const int Background = 1, Character = 2, LockedCharacter = 3, TimedBackground = 4;
+
+        /// <summary>
+        /// Renames: the first is free, later ones cost 50 diamonds. Decorations: 1 (background) and
+        /// 2 (character) are open from the start; 3 (character) is locked, 30 diamonds to unlock;
+        /// 4 (background) is locked and opens by itself 2 days after registering.
+        /// </summary>
+        public static PlayerData Profile(int diamonds)
+        {
+            var pd = CampaignWorld.NewPlayer(CampaignWorld.P("CHANGE_NICKNAME_DIAMOND_COST", "50"));
+            GC.KeepAlive(DecorationExcelManager.Instance);
+            Tables.Table<DecorationExcelEntity, int>(
+                new DecorationExcelEntity { id = Background, decorationType = DecorationType.Main_BG, startingStatus = DecorationStartingType.StartOpen },
+                new DecorationExcelEntity { id = Character, decorationType = DecorationType.Main_Char, startingStatus = DecorationStartingType.StartOpen },
+                new DecorationExcelEntity { id = LockedCharacter, decorationType = DecorationType.Main_Char, startingStatus = DecorationStartingType.Locked, directlyUnlockDiamond = 30 },
+                new DecorationExcelEntity { id = TimedBackground, decorationType = DecorationType.Main_BG, startingStatus = DecorationStartingType.Locked, timeAfterStart = TimeSpan.FromDays(2) });
+            pd.playerDBEntity.nickname = "Old";
+            CampaignWorld.Give(pd, CampaignWorld.Diamond, diamonds);
+            return pd;
+        }
     }
 
     [Collection("PlayerData tables")]
@@ -359,6 +382,106 @@ namespace Game.Tests
             Assert.Equal(expected, new AquirePeriodBonusGOP(periodId).execute(pd));
 
             Assert.Equal(expected == GameOPResultCode.Success ? 10 : 0, pd.getDiamondValue());
+        }
+
+        // ---- profile: nickname ----
+
+        [Fact]
+        public void ChangeNickName_TheFirstRenameIsFreeTheNextCostsDiamonds()
+        {
+            var pd = SocialWorld.Profile(diamonds: 60);
+
+            Assert.Equal(GameOPResultCode.Success, new ChangeNickNameGOP("First", 1).execute(pd));
+            Assert.Equal(60, pd.getDiamondValue());
+            var second = new ChangeNickNameGOP("Second", 2);
+            Assert.Equal(GameOPResultCode.Success, second.execute(pd));
+
+            Assert.Equal("Second", pd.playerDBEntity.nickname);
+            Assert.Equal(2, pd.playerDBEntity.changeNickNameCount);
+            Assert.Equal(10, pd.getDiamondValue());
+            Assert.Equal(50, second.costItem.quantity);
+        }
+
+        [Theory]
+        [InlineData("", 0, 1, 60, GameOPResultCode.NewNicknameIsEmpty)]
+        [InlineData(null, 0, 1, 60, GameOPResultCode.NewNicknameIsEmpty)]
+        [InlineData("A B", 0, 1, 60, GameOPResultCode.NicknameInvalidInput)]
+        // a stale request: the count sent must be the stored count plus one
+        [InlineData("New", 1, 1, 60, GameOPResultCode.ChangeNickNameCountNotMatch)]
+        [InlineData("New", 1, 2, 49, GameOPResultCode.NoSufficentDiamond)]
+        public void ChangeNickName_RefusalKeepsTheNameTheCountAndTheDiamonds(string name, int renamed, int countSent, int diamonds, GameOPResultCode expected)
+        {
+            var pd = SocialWorld.Profile(diamonds);
+            pd.playerDBEntity.changeNickNameCount = renamed;
+
+            Assert.Equal(expected, new ChangeNickNameGOP(name, countSent).execute(pd));
+
+            Assert.Equal("Old", pd.playerDBEntity.nickname);
+            Assert.Equal(renamed, pd.playerDBEntity.changeNickNameCount);
+            Assert.Equal(diamonds, pd.getDiamondValue());
+        }
+
+        // ---- profile: portrait ----
+
+        [Theory]
+        [InlineData("shero10", "DefaultFrameName", GameOPResultCode.Success)]
+        [InlineData("shero10", "", GameOPResultCode.NoNicknameOrPicNameData)]
+        [InlineData(null, "DefaultFrameName", GameOPResultCode.NoNicknameOrPicNameData)]
+        public void ChangePlayerPic_NeedsBothThePictureAndTheFrame(string pic, string frame, GameOPResultCode expected)
+        {
+            var pd = SocialWorld.Profile(diamonds: 0);
+            pd.playerDBEntity.picName = "shero11";
+
+            Assert.Equal(expected, new ChangePlayerPicGOP(pic, frame).execute(pd));
+
+            Assert.Equal(expected == GameOPResultCode.Success ? "shero10" : "shero11", pd.playerDBEntity.picName);
+        }
+
+        // ---- profile: hall decorations ----
+
+        [Theory]
+        [InlineData(DecorationType.Main_Char, SocialWorld.Character, GameOPResultCode.Success)]
+        [InlineData(DecorationType.Main_Char, 99, GameOPResultCode.DecorationNotExist)]
+        [InlineData(DecorationType.Main_BG, SocialWorld.Character, GameOPResultCode.DecorationTypeNotMatch)]
+        [InlineData(DecorationType.Main_Char, SocialWorld.LockedCharacter, GameOPResultCode.DecorationIsNotUnlockYet)]
+        public void ChangeDecoration_WearsOnlyAnUnlockedDecorationOfItsType(DecorationType type, int id, GameOPResultCode expected)
+        {
+            var pd = SocialWorld.Profile(diamonds: 0);
+            pd.playerDBEntity.decorationCharacter = 0;
+
+            Assert.Equal(expected, new ChangeDecorationGOP(type, id).execute(pd));
+
+            Assert.Equal(expected == GameOPResultCode.Success ? id : 0, pd.playerDBEntity.decorationCharacter);
+        }
+
+        [Fact]
+        public void UnlockDecoration_WithDiamondsPaysTheRowsPriceAndUnlocks()
+        {
+            var pd = SocialWorld.Profile(diamonds: 40);
+
+            var gop = new UnlockDecorationGOP(DecorationType.Main_Char, SocialWorld.LockedCharacter, DecorationUnlockType.DiamondUnlock);
+            Assert.Equal(GameOPResultCode.Success, gop.execute(pd));
+
+            Assert.Equal(10, pd.getDiamondValue());
+            Assert.Equal(DecorationUnlockType.DiamondUnlock, pd.decorationTable[SocialWorld.LockedCharacter].decorationUnlock);
+        }
+
+        [Theory]
+        // the time unlock opens only once the row's days after registering have passed
+        [InlineData(SocialWorld.TimedBackground, DecorationType.Main_BG, DecorationUnlockType.TimeUnlock, 1, 40, GameOPResultCode.DecorationIsNotUnlockYet)]
+        [InlineData(SocialWorld.TimedBackground, DecorationType.Main_BG, DecorationUnlockType.TimeUnlock, 3, 40, GameOPResultCode.Success)]
+        [InlineData(SocialWorld.LockedCharacter, DecorationType.Main_Char, DecorationUnlockType.DiamondUnlock, 0, 29, GameOPResultCode.NoSufficentDiamond)]
+        [InlineData(SocialWorld.Character, DecorationType.Main_Char, DecorationUnlockType.DiamondUnlock, 0, 40, GameOPResultCode.DecorationAlreadyUnlock)]
+        [InlineData(SocialWorld.LockedCharacter, DecorationType.Main_BG, DecorationUnlockType.DiamondUnlock, 0, 40, GameOPResultCode.DecorationTypeNotMatch)]
+        public void UnlockDecoration_ByTimeOrRefused(int id, DecorationType type, DecorationUnlockType how, int daysRegistered, int diamonds, GameOPResultCode expected)
+        {
+            var pd = SocialWorld.Profile(diamonds);
+            pd.playerDBEntity.registerTime = pd.synchronizedNowTime.AddDays(-daysRegistered);
+
+            Assert.Equal(expected, new UnlockDecorationGOP(type, id, how).execute(pd));
+
+            Assert.Equal(diamonds, pd.getDiamondValue());
+            Assert.Equal(expected == GameOPResultCode.Success, pd.decorationTable[id].decorationUnlock == how);
         }
     }
 }
