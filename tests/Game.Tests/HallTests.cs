@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
@@ -44,6 +46,34 @@ namespace Game.Tests
                 Assert.True(box.m_isShow);
                 Assert.False(box.mailContent.activeSelf);
                 Assert.Empty(box.mailArea.GetComponentsInChildren<MailPrefab>(true));
+            }
+        }
+
+        /// <summary>
+        /// The hall's character: the dialog rows of DecorationDialogExcelEntity.csv that wait for a
+        /// tap arm the bubble; a tap on the character shows the dialog's text for the worn
+        /// character (the day's row or the night's), and a tap on the bubble follows the row's link
+        /// (the friend list by day, the decorations by night).
+        /// </summary>
+        [Fact]
+        public void CharacterTap_ShowsTheBubbleAndTheBubbleTapFollowsItsLink()
+        {
+            using (HallStart.ToHall())
+            {
+                // The offline player wears no character yet (decoration 0): wear the table's character.
+                new Dorvimex.Game.Entity.ChangeDecorationGOP(Dorvimex.Game.Utilities.DecorationType.Main_Char, 1).execute(DataManager.Instance.GetPlayerData);
+                UI_MainPagePanel hall = UI_MainPagePanel.Instance;
+                hall.ResetBubble();
+                Player.Program.RunUntil(() => false, 0.2);
+                Assert.False(hall.chaBubbleAnimator.gameObject.activeSelf);
+
+                hall.OnCharacterClick();
+                Assert.True(hall.chaBubbleAnimator.gameObject.activeSelf);
+                Assert.Contains(hall.chaBubbleText.text, new[] { "白天好！去看看朋友吧", "晚安！換個裝扮吧" });
+
+                hall.OnBubbleClick();
+                Assert.True(DataManager.Instance.GetPlayerData.synchronizedNowTime.Hour is >= 6 and <= 16
+                    ? UI_FriendListPopUp.Instance.m_isShow : Dorvimex.Game.UI.UI_ChangeDecorationPopup.Instance.m_isShow);
             }
         }
     }
