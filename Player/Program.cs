@@ -77,6 +77,7 @@ namespace Player
             File.Copy(versionFile, Path.Combine(Application.persistentDataPath, "OfflineAssetBundleVersion.dat"), true);
             using (Stream stream = File.OpenRead(versionFile))
                 gameServer.AssetBundleVersion = TotalAssetBundleVersion.loadStringFile(stream);
+            gameServer.TableBundle = Path.Combine(bundleFolder, DataBundle.BundleName);
 
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[Player] scene " + scene.name);

@@ -13,10 +13,16 @@
 //                     FailSequenceResponse.
 // Other requests get no answer.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
+using Dorvimex.Core.Data;
 using Dorvimex.Core.Photon;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Entity;
@@ -24,6 +30,7 @@ using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XData;
 using ExitGames.Client.Photon;
+using ProtoBuf;
 
 namespace GameServer
 {
@@ -36,6 +43,32 @@ namespace GameServer
             public int serverId;
         }
 
+        /// <summary>Each request class of the game (a prototype) by its code.</summary>
+        static readonly Dictionary<byte, RequestBase> RequestPrototypes = new Dictionary<byte, RequestBase>();
+
+        /// <summary>The response class that the client registers for each code.</summary>
+        static readonly Dictionary<byte, Type> ResponseTypes = new Dictionary<byte, Type>();
+
+        static LoopbackGameServer()
+        {
+            foreach (Type type in typeof(ResponseBase).Assembly.GetTypes())
+            {
+                if (type.IsAbstract)
+                {
+                    continue;
+                }
+                if (typeof(RequestBase).IsAssignableFrom(type))
+                {
+                    RequestBase prototype = (RequestBase)Activator.CreateInstance(type, true);
+                    RequestPrototypes[prototype.Code] = prototype;
+                }
+                else if (typeof(ResponseBase).IsAssignableFrom(type))
+                {
+                    ResponseTypes[((ResponseBase)Activator.CreateInstance(type, true)).Code] = type;
+                }
+            }
+        }
+
         readonly TcpListener listener;
         readonly object m_lock = new object();
         readonly Dictionary<string, MemberDBEntity> membersByAccount = new Dictionary<string, MemberDBEntity>();
@@ -45,6 +78,12 @@ namespace GameServer
 
         /// <summary>The asset bundles that a version check announces (none unless set).</summary>
         public TotalAssetBundleVersion AssetBundleVersion = new TotalAssetBundleVersion();
+
+        /// <summary>
+        /// The table bundle (CSVData.unity3d, as DataBundle builds it) whose tables the server reads
+        /// before it makes a new player's record; none unless set.
+        /// </summary>
+        public string TableBundle;
 
         /// <summary>"127.0.0.1:port": what a server row's address holds.</summary>
         public string Address { get { return "127.0.0.1:" + Port; } }
@@ -112,11 +151,16 @@ namespace GameServer
                         }
                         collectors.Remove(operationId);
 
-                        ResponseBase response = Answer(request.OperationCode, operationId, collector.Data ?? string.Empty, session);
+                        List<EventBase> events = new List<EventBase>();
+                        ResponseBase response = Answer(request.OperationCode, operationId, collector.Data ?? string.Empty, session, events);
                         if (response != null)
                         {
                             response.operationId = operationId;
-                            Send(stream, response);
+                            Send(stream, response.Code, response.Serialize(), false);
+                        }
+                        foreach (EventBase serverEvent in events)
+                        {
+                            Send(stream, serverEvent.Code, serverEvent.Serialize(), true);
                         }
                     }
                 }
@@ -127,100 +171,402 @@ namespace GameServer
             }
         }
 
-        ResponseBase Answer(byte code, int operationId, string text, Session session)
+        /// <summary>
+        /// The answer to one whole request: the special answers of the start, else the generic rule
+        /// (Respond). Null when no request class of the game has that code.
+        /// </summary>
+        ResponseBase Answer(byte code, int operationId, string text, Session session, List<EventBase> events)
         {
-            switch ((PhotonOperationCode)code)
+            RequestBase prototype;
+            Type responseType;
+            if (!RequestPrototypes.TryGetValue(code, out prototype) || !ResponseTypes.TryGetValue(code, out responseType))
             {
-                case PhotonOperationCode.VersionCheckOperation:
+                Console.WriteLine("[GameServer] no answer for operation " + code);
+                return null;
+            }
+            RequestBase request = prototype.CreateInstanceFromString(text);
+            ResponseBase response;
+            string detail = string.Empty;
+            if (request is VersionCheckRequest)
+            {
+                VersionCheckRequest versionCheck = (VersionCheckRequest)request;
+                detail = " " + versionCheck.VersionText + " " + versionCheck.DeviceType;
+                response = new VersionCheckResponse(VersionCheckResultCode.Succeed, versionCheck.Version, AssetBundleVersion, new Dictionary<string, byte[]>());
+            }
+            else if (request is LogInRequest)
+            {
+                LogInRequest logIn = (LogInRequest)request;
+                MemberDBEntity member = logIn.member ?? new MemberDBEntity();
+                string account = member.account ?? string.Empty;
+                lock (m_lock)
+                {
+                    MemberDBEntity known;
+                    if (membersByAccount.TryGetValue(account, out known))
                     {
-                        VersionCheckRequest request = Read<VersionCheckRequest>(text);
-                        Console.WriteLine("[GameServer] VersionCheckRequest " + request.VersionText + " " + request.DeviceType);
-                        return new VersionCheckResponse(VersionCheckResultCode.Succeed, request.Version, AssetBundleVersion, new Dictionary<string, byte[]>());
+                        member.memberKey = known.memberKey;
                     }
-                case PhotonOperationCode.LogInOperation:
+                    else
                     {
-                        LogInRequest request = Read<LogInRequest>(text);
-                        MemberDBEntity member = request.member ?? new MemberDBEntity();
-                        string account = member.account ?? string.Empty;
-                        lock (m_lock)
+                        member.memberKey = membersByAccount.Count + 1;
+                    }
+                    membersByAccount[account] = member;
+                }
+                session.member = member;
+                session.serverId = logIn.serverId;
+                detail = " " + member.fromType + " " + account + " server " + logIn.serverId + ": member " + member.memberKey;
+                response = new LogInResponse(GameOPResultCode.Success, member, logIn.legacyCode ?? string.Empty);
+            }
+            else if (session.member == null)
+            {
+                detail = " before a login";
+                response = new FailSequenceResponse(operationId);
+            }
+            else
+            {
+                lock (m_lock)
+                {
+                    PlayerData playerData = PlayerOf(session);
+                    if (request is GetAllDataRequest)
+                    {
+                        detail = ": player " + playerData.playerDBEntity.playerKey;
+                        response = new GetAllDataResponse(playerData, ((GetAllDataRequest)request).ignoreDataType, new XWholeDatas(), new Dictionary<PlayerPartialData, HeroDBEntity>());
+                    }
+                    else
+                    {
+                        response = Respond(request, responseType, playerData);
+                    }
+                    // The player's own chat message comes back to its room, as the server's broadcast.
+                    if (request is SendChatMessageRequest)
+                    {
+                        events.Add(new SendChatMessageEvent(((SendChatMessageRequest)request).chatMessage));
+                    }
+                }
+            }
+            Console.WriteLine("[GameServer] " + request.GetType().Name + " -> " + response.GetType().Name + detail);
+            return response;
+        }
+
+        /// <summary>
+        /// The rule for every request without a special answer: the response class of the request's
+        /// code, filled by Fill from the request and the player's record. The mail list carries the
+        /// mails that the player's record holds.
+        /// </summary>
+        static ResponseBase Respond(RequestBase request, Type responseType, PlayerData playerData)
+        {
+            ResponseBase response = (ResponseBase)Activator.CreateInstance(responseType, true);
+            Fill(response, request, playerData, 0);
+            GetMailDataResponse mails = response as GetMailDataResponse;
+            if (mails != null)
+            {
+                mails.mailList = new SortedDictionary<int, MailDBEntity>(playerData.mailDictionary);
+            }
+            return response;
+        }
+
+        /// <summary>
+        /// Fills each member that goes over the wire (ProtoMember) of a response, or of an object that
+        /// it carries (two levels down), by one rule:
+        ///   a member that the request has by the same name and an assignable type: the request's value;
+        ///   a result (an enum with a Success or Succeed value, a bool named Success or Succeed): success;
+        ///   a PlayerDBEntity: the player's own;
+        ///   a list, dictionary, set or array that is null: empty;
+        ///   another object: filled by this rule; when it is null, one is made and kept if the request
+        ///   filled a member of it or it holds lists (a container such as GuildContainer), and it
+        ///   names no table row that the tables lack (no record of content the server does not have);
+        ///   a set of an enum that names members of the object (GuildContainer's dataTypeSet): the
+        ///   names of those members that hold something.
+        /// Everything else keeps its default. True when the request filled a member.
+        /// </summary>
+        static bool Fill(object target, RequestBase request, PlayerData playerData, int depth)
+        {
+            bool fromRequest = false;
+            List<MemberInfo> members = WireMembers(target.GetType());
+            foreach (MemberInfo member in members)
+            {
+                Type type = TypeOf(member);
+                if (member.Name == "operationId")
+                {
+                    continue;
+                }
+                MemberInfo source = WireMembers(request.GetType()).Find(m => m.Name == member.Name && type.IsAssignableFrom(TypeOf(m)));
+                object value = Get(member, target);
+                if (source != null)
+                {
+                    value = Get(source, request);
+                    fromRequest = fromRequest || (value != null && !value.Equals(type.IsValueType ? Activator.CreateInstance(type) : null));
+                }
+                else if (type.IsEnum && (Enum.IsDefined(type, "Success") || Enum.IsDefined(type, "Succeed")))
+                {
+                    value = Enum.Parse(type, Enum.IsDefined(type, "Success") ? "Success" : "Succeed");
+                }
+                else if (type == typeof(bool) && (member.Name == "Success" || member.Name == "Succeed"))
+                {
+                    value = true;
+                }
+                else if (type == typeof(PlayerDBEntity))
+                {
+                    value = playerData.playerDBEntity;
+                }
+                else if (type.IsArray)
+                {
+                    value = value ?? Array.CreateInstance(type.GetElementType(), 0);
+                }
+                else if (IsCollection(type))
+                {
+                    value = value ?? Activator.CreateInstance(type, true);
+                }
+                else if (type.IsClass && type != typeof(string) && depth < 2)
+                {
+                    if (value != null)
+                    {
+                        Fill(value, request, playerData, depth + 1);
+                    }
+                    else if (type.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null)
+                    {
+                        value = Activator.CreateInstance(type, true);
+                        bool filled = Fill(value, request, playerData, depth + 1);
+                        fromRequest = fromRequest || filled;
+                        if (!(filled || WireMembers(type).Exists(m => IsCollection(TypeOf(m)))) || LacksTableRow(value))
                         {
-                            MemberDBEntity known;
-                            if (membersByAccount.TryGetValue(account, out known))
-                            {
-                                member.memberKey = known.memberKey;
-                            }
-                            else
-                            {
-                                member.memberKey = membersByAccount.Count + 1;
-                            }
-                            membersByAccount[account] = member;
+                            value = null;
                         }
-                        session.member = member;
-                        session.serverId = request.serverId;
-                        Console.WriteLine("[GameServer] LogInRequest " + member.fromType + " " + account + " server " + request.serverId + ": member " + member.memberKey);
-                        return new LogInResponse(GameOPResultCode.Success, member, request.legacyCode ?? string.Empty);
                     }
-                case PhotonOperationCode.GetAllDataOperation:
+                }
+                Set(member, target, value);
+            }
+            foreach (MemberInfo member in members)
+            {
+                Type type = TypeOf(member);
+                if (!type.IsGenericType || type.GetGenericTypeDefinition() != typeof(HashSet<>) || !type.GetGenericArguments()[0].IsEnum)
+                {
+                    continue;
+                }
+                object set = Get(member, target);
+                foreach (MemberInfo named in members)
+                {
+                    if (named != member && Enum.IsDefined(type.GetGenericArguments()[0], named.Name) && Get(named, target) != null)
                     {
-                        GetAllDataRequest request = Read<GetAllDataRequest>(text);
-                        if (session.member == null)
-                        {
-                            Console.WriteLine("[GameServer] GetAllDataRequest before a login");
-                            return new FailSequenceResponse(operationId);
-                        }
-                        PlayerData playerData = PlayerOf(session);
-                        Console.WriteLine("[GameServer] GetAllDataRequest: player " + playerData.playerDBEntity.playerKey);
-                        return new GetAllDataResponse(playerData, request.ignoreDataType, new XWholeDatas(), new Dictionary<PlayerPartialData, HeroDBEntity>());
+                        type.GetMethod("Add").Invoke(set, new object[] { Enum.Parse(type.GetGenericArguments()[0], named.Name) });
                     }
-                default:
-                    Console.WriteLine("[GameServer] no answer for operation " + code);
-                    return null;
+                }
+            }
+            return fromRequest;
+        }
+
+        static bool IsCollection(Type type)
+        {
+            return typeof(IEnumerable).IsAssignableFrom(type) && type != typeof(string);
+        }
+
+        /// <summary>True when a property of the record that looks up a table row (excelData ...) finds none.</summary>
+        static bool LacksTableRow(object record)
+        {
+            foreach (PropertyInfo property in record.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (property.GetIndexParameters().Length == 0 && KeyOf(property.PropertyType) != null && !property.IsDefined(typeof(ProtoMemberAttribute), true))
+                {
+                    object row;
+                    try
+                    {
+                        row = property.GetValue(record);
+                    }
+                    catch (TargetInvocationException)
+                    {
+                        row = null;
+                    }
+                    if (row == null)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        static readonly Dictionary<Type, List<MemberInfo>> wireMembers = new Dictionary<Type, List<MemberInfo>>();
+
+        /// <summary>The public fields and properties of a type that protobuf carries.</summary>
+        static List<MemberInfo> WireMembers(Type type)
+        {
+            lock (wireMembers)
+            {
+                List<MemberInfo> members;
+                if (!wireMembers.TryGetValue(type, out members))
+                {
+                    members = new List<MemberInfo>();
+                    foreach (MemberInfo member in type.GetMembers(BindingFlags.Public | BindingFlags.Instance))
+                    {
+                        PropertyInfo property = member as PropertyInfo;
+                        bool usable = member is FieldInfo || (property != null && property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0);
+                        if (usable && member.IsDefined(typeof(ProtoMemberAttribute), true))
+                        {
+                            members.Add(member);
+                        }
+                    }
+                    wireMembers[type] = members;
+                }
+                return members;
             }
         }
 
-        /// <summary>The member's player record on this server; a fresh one at the first request.</summary>
+        static Type TypeOf(MemberInfo member)
+        {
+            return member is FieldInfo ? ((FieldInfo)member).FieldType : ((PropertyInfo)member).PropertyType;
+        }
+
+        static object Get(MemberInfo member, object target)
+        {
+            return member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target);
+        }
+
+        static void Set(MemberInfo member, object target, object value)
+        {
+            if (member is FieldInfo)
+            {
+                ((FieldInfo)member).SetValue(target, value);
+            }
+            else
+            {
+                ((PropertyInfo)member).SetValue(target, value);
+            }
+        }
+
+        /// <summary>
+        /// The member's player record on this server. At its first request a new player's, made as the
+        /// game makes one (PlayerData.init, then ImportTutorialDataGOP, as DataManager's fake data
+        /// does), given the heroes and items of NewPlayer.csv by the game's own GainHeroGOP and
+        /// GainItemGOP. Called under m_lock, once the client has loaded the tables (the server runs in
+        /// the client's process).
+        /// </summary>
         PlayerData PlayerOf(Session session)
         {
-            lock (m_lock)
+            PlayerData playerData;
+            if (!playersByMember.TryGetValue(session.member.memberKey, out playerData))
             {
-                PlayerData playerData;
-                if (!playersByMember.TryGetValue(session.member.memberKey, out playerData))
+                LoadTables();
+                playerData = new PlayerData();
+                playerData.init();
+                playerData.playerDBEntity.playerKey = session.member.memberKey;
+                playerData.playerDBEntity.memberKey = session.member.memberKey;
+                playerData.playerDBEntity.serverId = session.serverId;
+                playerData.playerDBEntity.registerTime = DateTime.Now;
+                new ImportTutorialDataGOP().execute(playerData);
+                foreach (string[] row in NewPlayerRows())
                 {
-                    playerData = new PlayerData();
-                    playerData.playerDBEntity.playerKey = session.member.memberKey;
-                    playerData.playerDBEntity.memberKey = session.member.memberKey;
-                    playerData.playerDBEntity.serverId = session.serverId;
-                    playerData.playerDBEntity.registerTime = DateTime.Now;
-                    playersByMember[session.member.memberKey] = playerData;
+                    GameOPBase gop;
+                    if (row[0] == "hero")
+                    {
+                        gop = new GainHeroGOP(int.Parse(row[1]));
+                    }
+                    else
+                    {
+                        gop = new GainItemGOP(int.Parse(row[1]), int.Parse(row[2]));
+                    }
+                    GameOPResultCode result = gop.execute(playerData);
+                    if (!result.IsGeneralSuccsess())
+                    {
+                        Console.WriteLine("[GameServer] NewPlayer.csv " + string.Join(",", row) + ": " + result);
+                    }
                 }
-                playerData.memberDBEntity = session.member;
-                playerData.serverTime = DateTime.Now;
-                return playerData;
+                playersByMember[session.member.memberKey] = playerData;
+            }
+            playerData.memberDBEntity = session.member;
+            playerData.serverTime = DateTime.Now;
+            return playerData;
+        }
+
+        /// <summary>
+        /// Loads each table of TableBundle that this process holds no rows of yet (the client, in the
+        /// same process, loads its own tables only after the login), into the game's table managers
+        /// as GameExcelManagerLoader does.
+        /// </summary>
+        void LoadTables()
+        {
+            if (TableBundle == null)
+            {
+                return;
+            }
+            using (ZipArchive bundle = ZipFile.OpenRead(TableBundle))
+            {
+                foreach (ZipArchiveEntry entry in bundle.Entries)
+                {
+                    string name = Path.GetFileNameWithoutExtension(entry.Name);
+                    Type rowType = typeof(ResponseBase).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract && KeyOf(t) != null);
+                    if (rowType == null)
+                    {
+                        continue;
+                    }
+                    Type managerType = typeof(DataWithIDManager<,>).MakeGenericType(rowType, KeyOf(rowType));
+                    object manager = managerType.GetProperty("Instance").GetValue(null);
+                    if (((ICollection)managerType.GetProperty("GetList").GetValue(manager)).Count > 0)
+                    {
+                        continue;
+                    }
+                    MemoryStream bytes = new MemoryStream();
+                    using (Stream stream = entry.Open())
+                    {
+                        stream.CopyTo(bytes);
+                    }
+                    bytes.Position = 0;
+                    managerType.GetProperty("DataStream").SetValue(manager, bytes);
+                    managerType.GetMethod("Initialize").Invoke(manager, new object[] { true });
+                }
             }
         }
 
-        /// <summary>The game's request of that type, rebuilt from its text as the game's own server would.</summary>
-        static T Read<T>(string text) where T : RequestBase
+        /// <summary>The key type K of a table row class (a DataWithID&lt;K&gt;), else null.</summary>
+        static Type KeyOf(Type rowType)
         {
-            T prototype = (T)Activator.CreateInstance(typeof(T), true);
-            return (T)prototype.CreateInstanceFromString(text);
+            for (Type t = rowType; t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(DataWithID<>))
+                {
+                    return t.GetGenericArguments()[0];
+                }
+            }
+            return null;
         }
 
-        /// <summary>Sends the response's text in parts of at most OperationMaxLength characters.</summary>
-        static void Send(NetworkStream stream, ResponseBase response)
+        /// <summary>
+        /// The rows of NewPlayer.csv beside the server (kind, id, quantity), after its two header lines:
+        /// "hero" rows name HeroExcelEntity ids, "item" rows ItemExcelEntity ids and their quantity.
+        /// </summary>
+        static List<string[]> NewPlayerRows()
         {
-            string text = response.Serialize() ?? string.Empty;
+            List<string[]> rows = new List<string[]>();
+            string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "NewPlayer.csv"));
+            for (int i = 2; i < lines.Length; i++)
+            {
+                if (lines[i].Trim().Length > 0)
+                {
+                    rows.Add(lines[i].Split(','));
+                }
+            }
+            return rows;
+        }
+
+        /// <summary>Sends a response's or an event's text in parts of at most OperationMaxLength characters.</summary>
+        static void Send(NetworkStream stream, byte code, string text, bool isEvent)
+        {
+            text = text ?? string.Empty;
             int start = 0;
             int part = 0;
             do
             {
                 int length = Math.Min(OperationBase.OperationMaxLength, text.Length - start);
-                OperationResponse message = new OperationResponse();
-                message.OperationCode = response.Code;
-                message.Parameters = new Dictionary<byte, object>();
-                message.Parameters[(byte)PhotonDataPartCollectorKey.Data] = text.Substring(start, length);
-                message.Parameters[(byte)PhotonDataPartCollectorKey.Part] = part;
-                message.Parameters[(byte)PhotonDataPartCollectorKey.IsLastPart] = start + length >= text.Length;
+                Dictionary<byte, object> parameters = new Dictionary<byte, object>();
+                parameters[(byte)PhotonDataPartCollectorKey.Data] = text.Substring(start, length);
+                parameters[(byte)PhotonDataPartCollectorKey.Part] = part;
+                parameters[(byte)PhotonDataPartCollectorKey.IsLastPart] = start + length >= text.Length;
+                object message;
+                if (isEvent)
+                {
+                    message = new EventData { Code = code, Parameters = parameters };
+                }
+                else
+                {
+                    message = new OperationResponse { OperationCode = code, Parameters = parameters };
+                }
                 byte[] frame = LoopbackProtocol.Encode(message);
                 stream.Write(frame, 0, frame.Length);
                 start += length;
