@@ -97,6 +97,22 @@ namespace Player
             return copy;
         }
 
+        /// <summary>The values of one column of a table's CSV, row by row (empty cells left out).</summary>
+        public static List<string> Column(string csvFile, string column)
+        {
+            List<string> values = new List<string>();
+            string[] lines = File.ReadAllLines(csvFile);
+            int index = new List<string>(lines[0].Split(',')).IndexOf(column);
+            // The first line names the columns, the second describes them; the rows follow.
+            for (int i = 2; i < lines.Length; i++)
+            {
+                string[] cells = lines[i].Split(',');
+                if (index < cells.Length && cells[index].Length > 0)
+                    values.Add(cells[index]);
+            }
+            return values;
+        }
+
         /// <summary>The game's table row class of that name (a DataWithID of int or string keys).</summary>
         static Type FindRowType(string name)
         {

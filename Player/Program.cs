@@ -69,11 +69,12 @@ namespace Player
             DataBundle.Build(csvFolder, Path.Combine(bundleFolder, DataBundle.BundleName));
             Directory.Delete(csvFolder, true);
 
-            // What the installed app holds: its bundles where the patcher loads them from, the list of
+            // What the installed app holds: its bundles (the tables and the art) where the game loads them from, the list of
             // them for the offline start, and the same list announced by the game server's version check.
             string versionFile = Path.Combine(bundleFolder, "_Version_AssetBundle.dat");
             Directory.CreateDirectory(Config.StreamAddressForABLoad);
             File.Copy(Path.Combine(bundleFolder, DataBundle.BundleName), Path.Combine(Config.StreamAddressForABLoad, DataBundle.BundleName), true);
+            ArtBundles.Write(Config.StreamAddressForABLoad, Path.Combine(Host.ResourcesRoot, "CSVData"));
             File.Copy(versionFile, Path.Combine(Application.persistentDataPath, "OfflineAssetBundleVersion.dat"), true);
             using (Stream stream = File.OpenRead(versionFile))
                 gameServer.AssetBundleVersion = TotalAssetBundleVersion.loadStringFile(stream);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
@@ -30,6 +31,46 @@ namespace Player
             { "SkillTest", "SkillTestController" },
             { "CoopDisconnect", "CoopDisconnectManager" },
             { "TimeOutDisconnect", "TimeoutReconnect_Manager" },
+        };
+
+        /// <summary>
+        /// The PrefabLoader/ rows whose component is not named as the row: the component (or
+        /// components) that the game's callers ask of the loaded object.
+        /// </summary>
+        static readonly Dictionary<string, Type[]> PrefabComponents = new Dictionary<string, Type[]>
+        {
+            { "Equipment_PopUpSubPanel_GetFromSubPanel_SItem", new[] { typeof(Equipment_PopUpPanel_GetFromSubPanel_SItem) } },
+            { "Equipment_PopUpSubPanel_CombineSubPanel_SItem", new[] { typeof(Equipment_PopUpPanel_CombineSubPanel_SItem) } },
+            { "Equipment_PopUpSubPanel_CombineAndGetFrom_SItem", new[] { typeof(EquipmentSubPanel_CombineAndGetFrom_SItem) } },
+            { "MailListItem", new[] { typeof(MailPrefab) } },
+            { "GuildRequestMember", new[] { typeof(GuildMember) } },
+            { "GuildMemberDetail", new[] { typeof(GuildMember) } },
+            { "InvitedPlayer", new[] { typeof(FriendListSItem) } },
+            { "InvitedListSItem", new[] { typeof(FriendListSItem) } },
+            { "FriendListAcceptSItem", new[] { typeof(FriendListSItem) } },
+            { "SelectGuildIconItem", new[] { typeof(IconPrefab) } },
+            { "MyMercenaryListItem", new[] { typeof(MercenaryList) } },
+            { "AllyMercenaryListItem", new[] { typeof(AllMercenaryDetail) } },
+            { "DailyBonusItem", new[] { typeof(SignInItem) } },
+            { "FeedExpItem", new[] { typeof(ExpItemObject) } },
+            { "GachaInfo_SItem", new[] { typeof(GachaInfoSItem) } },
+            { "ChatSystem_PopUpPanelGeneral_SItem", new[] { typeof(ChatSystem_PopUpPanel_SItem) } },
+            { "CampaignEpisodeItem", new[] { typeof(CampaignEpisode_SItem) } },
+            { "campaignBonusItem", new[] { typeof(CampaignBonusItem) } },
+            { "BattleResultItem", new[] { typeof(ItemObject) } },
+            { "EnchantUnlockCondition", new[] { typeof(EnchantUnlockObject) } },
+            { "ChatSystem_QuickWindow_SItem", new[] { typeof(ChatSystem_QuckWindow_SItem) } },
+            { "AwakenItemObject", new[] { typeof(AwakenMaterialObject) } },
+            { "XopRankMember", new[] { typeof(RankMember) } },
+            { "TextOnlySItem", new[] { typeof(TextOnly_SItem) } },
+            { "CampaignStageBlock", new[] { typeof(NewCampaignStageBlock) } },
+            { "CampaignStarAnimation", new[] { typeof(CampaignStarAnimation_SItem) } },
+            { "EpisodeTab", new[] { typeof(TabButton) } },
+            { "CoopTab", new[] { typeof(TabButton) } },
+            { "XOperation_TutorialMission_SItem", new[] { typeof(XOperation_Mission_SItem) } },
+            { "HeroRaiseUpAnimationText", new[] { typeof(Text), typeof(Animator) } },
+            { "GetEquippedEffect", new[] { typeof(Animator) } },
+            { "SpecialGacha", new[] { typeof(Animator) } },
         };
 
         public static void Register()
@@ -106,9 +147,12 @@ namespace Player
         }
 
         /// <summary>
-        /// Prefab/DontDestroy (the objects kept for the whole game, made by DontDestroy.createIfNotExist)
-        /// and every panel (Panel/{type}) and pop-up (Popup/{type}) that UI_MainUIManager.tryGetInstance
-        /// loads.
+        /// Prefab/DontDestroy (the objects kept for the whole game, made by DontDestroy.createIfNotExist),
+        /// every panel (Panel/{type}) and pop-up (Popup/{type}) that UI_MainUIManager.tryGetInstance
+        /// loads, and the rule for the rows that UI_PrefabLoader loads (PrefabLoader/{name}): the
+        /// object with the game's component of that name (PrefabName's rows and the classes loaded
+        /// by their own names), or with the components of PrefabComponents; a blank object else
+        /// (effects and the like, of which no caller asks a component).
         /// </summary>
         static void RegisterPrefabs()
         {
@@ -144,6 +188,27 @@ namespace Player
                 else
                     Host.RegisterPrefab("Panel/" + type.ToString(), g => g.AddComponent(panelType));
             }
+
+            Dictionary<string, Type> components = new Dictionary<string, Type>();
+            foreach (Type type in typeof(UI_PrefabLoader).Assembly.GetTypes())
+            {
+                if (!type.IsAbstract && type.IsSubclassOf(typeof(Component)))
+                    components[type.ToString()] = type;
+            }
+            Host.RegisterPrefabRule("PrefabLoader", name =>
+            {
+                Type[] types;
+                Type type;
+                if (!PrefabComponents.TryGetValue(name, out types))
+                    types = components.TryGetValue(name, out type) ? new[] { type } : null;
+                if (types == null)
+                    return null;
+                return g =>
+                {
+                    foreach (Type t in types)
+                        g.AddComponent(t);
+                };
+            });
         }
 
         /// <summary>A unit's model as its prefab holds it: the collider, the body and the unit controller.</summary>

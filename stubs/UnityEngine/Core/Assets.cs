@@ -11,7 +11,12 @@
 // bytes of the entry); any other asked-for type (Sprite, GameObject, Material ...) is a blank
 // placeholder of that type named after the entry (a GameObject prefab the host registered by
 // that path or name is used instead, when there is one; else a blank GameObject, kept for the
-// next load of that name).
+// next load of that name). An asset that the bundle lacks is, as in Resources, a blank
+// placeholder of the asked type (art), or null when a TextAsset is asked: the bundles of art
+// are empty archives, since no art exists here.
+//
+// A prefab that the host did not register is a blank GameObject, unless the host gave a rule for
+// its folder (Host.RegisterPrefabRule): then the rule builds it from its name at its first load.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -200,6 +205,7 @@ namespace UnityEngine
 	{
 		static readonly string[] textExtensions = { ".txt", ".bytes", ".csv", ".json", ".xml", ".dat", ".html", ".htm", ".yaml" };
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
+		internal static readonly Dictionary<string, Func<string, Action<GameObject>>> prefabRules = new Dictionary<string, Func<string, Action<GameObject>>>(StringComparer.OrdinalIgnoreCase);
 
 		internal static bool IsText(string fileName) { return Array.IndexOf(textExtensions, Path.GetExtension(fileName).ToLowerInvariant()) >= 0; }
 
@@ -222,8 +228,10 @@ namespace UnityEngine
 				if (!prefabs.TryGetValue(path, out prefab) && !prefabs.TryGetValue(shortName, out prefab)) prefab = null;
 				if (prefab == null)
 				{
+					Func<string, Action<GameObject>> rule;
+					Action<GameObject> build = prefabRules.TryGetValue(Path.GetDirectoryName(path).Replace('\\', '/'), out rule) ? rule(shortName) : null;
 					Engine.creatingAssets++;
-					try { prefab = new GameObject(shortName); }
+					try { prefab = new GameObject(shortName); if (build != null) build(prefab); }
 					finally { Engine.creatingAssets--; }
 					prefabs[path] = prefab;
 				}
@@ -400,7 +408,7 @@ namespace UnityEngine
 		public Object LoadAsset(string name, Type type)
 		{
 			string key = FindEntry(name);
-			return key == null ? null : AssetFactory.Make(key, type, () => entries[key]);
+			return key == null ? AssetFactory.Placeholder(this.name + "/" + name, type) : AssetFactory.Make(key, type, () => entries[key]);
 		}
 		public AssetBundleRequest LoadAssetAsync(string name, Type type) { Object o = LoadAsset(name, type); return new AssetBundleRequest(o == null ? new Object[0] : new[] { o }); }
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }

@@ -9,6 +9,7 @@
 //   Host.Reset()                     forgets every object, scene, prefab, time and input state;
 //   Host.ResourcesRoot, PersistentDataPath, StreamingAssetsPath: the folders the game reads;
 //   Host.RegisterPrefab(path, build) a prefab for Resources.Load and asset bundles;
+//   Host.RegisterPrefabRule(folder, rule) how the prefabs of a folder are built, from their names;
 //   Host.Click(target), PressKey/ReleaseKey, Touch: taps and keys.
 using System;
 using UnityEngine.EventSystems;
@@ -67,6 +68,10 @@ namespace UnityEngine.StandIn
 			finally { Engine.creatingAssets--; }
 		}
 
+		/// <summary>How the prefabs under that folder ("PrefabLoader") that nobody registered are built:
+		/// at the first load of folder/name, rule(name) gives the build (null: a blank object).</summary>
+		public static void RegisterPrefabRule(string folder, Func<string, Action<GameObject>> rule) { AssetFactory.prefabRules[folder] = rule; }
+
 		/// <summary>A tap on that object: pointer down, up and click reach its handlers (a Button's
 		/// onClick among them), as the event system sends them.</summary>
 		public static void Click(GameObject target)
@@ -99,6 +104,7 @@ namespace UnityEngine.StandIn
 			Engine.Reset();
 			SceneManager.Reset();
 			AssetFactory.prefabs.Clear();
+			AssetFactory.prefabRules.Clear();
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Reload();
