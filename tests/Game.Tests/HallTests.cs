@@ -10,8 +10,11 @@ namespace Game.Tests
 {
     internal static class HallStart
     {
-        /// <summary>Starts offline, as StartTests does, and waits until the hall's UI manager is Done.</summary>
-        internal static IDisposable ToHall()
+        /// <summary>
+        /// Starts offline (or online, against the game-server stand-in), as StartTests does, and
+        /// waits until the hall's UI manager is Done.
+        /// </summary>
+        internal static IDisposable ToHall(bool online = false)
         {
             Host.Reset();
             Environment.SetEnvironmentVariable("DATASERVER_PORT", StartTests.DataServerPort());
@@ -20,7 +23,7 @@ namespace Game.Tests
             IDisposable run = Player.Program.Setup(AppContext.BaseDirectory);
             Host.LoadScene("StartingSceneNew");
             Assert.True(Player.Program.RunUntil(() => StartingSceneController.Instance.state == StartingSceneControllerState.startingDone, 30));
-            Player.Program.Tap("OfflineButton");
+            Player.Program.Tap(online ? "OnlineButton" : "OfflineButton");
             Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall" && DataManager.Instance.GetPlayerData != null, 60));
             Assert.True(Player.Program.RunUntil(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 20));
             return run;
@@ -74,6 +77,48 @@ namespace Game.Tests
                 hall.OnBubbleClick();
                 Assert.True(DataManager.Instance.GetPlayerData.synchronizedNowTime.Hour is >= 6 and <= 16
                     ? UI_FriendListPopUp.Instance.m_isShow : Dorvimex.Game.UI.UI_ChangeDecorationPopup.Instance.m_isShow);
+            }
+        }
+
+        /// <summary>
+        /// The arena (PvP_OnClick), online: the server's CheckPVPIsAvalible answer opens the arena
+        /// panel at the player's rank (ArenaRankExcelEntity.csv), which asks for opponents; the
+        /// stand-in has no other players, so there is no set of opponents to show.
+        /// </summary>
+        [Fact]
+        public void ArenaButton_OnlineOpensTheArenaAtThePlayersRankWithNoOpponents()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                UI_MainPagePanel.Instance.PvP_OnClick();
+                Assert.True(Player.Program.RunUntil(() => UI_PvPPanel.Instance.m_isShow, 10));
+                Player.Program.RunUntil(() => false, 1);
+
+                Assert.Equal(1, DataManager.Instance.GetPlayerData.playerDBEntity.arenaLevelData.level);
+                Assert.Null(DataManager.Instance.getCurrentArenaOpponent());
+                Assert.DoesNotContain(Object.FindObjectsOfType<MultiUIPanelBase>(), p => p.m_isShow && p is UI_LoadingTimeOutPopUp);
+            }
+        }
+
+        /// <summary>
+        /// The return to the login page (UI_PlayerSettingPanel.OnClick_ReturnToLoginPage) loads
+        /// StartingSceneNew; going in again reaches the hall, with the game's texts still there
+        /// (the second load of the tables hands the localizer the converter's texts again).
+        /// </summary>
+        [Fact]
+        public void ReturnToLoginPage_AndInAgainKeepsTheTexts()
+        {
+            using (HallStart.ToHall())
+            {
+                UI_PlayerSettingPanel.Instance.OnClick_ReturnToLoginPage();
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "StartingSceneNew"
+                    && StartingSceneController.Instance != null && StartingSceneController.Instance.state == StartingSceneControllerState.startingDone, 30));
+                Player.Program.Tap("OfflineButton");
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall"
+                    && UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60));
+
+                Assert.True(UI_MainPagePanel.Instance.m_isShow);
+                Assert.Equal("錯誤", PanelContentExcelManager.GetContentText("Starting_ErrorTitle"));
             }
         }
     }

@@ -64,7 +64,7 @@ namespace Dorvimex.SevenSouls.Utilities.Localization
         {
             s_inited = false;
 
-            Localizations.Categories.Clear();
+            Localizations = new LocalizationLanguage();
         }
 
         public static void Initialize()
