@@ -66,6 +66,57 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The game's client logged in to the server as "tester".</summary>
+        static DorvimexPhotonClient LoggedIn(LoopbackGameServer server)
+        {
+            DorvimexPhotonClient client = Client(server.Address);
+            client.Initialize();
+            client.SendRequest(new LogInRequest(new MemberDBEntity { account = "tester", fromType = "Guest" }, 4, false));
+            Assert.True(RunUntil(() => client.State == PhotonClientState.LoggedIn));
+            return client;
+        }
+
+        [Fact]
+        public void CreateGuild_IsAnsweredWithSuccessAndTheGuildItAskedForWithThisPlayerAsMaster()
+        {
+            using (LoopbackGameServer server = new LoopbackGameServer(0))
+            {
+                server.Start();
+                DorvimexPhotonClient client = LoggedIn(server);
+                CreateGuildResponse answer = null;
+                client.registerCallback<CreateGuildResponse>(response => answer = response);
+                client.SendRequest(new CreateGuildRequest("Lions", "Pic_Lion", GuildJoinType.AgreementRequire, 7));
+
+                Assert.True(RunUntil(() => answer != null));
+                Assert.True(answer.resultCode.IsGeneralSuccsess());
+                Assert.Equal("Lions", answer.guildContainer.guildData.guildName);
+                Assert.Equal(7, answer.guildContainer.guildData.minimumLevel);
+                Assert.Equal(1, answer.guildContainer.guildMaster.playerKey);
+                Assert.Contains(GuildDataType.guildData, answer.guildContainer.dataTypeSet);
+                Host.Reset();
+            }
+        }
+
+        [Fact]
+        public void SendChatMessage_ComesBackToItsRoomAsTheChatEvent()
+        {
+            using (LoopbackGameServer server = new LoopbackGameServer(0))
+            {
+                server.Start();
+                DorvimexPhotonClient client = LoggedIn(server);
+                SendChatMessageResponse answer = null;
+                SendChatMessageEvent broadcast = null;
+                client.registerCallback<SendChatMessageResponse>(response => answer = response);
+                client.registerCallback<SendChatMessageEvent>(serverEvent => broadcast = serverEvent);
+                client.SendRequest(new SendChatMessageRequest(new ChatMessage { chatMessageType = ChatMessageType.ServerWide, messageContent = "hello" }));
+
+                Assert.True(RunUntil(() => answer != null && broadcast != null));
+                Assert.Equal(GameOPResultCode.Success, answer.result);
+                Assert.Equal("hello", broadcast.chatMessage.messageContent);
+                Host.Reset();
+            }
+        }
+
         [Fact]
         public void Connection_ToAClosedPortFailsAndLaterRequestsReportFailure()
         {
