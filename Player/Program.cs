@@ -43,8 +43,8 @@ namespace Player
         /// Everything before the first scene (a test calls it too): the folders, the data server
         /// stand-in on its port serving baseDir/www with Config pointed at it, the game server
         /// stand-in on its port, the table bundle built into the data server's folder with the
-        /// server rows pointed at the game server, the scenes and prefabs registered. Disposing the
-        /// result stops both servers.
+        /// server rows pointed at the game server and handed to it, the scenes and prefabs
+        /// registered. Disposing the result stops both servers.
         /// </summary>
         public static IDisposable Setup(string baseDir)
         {

@@ -1,17 +1,30 @@
 // Stand-in for the game's server (not rebuilt): a plain server on 127.0.0.1 that speaks stubs/Photon's
-// LoopbackProtocol and answers the requests of the start with the game's own response classes.
+// LoopbackProtocol and answers every request class of the game with the response class of the same
+// code (found by reflection over the game's assembly). It applies no game rule and invents no content.
 // A request arrives as DorvimexPhotonClient sends it: parameters 200 operation id, 201 a part of the
 // request's text (Base64 protobuf), 202 part index, 203 last part. Once whole it is rebuilt by its
 // code into the game's request class; the answer goes back under the same operation code, its text
-// cut into parts the same way (201, 202, 203).
+// cut into parts the same way (201, 202, 203). Each request prints
+// "[GameServer] <request class> -> <response class>".
 //   VersionCheck (1): Succeed, with the version that the client sent as the server's version and the
 //                     asset-bundle versions that the server was given (AssetBundleVersion).
 //   LogIn (2):        Success, with the member that the client sent, given a member key (the same
 //                     key for the same account while the server runs).
-//   GetAllData (11):  the player record of the logged-in member (a fresh one at its first request),
-//                     with the ignored data types that the request listed; before a login, a
-//                     FailSequenceResponse.
-// Other requests get no answer.
+//   Any other request before a login: a FailSequenceResponse.
+//   GetAllData (11):  the player record of the logged-in member, with the ignored data types that the
+//                     request listed. At its first request a new player's record, made as the game
+//                     makes one (PlayerData.init, ImportTutorialDataGOP), plus the heroes and items of
+//                     NewPlayer.csv beside the server (by GainHeroGOP and GainItemGOP, from the tables
+//                     of TableBundle). The record does not change afterwards.
+//   Every other request (Fill): success (GameOPResultCode.Success, Succeed, Success = true), the
+//                     fields that it shares by name with the request copied from it, objects that the
+//                     request fills made from it (a created guild with its name, a gacha's record with
+//                     its gacha id and xop id), the player's own PlayerDBEntity where one is carried;
+//                     the mail list carries the record's mails. Left empty: every list, dictionary
+//                     and set (no drawn items, opponents, rankings, other players, merchants' goods,
+//                     exchange or event records), and every other value at its default.
+//   Events: a SendChatMessageRequest also sends its message back to the same connection as a
+//                     SendChatMessageEvent (code 1), as the room's broadcast. No other event; no timer.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
-// Stand-in for the game's server, run on its own: `GameServer [port]`.
-// The port defaults to GAMESERVER_PORT or 5055 (the port the game's client adds to a bare host).
+// Stand-in for the game's server, run on its own: `GameServer [port [table bundle]]`.
+// The port defaults to GAMESERVER_PORT or 5055 (the port the game's client adds to a bare host); the
+// table bundle (CSVData.unity3d) gives a new player's record the heroes and items of NewPlayer.csv.
 using System;
 using System.Threading;
 
@@ -21,6 +22,7 @@ namespace GameServer
             int port = args.Length > 0 ? int.Parse(args[0]) : PortSetting();
             using (LoopbackGameServer server = new LoopbackGameServer(port))
             {
+                server.TableBundle = args.Length > 1 ? args[1] : null;
                 server.Start();
                 Console.WriteLine("Game server on " + server.Address);
                 Thread.Sleep(Timeout.Infinite);
