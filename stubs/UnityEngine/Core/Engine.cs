@@ -6,8 +6,9 @@
 // a scene or prefab would have set (public or [SerializeField], of a GameObject or a concrete
 // Component type) get a new child object named after the field holding such a component; arrays,
 // lists, strings and [Serializable] classes get an empty value, as Unity's loader gives them.
-// The filler goes two levels deep at most, and never makes a component of a type that it is
-// filling already (a field pointing back at its owner stays null). The host drives all this through UnityEngine.StandIn.Host.
+// The filler goes three levels deep at most (a panel, its sub-panel, an item icon in that with its
+// pictures), and never makes a component of a type that it is filling already (a field pointing
+// back at its owner stays null). The host drives all this through UnityEngine.StandIn.Host.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,7 +22,7 @@ namespace UnityEngine
 		internal static int creatingAssets;
 		static int cloning;
 		static int fillDepth;
-		const int MaxFillDepth = 2;
+		const int MaxFillDepth = 3;
 		static readonly List<Type> filling = new List<Type>();
 
 		static readonly List<GameObject> objects = new List<GameObject>();
