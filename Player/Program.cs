@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using DataServer;
@@ -17,10 +18,13 @@ namespace Player
     /// The start. Plays Unity's part and no more: sets the folders the game reads, starts the data
     /// server and game server stand-ins and points Config's data-server address and the server rows
     /// at them, registers the scenes, loads StartingSceneNew and runs frames, printing each scene
-    /// loaded and each panel shown. Each line typed on standard input is a tap:
-    ///   ObjectName          a tap on the active object of that name (its Button's onClick ...);
+    /// loaded, each panel shown, each pop-up's texts and each text alert. Each line typed on
+    /// standard input is a tap:
+    ///   ObjectName          a tap on the active object of that name, as a touch reaches it (its
+    ///                       Button's onClick, a row's IPointerClickHandler ...); ObjectName#n the
+    ///                       n-th active object of that name (a list's n-th row);
     ///   Component.handler   a call of that public handler (no arguments) on the active component,
-    ///                       as the scene's button would make it;
+    ///                       as the scene's button would make it; Component#n.handler on the n-th;
     ///   quit                ends the program (so does the end of the input).
     /// On the start screen: OfflineButton takes the offline path, OnlineButton the online one.
     /// Settings (environment): DATASERVER_PORT (the data server's port, 8181 when unset),
@@ -159,8 +163,14 @@ namespace Player
         }
 
         static readonly HashSet<MultiUIPanelBase> shownPanels = new HashSet<MultiUIPanelBase>();
+        static readonly Dictionary<MultiUIPanelBase, string> shownTexts = new Dictionary<MultiUIPanelBase, string>();
+        static readonly Dictionary<TextAlertObject, string> shownAlerts = new Dictionary<TextAlertObject, string>();
 
-        /// <summary>Prints each panel or pop-up that has been shown since the last call.</summary>
+        /// <summary>
+        /// Prints what the game has shown the player since the last call: each panel or pop-up shown,
+        /// the texts of each pop-up (a confirm's or message's title and content, when they change),
+        /// and each text alert (TextAlertSystem) opened.
+        /// </summary>
         public static void PrintPanels()
         {
             shownPanels.RemoveWhere(panel => panel == null || !panel.m_isShow);
@@ -169,48 +179,124 @@ namespace Player
                 if (panel.m_isShow && shownPanels.Add(panel))
                     Console.WriteLine("[Player] panel " + panel.GetType().Name);
             }
+            foreach (MultiUIPanelBase panel in shownPanels)
+            {
+                if (!(panel is MultiUIPopUpPanel))
+                    continue;
+                string texts = string.Join(" | ", panel.GetComponentsInChildren<UnityEngine.UI.Text>()
+                    .Select(text => text.text).Where(text => !string.IsNullOrEmpty(text)));
+                string shown;
+                if (texts.Length > 0 && (!shownTexts.TryGetValue(panel, out shown) || shown != texts))
+                    Console.WriteLine("[Player] text " + panel.GetType().Name + ": " + texts);
+                shownTexts[panel] = texts;
+            }
+
+            foreach (TextAlertObject alert in UnityEngine.Object.FindObjectsOfType<TextAlertObject>())
+            {
+                string shown;
+                if (!alert.isOpen)
+                    shownAlerts.Remove(alert);
+                else if (!shownAlerts.TryGetValue(alert, out shown) || shown != alert.message)
+                {
+                    Console.WriteLine("[Player] " + alert.name + ": " + alert.message);
+                    shownAlerts[alert] = alert.message;
+                }
+            }
         }
 
-        /// <summary>One tap: "ObjectName", or "Component.handler" for a public handler without arguments.</summary>
+        /// <summary>
+        /// One tap: "Name" (an active object of that name) or "Name#n" (the n-th of them, in the
+        /// order of the hierarchy: a list's rows in their order); "Component.handler" or
+        /// "Component#n.handler" for a public handler without arguments of the (n-th) active
+        /// component of that type, called as the scene's button would call it.
+        /// </summary>
         public static void Tap(string line)
         {
             int dot = line.LastIndexOf('.');
             if (dot > 0)
             {
-                string typeName = line.Substring(0, dot);
                 string handler = line.Substring(dot + 1);
-                foreach (MonoBehaviour behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+                int place;
+                string typeName = Place(line.Substring(0, dot), out place);
+                List<MonoBehaviour> found = ActiveObjects().SelectMany(g => g.GetComponents<MonoBehaviour>())
+                    .Where(b => b != null && (b.GetType().Name == typeName || b.GetType().FullName == typeName)).ToList();
+                MethodInfo method = found.Count < place ? null
+                    : found[place - 1].GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+                if (method == null)
                 {
-                    Type type = behaviour.GetType();
-                    if (type.Name != typeName && type.FullName != typeName)
-                        continue;
-                    MethodInfo method = type.GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
-                    if (method == null)
-                        break;
-                    Console.WriteLine("[Player] " + line);
-                    try
-                    {
-                        method.Invoke(behaviour, null);
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        // As Unity does for an event handler: the exception is logged, the game goes on.
-                        Debug.LogException(e.InnerException);
-                    }
+                    Console.WriteLine("[Player] no active " + line.Substring(0, dot) + " with a public " + handler + "()");
                     return;
                 }
-                Console.WriteLine("[Player] no active " + typeName + " with a public " + handler + "()");
+                Console.WriteLine("[Player] " + line);
+                try
+                {
+                    method.Invoke(found[place - 1], null);
+                }
+                catch (TargetInvocationException e)
+                {
+                    // As Unity does for an event handler: the exception is logged, the game goes on.
+                    Debug.LogException(e.InnerException);
+                }
                 return;
             }
 
-            GameObject target = GameObject.Find(line);
-            if (target == null)
+            int n;
+            string name = Place(line, out n);
+            List<GameObject> named = ActiveObjects().Where(g => g.name == name).ToList();
+            if (named.Count < n)
             {
                 Console.WriteLine("[Player] no active object named " + line);
                 return;
             }
             Console.WriteLine("[Player] tap " + line);
-            Host.Click(target);
+            Host.Click(Touched(named[n - 1]));
+        }
+
+        /// <summary>"Name#n" gives Name and n; a name without a place is the first (n = 1).</summary>
+        static string Place(string target, out int place)
+        {
+            int hash = target.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(target.Substring(hash + 1), out place) && place > 0)
+                return target.Substring(0, hash);
+            place = 1;
+            return target;
+        }
+
+        /// <summary>The active objects, each root's tree in turn, children in their order.</summary>
+        static IEnumerable<GameObject> ActiveObjects()
+        {
+            Stack<Transform> stack = new Stack<Transform>();
+            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null).Reverse())
+                stack.Push(root.transform);
+            while (stack.Count > 0)
+            {
+                Transform t = stack.Pop();
+                if (!t.gameObject.activeInHierarchy)
+                    continue;
+                yield return t.gameObject;
+                for (int i = t.childCount - 1; i >= 0; i--)
+                    stack.Push(t.GetChild(i));
+            }
+        }
+
+        /// <summary>
+        /// What a touch on that object reaches: the object itself when it takes clicks (a Button, a
+        /// row's IPointerClickHandler), else the first active Button inside it (a row's button), else
+        /// the nearest parent that takes clicks, as the event system passes a click up.
+        /// </summary>
+        static GameObject Touched(GameObject target)
+        {
+            if (target.GetComponent<UnityEngine.EventSystems.IPointerClickHandler>() != null)
+                return target;
+            UnityEngine.UI.Button button = target.GetComponentInChildren<UnityEngine.UI.Button>();
+            if (button != null)
+                return button.gameObject;
+            for (Transform t = target.transform.parent; t != null; t = t.parent)
+            {
+                if (t.GetComponent<UnityEngine.EventSystems.IPointerClickHandler>() != null)
+                    return t.gameObject;
+            }
+            return target;
         }
     }
 }

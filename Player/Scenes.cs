@@ -73,6 +73,29 @@ namespace Player
             { "SpecialGacha", new[] { typeof(Animator) } },
         };
 
+        /// <summary>
+        /// What the prefabs hold beyond the filler's blank objects: a component on a field's object
+        /// that the game's code asks for there (the owner's type, its field, the component).
+        /// </summary>
+        static readonly (Type owner, string field, Type component)[] FieldComponents =
+        {
+            (typeof(RankMember), "txtRank", typeof(global::Gradient)),
+        };
+
+        /// <summary>Adds FieldComponents' components to a prefab's tree.</summary>
+        static void Complete(GameObject prefab)
+        {
+            foreach ((Type owner, string field, Type component) in FieldComponents)
+            {
+                foreach (Component c in prefab.GetComponentsInChildren(owner, true))
+                {
+                    Component target = owner.GetField(field).GetValue(c) as Component;
+                    if (target != null && target.GetComponent(component) == null)
+                        target.gameObject.AddComponent(component);
+                }
+            }
+        }
+
         public static void Register()
         {
             RegisterPrefabs();
@@ -168,7 +191,10 @@ namespace Player
                 g.AddComponent<AssetBundleCacheManager>();
                 g.AddComponent<CoroutineRunner>();
                 g.AddComponent<UI_PrefabLoader>();
-                g.AddComponent<TextAlertSystem>();
+                // The alert system with one alert object of each kind, as the prefab's list holds them.
+                TextAlertSystem alerts = g.AddComponent<TextAlertSystem>();
+                foreach (TextAlertMessageType type in Enum.GetValues(typeof(TextAlertMessageType)))
+                    alerts.alertList.Add(new TextAlertData { textAlertMessageType = type, textAlertObject = Child(g, type.ToString()).AddComponent<TextAlertObject>() });
                 g.AddComponent<FacebookManager>();
                 g.AddComponent<UI_LoadingPageSystem>();
                 g.AddComponent<CoopPhotonManager>();
@@ -184,9 +210,9 @@ namespace Player
                     || type == typeof(UI_DailyAndAchievementPopUp) || type == typeof(UI_ChatSystemPopUp);
                 Type panelType = type;
                 if (popUp)
-                    Host.RegisterPrefab("Popup/" + type.ToString(), g => PopUp(g, panelType));
+                    Host.RegisterPrefab("Popup/" + type.ToString(), g => { PopUp(g, panelType); Complete(g); });
                 else
-                    Host.RegisterPrefab("Panel/" + type.ToString(), g => g.AddComponent(panelType));
+                    Host.RegisterPrefab("Panel/" + type.ToString(), g => { g.AddComponent(panelType); Complete(g); });
             }
 
             Dictionary<string, Type> components = new Dictionary<string, Type>();
@@ -207,6 +233,7 @@ namespace Player
                 {
                     foreach (Type t in types)
                         g.AddComponent(t);
+                    Complete(g);
                 };
             });
         }

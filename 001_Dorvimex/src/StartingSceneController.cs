@@ -114,6 +114,8 @@ public class StartingSceneController : MultiUIManager
             // later.
             if (DorvimexAssetBundlePatcher.Instance.patcherState == AssetBundlePatcherState.Done)
             {
+                // The loading scene reads the player's record, so the offline one is made before it.
+                DataManager.Instance.fakeDataInitialize();
                 goToNextScene(false);
             }
         }
