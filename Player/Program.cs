@@ -23,6 +23,8 @@ namespace Player
     ///                       as the scene's button would make it;
     ///   quit                ends the program (so does the end of the input).
     /// On the start screen: OfflineButton takes the offline path, OnlineButton the online one.
+    /// A scene name given as the argument is loaded instead of StartingSceneNew, as the editor
+    /// opens a scene (the developer scenes: Temp_FakeData, SkillTest ...).
     /// Settings (environment): DATASERVER_PORT (the data server's port, 8181 when unset),
     /// GAMESERVER_PORT (the game server's port, 5055 when unset: the server rows point at it),
     /// PLAYER_PERSISTENT_PATH (the game's saved files; the stand-in's folder when unset).
@@ -33,7 +35,7 @@ namespace Player
         {
             using (IDisposable servers = Setup(AppContext.BaseDirectory))
             {
-                Host.LoadScene(SceneName.StartingSceneNew.ToString());
+                Host.LoadScene(args.Length > 0 ? args[0] : SceneName.StartingSceneNew.ToString());
                 Run();
             }
             return 0;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
@@ -81,10 +82,35 @@ namespace Player
                 prefabs.m_heroPrefabs = Dorvimex.Game.Entity.HeroExcelManager.Instance.GetList.Select(h => h.heroPrefab)
                     .Concat(Dorvimex.Game.Entity.MonsterExcelManager.Instance.GetList.Select(m => m.prefab))
                     .Distinct().Select(UnitModel).ToArray();
+                prefabs.m_hpBarPreFab = FightPrefab("HPBar", typeof(HPBarControl));
+                prefabs.m_DamageNumberPrefab = FightPrefab("DamageNumber", typeof(DamageTextController));
+                prefabs.m_buffTextPrefab = FightPrefab("BuffText", typeof(BuffTextControl));
+                prefabs.m_shadowPrefab = FightPrefab("Shadow", typeof(ShadowController));
+                // The gem board and the fight's other controllers that the battle calls.
+                foreach (Type controller in new[] { typeof(RG_Ingame_BattleToGemBridge), typeof(ReGemController), typeof(EnergyBarController),
+                    typeof(ChainTextController), typeof(ComboTextController), typeof(FeverUIController), typeof(FXHandler),
+                    typeof(PSkillController), typeof(EnvironmentBuffController), typeof(PVPAutoSkillController),
+                    typeof(ReGemLineController), typeof(ReGemEffectController) })
+                    new GameObject(controller.Name).AddComponent(controller);
+                ReGemController gems = ReGemController.Instance;
+                gems.gemPool.parentTransform = Child(gems.gameObject, "GemPool").transform;
+                gems.gemPool.componentPrefab = FightPrefab("Gem", typeof(ReGemContainer)).GetComponent<ReGemContainer>();
+                // The board's art: a gem and a skill picture per team place, blank.
+                foreach (List<Sprite> pictures in new[] { gems.SPRITE_NORMAL_GEMS, gems.SPRITE_NORMAL_SKILLS, gems.SPRITE_ULTIMATE_GEMS, gems.SPRITE_ULTIMATE_SKILLS })
+                    pictures.AddRange(Enumerable.Range(0, GameDefinitions.Instance.HEROES_PER_TEAM).Select(i => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)));
                 new GameObject("BackgroundManager").AddComponent<BackgroundManager>();
                 new GameObject("OSkillController").AddComponent<OSkillController>();
                 new GameObject("TargetObjectPoolController").AddComponent<TargetObjectPoolController>();
-                new GameObject("IngameUIController").AddComponent<IngameUIController>();
+                IngameUIController ui = new GameObject("IngameUIController").AddComponent<IngameUIController>();
+                // The banners that play when shown (wave information, warnings, the fever's start) are hidden in the scene.
+                foreach (Animator banner in new[] { ui.m_waveInfo, ui.m_warningPanel, ui.m_raidWarningPanel, ui.m_bigWarningPanel, ui.feverStartEffect })
+                    banner.gameObject.SetActive(false);
+                // The pause panel's three star rules, each a picture and a text.
+                for (int i = 0; i < 3; i++)
+                {
+                    ui.starImageList.Add(Child(ui.gameObject, "Star" + i).AddComponent<Image>());
+                    ui.starTextList.Add(Child(ui.gameObject, "StarText" + i).AddComponent<Text>());
+                }
                 new GameObject("NewBattleTutorialController").AddComponent<NewBattleTutorialController>();
                 new GameObject("UIHandler").AddComponent<UIHandler>();
             });
@@ -98,11 +124,32 @@ namespace Player
                     Type type = typeof(StartingSceneController).Assembly.GetType(controller);
                     GameObject root = new GameObject(controller);
                     if (type != null)
-                        root.AddComponent(type);
+                        HeroPanels(root.AddComponent(type) as IngameFakeDataPrepare);
                     else
                         Debug.LogWarning("[Player] " + controller + " is not in the build");
                 });
             }
+        }
+
+        /// <summary>
+        /// A developer scene's hero panel (the scene holds one per hero it sets up; one here), and
+        /// for the versus scenes the opponent's.
+        /// </summary>
+        static void HeroPanels(IngameFakeDataPrepare prepare)
+        {
+            if (prepare == null)
+                return;
+            prepare.heroPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeHeroPanel"));
+            if (prepare is PVPFakeDataPrepare)
+                prepare.enemyPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeEnemyPanel"));
+        }
+
+        /// <summary>A hero panel with its five skill level fields.</summary>
+        static FakeHeroPanel FakeHeroPanel(GameObject parent, string name)
+        {
+            FakeHeroPanel panel = Child(parent, name).AddComponent<FakeHeroPanel>();
+            panel.skillLevel = Enumerable.Range(0, 5).Select(i => Child(panel.gameObject, "SkillLevel" + i).AddComponent<InputField>()).ToArray();
+            return panel;
         }
 
         /// <summary>
@@ -153,9 +200,16 @@ namespace Player
             {
                 g.AddComponent<BoxCollider2D>();
                 g.AddComponent<Rigidbody2D>();
-                g.AddComponent<BattleUnitAI>();
+                // The model's animator has its controller asset, here a blank one (no clips).
+                g.AddComponent<BattleUnitAI>().m_animator.runtimeAnimatorController = new RuntimeAnimatorController();
             });
             return new PrefabOfNameToModel { name = name, model = model };
+        }
+
+        /// <summary>A prefab of the fight scene's prefab handler: the object with the component its users ask for.</summary>
+        static GameObject FightPrefab(string name, Type component)
+        {
+            return Host.RegisterPrefab("Fight/" + name, g => g.AddComponent(component));
         }
 
         static void MainCamera()

@@ -1,8 +1,7 @@
-// Stand-in for Unity's rendering, animation, audio and physics components: each holds its state
-// (what plays, which state an Animator is in and its parameters, colours, sorting, velocities,
-// collider shapes) and draws, sounds and simulates nothing. An Animator's current state advances
-// its normalizedTime with game time (one second per loop, as no clip lengths are known);
-// Physics2D overlap queries test the colliders' boxes and circles in the scene.
+// Stand-in for Unity's rendering, legacy animation, audio and physics components: each holds its
+// state (what plays, colours, sorting, velocities, collider shapes) and draws, sounds and simulates
+// nothing; Physics2D overlap queries test the colliders' boxes and circles in the scene. The
+// Animator is in Animator.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -221,16 +220,6 @@ namespace UnityEngine
 
 	// ---- Animation ----
 
-	public class RuntimeAnimatorController : Object
-	{
-		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
-	}
-
-	public class AnimatorOverrideController : RuntimeAnimatorController
-	{
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-	}
-
 	public class AnimationClip : Object
 	{
 		public float length { get; set; } = 1f;
@@ -249,159 +238,7 @@ namespace UnityEngine
 	}
 
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
-	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
-	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
 	public enum PlayMode { StopSameLayer, StopAll = 4 }
-
-	public struct AnimatorStateInfo
-	{
-		internal string stateName;
-		internal float time;
-		internal float len;
-		internal float spd;
-
-		public bool IsName(string name) { return stateName != null && (stateName == name || stateName.EndsWith("." + name) || name.EndsWith("." + stateName)); }
-		public bool IsTag(string tag) { return false; }
-		public int fullPathHash { get { return Animator.StringToHash(stateName ?? ""); } }
-		public int shortNameHash { get { return Animator.StringToHash(stateName ?? ""); } }
-		public int nameHash { get { return fullPathHash; } }
-		public int tagHash { get { return 0; } }
-		public float normalizedTime { get { return len <= 0f ? 1f : time / len; } }
-		public float length { get { return len; } }
-		public float speed { get { return spd; } }
-		public float speedMultiplier { get { return 1f; } }
-	}
-
-	public struct AnimatorClipInfo
-	{
-		public AnimationClip clip { get; internal set; }
-		public float weight { get; internal set; }
-	}
-
-	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-
-	public class AnimatorControllerParameter
-	{
-		public string name { get; set; }
-		public AnimatorControllerParameterType type { get; set; }
-		public int nameHash { get { return Animator.StringToHash(name); } }
-	}
-
-	/// <summary>An animator with no controller asset: Play sets the current state (per layer), the
-	/// parameters are kept, and a state's normalizedTime grows by speed per second of game time.</summary>
-	public class Animator : Behaviour
-	{
-		readonly Dictionary<int, object> values = new Dictionary<int, object>();
-		readonly Dictionary<int, string> names = new Dictionary<int, string>();
-		readonly Dictionary<int, string> layerState = new Dictionary<int, string>();
-		readonly Dictionary<int, float> layerStart = new Dictionary<int, float>();
-
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public float speed { get; set; } = 1f;
-		public bool applyRootMotion { get; set; }
-		public AnimatorCullingMode cullingMode { get; set; }
-		public AnimatorUpdateMode updateMode { get; set; }
-		public bool isInitialized { get { return gameObject.activeInHierarchy; } }
-		public int layerCount { get { return 1; } }
-		public bool hasBoundPlayables { get { return runtimeAnimatorController != null; } }
-		/// <summary>The parameters set so far (no controller asset declares any).</summary>
-		public AnimatorControllerParameter[] parameters
-		{
-			get
-			{
-				List<AnimatorControllerParameter> l = new List<AnimatorControllerParameter>();
-				foreach (KeyValuePair<int, object> p in values)
-				{
-					string n;
-					names.TryGetValue(p.Key, out n);
-					l.Add(new AnimatorControllerParameter { name = n ?? p.Key.ToString(), type = p.Value is bool ? AnimatorControllerParameterType.Bool : p.Value is int ? AnimatorControllerParameterType.Int : AnimatorControllerParameterType.Float });
-				}
-				return l.ToArray();
-			}
-		}
-
-		public static int StringToHash(string name)
-		{
-			unchecked
-			{
-				int h = (int)2166136261;
-				foreach (char c in name) h = (h ^ c) * 16777619;
-				return h;
-			}
-		}
-
-		int Key(string name) { int k = StringToHash(name); names[k] = name; return k; }
-		T Get<T>(int id) { object v; return values.TryGetValue(id, out v) && v is T ? (T)v : default(T); }
-
-		public void SetTrigger(string name) { values[Key(name)] = true; }
-		public void SetTrigger(int id) { values[id] = true; }
-		public void ResetTrigger(string name) { values[Key(name)] = false; }
-		public void ResetTrigger(int id) { values[id] = false; }
-		public void SetBool(string name, bool value) { values[Key(name)] = value; }
-		public void SetBool(int id, bool value) { values[id] = value; }
-		public bool GetBool(string name) { return Get<bool>(Key(name)); }
-		public bool GetBool(int id) { return Get<bool>(id); }
-		public void SetInteger(string name, int value) { values[Key(name)] = value; }
-		public void SetInteger(int id, int value) { values[id] = value; }
-		public int GetInteger(string name) { return Get<int>(Key(name)); }
-		public int GetInteger(int id) { return Get<int>(id); }
-		public void SetFloat(string name, float value) { values[Key(name)] = value; }
-		public void SetFloat(int id, float value) { values[id] = value; }
-		public void SetFloat(string name, float value, float dampTime, float deltaTime) { values[Key(name)] = value; }
-		public float GetFloat(string name) { return Get<float>(Key(name)); }
-		public float GetFloat(int id) { return Get<float>(id); }
-
-		public void Play(string stateName) { Play(stateName, -1, 0f); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-		public void Play(string stateName, int layer, float normalizedTime)
-		{
-			int l = layer < 0 ? 0 : layer;
-			layerState[l] = stateName;
-			layerStart[l] = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime) / Mathf.Max(speed, 0.0001f);
-		}
-		public void Play(int stateNameHash, int layer, float normalizedTime)
-		{
-			string n;
-			Play(names.TryGetValue(stateNameHash, out n) ? n : stateNameHash.ToString(), layer, normalizedTime);
-		}
-		public void CrossFade(string stateName, float transitionDuration) { Play(stateName, -1, 0f); }
-		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer, 0f); }
-		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName, layer, normalizedTime); }
-		public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName, -1, 0f); }
-		public bool HasState(int layerIndex, int stateID) { return true; }
-		public void Rebind() { layerState.Clear(); layerStart.Clear(); }
-		public void Update(float deltaTime) { }
-		public string GetLayerName(int layerIndex) { return "Base Layer"; }
-		public int GetLayerIndex(string layerName) { return 0; }
-		public float GetLayerWeight(int layerIndex) { return 1f; }
-		public void SetLayerWeight(int layerIndex, float weight) { }
-		public bool IsInTransition(int layerIndex) { return false; }
-
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-		{
-			string s;
-			float start;
-			layerState.TryGetValue(layerIndex, out s);
-			layerStart.TryGetValue(layerIndex, out start);
-			return new AnimatorStateInfo { stateName = s, time = (Time.time - start) * speed, len = 1f, spd = speed };
-		}
-		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
-		public T GetBehaviour<T>() where T : StateMachineBehaviour { return null; }
-		public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return new T[0]; }
-	}
-
-	/// <summary>Code attached to an animator state. No controller assets exist here, so nothing calls these.</summary>
-	public abstract class StateMachineBehaviour : ScriptableObject
-	{
-		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-		public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
-	}
 
 	public sealed class AnimationState
 	{
