@@ -9,7 +9,9 @@ namespace Player
     /// (Config.StreamAddressForABLoad): the UI pictures' bundles (UI_AsseteBundleName) and one
     /// bundle a decoration (Decoration_{prefabName} of each DecorationExcelEntity row). No art exists
     /// here: each is an empty archive in the Unity stand-in's bundle format, whose every asked asset
-    /// is a blank placeholder of the type asked.
+    /// is a blank placeholder of the type asked. A bundle whose pictures the game looks up among all
+    /// that it holds (ImageLoader) holds, as blank entries, the names that the game's code builds
+    /// itself: the hero icon bundle the guild emblems h1t1 ... h43t2 (UI_GuildCreatePopup).
     /// </summary>
     public static class ArtBundles
     {
@@ -26,8 +28,16 @@ namespace Player
                 if (File.Exists(path))
                     continue;
                 using (FileStream file = File.Create(path))
-                using (new ZipArchive(file, ZipArchiveMode.Create))
+                using (ZipArchive zip = new ZipArchive(file, ZipArchiveMode.Create))
                 {
+                    if (name == UI_AsseteBundleName.Name.UI_AB_HeroIcon.ToString())
+                    {
+                        for (int hero = 1; hero < 44; hero++)
+                        {
+                            for (int kind = 1; kind < 3; kind++)
+                                zip.CreateEntry("h" + hero + "t" + kind + ".png");
+                        }
+                    }
                 }
             }
         }

@@ -25,6 +25,8 @@ namespace Player
     ///                       n-th active object of that name (a list's n-th row);
     ///   Component.handler   a call of that public handler (no arguments) on the active component,
     ///                       as the scene's button would make it; Component#n.handler on the n-th;
+    ///   ObjectName=text     typing: the active InputField of that name (ObjectName#n=text the n-th)
+    ///                       takes the text as typed (focus, onValueChanged, onEndEdit);
     ///   quit                ends the program (so does the end of the input).
     /// On the start screen: OfflineButton takes the offline path, OnlineButton the online one.
     /// A scene name given as the argument is loaded instead of StartingSceneNew, as the editor
@@ -208,12 +210,31 @@ namespace Player
 
         /// <summary>
         /// One tap: "Name" (an active object of that name) or "Name#n" (the n-th of them, in the
-        /// order of the hierarchy: a list's rows in their order); "Component.handler" or
+        /// order of the hierarchy: a list's rows in their order); "Name=text" typing into the
+        /// (n-th) active input field of that name; "Component.handler" or
         /// "Component#n.handler" for a public handler without arguments of the (n-th) active
         /// component of that type, called as the scene's button would call it.
         /// </summary>
         public static void Tap(string line)
         {
+            int eq = line.IndexOf('=');
+            if (eq > 0)
+            {
+                int at;
+                string fieldName = Place(line.Substring(0, eq), out at);
+                List<UnityEngine.UI.InputField> fields = ActiveObjects().Where(g => g.name == fieldName)
+                    .Select(g => g.GetComponent<UnityEngine.UI.InputField>()).Where(f => f != null).ToList();
+                if (fields.Count < at)
+                {
+                    Console.WriteLine("[Player] no active input field named " + line.Substring(0, eq));
+                    return;
+                }
+                Console.WriteLine("[Player] type " + line);
+                fields[at - 1].ActivateInputField();
+                fields[at - 1].text = line.Substring(eq + 1);
+                fields[at - 1].DeactivateInputField();
+                return;
+            }
             int dot = line.LastIndexOf('.');
             if (dot > 0)
             {

@@ -82,9 +82,37 @@ namespace Player
             (typeof(RankMember), "txtRank", typeof(global::Gradient)),
         };
 
-        /// <summary>Adds FieldComponents' components to a prefab's tree.</summary>
+        /// <summary>
+        /// The panels whose prefab holds its sub panels or tabs as children, listed in a field in the
+        /// order that the panel reads them (the owner's type, its list field, the children's types).
+        /// </summary>
+        static readonly (Type owner, string field, Type[] children)[] ChildLists =
+        {
+            (typeof(UI_GuildCreateOrJoinPanel), "subPanels", new[] { typeof(UI_GuildPartialInfoSubPanel), typeof(UI_GuildListSubpanel) }),
+            (typeof(UI_Guild_NewPanel), "subPanels", new[] { typeof(UI_GuildInfoPanel), typeof(UI_GuildMembersPanel),
+                typeof(UI_GuildMissionsPanel), typeof(UI_GuildDungeonsPanel), typeof(UI_GuildSettingsPanel) }),
+            (typeof(UI_GuildPartialInfoSubPanel), "tabs", new[] { typeof(UI_GuildPanelTabs), typeof(UI_GuildPanelTabs) }),
+        };
+
+        /// <summary>
+        /// Adds ChildLists' children and FieldComponents' components to a prefab's tree, and to each
+        /// input field the text that shows what is typed (an InputField object's child "Text").
+        /// </summary>
         static void Complete(GameObject prefab)
         {
+            foreach (InputField input in prefab.GetComponentsInChildren<InputField>(true))
+            {
+                if (input.textComponent == null)
+                    input.textComponent = Child(input.gameObject, "Text").AddComponent<Text>();
+            }
+            foreach ((Type owner, string field, Type[] children) in ChildLists)
+            {
+                foreach (Component c in prefab.GetComponentsInChildren(owner, true))
+                {
+                    foreach (Type type in children)
+                        ((System.Collections.IList)owner.GetField(field).GetValue(c)).Add(Child(c.gameObject, type.Name).AddComponent(type));
+                }
+            }
             foreach ((Type owner, string field, Type component) in FieldComponents)
             {
                 foreach (Component c in prefab.GetComponentsInChildren(owner, true))
