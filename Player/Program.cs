@@ -25,6 +25,8 @@ namespace Player
     ///                       n-th active object of that name (a list's n-th row);
     ///   Component.handler   a call of that public handler (no arguments) on the active component,
     ///                       as the scene's button would make it; Component#n.handler on the n-th;
+    ///                       Component.handler(x) with the one int, float, bool or string argument
+    ///                       that a button gives it (a tab's index, a left or right arrow);
     ///   ObjectName=text     typing: the active InputField of that name (ObjectName#n=text the n-th)
     ///                       takes the text as typed (focus, onValueChanged, onEndEdit);
     ///   quit                ends the program (so does the end of the input).
@@ -213,7 +215,8 @@ namespace Player
         /// order of the hierarchy: a list's rows in their order); "Name=text" typing into the
         /// (n-th) active input field of that name; "Component.handler" or
         /// "Component#n.handler" for a public handler without arguments of the (n-th) active
-        /// component of that type, called as the scene's button would call it.
+        /// component of that type, called as the scene's button would call it, or
+        /// "Component.handler(x)" with the button's one argument.
         /// </summary>
         public static void Tap(string line)
         {
@@ -235,6 +238,13 @@ namespace Player
                 fields[at - 1].DeactivateInputField();
                 return;
             }
+            string argument = null;
+            int open = line.IndexOf('(');
+            if (open > 0 && line.EndsWith(")"))
+            {
+                argument = line.Substring(open + 1, line.Length - open - 2);
+                line = line.Substring(0, open);
+            }
             int dot = line.LastIndexOf('.');
             if (dot > 0)
             {
@@ -243,17 +253,19 @@ namespace Player
                 string typeName = Place(line.Substring(0, dot), out place);
                 List<MonoBehaviour> found = ActiveObjects().SelectMany(g => g.GetComponents<MonoBehaviour>())
                     .Where(b => b != null && (b.GetType().Name == typeName || b.GetType().FullName == typeName)).ToList();
-                MethodInfo method = found.Count < place ? null
-                    : found[place - 1].GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+                MethodInfo method = found.Count < place ? null : found[place - 1].GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                    .FirstOrDefault(m => m.Name == handler && (argument == null ? m.GetParameters().Length == 0
+                        : m.GetParameters().Length == 1 && new[] { typeof(int), typeof(float), typeof(bool), typeof(string) }.Contains(m.GetParameters()[0].ParameterType)));
                 if (method == null)
                 {
                     Console.WriteLine("[Player] no active " + line.Substring(0, dot) + " with a public " + handler + "()");
                     return;
                 }
-                Console.WriteLine("[Player] " + line);
+                Console.WriteLine("[Player] " + line + (argument == null ? "" : "(" + argument + ")"));
                 try
                 {
-                    method.Invoke(found[place - 1], null);
+                    method.Invoke(found[place - 1], argument == null ? null
+                        : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
                 }
                 catch (TargetInvocationException e)
                 {

@@ -157,7 +157,11 @@ namespace Player
             Host.RegisterScene(SceneName.GameHall.ToString(), () =>
             {
                 MainCamera();
-                new GameObject("UI_MainUIManager").AddComponent<UI_MainUIManager>();
+                UI_MainUIManager manager = new GameObject("UI_MainUIManager").AddComponent<UI_MainUIManager>();
+                // The panel and pop-up that only the scene holds (nothing loads them: their Instance
+                // is set by their own Awake), under the manager's panels and pop-ups.
+                foreach ((string prefab, GameObject parent) in new[] { ("Panel/UI_IndexBookPanel", manager.Panels), ("Popup/UI_GuildDiaryPopup", manager.PopUps) })
+                    UnityEngine.Object.Instantiate(Resources.Load<GameObject>(prefab), parent.transform).name = System.IO.Path.GetFileName(prefab);
                 new GameObject("NewToolTip").AddComponent<NewToolTip>();
                 new GameObject("NewContentReminder").AddComponent<NewContentReminder>();
             });
@@ -338,11 +342,16 @@ namespace Player
             camera.AddComponent<Camera>();
         }
 
-        /// <summary>A pop-up is a canvas of its own (its sorting order sets it above the others).</summary>
+        /// <summary>
+        /// A pop-up is a canvas of its own (its sorting order sets it above the others), its
+        /// container hidden until it is shown (a pop-up loaded and not shown is not on screen).
+        /// </summary>
         static void PopUp(GameObject g, Type popUpType)
         {
             g.AddComponent<Canvas>();
-            g.AddComponent(popUpType);
+            GameObject container = ((MultiUIPanelBase)g.AddComponent(popUpType)).container;
+            if (container != null)
+                container.SetActive(false);
         }
 
         /// <summary>A button child whose onClick calls the handler, as the scene's button does.</summary>
