@@ -174,8 +174,8 @@ namespace Player
 
         /// <summary>
         /// Prints what the game has shown the player since the last call: each panel or pop-up shown,
-        /// the texts of each pop-up (a confirm's or message's title and content, when they change),
-        /// and each text alert (TextAlertSystem) opened.
+        /// the texts of each pop-up (a confirm's or message's title and content, the chat's messages,
+        /// when they change), and each text alert (TextAlertSystem) opened.
         /// </summary>
         public static void PrintPanels()
         {
@@ -187,7 +187,7 @@ namespace Player
             }
             foreach (MultiUIPanelBase panel in shownPanels)
             {
-                if (!(panel is MultiUIPopUpPanel))
+                if (!(panel is MultiUIPopUpPanel || panel is UI_ChatSystemPopUp))
                     continue;
                 string texts = string.Join(" | ", panel.GetComponentsInChildren<UnityEngine.UI.Text>()
                     .Select(text => text.text).Where(text => !string.IsNullOrEmpty(text)));

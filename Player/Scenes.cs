@@ -80,6 +80,7 @@ namespace Player
         static readonly (Type owner, string field, Type component)[] FieldComponents =
         {
             (typeof(RankMember), "txtRank", typeof(global::Gradient)),
+            (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup)),
         };
 
         /// <summary>
@@ -117,9 +118,10 @@ namespace Player
             {
                 foreach (Component c in prefab.GetComponentsInChildren(owner, true))
                 {
-                    Component target = owner.GetField(field).GetValue(c) as Component;
+                    object value = owner.GetField(field).GetValue(c);
+                    GameObject target = value is Component ? ((Component)value).gameObject : value as GameObject;
                     if (target != null && target.GetComponent(component) == null)
-                        target.gameObject.AddComponent(component);
+                        target.AddComponent(component);
                 }
             }
         }
