@@ -11,7 +11,8 @@ namespace Player
     /// here: each is an empty archive in the Unity stand-in's bundle format, whose every asked asset
     /// is a blank placeholder of the type asked. A bundle whose pictures the game looks up among all
     /// that it holds (ImageLoader) holds, as blank entries, the names that the game's code builds
-    /// itself: the hero icon bundle the guild emblems h1t1 ... h43t2 (UI_GuildCreatePopup).
+    /// itself: the hero icon bundle the guild emblems h1t1 ... h43t2 (UI_GuildCreatePopup), the
+    /// player icon bundle a picture "shero" + id of each hero row (UI_PlayerSettingPanel).
     /// </summary>
     public static class ArtBundles
     {
@@ -37,6 +38,11 @@ namespace Player
                             for (int kind = 1; kind < 3; kind++)
                                 zip.CreateEntry("h" + hero + "t" + kind + ".png");
                         }
+                    }
+                    if (name == UI_AsseteBundleName.Name.UI_AB_PlayerIcon.ToString())
+                    {
+                        foreach (string hero in DataBundle.Column(Path.Combine(csvFolder, "HeroExcelEntity.csv"), "id"))
+                            zip.CreateEntry("shero" + hero + ".png");
                     }
                 }
             }

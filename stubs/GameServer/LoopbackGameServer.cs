@@ -13,7 +13,7 @@
 //   Any other request before a login: a FailSequenceResponse.
 //   GetAllData (11):  the player record of the logged-in member, with the ignored data types that the
 //                     request listed. At its first request a new player's record, made as the game
-//                     makes one (PlayerData.init, ImportTutorialDataGOP), plus the heroes and items of
+//                     makes one (PlayerData.init, CreatePlayerGOP, ImportTutorialDataGOP), plus the heroes and items of
 //                     NewPlayer.csv beside the server (by GainHeroGOP and GainItemGOP, from the tables
 //                     of TableBundle). The record does not change afterwards.
 //   Every other request (Fill): success (GameOPResultCode.Success, Succeed, Success = true), the
@@ -446,8 +446,8 @@ namespace GameServer
 
         /// <summary>
         /// The member's player record on this server. At its first request a new player's, made as the
-        /// game makes one (PlayerData.init, then ImportTutorialDataGOP, as DataManager's fake data
-        /// does), given the heroes and items of NewPlayer.csv by the game's own GainHeroGOP and
+        /// game makes one (PlayerData.init, CreatePlayerGOP's starting values, then
+        /// ImportTutorialDataGOP, as DataManager's fake data does), given the heroes and items of NewPlayer.csv by the game's own GainHeroGOP and
         /// GainItemGOP. Called under m_lock, once the client has loaded the tables (the server runs in
         /// the client's process).
         /// </summary>
@@ -459,6 +459,8 @@ namespace GameServer
                 LoadTables();
                 playerData = new PlayerData();
                 playerData.init();
+                playerData.memberDBEntity = session.member;
+                new CreatePlayerGOP(session.member.memberKey, session.serverId).execute(playerData);
                 playerData.playerDBEntity.playerKey = session.member.memberKey;
                 playerData.playerDBEntity.memberKey = session.member.memberKey;
                 playerData.playerDBEntity.serverId = session.serverId;
