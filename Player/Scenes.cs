@@ -75,17 +75,20 @@ namespace Player
 
         /// <summary>
         /// What the prefabs hold beyond the filler's blank objects: a component on a field's object
-        /// that the game's code asks for there (the owner's type, its field, the component).
+        /// (or, with no field, on the owner's own) that the game's code asks for there (the owner's
+        /// type, its field, the component).
         /// </summary>
         static readonly (Type owner, string field, Type component)[] FieldComponents =
         {
             (typeof(RankMember), "txtRank", typeof(global::Gradient)),
             (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup)),
+            (typeof(XOPLeaderBoardSItem), null, typeof(Button)),
         };
 
         /// <summary>
         /// The panels whose prefab holds its sub panels or tabs as children, listed in a field in the
-        /// order that the panel reads them (the owner's type, its list field, the children's types).
+        /// order that the panel reads them, or placed under a field's object where the panel looks
+        /// for them (the owner's type, its field, the children's types).
         /// </summary>
         static readonly (Type owner, string field, Type[] children)[] ChildLists =
         {
@@ -93,6 +96,7 @@ namespace Player
             (typeof(UI_Guild_NewPanel), "subPanels", new[] { typeof(UI_GuildInfoPanel), typeof(UI_GuildMembersPanel),
                 typeof(UI_GuildMissionsPanel), typeof(UI_GuildDungeonsPanel), typeof(UI_GuildSettingsPanel) }),
             (typeof(UI_GuildPartialInfoSubPanel), "tabs", new[] { typeof(UI_GuildPanelTabs), typeof(UI_GuildPanelTabs) }),
+            (typeof(UI_RankingPanel), "xopButtonArea", new[] { typeof(XOPLeaderBoardSItem), typeof(XOPLeaderBoardSItem), typeof(XOPLeaderBoardSItem) }),
         };
 
         /// <summary>
@@ -110,15 +114,20 @@ namespace Player
             {
                 foreach (Component c in prefab.GetComponentsInChildren(owner, true))
                 {
+                    object holder = owner.GetField(field).GetValue(c);
+                    GameObject parent = holder is Component ? ((Component)holder).gameObject : holder as GameObject ?? c.gameObject;
                     foreach (Type type in children)
-                        ((System.Collections.IList)owner.GetField(field).GetValue(c)).Add(Child(c.gameObject, type.Name).AddComponent(type));
+                    {
+                        Component child = Child(parent, type.Name).AddComponent(type);
+                        (holder as System.Collections.IList)?.Add(child);
+                    }
                 }
             }
             foreach ((Type owner, string field, Type component) in FieldComponents)
             {
                 foreach (Component c in prefab.GetComponentsInChildren(owner, true))
                 {
-                    object value = owner.GetField(field).GetValue(c);
+                    object value = field == null ? c : owner.GetField(field).GetValue(c);
                     GameObject target = value is Component ? ((Component)value).gameObject : value as GameObject;
                     if (target != null && target.GetComponent(component) == null)
                         target.AddComponent(component);
