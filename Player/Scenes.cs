@@ -74,24 +74,38 @@ namespace Player
         };
 
         /// <summary>
-        /// What the prefabs hold beyond the filler's blank objects: a component on a field's object
-        /// that the game's code asks for there (the owner's type, its field, the component).
+        /// What the scene's and prefabs' objects hold beyond the filler's blank objects, which the
+        /// game's code finds there by GetComponent or by their own Instance: on the object of the
+        /// owner's field (its own object when the field is null) the component itself (children 0),
+        /// or that many children holding it (a panel's sub-panels, a row of button slots).
         /// </summary>
-        static readonly (Type owner, string field, Type component)[] FieldComponents =
+        static readonly (Type owner, string field, Type component, int children)[] Holds =
         {
-            (typeof(RankMember), "txtRank", typeof(global::Gradient)),
+            (typeof(RankMember), "txtRank", typeof(global::Gradient), 0),
+            (typeof(UI_RankingPanel), "xopButtonArea", typeof(XOPLeaderBoardSItem), 3),
+            (typeof(XOPLeaderBoardSItem), null, typeof(Button), 0),
+            (typeof(UI_ScrapCombinePanel), null, typeof(UI_ScrapCombineSubPanel), 1),
+            (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildListSubpanel), 1),
+            (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildPartialInfoSubPanel), 1),
         };
 
-        /// <summary>Adds FieldComponents' components to a prefab's tree.</summary>
-        static void Complete(GameObject prefab)
+        /// <summary>The panels that the hall's scene holds under its Panels (nothing loads them).</summary>
+        static readonly Type[] HallPanels = { typeof(UI_IndexBookPanel), typeof(UI_ScrapCombinePanel) };
+
+        /// <summary>Adds what Holds names to the components of that tree, in the order of Holds.</summary>
+        static void Complete(GameObject root)
         {
-            foreach ((Type owner, string field, Type component) in FieldComponents)
+            foreach ((Type owner, string field, Type component, int children) in Holds)
             {
-                foreach (Component c in prefab.GetComponentsInChildren(owner, true))
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
-                    Component target = owner.GetField(field).GetValue(c) as Component;
-                    if (target != null && target.GetComponent(component) == null)
+                    Component target = field == null ? c : owner.GetField(field).GetValue(c) as Component;
+                    if (target == null)
+                        continue;
+                    if (children == 0 && target.GetComponent(component) == null)
                         target.gameObject.AddComponent(component);
+                    for (int i = 0; i < children; i++)
+                        Child(target.gameObject, component.Name).AddComponent(component);
                 }
             }
         }
@@ -125,11 +139,16 @@ namespace Player
                 new GameObject("SceneLoadingSystem").AddComponent<SceneLoadingSystem>();
             });
 
-            // The hall: its manager; the panels and pop-ups come from Resources as they are asked for.
+            // The hall: its manager, with the panels that the scene holds under its Panels (those
+            // whose Instance their own Awake sets, which nothing loads); the other panels and
+            // pop-ups come from Resources as they are asked for.
             Host.RegisterScene(SceneName.GameHall.ToString(), () =>
             {
                 MainCamera();
-                new GameObject("UI_MainUIManager").AddComponent<UI_MainUIManager>();
+                UI_MainUIManager manager = new GameObject("UI_MainUIManager").AddComponent<UI_MainUIManager>();
+                foreach (Type panel in HallPanels)
+                    Child(manager.Panels, panel.Name).AddComponent(panel);
+                Complete(manager.Panels);
                 new GameObject("NewToolTip").AddComponent<NewToolTip>();
                 new GameObject("NewContentReminder").AddComponent<NewContentReminder>();
             });
