@@ -42,7 +42,7 @@ public class UI_ItemCombinePopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
     public static UI_ItemCombinePopUp Instance
     {
-        get { return m_instance; }
+        get { if (m_instance == null) m_instance = UI_MainUIManager.Instance.tryGetInstance<UI_ItemCombinePopUp>(); return m_instance; }
     }
 
     private ItemDBEntity m_currentItem;

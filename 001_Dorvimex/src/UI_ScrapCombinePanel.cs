@@ -13,7 +13,7 @@ public class UI_ScrapCombinePanel : MultiUIPanelBase
 
     private static UI_ScrapCombinePanel m_instance;
 
-    public static UI_ScrapCombinePanel Instance { get { return m_instance; } }
+    public static UI_ScrapCombinePanel Instance { get { if (m_instance == null) m_instance = UI_MainUIManager.Instance.tryGetInstance<UI_ScrapCombinePanel>(); return m_instance; } }
 
 
     public override void Initialize()

@@ -375,5 +375,70 @@ namespace Game.Tests
             Assert.Equal(expected, slot.param, 5);
             Assert.Equal(0f, slot.addValue);
         }
+
+        // ---- summon hero (the hero list's check before its confirm pop-up) ----
+
+        static void SummonableHero()
+        {
+            Tables.Table<HeroExcelEntity, int>(new HeroExcelEntity { id = HeroAndItemWorld.HeroId, soulGemItemId = HeroAndItemWorld.SoulGem, startingStar = 1, isOpen = true });
+            Tables.Table<HeroStarPriceExcelEntity, int>(new HeroStarPriceExcelEntity { star = 1, summonPrice = 10, addStarPrice = 20 });
+        }
+
+        [Fact]
+        public void SummonHero_SpendsTheStartingStarsSummonPriceAndAddsTheHeroAtThatStar()
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            SummonableHero();
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.SoulGem, 15);
+
+            Assert.Equal(GameOPResultCode.Success, new SummonHeroGOP(HeroAndItemWorld.HeroId).execute(pd));
+
+            Assert.Equal(5, pd.getItemQuantity(HeroAndItemWorld.SoulGem));
+            Assert.Equal(1, pd.heroDictionary[HeroAndItemWorld.HeroId].star);
+            Assert.Equal(1, pd.heroDictionary[HeroAndItemWorld.HeroId].rank);
+        }
+
+        [Theory]
+        [InlineData(false, 9, GameOPResultCode.NoSufficentItems)]
+        [InlineData(true, 15, GameOPResultCode.HeroIsAlreadyExist)]
+        public void SummonHero_CheckRefusesTooFewSoulGemsAndAnOwnedHero(bool owned, int gems, GameOPResultCode expected)
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            SummonableHero();
+            if (owned) HeroAndItemWorld.AddHero(pd);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.SoulGem, gems);
+
+            Assert.Equal(expected, new SummonHeroGOP(HeroAndItemWorld.HeroId).check(pd));
+            Assert.Equal(gems, pd.getItemQuantity(HeroAndItemWorld.SoulGem));
+        }
+    }
+
+    [Collection("tcore")]
+    public class ItemJobTests
+    {
+        /// <summary>
+        /// The scrap detail's combine button opens the combine pop-up through its Instance (loaded
+        /// as the other panels are); its confirm combines the scraps into their target item: the
+        /// local check spends the scraps and the target's gold price before the request goes out.
+        /// Scrap 2101 makes item 2002 from two scraps and 100 gold (CSVData rows).
+        /// </summary>
+        [Fact]
+        public void CombinePopUp_CombinesScrapsIntoTheirTargetItem()
+        {
+            using (HallStart.ToHall())
+            {
+                var pd = DataManager.Instance.GetPlayerData;
+                new GainItemGOP(2101, 5).execute(pd);
+                new GainItemGOP(1, 250).execute(pd);
+
+                UI_ItemCombinePopUp.Instance.Show(new ItemDBEntity(2101, 5), null);
+                Assert.True(UI_ItemCombinePopUp.Instance.m_isShow);
+                UI_ItemCombinePopUp.Instance.ConfirmToCombine_OnClick();
+
+                Assert.Equal(1, pd.getItemQuantity(2002));
+                Assert.Equal(3, pd.getItemQuantity(2101));
+                Assert.Equal(150, pd.getGoldValue());
+            }
+        }
     }
 }
