@@ -43,8 +43,8 @@ namespace Player
         /// Everything before the first scene (a test calls it too): the folders, the data server
         /// stand-in on its port serving baseDir/www with Config pointed at it, the game server
         /// stand-in on its port, the table bundle built into the data server's folder with the
-        /// server rows pointed at the game server, the scenes and prefabs registered. Disposing the
-        /// result stops both servers.
+        /// server rows pointed at the game server and handed to it, the scenes and prefabs
+        /// registered. Disposing the result stops both servers.
         /// </summary>
         public static IDisposable Setup(string baseDir)
         {
@@ -69,14 +69,16 @@ namespace Player
             DataBundle.Build(csvFolder, Path.Combine(bundleFolder, DataBundle.BundleName));
             Directory.Delete(csvFolder, true);
 
-            // What the installed app holds: its bundles where the patcher loads them from, the list of
+            // What the installed app holds: its bundles (the tables and the art) where the game loads them from, the list of
             // them for the offline start, and the same list announced by the game server's version check.
             string versionFile = Path.Combine(bundleFolder, "_Version_AssetBundle.dat");
             Directory.CreateDirectory(Config.StreamAddressForABLoad);
             File.Copy(Path.Combine(bundleFolder, DataBundle.BundleName), Path.Combine(Config.StreamAddressForABLoad, DataBundle.BundleName), true);
+            ArtBundles.Write(Config.StreamAddressForABLoad, Path.Combine(Host.ResourcesRoot, "CSVData"));
             File.Copy(versionFile, Path.Combine(Application.persistentDataPath, "OfflineAssetBundleVersion.dat"), true);
             using (Stream stream = File.OpenRead(versionFile))
                 gameServer.AssetBundleVersion = TotalAssetBundleVersion.loadStringFile(stream);
+            gameServer.TableBundle = Path.Combine(bundleFolder, DataBundle.BundleName);
 
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[Player] scene " + scene.name);

@@ -420,7 +420,7 @@ namespace Game.Tests
         /// The scrap detail's combine button opens the combine pop-up through its Instance (loaded
         /// as the other panels are); its confirm combines the scraps into their target item: the
         /// local check spends the scraps and the target's gold price before the request goes out.
-        /// Scrap 2101 makes item 2002 from two scraps and 100 gold (CSVData rows).
+        /// Scrap 3002 makes item 3001 from five scraps and 100 gold (CSVData rows).
         /// </summary>
         [Fact]
         public void CombinePopUp_CombinesScrapsIntoTheirTargetItem()
@@ -428,15 +428,15 @@ namespace Game.Tests
             using (HallStart.ToHall())
             {
                 var pd = DataManager.Instance.GetPlayerData;
-                new GainItemGOP(2101, 5).execute(pd);
+                new GainItemGOP(3002, 7).execute(pd);
                 new GainItemGOP(1, 250).execute(pd);
 
-                UI_ItemCombinePopUp.Instance.Show(new ItemDBEntity(2101, 5), null);
+                UI_ItemCombinePopUp.Instance.Show(new ItemDBEntity(3002, 7), null);
                 Assert.True(UI_ItemCombinePopUp.Instance.m_isShow);
                 UI_ItemCombinePopUp.Instance.ConfirmToCombine_OnClick();
 
-                Assert.Equal(1, pd.getItemQuantity(2002));
-                Assert.Equal(3, pd.getItemQuantity(2101));
+                Assert.Equal(1, pd.getItemQuantity(3001));
+                Assert.Equal(2, pd.getItemQuantity(3002));
                 Assert.Equal(150, pd.getGoldValue());
             }
         }
