@@ -19,7 +19,8 @@
 //   Every other request (Fill): success (GameOPResultCode.Success, Succeed, Success = true), the
 //                     fields that it shares by name with the request copied from it, objects that the
 //                     request fills made from it (a created guild with its name, a gacha's record with
-//                     its gacha id and xop id), the player's own PlayerDBEntity where one is carried;
+//                     its gacha id and xop id), the player's own PlayerDBEntity where one is carried
+//                     and its own HeroDBEntity of the request's heroId (as the record holds it);
 //                     the mail list carries the record's mails. Left empty: every list, dictionary
 //                     and set (no drawn items, opponents, rankings, other players, merchants' goods,
 //                     exchange or event records), and every other value at its default.
@@ -281,7 +282,7 @@ namespace GameServer
         /// it carries (two levels down), by one rule:
         ///   a member that the request has by the same name and an assignable type: the request's value;
         ///   a result (an enum with a Success or Succeed value, a bool named Success or Succeed): success;
-        ///   a PlayerDBEntity: the player's own;
+        ///   a PlayerDBEntity: the player's own; a HeroDBEntity: the player's own of the request's heroId;
         ///   a list, dictionary, set or array that is null: empty;
         ///   another object: filled by this rule; when it is null, one is made and kept if the request
         ///   filled a member of it or it holds lists (a container such as GuildContainer), and it
@@ -319,6 +320,10 @@ namespace GameServer
                 else if (type == typeof(PlayerDBEntity))
                 {
                     value = playerData.playerDBEntity;
+                }
+                else if (type == typeof(HeroDBEntity) && HeroOf(request, playerData) != null)
+                {
+                    value = HeroOf(request, playerData);
                 }
                 else if (type.IsArray)
                 {
@@ -364,6 +369,18 @@ namespace GameServer
                 }
             }
             return fromRequest;
+        }
+
+        /// <summary>The player's own record of the hero that the request names by its heroId, if it holds one.</summary>
+        static HeroDBEntity HeroOf(RequestBase request, PlayerData playerData)
+        {
+            MemberInfo heroId = WireMembers(request.GetType()).Find(m => m.Name == "heroId" && TypeOf(m) == typeof(int));
+            HeroDBEntity hero = null;
+            if (heroId != null)
+            {
+                playerData.heroDictionary.TryGetValue((int)Get(heroId, request), out hero);
+            }
+            return hero;
         }
 
         static bool IsCollection(Type type)
