@@ -27,6 +27,8 @@ namespace Player
     ///                       as the scene's button would make it; Component#n.handler on the n-th;
     ///   quit                ends the program (so does the end of the input).
     /// On the start screen: OfflineButton takes the offline path, OnlineButton the online one.
+    /// A scene name given as the argument is loaded instead of StartingSceneNew, as the editor
+    /// opens a scene (the developer scenes: Temp_FakeData, SkillTest ...).
     /// Settings (environment): DATASERVER_PORT (the data server's port, 8181 when unset),
     /// GAMESERVER_PORT (the game server's port, 5055 when unset: the server rows point at it),
     /// PLAYER_PERSISTENT_PATH (the game's saved files; the stand-in's folder when unset).
@@ -37,7 +39,7 @@ namespace Player
         {
             using (IDisposable servers = Setup(AppContext.BaseDirectory))
             {
-                Host.LoadScene(SceneName.StartingSceneNew.ToString());
+                Host.LoadScene(args.Length > 0 ? args[0] : SceneName.StartingSceneNew.ToString());
                 Run();
             }
             return 0;
@@ -47,8 +49,8 @@ namespace Player
         /// Everything before the first scene (a test calls it too): the folders, the data server
         /// stand-in on its port serving baseDir/www with Config pointed at it, the game server
         /// stand-in on its port, the table bundle built into the data server's folder with the
-        /// server rows pointed at the game server, the scenes and prefabs registered. Disposing the
-        /// result stops both servers.
+        /// server rows pointed at the game server and handed to it, the scenes and prefabs
+        /// registered. Disposing the result stops both servers.
         /// </summary>
         public static IDisposable Setup(string baseDir)
         {
