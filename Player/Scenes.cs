@@ -90,7 +90,7 @@ namespace Player
         };
 
         /// <summary>The panels that the hall's scene holds under its Panels (nothing loads them).</summary>
-        static readonly Type[] HallPanels = { typeof(UI_IndexBookPanel), typeof(UI_ScrapCombinePanel) };
+        static readonly Type[] HallPanels = { typeof(UI_IndexBookPanel) };
 
         /// <summary>Adds what Holds names to the components of that tree, in the order of Holds.</summary>
         static void Complete(GameObject root)
