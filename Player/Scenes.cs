@@ -140,7 +140,6 @@ namespace Player
             Host.RegisterScene(SceneName.Real_NormalFight.ToString(), () =>
             {
                 MainCamera();
-                new GameObject("BattleContorller").AddComponent<BattleContorller>();
                 GameplayPrefabHandler prefabs = new GameObject("GameplayPrefabHandler").AddComponent<GameplayPrefabHandler>();
                 prefabs.m_heroPrefabs = Dorvimex.Game.Entity.HeroExcelManager.Instance.GetList.Select(h => h.heroPrefab)
                     .Concat(Dorvimex.Game.Entity.MonsterExcelManager.Instance.GetList.Select(m => m.prefab))
@@ -149,6 +148,8 @@ namespace Player
                 prefabs.m_DamageNumberPrefab = FightPrefab("DamageNumber", typeof(DamageTextController));
                 prefabs.m_buffTextPrefab = FightPrefab("BuffText", typeof(BuffTextControl));
                 prefabs.m_shadowPrefab = FightPrefab("Shadow", typeof(ShadowController));
+                // The controller's Awake reads the unit models from the prefab handler, awake before it.
+                new GameObject("BattleContorller").AddComponent<BattleContorller>();
                 // The gem board and the fight's other controllers that the battle calls.
                 foreach (Type controller in new[] { typeof(RG_Ingame_BattleToGemBridge), typeof(ReGemController), typeof(EnergyBarController),
                     typeof(ChainTextController), typeof(ComboTextController), typeof(FeverUIController), typeof(FXHandler),

@@ -19,7 +19,7 @@ namespace Game.Tests
         /// (UI_MainUIManager.SwitchToInGameScene): the loading scene opens Real_NormalFight, whose
         /// controller reads the fight data from DataPass and builds one unit per hero and the wave's
         /// monster table. Hero 1 (star 1, level 1): Life = star's 10 x level base 100 = 1000, and the
-        /// unit starts at full life. The opening runs (the begin banner, the wave information) and
+        /// unit starts at full life. The opening runs (the begin banner, the wave information, the wave's monster) and
         /// the pause menu's direct win ends the fight back in the hall with the stage's request made.
         /// </summary>
         [Fact]
@@ -56,9 +56,10 @@ namespace Game.Tests
                 Assert.Single(EnemyDataList.waveData);
 
                 // The opening waits on the UI animator's end state (EndStateBehavior) and then on
-                // the wave information's; the pause menu's direct win then ends the fight, which
+                // the wave information's, and the wave's monster comes on; the pause menu's direct win then ends the fight, which
                 // goes back through the loading scene to the hall.
-                Assert.True(Player.Program.RunUntil(() => IngameUIController.Instance.IsBeginGameFinish && IngameUIController.Instance.IsWaveInfoFinish, 30));
+                Assert.True(Player.Program.RunUntil(() => IngameUIController.Instance.IsBeginGameFinish && IngameUIController.Instance.IsWaveInfoFinish
+                    && battle.BattleEnemyList.Count > 0, 30));
                 battle.pauseToDirectWin();
                 Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall", 60));
                 Assert.True(fight.isWin);
