@@ -23,7 +23,7 @@ public class NewDailySItem : MissionSItemBase
 	{
 		this.onClickCallback = onClickCallback;
 		this.onClickNavigation = onClickNavigation;
-		init(missionRecord);
+		base.init(missionRecord);
 		showItems();
 	}
 

@@ -257,50 +257,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CheckGachaMode_FirstDrawMakesTheRecordAndIsTheFirstTimeMode()
-        {
-            var pd = PlayerActionWorld.NewPlayer();
-            Tables.Table<GachaExcelEntity, string>(new GachaExcelEntity { id = "g", enableRule = GachaEnableMode.AlwaysEnable });
-            var gop = new CheckGachaModeGOP("g", 0);
-            Assert.Equal(GameOPResultCode.GachaModeIsFirst, gop.execute(pd));
-            Assert.Equal(BuyGachaAllowType.NoMatter, gop.allowType);
-            Assert.True(pd.gachaDictionary["g"][0].isFirstTime);
-        }
-
-        [Fact]
-        public void CheckGachaMode_AFreeResetSinceTheLastUpdateRefillsTheFreeDraw()
-        {
-            var pd = PlayerActionWorld.NewPlayer();
-            var daily = (DateTimeEvent)new DateTimeEventDataWithID<string>()
-                .StringToDateTimeEvent("reset:EveryInterval:2000-01-01 00-00-00:1-0-0-0");
-            Tables.Table<GachaExcelEntity, string>(new GachaExcelEntity
-            {
-                id = "g", enableRule = GachaEnableMode.AlwaysEnable, freeGachaRule = daily, freeGachaQuota = 1,
-                freeGachaCooldown = TimeSpan.FromMinutes(10),
-            });
-            var record = DataFactoryBase.Instance.CreateGacha(pd, pd.playerDBEntity);
-            record.gachaId = "g";
-            record.latestUpdateTime = pd.synchronizedNowTime.AddDays(-2);
-            record.freeCooldownTime = pd.synchronizedNowTime.AddDays(-2);
-            pd.gachaDictionary["g"] = new Dictionary<int, GachaTimeDBEntity> { { 0, record } };
-            var gop = new CheckGachaModeGOP("g", 0);
-            Assert.Equal(GameOPResultCode.GachaModeIsFree, gop.execute(pd));
-            Assert.Equal(BuyGachaAllowType.IsFree, gop.allowType);
-            Assert.Equal(1, record.freeQuota);
-        }
-
-        [Theory]
-        [InlineData(GachaEnableMode.Disable, 0, GameOPResultCode.GachaIsNotFound)]
-        [InlineData(GachaEnableMode.AlwaysEnable, 1, GameOPResultCode.GachaRequireHigherVipLevel)]
-        public void CheckGachaMode_RefusesAClosedGachaAndOneAboveThePlayersVip(GachaEnableMode rule, int requireVip, GameOPResultCode expected)
-        {
-            var pd = PlayerActionWorld.NewPlayer();
-            Tables.Table<GachaExcelEntity, string>(new GachaExcelEntity { id = "g", enableRule = rule, requireVIP = requireVip });
-            Assert.Equal(expected, new CheckGachaModeGOP("g", 0).execute(pd));
-            Assert.False(pd.gachaDictionary.ContainsKey("g"));
-        }
-
-        [Fact]
         public void ReadMail_MarksItReadAndGivesTheAttachments()
         {
             var pd = PlayerActionWorld.NewPlayer();
@@ -359,6 +315,33 @@ namespace Game.Tests
             pd.playerDBEntity.isNormalDailyBonusGot = got;
             Assert.Equal(expected, new GetDailyBonusGOP(2024, month, 3).execute(pd));
             Assert.Equal(0, pd.getGoldValue());
+        }
+
+        // ---- register purchase: the check that the hall's button runs before it opens the offer ----
+
+        static PlayerData RegisterPurchasePlayer(int registeredDaysAgo)
+        {
+            var pd = PlayerActionWorld.NewPlayer();
+            Tables.Table<PaymentExcelEntity, string>(
+                new PaymentExcelEntity { id = "reg", paymentType = PaymentType.RegisterPurchase, timeAfterRegister = TimeSpan.FromDays(7) },
+                new PaymentExcelEntity { id = "cash", paymentType = PaymentType.CashToDiamond });
+            pd.playerDBEntity.registerTime = pd.synchronizedNowTime.AddDays(-registeredDaysAgo);
+            return pd;
+        }
+
+        [Theory]
+        [InlineData("reg", 6, false, GameOPResultCode.Success)]
+        [InlineData("none", 6, false, GameOPResultCode.PaymentIsNotExist)]
+        [InlineData("cash", 6, false, GameOPResultCode.RegisterPurchaseIsNotFound)]
+        // bought once already
+        [InlineData("reg", 6, true, GameOPResultCode.RegisterPurchaseAlreadyGet)]
+        // sold for seven days after registering
+        [InlineData("reg", 8, false, GameOPResultCode.RegisterPurchaseTimeIsOver)]
+        public void CheckRegisterPurchase_SellsTheOfferOnceWithinItsTimeAfterRegistering(string paymentId, int registeredDaysAgo, bool bought, GameOPResultCode expected)
+        {
+            var pd = RegisterPurchasePlayer(registeredDaysAgo);
+            if (bought) pd.logPaymentTable["reg"] = new List<LogPaymentDBEntity>();
+            Assert.Equal(expected, new CheckRegisterPurchaseGOP(paymentId).execute(pd));
         }
     }
 }

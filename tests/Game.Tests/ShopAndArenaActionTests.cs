@@ -381,6 +381,30 @@ namespace Game.Tests
             Assert.Equal(bought, pd.personalGiftRecordTable[3001].count);
             Assert.Equal(1, server[3003].count);
         }
+        // ---- recycle merchant: turn every soul gem of a top-star hero into dust ----
+
+        [Theory]
+        // a hero at the top star (3) gives up its four soul gems, five dust each
+        [InlineData(3, 4, GameOPResultCode.Success, 0, 20)]
+        // below the top star the gems are kept
+        [InlineData(2, 4, GameOPResultCode.NoSoulGemTransform, 4, 0)]
+        [InlineData(3, 0, GameOPResultCode.NoSoulGemTransform, 0, 0)]
+        public void TransformAllSoulGem_OnlyATopStarHerosGemsBecomeDust(int star, int gems, GameOPResultCode expected, int gemsLeft, int dust)
+        {
+            const int Dust = 70;
+            var pd = HeroAndItemWorld.NewPlayer();
+            Tables.Table<ParamExcelEntity, string>(CampaignWorld.P("ITEM_GOLD_ID", "1"), CampaignWorld.P("ITEM_DIAMOND_ID", "2"),
+                CampaignWorld.P("MAX_STAR_OF_HERO", "3"), CampaignWorld.P("DUST_PER_SOULGEM", "5"), CampaignWorld.P("ITEM_SOULGEM_DUST_ID", Dust.ToString()));
+            DataWithIDManager<ItemExcelEntity, int>.Instance.AddDataByID(new ItemExcelEntity { id = Dust, itemType = ItemType.Currency }, Dust);
+            HeroAndItemWorld.AddHero(pd, star: star);
+            if (gems > 0) HeroAndItemWorld.Give(pd, HeroAndItemWorld.SoulGem, gems);
+
+            Assert.Equal(expected, new TranformAllExceedSoulGemGOP().execute(pd));
+
+            Assert.Equal(gemsLeft, pd.getItemQuantity(HeroAndItemWorld.SoulGem));
+            Assert.Equal(dust, pd.getItemQuantity(Dust));
+        }
+
             // ---- arena: start a fight (the check before the send, the apply on the server's answer) ----
 
         [Fact]
