@@ -185,7 +185,8 @@ namespace Game.Tests
 
         [Theory]
         [InlineData(5, 0, -1, GameOPResultCode.MerchantIsNotEnableDueToLevel)]
-        [InlineData(0, 0, -48, GameOPResultCode.MerchantShouldBeRefreshed)]
+        // a restock time has passed: the shop opens and asks the server for its new stock
+        [InlineData(0, 0, -48, GameOPResultCode.SuccessAndMerchantRefreshed)]
         [InlineData(0, 0, 0, GameOPResultCode.Success)]
         [InlineData(0, 1, -2, GameOPResultCode.MerchantIsClosed)]
         [InlineData(0, 1, 0, GameOPResultCode.Success)]

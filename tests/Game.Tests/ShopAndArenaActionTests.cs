@@ -512,3 +512,30 @@ namespace Game.Tests
         }
     }
 }
+
+namespace Game.Tests
+{
+    [Collection("tcore")]
+    public class ShopStartTests
+    {
+        /// <summary>
+        /// The hall's shop button (Shop_OnClick) opens the shop on the basic merchant of the param
+        /// table; with no stock recorded the merchant is due a restock, so the shop asks the server
+        /// for it and shows the stock when it comes (offline nothing comes: the shop stays empty).
+        /// </summary>
+        [Fact]
+        public void ShopButton_OpensTheBasicMerchantAndAsksForItsStock()
+        {
+            using (HallStart.ToHall())
+            {
+                UI_MainPagePanel.Instance.Shop_OnClick();
+
+                Assert.True(UI_ShopPanel.Instance.m_isShow);
+                Assert.Equal("BasicMerchant", Dorvimex.Game.Utilities.GameDefinitions.Instance.BASIC_MERCHANT_ID);
+                var check = new CheckMerchantGOP("BasicMerchant", DataManager.Instance.GetPlayerData.synchronizedNowTime);
+                Assert.Equal(GameOPResultCode.SuccessAndMerchantRefreshed, check.execute(DataManager.Instance.GetPlayerData));
+                Assert.Null(UI_ShopPanel.Instance.GetMerchant());
+            }
+        }
+    }
+}

@@ -55,7 +55,7 @@ namespace Dorvimex.Game.Entity {
 				// An auto refreshing shop with no stored state must be created, so it reports a
 				// refresh rather than closed.
 				if(merchantDB==null){
-					return result = GameOPResultCode.MerchantShouldBeRefreshed;
+					return result = GameOPResultCode.SuccessAndMerchantRefreshed;
 				}
 
 				// has update rule event
@@ -77,7 +77,7 @@ namespace Dorvimex.Game.Entity {
 					return result = GameOPResultCode.Success;
 				}else{
 					// an update event has passed since the latest update
-					return result = GameOPResultCode.MerchantShouldBeRefreshed;
+					return result = GameOPResultCode.SuccessAndMerchantRefreshed;
 				}
 			}else if(enableStatus==MerchantEnableStatus.EnableAndNotAutoRefresh){
 				// not enable shop
