@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
@@ -8,8 +10,11 @@ namespace Game.Tests
 {
     internal static class HallStart
     {
-        /// <summary>Starts offline, as StartTests does, and waits until the hall's UI manager is Done.</summary>
-        internal static IDisposable ToHall()
+        /// <summary>
+        /// Starts offline (or online, against the game-server stand-in), as StartTests does, and
+        /// waits until the hall's UI manager is Done.
+        /// </summary>
+        internal static IDisposable ToHall(bool online = false)
         {
             Host.Reset();
             Environment.SetEnvironmentVariable("DATASERVER_PORT", StartTests.DataServerPort());
@@ -18,7 +23,7 @@ namespace Game.Tests
             IDisposable run = Player.Program.Setup(AppContext.BaseDirectory);
             Host.LoadScene("StartingSceneNew");
             Assert.True(Player.Program.RunUntil(() => StartingSceneController.Instance.state == StartingSceneControllerState.startingDone, 30));
-            Player.Program.Tap("OfflineButton");
+            Player.Program.Tap(online ? "OnlineButton" : "OfflineButton");
             Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall" && DataManager.Instance.GetPlayerData != null, 60));
             Assert.True(Player.Program.RunUntil(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 20));
             return run;
@@ -44,6 +49,76 @@ namespace Game.Tests
                 Assert.True(box.m_isShow);
                 Assert.False(box.mailContent.activeSelf);
                 Assert.Empty(box.mailArea.GetComponentsInChildren<MailPrefab>(true));
+            }
+        }
+
+        /// <summary>
+        /// The hall's character: the dialog rows of DecorationDialogExcelEntity.csv that wait for a
+        /// tap arm the bubble; a tap on the character shows the dialog's text for the worn
+        /// character (the day's row or the night's), and a tap on the bubble follows the row's link
+        /// (the friend list by day, the decorations by night).
+        /// </summary>
+        [Fact]
+        public void CharacterTap_ShowsTheBubbleAndTheBubbleTapFollowsItsLink()
+        {
+            using (HallStart.ToHall())
+            {
+                // The offline player wears no character yet (decoration 0): wear the table's character.
+                new Dorvimex.Game.Entity.ChangeDecorationGOP(Dorvimex.Game.Utilities.DecorationType.Main_Char, 1).execute(DataManager.Instance.GetPlayerData);
+                UI_MainPagePanel hall = UI_MainPagePanel.Instance;
+                hall.ResetBubble();
+                Player.Program.RunUntil(() => false, 0.2);
+                Assert.False(hall.chaBubbleAnimator.gameObject.activeSelf);
+
+                hall.OnCharacterClick();
+                Assert.True(hall.chaBubbleAnimator.gameObject.activeSelf);
+                Assert.Contains(hall.chaBubbleText.text, new[] { "白天好！去看看朋友吧", "晚安！換個裝扮吧" });
+
+                hall.OnBubbleClick();
+                Assert.True(DataManager.Instance.GetPlayerData.synchronizedNowTime.Hour is >= 6 and <= 16
+                    ? UI_FriendListPopUp.Instance.m_isShow : Dorvimex.Game.UI.UI_ChangeDecorationPopup.Instance.m_isShow);
+            }
+        }
+
+        /// <summary>
+        /// The arena (PvP_OnClick), online: the server's CheckPVPIsAvalible answer opens the arena
+        /// panel at the player's rank (ArenaRankExcelEntity.csv), which asks for opponents; the
+        /// stand-in has no other players, so there is no set of opponents to show.
+        /// </summary>
+        [Fact]
+        public void ArenaButton_OnlineOpensTheArenaAtThePlayersRankWithNoOpponents()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                UI_MainPagePanel.Instance.PvP_OnClick();
+                Assert.True(Player.Program.RunUntil(() => UI_PvPPanel.Instance.m_isShow, 10));
+                Player.Program.RunUntil(() => false, 1);
+
+                Assert.Equal(1, DataManager.Instance.GetPlayerData.playerDBEntity.arenaLevelData.level);
+                Assert.Null(DataManager.Instance.getCurrentArenaOpponent());
+                Assert.DoesNotContain(Object.FindObjectsOfType<MultiUIPanelBase>(), p => p.m_isShow && p is UI_LoadingTimeOutPopUp);
+            }
+        }
+
+        /// <summary>
+        /// The return to the login page (UI_PlayerSettingPanel.OnClick_ReturnToLoginPage) loads
+        /// StartingSceneNew; going in again reaches the hall, with the game's texts still there
+        /// (the second load of the tables hands the localizer the converter's texts again).
+        /// </summary>
+        [Fact]
+        public void ReturnToLoginPage_AndInAgainKeepsTheTexts()
+        {
+            using (HallStart.ToHall())
+            {
+                UI_PlayerSettingPanel.Instance.OnClick_ReturnToLoginPage();
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "StartingSceneNew"
+                    && StartingSceneController.Instance != null && StartingSceneController.Instance.state == StartingSceneControllerState.startingDone, 30));
+                Player.Program.Tap("OfflineButton");
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall"
+                    && UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 60));
+
+                Assert.True(UI_MainPagePanel.Instance.m_isShow);
+                Assert.Equal("錯誤", PanelContentExcelManager.GetContentText("Starting_ErrorTitle"));
             }
         }
     }
