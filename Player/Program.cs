@@ -85,6 +85,7 @@ namespace Player
             using (Stream stream = File.OpenRead(versionFile))
                 gameServer.AssetBundleVersion = TotalAssetBundleVersion.loadStringFile(stream);
             gameServer.TableBundle = Path.Combine(bundleFolder, DataBundle.BundleName);
+            gameServer.Gate = Host.FrameLock;
 
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[Player] scene " + scene.name);

@@ -99,6 +99,13 @@ namespace GameServer
         /// </summary>
         public string TableBundle;
 
+        /// <summary>
+        /// Held while a request is answered. A host that runs the game in the same process hands in
+        /// the lock that it holds over each frame, so that the server reads the tables that both
+        /// share between frames, as a remote server's answer arrives between them.
+        /// </summary>
+        public object Gate = new object();
+
         /// <summary>"127.0.0.1:port": what a server row's address holds.</summary>
         public string Address { get { return "127.0.0.1:" + Port; } }
 
@@ -166,15 +173,26 @@ namespace GameServer
                         collectors.Remove(operationId);
 
                         List<EventBase> events = new List<EventBase>();
-                        ResponseBase response = Answer(request.OperationCode, operationId, collector.Data ?? string.Empty, session, events);
+                        ResponseBase response;
+                        string responseText = null;
+                        List<string> eventTexts = new List<string>();
+                        lock (Gate)
+                        {
+                            response = Answer(request.OperationCode, operationId, collector.Data ?? string.Empty, session, events);
+                            if (response != null)
+                            {
+                                response.operationId = operationId;
+                                responseText = response.Serialize();
+                            }
+                            eventTexts.AddRange(events.ConvertAll(serverEvent => serverEvent.Serialize()));
+                        }
                         if (response != null)
                         {
-                            response.operationId = operationId;
-                            Send(stream, response.Code, response.Serialize(), false);
+                            Send(stream, response.Code, responseText, false);
                         }
-                        foreach (EventBase serverEvent in events)
+                        for (int i = 0; i < events.Count; i++)
                         {
-                            Send(stream, serverEvent.Code, serverEvent.Serialize(), true);
+                            Send(stream, events[i].Code, eventTexts[i], true);
                         }
                     }
                 }

@@ -6,6 +6,7 @@
 //   Host.RunFrame() / RunFrames(n)   one frame (or n): Time advances by FrameStep, then Start,
 //                                    FixedUpdate, Update, Invoke, coroutines, LateUpdate,
 //                                    end-of-frame coroutines and deferred Destroy run;
+//   Host.FrameLock                   held over each frame (RunFrame);
 //   Host.Reset()                     forgets every object, scene, prefab, time and input state;
 //   Host.ResourcesRoot, PersistentDataPath, StreamingAssetsPath: the folders the game reads;
 //   Host.RegisterPrefab(path, build) a prefab for Resources.Load and asset bundles;
@@ -39,7 +40,10 @@ namespace UnityEngine.StandIn
 			SceneManager.RunPendingLoad();
 		}
 
-		public static void RunFrame() { Engine.RunFrame(FrameStep); }
+		/// <summary>Held over each frame: another thread that shares the game's data takes it to run between frames.</summary>
+		public static readonly object FrameLock = new object();
+
+		public static void RunFrame() { lock (FrameLock) Engine.RunFrame(FrameStep); }
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) RunFrame(); }
 
 		/// <summary>Runs frames until the condition holds or maxFrames ran; true if it held.</summary>
