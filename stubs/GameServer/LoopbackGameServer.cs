@@ -524,9 +524,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Loads each table of TableBundle that this process holds no rows of yet (the client, in the
-        /// same process, loads its own tables only after the login), into the game's table managers
-        /// as GameExcelManagerLoader does.
+        /// Loads each table of TableBundle into the game's table managers as GameExcelManagerLoader
+        /// does (the client, in the same process, loads its own tables only after the login; both
+        /// read the same bundle, and the server does so between the client's frames, under Gate).
         /// </summary>
         void LoadTables()
         {
@@ -546,10 +546,6 @@ namespace GameServer
                     }
                     Type managerType = typeof(DataWithIDManager<,>).MakeGenericType(rowType, KeyOf(rowType));
                     object manager = managerType.GetProperty("Instance").GetValue(null);
-                    if (((ICollection)managerType.GetProperty("GetList").GetValue(manager)).Count > 0)
-                    {
-                        continue;
-                    }
                     MemoryStream bytes = new MemoryStream();
                     using (Stream stream = entry.Open())
                     {
