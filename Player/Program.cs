@@ -85,10 +85,23 @@ namespace Player
             using (Stream stream = File.OpenRead(versionFile))
                 gameServer.AssetBundleVersion = TotalAssetBundleVersion.loadStringFile(stream);
             gameServer.TableBundle = Path.Combine(bundleFolder, DataBundle.BundleName);
+            frameLock = gameServer.Lock;
 
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[Player] scene " + scene.name);
             return new Servers(server, gameServer);
+        }
+
+        /// <summary>
+        /// The game server's lock, held through each frame: the server answers between the client's
+        /// frames, as the two share the game's table managers in this process.
+        /// </summary>
+        static object frameLock = new object();
+
+        static void RunFrame()
+        {
+            lock (frameLock)
+                Host.RunFrame();
         }
 
         sealed class Servers : IDisposable
@@ -137,7 +150,7 @@ namespace Player
                 if (lines.IsCompleted)
                     return;
 
-                Host.RunFrame();
+                RunFrame();
                 PrintPanels();
                 frames++;
                 long wait = (long)(frames * Host.FrameStep * 1000) - clock.ElapsedMilliseconds;
@@ -157,7 +170,7 @@ namespace Player
             {
                 if (clock.Elapsed.TotalSeconds > seconds)
                     return false;
-                Host.RunFrame();
+                RunFrame();
                 PrintPanels();
                 Thread.Sleep(1);
             }

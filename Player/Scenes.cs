@@ -63,7 +63,7 @@ namespace Player
             { "AwakenItemObject", new[] { typeof(AwakenMaterialObject) } },
             { "XopRankMember", new[] { typeof(RankMember) } },
             { "TextOnlySItem", new[] { typeof(TextOnly_SItem) } },
-            { "CampaignStageBlock", new[] { typeof(NewCampaignStageBlock) } },
+            { "CampaignStageBlock", new[] { typeof(NewCampaignStageBlock), typeof(Image) } },
             { "CampaignStarAnimation", new[] { typeof(CampaignStarAnimation_SItem) } },
             { "EpisodeTab", new[] { typeof(TabButton) } },
             { "CoopTab", new[] { typeof(TabButton) } },
@@ -80,6 +80,20 @@ namespace Player
         static readonly (Type owner, string field, Type component)[] FieldComponents =
         {
             (typeof(RankMember), "txtRank", typeof(global::Gradient)),
+            (typeof(InsideMovingPanel), "leftArea", typeof(NewCampaignChapter)),
+            (typeof(InsideMovingPanel), "middleArea", typeof(NewCampaignChapter)),
+            (typeof(InsideMovingPanel), "rightArea", typeof(NewCampaignChapter)),
+        };
+
+        /// <summary>
+        /// What a panel holds in its scene beyond the filler's blank objects: lists of places that
+        /// its code fills by index.
+        /// </summary>
+        static readonly Dictionary<Type, Action<MultiUIPanelBase>> PanelParts = new Dictionary<Type, Action<MultiUIPanelBase>>
+        {
+            // The team's places, one per hero of a team (HEROES_PER_TEAM of the param table: 3).
+            { typeof(UI_TeamArrangePanel), p => ((UI_TeamArrangePanel)p).currentTeamItemParentList.AddRange(
+                Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "TeamPlace" + i).transform)) },
         };
 
         /// <summary>Adds FieldComponents' components to a prefab's tree.</summary>
@@ -259,7 +273,14 @@ namespace Player
                 if (popUp)
                     Host.RegisterPrefab("Popup/" + type.ToString(), g => { PopUp(g, panelType); Complete(g); });
                 else
-                    Host.RegisterPrefab("Panel/" + type.ToString(), g => { g.AddComponent(panelType); Complete(g); });
+                    Host.RegisterPrefab("Panel/" + type.ToString(), g =>
+                    {
+                        MultiUIPanelBase panel = (MultiUIPanelBase)g.AddComponent(panelType);
+                        Action<MultiUIPanelBase> parts;
+                        if (PanelParts.TryGetValue(panelType, out parts))
+                            parts(panel);
+                        Complete(g);
+                    });
             }
 
             Dictionary<string, Type> components = new Dictionary<string, Type>();

@@ -90,6 +90,13 @@ namespace GameServer
 
         public int Port { get; private set; }
 
+        /// <summary>
+        /// Held while the server reads or changes the game's objects (the player records, the table
+        /// managers). The host takes it around each client frame, since client and server share the
+        /// table managers in one process.
+        /// </summary>
+        public object Lock { get { return m_lock; } }
+
         /// <summary>The asset bundles that a version check announces (none unless set).</summary>
         public TotalAssetBundleVersion AssetBundleVersion = new TotalAssetBundleVersion();
 

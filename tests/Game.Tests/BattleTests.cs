@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Dorvimex.Game.Entity;
@@ -37,7 +38,7 @@ namespace Game.Tests
                 Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall" && DataManager.Instance.GetPlayerData != null, 60));
 
                 Assert.Equal(GameOPResultCode.Success, new GainHeroGOP(1).execute(DataManager.Instance.GetPlayerData));
-                NormalFightData fight = new NormalFightData("E1_1_1");
+                NormalFightData fight = new NormalFightData("Normal_1_1");
                 fight.playerHeroTeam = new HeroTeamDBEntity();
                 fight.playerHeroTeam.heroList.Add(1, new SingleHeroFightData(1, 100, 0));
                 UI_MainUIManager.Instance.SwitchToInGameScene(fight);
@@ -64,6 +65,37 @@ namespace Game.Tests
                 Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall", 60));
                 Assert.True(fight.isWin);
                 Assert.NotNull(DataManager.Instance.victoryCampaignRequest);
+            }
+        }
+    
+
+        /// <summary>
+        /// The campaign online, as a player taps it: the episode's chapter, the first stage's
+        /// information, the team of three (SetHeroTeam), EnterCampaignStage to the fight, the pause
+        /// menu's direct win (VictoryCampaignStage answered and applied) and back to the hall, where
+        /// the stage shows cleared and the second stage opens.
+        /// </summary>
+        [Fact]
+        public void Campaign_Online_StageEnteredWonAndShownCleared()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                Player.Program.Tap("UI_MainPagePanel.Campaign_OnClick");
+                Player.Program.Tap("CampaignEpisode_SItem.onClick");
+                Player.Program.Tap("NewCampaignStageBlock.onClick");
+                Player.Program.Tap("UI_StageInformationPanel.Ready_OnClick");
+                for (int i = 1; i <= 3; i++)
+                    Player.Program.Tap("TeamArrangePanel_SItem#" + i + ".OnClick");
+                Assert.Equal(3, UI_TeamArrangePanel.Instance.currentTeam.Count(h => h != null));
+                Player.Program.Tap("UI_TeamArrangePanel.onClickGetLeaderListButton");
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "Real_NormalFight"
+                    && BattleContorller.Instance != null && IngameUIController.Instance.IsWaveInfoFinish, 60));
+                Player.Program.Tap("BattleContorller.pauseToDirectWin");
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall"
+                    && UnityEngine.Object.FindObjectOfType<UI_NewBattleResultWin>() != null && UI_NewBattleResultWin.Instance.m_isShow, 60));
+                Assert.True(Player.Program.RunUntil(() => false, 5) || true);
+                PlayerData player = DataManager.Instance.GetPlayerData;
+                Assert.True(player.campaignQuotaContainer.checkStagePassed("Normal_1_1", player));
             }
         }
     }
