@@ -76,7 +76,7 @@ namespace Player
         /// <summary>
         /// What the scene's and prefabs' objects hold beyond the filler's blank objects, which the
         /// game's code finds there by GetComponent or by their own Instance: on the object of the
-        /// owner's field (its own object when the field is null) the component itself (children 0),
+        /// owner's field (a component's or a GameObject's; its own object when the field is null) the component itself (children 0),
         /// or that many children holding it (a panel's sub-panels, a row of button slots).
         /// </summary>
         static readonly (Type owner, string field, Type component, int children)[] Holds =
@@ -87,6 +87,7 @@ namespace Player
             (typeof(UI_ScrapCombinePanel), null, typeof(UI_ScrapCombineSubPanel), 1),
             (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildListSubpanel), 1),
             (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildPartialInfoSubPanel), 1),
+            (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
         };
 
         /// <summary>The panels that the hall's scene holds under its Panels (nothing loads them).</summary>
@@ -99,7 +100,8 @@ namespace Player
             {
                 foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
-                    Component target = field == null ? c : owner.GetField(field).GetValue(c) as Component;
+                    object held = field == null ? c : owner.GetField(field).GetValue(c);
+                    Component target = held is GameObject ? ((GameObject)held).transform : held as Component;
                     if (target == null)
                         continue;
                     if (children == 0 && target.GetComponent(component) == null)

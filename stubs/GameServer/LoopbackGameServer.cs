@@ -13,17 +13,22 @@
 //   Any other request before a login: a FailSequenceResponse.
 //   GetAllData (11):  the player record of the logged-in member, with the ignored data types that the
 //                     request listed. At its first request a new player's record, made as the game
-//                     makes one (PlayerData.init, ImportTutorialDataGOP), plus the heroes and items of
-//                     NewPlayer.csv beside the server (by GainHeroGOP and GainItemGOP, from the tables
-//                     of TableBundle). The record does not change afterwards.
+//                     makes one (PlayerData.init, ImportTutorialDataGOP), plus what NewPlayer.csv beside
+//                     the server holds, naming rows of the sample tables: the heroes and items (by
+//                     GainHeroGOP and GainItemGOP, from the tables of TableBundle) and what the
+//                     operators put on each merchant's shelf (the stock). The record does not change
+//                     afterwards.
 //   Every other request (Fill): success (GameOPResultCode.Success, Succeed, Success = true), the
 //                     fields that it shares by name with the request copied from it, objects that the
 //                     request fills made from it (a created guild with its name, a gacha's record with
-//                     its gacha id and xop id), the player's own PlayerDBEntity where one is carried
-//                     and its own HeroDBEntity of the request's heroId (as the record holds it);
-//                     the mail list carries the record's mails. Left empty: every list, dictionary
-//                     and set (no drawn items, opponents, rankings, other players, merchants' goods,
-//                     exchange or event records), and every other value at its default.
+//                     its gacha id and xop id), and the parts of the player's record that it carries,
+//                     as the record holds them: its PlayerDBEntity, an entry of a record's table that
+//                     the request names by the entry's own key (the HeroDBEntity of its heroId, the
+//                     MerchantDBEntity of its merchantId), a collection of the type of a record's
+//                     member (the merchants, the mails, the guardian chests ...), limited to the keys
+//                     that the request lists where it lists some. Left empty: every other list,
+//                     dictionary and set (no drawn items, opponents, rankings, other players, exchange
+//                     or event records), and every other value at its default.
 //   Events: a SendChatMessageRequest also sends its message back to the same connection as a
 //                     SendChatMessageEvent (code 1), as the room's broadcast. No other event; no timer.
 using System;
@@ -37,6 +42,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using Dorvimex.Core.Data;
+using Dorvimex.Core.DataStructures;
 using Dorvimex.Core.Photon;
 using Dorvimex.Core.Photon.Operations;
 using Dorvimex.Game.Entity;
@@ -93,11 +99,19 @@ namespace GameServer
         /// <summary>The asset bundles that a version check announces (none unless set).</summary>
         public TotalAssetBundleVersion AssetBundleVersion = new TotalAssetBundleVersion();
 
+        string tableBundle;
+
         /// <summary>
         /// The table bundle (CSVData.unity3d, as DataBundle builds it) whose tables the server reads
-        /// before it makes a new player's record; none unless set.
+        /// for a new player's record; none unless set. Its tables are loaded when it is set, on the
+        /// setter's thread, so that they are not loaded at the same time as the client's patcher
+        /// loads them (the server runs in the client's process).
         /// </summary>
-        public string TableBundle;
+        public string TableBundle
+        {
+            get { return tableBundle; }
+            set { tableBundle = value; LoadTables(); }
+        }
 
         /// <summary>"127.0.0.1:port": what a server row's address holds.</summary>
         public string Address { get { return "127.0.0.1:" + Port; } }
@@ -269,11 +283,6 @@ namespace GameServer
         {
             ResponseBase response = (ResponseBase)Activator.CreateInstance(responseType, true);
             Fill(response, request, playerData, 0);
-            GetMailDataResponse mails = response as GetMailDataResponse;
-            if (mails != null)
-            {
-                mails.mailList = new SortedDictionary<int, MailDBEntity>(playerData.mailDictionary);
-            }
             return response;
         }
 
@@ -282,7 +291,9 @@ namespace GameServer
         /// it carries (two levels down), by one rule:
         ///   a member that the request has by the same name and an assignable type: the request's value;
         ///   a result (an enum with a Success or Succeed value, a bool named Success or Succeed): success;
-        ///   a PlayerDBEntity: the player's own; a HeroDBEntity: the player's own of the request's heroId;
+        ///   a PlayerDBEntity: the player's own; an entry of a record's table: the record's of the key
+        ///     that the request carries under the entry's own name for it (heroId, merchantId);
+        ///   a collection of a record member's type: the record's, limited to the keys the request lists;
         ///   a list, dictionary, set or array that is null: empty;
         ///   another object: filled by this rule; when it is null, one is made and kept if the request
         ///   filled a member of it or it holds lists (a container such as GuildContainer), and it
@@ -321,9 +332,13 @@ namespace GameServer
                 {
                     value = playerData.playerDBEntity;
                 }
-                else if (type == typeof(HeroDBEntity) && HeroOf(request, playerData) != null)
+                else if (EntryOf(type, request, playerData) != null)
                 {
-                    value = HeroOf(request, playerData);
+                    value = EntryOf(type, request, playerData);
+                }
+                else if (IsCollection(type) && RecordPart(type, request, playerData) != null)
+                {
+                    value = RecordPart(type, request, playerData);
                 }
                 else if (type.IsArray)
                 {
@@ -371,16 +386,59 @@ namespace GameServer
             return fromRequest;
         }
 
-        /// <summary>The player's own record of the hero that the request names by its heroId, if it holds one.</summary>
-        static HeroDBEntity HeroOf(RequestBase request, PlayerData playerData)
+        /// <summary>
+        /// The player's own record entry of this type that the request names by the entry's own key
+        /// member (a HeroDBEntity by the request's heroId, a MerchantDBEntity by its merchantId), if
+        /// the record holds one.
+        /// </summary>
+        static object EntryOf(Type type, RequestBase request, PlayerData playerData)
         {
-            MemberInfo heroId = WireMembers(request.GetType()).Find(m => m.Name == "heroId" && TypeOf(m) == typeof(int));
-            HeroDBEntity hero = null;
-            if (heroId != null)
+            foreach (FieldInfo field in WireMembers(typeof(PlayerData)).OfType<FieldInfo>())
             {
-                playerData.heroDictionary.TryGetValue((int)Get(heroId, request), out hero);
+                Type[] arguments = field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments() : Type.EmptyTypes;
+                if (arguments.Length != 2 || arguments[1] != type || !typeof(IDictionary).IsAssignableFrom(field.FieldType))
+                {
+                    continue;
+                }
+                foreach (MemberInfo key in WireMembers(request.GetType()).Where(m => TypeOf(m) == arguments[0] && WireMembers(type).Exists(e => e.Name == m.Name)))
+                {
+                    IDictionary table = (IDictionary)field.GetValue(playerData);
+                    object id = Get(key, request);
+                    if (id != null && table.Contains(id))
+                    {
+                        return table[id];
+                    }
+                }
             }
-            return hero;
+            return null;
+        }
+
+        /// <summary>
+        /// A copy of the player's record member of this collection type (the merchants, the mails,
+        /// the guardian chests ...), limited to the keys that the request lists where it lists some
+        /// (GetMerchantDataRequest.merchantIdList); null when the record has no member of the type. The
+        /// heroes go only by the request's heroId (a mercenary list is not all the heroes).
+        /// </summary>
+        static object RecordPart(Type type, RequestBase request, PlayerData playerData)
+        {
+            FieldInfo field = WireMembers(typeof(PlayerData)).OfType<FieldInfo>().FirstOrDefault(f => f.FieldType == type && f.Name != "heroDictionary");
+            IDictionary table = field == null ? null : field.GetValue(playerData) as IDictionary;
+            if (table == null)
+            {
+                return null;
+            }
+            Type keyType = type.GetGenericArguments()[0];
+            MemberInfo keyList = WireMembers(request.GetType()).Find(m => typeof(IEnumerable<>).MakeGenericType(keyType).IsAssignableFrom(TypeOf(m)) && TypeOf(m) != typeof(string));
+            List<object> keys = keyList == null || Get(keyList, request) == null ? new List<object>() : ((IEnumerable)Get(keyList, request)).Cast<object>().ToList();
+            IDictionary part = (IDictionary)Activator.CreateInstance(type, true);
+            foreach (DictionaryEntry entry in table)
+            {
+                if (keys.Count == 0 || keys.Contains(entry.Key))
+                {
+                    part.Add(entry.Key, entry.Value);
+                }
+            }
+            return part;
         }
 
         static bool IsCollection(Type type)
@@ -465,15 +523,13 @@ namespace GameServer
         /// The member's player record on this server. At its first request a new player's, made as the
         /// game makes one (PlayerData.init, then ImportTutorialDataGOP, as DataManager's fake data
         /// does), given the heroes and items of NewPlayer.csv by the game's own GainHeroGOP and
-        /// GainItemGOP. Called under m_lock, once the client has loaded the tables (the server runs in
-        /// the client's process).
+        /// GainItemGOP. Called under m_lock.
         /// </summary>
         PlayerData PlayerOf(Session session)
         {
             PlayerData playerData;
             if (!playersByMember.TryGetValue(session.member.memberKey, out playerData))
             {
-                LoadTables();
                 playerData = new PlayerData();
                 playerData.init();
                 playerData.playerDBEntity.playerKey = session.member.memberKey;
@@ -484,6 +540,11 @@ namespace GameServer
                 foreach (string[] row in NewPlayerRows())
                 {
                     GameOPBase gop;
+                    if (row[0] == "stock")
+                    {
+                        AddStock(playerData, row[1], int.Parse(row[2]));
+                        continue;
+                    }
                     if (row[0] == "hero")
                     {
                         gop = new GainHeroGOP(int.Parse(row[1]));
@@ -506,9 +567,30 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Loads each table of TableBundle that this process holds no rows of yet (the client, in the
-        /// same process, loads its own tables only after the login), into the game's table managers
-        /// as GameExcelManagerLoader does.
+        /// Puts on the merchant's shelf of the record what a row of MerchantItemTypeExcelEntity sells
+        /// there at its price for that merchant, one slot each after the slots it holds. The stock
+        /// has no update time: the client asks for it each time it opens the shop.
+        /// </summary>
+        static void AddStock(PlayerData playerData, string merchantId, int itemTypeId)
+        {
+            MerchantDBEntity merchant;
+            if (!playerData.merchantDictionary.TryGetValue(merchantId, out merchant))
+            {
+                merchant = new MerchantDBEntity { merchantId = merchantId };
+                playerData.merchantDictionary[merchantId] = merchant;
+            }
+            MerchantItemTypeExcelEntity itemType = DataWithIDManager<MerchantItemTypeExcelEntity, int>.Instance.GetDataByID(itemTypeId);
+            foreach (DorvimexTuple<ItemDBEntity, ItemDBEntity, int> sold in itemType.getSellingItems(playerData, merchantId))
+            {
+                int pos = merchant.itemTable.Count;
+                merchant.itemTable[pos] = new MerchantItemDBEntity { pos = pos, soldItemId = sold.item1.itemId, soldItemQuantity = sold.item1.quantity,
+                    priceItemId = sold.item2.itemId, priceItemQuantity = sold.item2.quantity, itemTypeId = sold.item3 };
+            }
+        }
+
+        /// <summary>
+        /// Loads each table of TableBundle that this process holds no rows of yet into the game's
+        /// table managers, as GameExcelManagerLoader does.
         /// </summary>
         void LoadTables()
         {
@@ -559,7 +641,9 @@ namespace GameServer
 
         /// <summary>
         /// The rows of NewPlayer.csv beside the server (kind, id, quantity), after its two header lines:
-        /// "hero" rows name HeroExcelEntity ids, "item" rows ItemExcelEntity ids and their quantity.
+        /// "hero" rows name HeroExcelEntity ids, "item" rows ItemExcelEntity ids and their quantity,
+        /// "stock" rows a MerchantExcelEntity id and the MerchantItemTypeExcelEntity id of what the
+        /// operators put on that merchant's shelf.
         /// </summary>
         static List<string[]> NewPlayerRows()
         {
