@@ -99,19 +99,18 @@ namespace GameServer
         /// <summary>The asset bundles that a version check announces (none unless set).</summary>
         public TotalAssetBundleVersion AssetBundleVersion = new TotalAssetBundleVersion();
 
-        string tableBundle;
-
         /// <summary>
         /// The table bundle (CSVData.unity3d, as DataBundle builds it) whose tables the server reads
-        /// for a new player's record; none unless set. Its tables are loaded when it is set, on the
-        /// setter's thread, so that they are not loaded at the same time as the client's patcher
-        /// loads them (the server runs in the client's process).
+        /// before it makes a new player's record; none unless set.
         /// </summary>
-        public string TableBundle
-        {
-            get { return tableBundle; }
-            set { tableBundle = value; LoadTables(); }
-        }
+        public string TableBundle;
+
+        /// <summary>
+        /// Held while a request is answered. A host that runs the game in the same process hands in
+        /// the lock that it holds over each frame, so that the server reads the tables that both
+        /// share between frames, as a remote server's answer arrives between them.
+        /// </summary>
+        public object Gate = new object();
 
         /// <summary>"127.0.0.1:port": what a server row's address holds.</summary>
         public string Address { get { return "127.0.0.1:" + Port; } }
@@ -180,15 +179,26 @@ namespace GameServer
                         collectors.Remove(operationId);
 
                         List<EventBase> events = new List<EventBase>();
-                        ResponseBase response = Answer(request.OperationCode, operationId, collector.Data ?? string.Empty, session, events);
+                        ResponseBase response;
+                        string responseText = null;
+                        List<string> eventTexts = new List<string>();
+                        lock (Gate)
+                        {
+                            response = Answer(request.OperationCode, operationId, collector.Data ?? string.Empty, session, events);
+                            if (response != null)
+                            {
+                                response.operationId = operationId;
+                                responseText = response.Serialize();
+                            }
+                            eventTexts.AddRange(events.ConvertAll(serverEvent => serverEvent.Serialize()));
+                        }
                         if (response != null)
                         {
-                            response.operationId = operationId;
-                            Send(stream, response.Code, response.Serialize(), false);
+                            Send(stream, response.Code, responseText, false);
                         }
-                        foreach (EventBase serverEvent in events)
+                        for (int i = 0; i < events.Count; i++)
                         {
-                            Send(stream, serverEvent.Code, serverEvent.Serialize(), true);
+                            Send(stream, events[i].Code, eventTexts[i], true);
                         }
                     }
                 }
@@ -523,13 +533,15 @@ namespace GameServer
         /// The member's player record on this server. At its first request a new player's, made as the
         /// game makes one (PlayerData.init, then ImportTutorialDataGOP, as DataManager's fake data
         /// does), given the heroes and items of NewPlayer.csv by the game's own GainHeroGOP and
-        /// GainItemGOP. Called under m_lock.
+        /// GainItemGOP. Called under m_lock, once the client has loaded the tables (the server runs in
+        /// the client's process).
         /// </summary>
         PlayerData PlayerOf(Session session)
         {
             PlayerData playerData;
             if (!playersByMember.TryGetValue(session.member.memberKey, out playerData))
             {
+                LoadTables();
                 playerData = new PlayerData();
                 playerData.init();
                 playerData.playerDBEntity.playerKey = session.member.memberKey;
@@ -589,8 +601,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Loads each table of TableBundle that this process holds no rows of yet into the game's
-        /// table managers, as GameExcelManagerLoader does.
+        /// Loads each table of TableBundle into the game's table managers as GameExcelManagerLoader
+        /// does (the client, in the same process, loads its own tables only after the login; both
+        /// read the same bundle, and the server does so between the client's frames, under Gate).
         /// </summary>
         void LoadTables()
         {
@@ -610,10 +623,6 @@ namespace GameServer
                     }
                     Type managerType = typeof(DataWithIDManager<,>).MakeGenericType(rowType, KeyOf(rowType));
                     object manager = managerType.GetProperty("Instance").GetValue(null);
-                    if (((ICollection)managerType.GetProperty("GetList").GetValue(manager)).Count > 0)
-                    {
-                        continue;
-                    }
                     MemoryStream bytes = new MemoryStream();
                     using (Stream stream = entry.Open())
                     {
