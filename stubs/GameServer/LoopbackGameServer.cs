@@ -15,9 +15,9 @@
 //                     request listed. At its first request a new player's record, made as the game
 //                     makes one (PlayerData.init, ImportTutorialDataGOP), plus what NewPlayer.csv beside
 //                     the server holds, naming rows of the sample tables: the heroes and items (by
-//                     GainHeroGOP and GainItemGOP, from the tables of TableBundle) and what the
-//                     operators put on each merchant's shelf (the stock). The record does not change
-//                     afterwards.
+//                     GainHeroGOP and GainItemGOP, from the tables of TableBundle), what the
+//                     operators put on each merchant's shelf (the stock) and the mails they sent
+//                     (an item each). The record does not change afterwards.
 //   Every other request (Fill): success (GameOPResultCode.Success, Succeed, Success = true), the
 //                     fields that it shares by name with the request copied from it, objects that the
 //                     request fills made from it (a created guild with its name, a gacha's record with
@@ -557,6 +557,13 @@ namespace GameServer
                         AddStock(playerData, row[1], int.Parse(row[2]));
                         continue;
                     }
+                    if (row[0] == "mail")
+                    {
+                        int mailKey = playerData.mailDictionary.Count + 1;
+                        playerData.mailDictionary[mailKey] = new MailDBEntity { mailKey = mailKey, senderName = string.Empty, title = string.Empty, content = string.Empty,
+                            giftItems = new List<ItemDBEntity> { new ItemDBEntity(int.Parse(row[1]), int.Parse(row[2])) }, mailTime = DateTime.Now, realSendingTime = DateTime.Now };
+                        continue;
+                    }
                     if (row[0] == "hero")
                     {
                         gop = new GainHeroGOP(int.Parse(row[1]));
@@ -652,7 +659,8 @@ namespace GameServer
         /// The rows of NewPlayer.csv beside the server (kind, id, quantity), after its two header lines:
         /// "hero" rows name HeroExcelEntity ids, "item" rows ItemExcelEntity ids and their quantity,
         /// "stock" rows a MerchantExcelEntity id and the MerchantItemTypeExcelEntity id of what the
-        /// operators put on that merchant's shelf.
+        /// operators put on that merchant's shelf, "mail" rows the ItemExcelEntity id and quantity
+        /// that a mail from the operators carries (its texts empty).
         /// </summary>
         static List<string[]> NewPlayerRows()
         {
