@@ -76,7 +76,7 @@ namespace Player
         /// <summary>
         /// What the scene's and prefabs' objects hold beyond the filler's blank objects, which the
         /// game's code finds there by GetComponent or by their own Instance: on the object of the
-        /// owner's field (its own object when the field is null) the component itself (children 0),
+        /// owner's field (a component's or a GameObject's; its own object when the field is null) the component itself (children 0),
         /// or that many children holding it (a panel's sub-panels, a row of button slots).
         /// </summary>
         static readonly (Type owner, string field, Type component, int children)[] Holds =
@@ -90,6 +90,7 @@ namespace Player
             (typeof(InsideMovingPanel), "leftArea", typeof(NewCampaignChapter), 0),
             (typeof(InsideMovingPanel), "middleArea", typeof(NewCampaignChapter), 0),
             (typeof(InsideMovingPanel), "rightArea", typeof(NewCampaignChapter), 0),
+            (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
         };
 
         /// <summary>
@@ -113,7 +114,8 @@ namespace Player
             {
                 foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
-                    Component target = field == null ? c : owner.GetField(field).GetValue(c) as Component;
+                    object held = field == null ? c : owner.GetField(field).GetValue(c);
+                    Component target = held is GameObject ? ((GameObject)held).transform : held as Component;
                     if (target == null)
                         continue;
                     if (children == 0 && target.GetComponent(component) == null)
