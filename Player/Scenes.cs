@@ -85,12 +85,23 @@ namespace Player
             (typeof(UI_RankingPanel), "xopButtonArea", typeof(XOPLeaderBoardSItem), 3),
             (typeof(XOPLeaderBoardSItem), null, typeof(Button), 0),
             (typeof(UI_ScrapCombinePanel), null, typeof(UI_ScrapCombineSubPanel), 1),
-            (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildListSubpanel), 1),
-            (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildPartialInfoSubPanel), 1),
             (typeof(InsideMovingPanel), "leftArea", typeof(NewCampaignChapter), 0),
             (typeof(InsideMovingPanel), "middleArea", typeof(NewCampaignChapter), 0),
             (typeof(InsideMovingPanel), "rightArea", typeof(NewCampaignChapter), 0),
             (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
+            (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup), 0),
+        };
+
+        /// <summary>
+        /// The panels whose prefab holds its sub panels or tabs as children, listed in a field in the
+        /// order that the panel reads them (the owner's type, its field, the children's types).
+        /// </summary>
+        static readonly (Type owner, string field, Type[] children)[] ChildLists =
+        {
+            (typeof(UI_GuildCreateOrJoinPanel), "subPanels", new[] { typeof(UI_GuildPartialInfoSubPanel), typeof(UI_GuildListSubpanel) }),
+            (typeof(UI_Guild_NewPanel), "subPanels", new[] { typeof(UI_GuildInfoPanel), typeof(UI_GuildMembersPanel),
+                typeof(UI_GuildMissionsPanel), typeof(UI_GuildDungeonsPanel), typeof(UI_GuildSettingsPanel) }),
+            (typeof(UI_GuildPartialInfoSubPanel), "tabs", new[] { typeof(UI_GuildPanelTabs), typeof(UI_GuildPanelTabs) }),
         };
 
         /// <summary>
@@ -104,12 +115,30 @@ namespace Player
                 Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "TeamPlace" + i).transform)) },
         };
 
-        /// <summary>The panels that the hall's scene holds under its Panels (nothing loads them).</summary>
-        static readonly Type[] HallPanels = { typeof(UI_IndexBookPanel) };
-
-        /// <summary>Adds what Holds names to the components of that tree, in the order of Holds.</summary>
+        /// <summary>
+        /// Adds ChildLists' children and what Holds names (in its order) to the components of that
+        /// tree, and to each input field the text that shows what is typed (its child "Text").
+        /// </summary>
         static void Complete(GameObject root)
         {
+            foreach (InputField input in root.GetComponentsInChildren<InputField>(true))
+            {
+                if (input.textComponent == null)
+                    input.textComponent = Child(input.gameObject, "Text").AddComponent<Text>();
+            }
+            foreach ((Type owner, string field, Type[] children) in ChildLists)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    object holder = owner.GetField(field).GetValue(c);
+                    GameObject parent = holder is Component ? ((Component)holder).gameObject : holder as GameObject ?? c.gameObject;
+                    foreach (Type type in children)
+                    {
+                        Component child = Child(parent, type.Name).AddComponent(type);
+                        (holder as System.Collections.IList)?.Add(child);
+                    }
+                }
+            }
             foreach ((Type owner, string field, Type component, int children) in Holds)
             {
                 foreach (Component c in root.GetComponentsInChildren(owner, true))
@@ -162,9 +191,10 @@ namespace Player
             {
                 MainCamera();
                 UI_MainUIManager manager = new GameObject("UI_MainUIManager").AddComponent<UI_MainUIManager>();
-                foreach (Type panel in HallPanels)
-                    Child(manager.Panels, panel.Name).AddComponent(panel);
-                Complete(manager.Panels);
+                // The panel and pop-up that only the scene holds (nothing loads them: their Instance
+                // is set by their own Awake), under the manager's panels and pop-ups.
+                foreach ((string prefab, GameObject parent) in new[] { ("Panel/UI_IndexBookPanel", manager.Panels), ("Popup/UI_GuildDiaryPopup", manager.PopUps) })
+                    UnityEngine.Object.Instantiate(Resources.Load<GameObject>(prefab), parent.transform).name = System.IO.Path.GetFileName(prefab);
                 new GameObject("NewToolTip").AddComponent<NewToolTip>();
                 new GameObject("NewContentReminder").AddComponent<NewContentReminder>();
             });
@@ -353,11 +383,16 @@ namespace Player
             camera.AddComponent<Camera>();
         }
 
-        /// <summary>A pop-up is a canvas of its own (its sorting order sets it above the others).</summary>
+        /// <summary>
+        /// A pop-up is a canvas of its own (its sorting order sets it above the others), its
+        /// container hidden until it is shown (a pop-up loaded and not shown is not on screen).
+        /// </summary>
         static void PopUp(GameObject g, Type popUpType)
         {
             g.AddComponent<Canvas>();
-            g.AddComponent(popUpType);
+            GameObject container = ((MultiUIPanelBase)g.AddComponent(popUpType)).container;
+            if (container != null)
+                container.SetActive(false);
         }
 
         /// <summary>A button child whose onClick calls the handler, as the scene's button does.</summary>
