@@ -63,7 +63,7 @@ namespace Player
             { "AwakenItemObject", new[] { typeof(AwakenMaterialObject) } },
             { "XopRankMember", new[] { typeof(RankMember) } },
             { "TextOnlySItem", new[] { typeof(TextOnly_SItem) } },
-            { "CampaignStageBlock", new[] { typeof(NewCampaignStageBlock) } },
+            { "CampaignStageBlock", new[] { typeof(NewCampaignStageBlock), typeof(Image) } },
             { "CampaignStarAnimation", new[] { typeof(CampaignStarAnimation_SItem) } },
             { "EpisodeTab", new[] { typeof(TabButton) } },
             { "CoopTab", new[] { typeof(TabButton) } },
@@ -74,21 +74,27 @@ namespace Player
         };
 
         /// <summary>
-        /// What the prefabs hold beyond the filler's blank objects: a component on a field's object
-        /// (or, with no field, on the owner's own) that the game's code asks for there (the owner's
-        /// type, its field, the component).
+        /// What the scene's and prefabs' objects hold beyond the filler's blank objects, which the
+        /// game's code finds there by GetComponent or by their own Instance: on the object of the
+        /// owner's field (a component's or a GameObject's; its own object when the field is null) the component itself (children 0),
+        /// or that many children holding it (a panel's sub-panels, a row of button slots).
         /// </summary>
-        static readonly (Type owner, string field, Type component)[] FieldComponents =
+        static readonly (Type owner, string field, Type component, int children)[] Holds =
         {
-            (typeof(RankMember), "txtRank", typeof(global::Gradient)),
-            (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup)),
-            (typeof(XOPLeaderBoardSItem), null, typeof(Button)),
+            (typeof(RankMember), "txtRank", typeof(global::Gradient), 0),
+            (typeof(UI_RankingPanel), "xopButtonArea", typeof(XOPLeaderBoardSItem), 3),
+            (typeof(XOPLeaderBoardSItem), null, typeof(Button), 0),
+            (typeof(UI_ScrapCombinePanel), null, typeof(UI_ScrapCombineSubPanel), 1),
+            (typeof(InsideMovingPanel), "leftArea", typeof(NewCampaignChapter), 0),
+            (typeof(InsideMovingPanel), "middleArea", typeof(NewCampaignChapter), 0),
+            (typeof(InsideMovingPanel), "rightArea", typeof(NewCampaignChapter), 0),
+            (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
+            (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup), 0),
         };
 
         /// <summary>
         /// The panels whose prefab holds its sub panels or tabs as children, listed in a field in the
-        /// order that the panel reads them, or placed under a field's object where the panel looks
-        /// for them (the owner's type, its field, the children's types).
+        /// order that the panel reads them (the owner's type, its field, the children's types).
         /// </summary>
         static readonly (Type owner, string field, Type[] children)[] ChildLists =
         {
@@ -96,23 +102,33 @@ namespace Player
             (typeof(UI_Guild_NewPanel), "subPanels", new[] { typeof(UI_GuildInfoPanel), typeof(UI_GuildMembersPanel),
                 typeof(UI_GuildMissionsPanel), typeof(UI_GuildDungeonsPanel), typeof(UI_GuildSettingsPanel) }),
             (typeof(UI_GuildPartialInfoSubPanel), "tabs", new[] { typeof(UI_GuildPanelTabs), typeof(UI_GuildPanelTabs) }),
-            (typeof(UI_RankingPanel), "xopButtonArea", new[] { typeof(XOPLeaderBoardSItem), typeof(XOPLeaderBoardSItem), typeof(XOPLeaderBoardSItem) }),
         };
 
         /// <summary>
-        /// Adds ChildLists' children and FieldComponents' components to a prefab's tree, and to each
-        /// input field the text that shows what is typed (an InputField object's child "Text").
+        /// What a panel holds in its scene beyond the filler's blank objects: lists of places that
+        /// its code fills by index.
         /// </summary>
-        static void Complete(GameObject prefab)
+        static readonly Dictionary<Type, Action<MultiUIPanelBase>> PanelParts = new Dictionary<Type, Action<MultiUIPanelBase>>
         {
-            foreach (InputField input in prefab.GetComponentsInChildren<InputField>(true))
+            // The team's places, one per hero of a team (HEROES_PER_TEAM of the param table: 3).
+            { typeof(UI_TeamArrangePanel), p => ((UI_TeamArrangePanel)p).currentTeamItemParentList.AddRange(
+                Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "TeamPlace" + i).transform)) },
+        };
+
+        /// <summary>
+        /// Adds ChildLists' children and what Holds names (in its order) to the components of that
+        /// tree, and to each input field the text that shows what is typed (its child "Text").
+        /// </summary>
+        static void Complete(GameObject root)
+        {
+            foreach (InputField input in root.GetComponentsInChildren<InputField>(true))
             {
                 if (input.textComponent == null)
                     input.textComponent = Child(input.gameObject, "Text").AddComponent<Text>();
             }
             foreach ((Type owner, string field, Type[] children) in ChildLists)
             {
-                foreach (Component c in prefab.GetComponentsInChildren(owner, true))
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
                     object holder = owner.GetField(field).GetValue(c);
                     GameObject parent = holder is Component ? ((Component)holder).gameObject : holder as GameObject ?? c.gameObject;
@@ -123,14 +139,18 @@ namespace Player
                     }
                 }
             }
-            foreach ((Type owner, string field, Type component) in FieldComponents)
+            foreach ((Type owner, string field, Type component, int children) in Holds)
             {
-                foreach (Component c in prefab.GetComponentsInChildren(owner, true))
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
-                    object value = field == null ? c : owner.GetField(field).GetValue(c);
-                    GameObject target = value is Component ? ((Component)value).gameObject : value as GameObject;
-                    if (target != null && target.GetComponent(component) == null)
-                        target.AddComponent(component);
+                    object held = field == null ? c : owner.GetField(field).GetValue(c);
+                    Component target = held is GameObject ? ((GameObject)held).transform : held as Component;
+                    if (target == null)
+                        continue;
+                    if (children == 0 && target.GetComponent(component) == null)
+                        target.gameObject.AddComponent(component);
+                    for (int i = 0; i < children; i++)
+                        Child(target.gameObject, component.Name).AddComponent(component);
                 }
             }
         }
@@ -164,7 +184,9 @@ namespace Player
                 new GameObject("SceneLoadingSystem").AddComponent<SceneLoadingSystem>();
             });
 
-            // The hall: its manager; the panels and pop-ups come from Resources as they are asked for.
+            // The hall: its manager, with the panels that the scene holds under its Panels (those
+            // whose Instance their own Awake sets, which nothing loads); the other panels and
+            // pop-ups come from Resources as they are asked for.
             Host.RegisterScene(SceneName.GameHall.ToString(), () =>
             {
                 MainCamera();
@@ -183,7 +205,6 @@ namespace Player
             Host.RegisterScene(SceneName.Real_NormalFight.ToString(), () =>
             {
                 MainCamera();
-                new GameObject("BattleContorller").AddComponent<BattleContorller>();
                 GameplayPrefabHandler prefabs = new GameObject("GameplayPrefabHandler").AddComponent<GameplayPrefabHandler>();
                 prefabs.m_heroPrefabs = Dorvimex.Game.Entity.HeroExcelManager.Instance.GetList.Select(h => h.heroPrefab)
                     .Concat(Dorvimex.Game.Entity.MonsterExcelManager.Instance.GetList.Select(m => m.prefab))
@@ -192,6 +213,8 @@ namespace Player
                 prefabs.m_DamageNumberPrefab = FightPrefab("DamageNumber", typeof(DamageTextController));
                 prefabs.m_buffTextPrefab = FightPrefab("BuffText", typeof(BuffTextControl));
                 prefabs.m_shadowPrefab = FightPrefab("Shadow", typeof(ShadowController));
+                // The controller's Awake reads the unit models from the prefab handler, awake before it.
+                new GameObject("BattleContorller").AddComponent<BattleContorller>();
                 // The gem board and the fight's other controllers that the battle calls.
                 foreach (Type controller in new[] { typeof(RG_Ingame_BattleToGemBridge), typeof(ReGemController), typeof(EnergyBarController),
                     typeof(ChainTextController), typeof(ComboTextController), typeof(FeverUIController), typeof(FXHandler),
@@ -301,7 +324,14 @@ namespace Player
                 if (popUp)
                     Host.RegisterPrefab("Popup/" + type.ToString(), g => { PopUp(g, panelType); Complete(g); });
                 else
-                    Host.RegisterPrefab("Panel/" + type.ToString(), g => { g.AddComponent(panelType); Complete(g); });
+                    Host.RegisterPrefab("Panel/" + type.ToString(), g =>
+                    {
+                        MultiUIPanelBase panel = (MultiUIPanelBase)g.AddComponent(panelType);
+                        Action<MultiUIPanelBase> parts;
+                        if (PanelParts.TryGetValue(panelType, out parts))
+                            parts(panel);
+                        Complete(g);
+                    });
             }
 
             Dictionary<string, Type> components = new Dictionary<string, Type>();
