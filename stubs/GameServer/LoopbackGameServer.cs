@@ -13,7 +13,7 @@
 //   Any other request before a login: a FailSequenceResponse.
 //   GetAllData (11):  the player record of the logged-in member, with the ignored data types that the
 //                     request listed. At its first request a new player's record, made as the game
-//                     makes one (PlayerData.init, CreatePlayerGOP, ImportTutorialDataGOP), plus what
+//                     makes one (PlayerData.init, ImportTutorialDataGOP), plus what
 //                     NewPlayer.csv beside the server holds, naming rows of the sample tables: the heroes and items (by
 //                     GainHeroGOP and GainItemGOP, from the tables of TableBundle), what the
 //                     operators put on each merchant's shelf (the stock) and the mails they sent
@@ -531,8 +531,8 @@ namespace GameServer
 
         /// <summary>
         /// The member's player record on this server. At its first request a new player's, made as the
-        /// game makes one (PlayerData.init, CreatePlayerGOP's starting values, then
-        /// ImportTutorialDataGOP, as DataManager's fake data does), given the heroes and items of NewPlayer.csv by the game's own GainHeroGOP and
+        /// game makes one (PlayerData.init, then ImportTutorialDataGOP, as DataManager's fake data
+        /// does), given the heroes and items of NewPlayer.csv by the game's own GainHeroGOP and
         /// GainItemGOP. Called under m_lock, once the client has loaded the tables (the server runs in
         /// the client's process).
         /// </summary>
@@ -544,8 +544,6 @@ namespace GameServer
                 LoadTables();
                 playerData = new PlayerData();
                 playerData.init();
-                playerData.memberDBEntity = session.member;
-                new CreatePlayerGOP(session.member.memberKey, session.serverId).execute(playerData);
                 playerData.playerDBEntity.playerKey = session.member.memberKey;
                 playerData.playerDBEntity.memberKey = session.member.memberKey;
                 playerData.playerDBEntity.serverId = session.serverId;
