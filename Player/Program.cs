@@ -295,13 +295,14 @@ namespace Player
         }
 
         /// <summary>
-        /// What a touch on that object reaches: the object itself when it takes clicks (a Button, a
-        /// row's IPointerClickHandler), else the first active Button inside it (a row's button), else
+        /// What a touch on that object reaches: the object itself when it takes touches (a Button, a
+        /// row's IPointerClickHandler, a panel's IPointerDownHandler), else the first active Button inside it (a row's button), else
         /// the nearest parent that takes clicks, as the event system passes a click up.
         /// </summary>
         static GameObject Touched(GameObject target)
         {
-            if (target.GetComponent<UnityEngine.EventSystems.IPointerClickHandler>() != null)
+            if (target.GetComponent<UnityEngine.EventSystems.IPointerClickHandler>() != null
+                || target.GetComponent<UnityEngine.EventSystems.IPointerDownHandler>() != null)
                 return target;
             UnityEngine.UI.Button button = target.GetComponentInChildren<UnityEngine.UI.Button>();
             if (button != null)

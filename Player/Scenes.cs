@@ -86,17 +86,36 @@ namespace Player
         };
 
         /// <summary>
-        /// What a panel holds in its scene beyond the filler's blank objects: lists of places that
-        /// its code fills by index.
+        /// What a panel or a PrefabLoader row holds beyond the filler's blank objects: the lists of
+        /// places that its component's code reads by index (the component's type, its parts).
         /// </summary>
-        static readonly Dictionary<Type, Action<MultiUIPanelBase>> PanelParts = new Dictionary<Type, Action<MultiUIPanelBase>>
+        static readonly Dictionary<Type, Action<Component>> Parts = new Dictionary<Type, Action<Component>>
         {
             // The team's places, one per hero of a team (HEROES_PER_TEAM of the param table: 3).
             { typeof(UI_TeamArrangePanel), p => ((UI_TeamArrangePanel)p).currentTeamItemParentList.AddRange(
                 Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "TeamPlace" + i).transform)) },
+            // The win panel's three stars with their rules, and a place per hero of the team.
+            { typeof(UI_NewBattleResultWin), p =>
+                {
+                    UI_NewBattleResultWin win = (UI_NewBattleResultWin)p;
+                    win.stars = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Star" + i)).ToList();
+                    win.stars.ForEach(star => star.AddComponent<Image>());
+                    win.conditionString = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "StarRule" + i).AddComponent<Text>()).ToList();
+                    win.heroObject = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Hero" + i).AddComponent<HeroResultObject>()).ToArray();
+                } },
+            // A chapter's star bar: a bar and a chest per bonus (three at most).
+            { typeof(NewCampaignChapterBonus), p =>
+                {
+                    NewCampaignChapterBonus bonus = (NewCampaignChapterBonus)p;
+                    bonus.chapterBonusBars.AddRange(Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Bar" + i).AddComponent<ChapterBonusBar>()));
+                    bonus.chapterBonusChests.AddRange(Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Chest" + i).AddComponent<ChapterBonusChest>()));
+                } },
+            // A campaign stage's three star places.
+            { typeof(NewCampaignStageBlock), p => ((NewCampaignStageBlock)p).imgSlot.AddRange(
+                Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "StarSlot" + i).AddComponent<Image>())) },
         };
 
-        /// <summary>Adds FieldComponents' components to a prefab's tree.</summary>
+        /// <summary>Adds FieldComponents' components and the Parts of its components to a prefab's tree.</summary>
         static void Complete(GameObject prefab)
         {
             foreach ((Type owner, string field, Type component) in FieldComponents)
@@ -107,6 +126,12 @@ namespace Player
                     if (target != null && target.GetComponent(component) == null)
                         target.gameObject.AddComponent(component);
                 }
+            }
+            foreach (Component c in prefab.GetComponentsInChildren<Component>(true))
+            {
+                Action<Component> parts;
+                if (c != null && Parts.TryGetValue(c.GetType(), out parts))
+                    parts(c);
             }
         }
 
@@ -270,17 +295,14 @@ namespace Player
                 bool popUp = type.BaseType == typeof(MultiUIPopUpPanel)
                     || type == typeof(UI_DailyAndAchievementPopUp) || type == typeof(UI_ChatSystemPopUp);
                 Type panelType = type;
-                if (popUp)
-                    Host.RegisterPrefab("Popup/" + type.ToString(), g => { PopUp(g, panelType); Complete(g); });
-                else
-                    Host.RegisterPrefab("Panel/" + type.ToString(), g =>
-                    {
-                        MultiUIPanelBase panel = (MultiUIPanelBase)g.AddComponent(panelType);
-                        Action<MultiUIPanelBase> parts;
-                        if (PanelParts.TryGetValue(panelType, out parts))
-                            parts(panel);
-                        Complete(g);
-                    });
+                Host.RegisterPrefab((popUp ? "Popup/" : "Panel/") + type.ToString(), g =>
+                {
+                    if (popUp)
+                        PopUp(g, panelType);
+                    else
+                        g.AddComponent(panelType);
+                    Complete(g);
+                });
             }
 
             Dictionary<string, Type> components = new Dictionary<string, Type>();
