@@ -25,6 +25,10 @@ namespace Player
     ///                       n-th active object of that name (a list's n-th row);
     ///   Component.handler   a call of that public handler (no arguments) on the active component,
     ///                       as the scene's button would make it; Component#n.handler on the n-th;
+    ///                       Component.handler(x) with the one int, float, bool or string argument
+    ///                       that a button gives it (a tab's index, a left or right arrow);
+    ///   ObjectName=text     typing: the active InputField of that name (ObjectName#n=text the n-th)
+    ///                       takes the text as typed (focus, onValueChanged, onEndEdit);
     ///   quit                ends the program (so does the end of the input).
     /// On the start screen: OfflineButton takes the offline path, OnlineButton the online one.
     /// A scene name given as the argument is loaded instead of StartingSceneNew, as the editor
@@ -85,23 +89,11 @@ namespace Player
             using (Stream stream = File.OpenRead(versionFile))
                 gameServer.AssetBundleVersion = TotalAssetBundleVersion.loadStringFile(stream);
             gameServer.TableBundle = Path.Combine(bundleFolder, DataBundle.BundleName);
-            frameLock = gameServer.Lock;
+            gameServer.Gate = Host.FrameLock;
 
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[Player] scene " + scene.name);
             return new Servers(server, gameServer);
-        }
-
-        /// <summary>
-        /// The game server's lock, held through each frame: the server answers between the client's
-        /// frames, as the two share the game's table managers in this process.
-        /// </summary>
-        static object frameLock = new object();
-
-        static void RunFrame()
-        {
-            lock (frameLock)
-                Host.RunFrame();
         }
 
         sealed class Servers : IDisposable
@@ -150,7 +142,7 @@ namespace Player
                 if (lines.IsCompleted)
                     return;
 
-                RunFrame();
+                Host.RunFrame();
                 PrintPanels();
                 frames++;
                 long wait = (long)(frames * Host.FrameStep * 1000) - clock.ElapsedMilliseconds;
@@ -170,7 +162,7 @@ namespace Player
             {
                 if (clock.Elapsed.TotalSeconds > seconds)
                     return false;
-                RunFrame();
+                Host.RunFrame();
                 PrintPanels();
                 Thread.Sleep(1);
             }
@@ -183,8 +175,8 @@ namespace Player
 
         /// <summary>
         /// Prints what the game has shown the player since the last call: each panel or pop-up shown,
-        /// the texts of each pop-up (a confirm's or message's title and content, when they change),
-        /// and each text alert (TextAlertSystem) opened.
+        /// the texts of each pop-up (a confirm's or message's title and content, the chat's messages,
+        /// when they change), and each text alert (TextAlertSystem) opened.
         /// </summary>
         public static void PrintPanels()
         {
@@ -196,7 +188,7 @@ namespace Player
             }
             foreach (MultiUIPanelBase panel in shownPanels)
             {
-                if (!(panel is MultiUIPopUpPanel))
+                if (!(panel is MultiUIPopUpPanel || panel is UI_ChatSystemPopUp))
                     continue;
                 string texts = string.Join(" | ", panel.GetComponentsInChildren<UnityEngine.UI.Text>()
                     .Select(text => text.text).Where(text => !string.IsNullOrEmpty(text)));
@@ -221,12 +213,39 @@ namespace Player
 
         /// <summary>
         /// One tap: "Name" (an active object of that name) or "Name#n" (the n-th of them, in the
-        /// order of the hierarchy: a list's rows in their order); "Component.handler" or
+        /// order of the hierarchy: a list's rows in their order); "Name=text" typing into the
+        /// (n-th) active input field of that name; "Component.handler" or
         /// "Component#n.handler" for a public handler without arguments of the (n-th) active
-        /// component of that type, called as the scene's button would call it.
+        /// component of that type, called as the scene's button would call it, or
+        /// "Component.handler(x)" with the button's one argument.
         /// </summary>
         public static void Tap(string line)
         {
+            int eq = line.IndexOf('=');
+            if (eq > 0)
+            {
+                int at;
+                string fieldName = Place(line.Substring(0, eq), out at);
+                List<UnityEngine.UI.InputField> fields = ActiveObjects().Where(g => g.name == fieldName)
+                    .Select(g => g.GetComponent<UnityEngine.UI.InputField>()).Where(f => f != null).ToList();
+                if (fields.Count < at)
+                {
+                    Console.WriteLine("[Player] no active input field named " + line.Substring(0, eq));
+                    return;
+                }
+                Console.WriteLine("[Player] type " + line);
+                fields[at - 1].ActivateInputField();
+                fields[at - 1].text = line.Substring(eq + 1);
+                fields[at - 1].DeactivateInputField();
+                return;
+            }
+            string argument = null;
+            int open = line.IndexOf('(');
+            if (open > 0 && line.EndsWith(")"))
+            {
+                argument = line.Substring(open + 1, line.Length - open - 2);
+                line = line.Substring(0, open);
+            }
             int dot = line.LastIndexOf('.');
             if (dot > 0)
             {
@@ -235,17 +254,19 @@ namespace Player
                 string typeName = Place(line.Substring(0, dot), out place);
                 List<MonoBehaviour> found = ActiveObjects().SelectMany(g => g.GetComponents<MonoBehaviour>())
                     .Where(b => b != null && (b.GetType().Name == typeName || b.GetType().FullName == typeName)).ToList();
-                MethodInfo method = found.Count < place ? null
-                    : found[place - 1].GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+                MethodInfo method = found.Count < place ? null : found[place - 1].GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                    .FirstOrDefault(m => m.Name == handler && (argument == null ? m.GetParameters().Length == 0
+                        : m.GetParameters().Length == 1 && new[] { typeof(int), typeof(float), typeof(bool), typeof(string) }.Contains(m.GetParameters()[0].ParameterType)));
                 if (method == null)
                 {
                     Console.WriteLine("[Player] no active " + line.Substring(0, dot) + " with a public " + handler + "()");
                     return;
                 }
-                Console.WriteLine("[Player] " + line);
+                Console.WriteLine("[Player] " + line + (argument == null ? "" : "(" + argument + ")"));
                 try
                 {
-                    method.Invoke(found[place - 1], null);
+                    method.Invoke(found[place - 1], argument == null ? null
+                        : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
                 }
                 catch (TargetInvocationException e)
                 {

@@ -74,64 +74,98 @@ namespace Player
         };
 
         /// <summary>
-        /// What the prefabs hold beyond the filler's blank objects: a component on a field's object
-        /// that the game's code asks for there (the owner's type, its field, the component).
+        /// What the scene's and prefabs' objects hold beyond the filler's blank objects, which the
+        /// game's code finds there by GetComponent or by their own Instance: on the object of the
+        /// owner's field (a component's or a GameObject's; its own object when the field is null) the component itself (children 0),
+        /// or that many children holding it (a panel's sub-panels, a row of button slots).
         /// </summary>
-        static readonly (Type owner, string field, Type component)[] FieldComponents =
+        static readonly (Type owner, string field, Type component, int children)[] Holds =
         {
-            (typeof(RankMember), "txtRank", typeof(global::Gradient)),
-            (typeof(InsideMovingPanel), "leftArea", typeof(NewCampaignChapter)),
-            (typeof(InsideMovingPanel), "middleArea", typeof(NewCampaignChapter)),
-            (typeof(InsideMovingPanel), "rightArea", typeof(NewCampaignChapter)),
+            (typeof(RankMember), "txtRank", typeof(global::Gradient), 0),
+            (typeof(UI_RankingPanel), "xopButtonArea", typeof(XOPLeaderBoardSItem), 3),
+            (typeof(XOPLeaderBoardSItem), null, typeof(Button), 0),
+            (typeof(UI_ScrapCombinePanel), null, typeof(UI_ScrapCombineSubPanel), 1),
+            (typeof(InsideMovingPanel), "leftArea", typeof(NewCampaignChapter), 0),
+            (typeof(InsideMovingPanel), "middleArea", typeof(NewCampaignChapter), 0),
+            (typeof(InsideMovingPanel), "rightArea", typeof(NewCampaignChapter), 0),
+            (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
+            (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup), 0),
         };
 
         /// <summary>
-        /// What a panel or a PrefabLoader row holds beyond the filler's blank objects: the lists of
-        /// places that its component's code reads by index (the component's type, its parts).
+        /// The panels whose prefab holds its sub panels or tabs as children, listed in a field in the
+        /// order that the panel reads them (the owner's type, its field, the children's types).
         /// </summary>
-        static readonly Dictionary<Type, Action<Component>> Parts = new Dictionary<Type, Action<Component>>
+        static readonly (Type owner, string field, Type[] children)[] ChildLists =
+        {
+            (typeof(UI_GuildCreateOrJoinPanel), "subPanels", new[] { typeof(UI_GuildPartialInfoSubPanel), typeof(UI_GuildListSubpanel) }),
+            (typeof(UI_Guild_NewPanel), "subPanels", new[] { typeof(UI_GuildInfoPanel), typeof(UI_GuildMembersPanel),
+                typeof(UI_GuildMissionsPanel), typeof(UI_GuildDungeonsPanel), typeof(UI_GuildSettingsPanel) }),
+            (typeof(UI_GuildPartialInfoSubPanel), "tabs", new[] { typeof(UI_GuildPanelTabs), typeof(UI_GuildPanelTabs) }),
+            // A campaign stage's three star places; a chapter's star bar, a bar and a chest per
+            // bonus (three at most); the win panel's three star rules.
+            (typeof(NewCampaignStageBlock), "imgSlot", new[] { typeof(Image), typeof(Image), typeof(Image) }),
+            (typeof(NewCampaignChapterBonus), "chapterBonusBars", new[] { typeof(ChapterBonusBar), typeof(ChapterBonusBar), typeof(ChapterBonusBar) }),
+            (typeof(NewCampaignChapterBonus), "chapterBonusChests", new[] { typeof(ChapterBonusChest), typeof(ChapterBonusChest), typeof(ChapterBonusChest) }),
+            (typeof(UI_NewBattleResultWin), "conditionString", new[] { typeof(Text), typeof(Text), typeof(Text) }),
+        };
+
+        /// <summary>
+        /// What a panel holds in its scene beyond the filler's blank objects: lists of places that
+        /// its code fills by index.
+        /// </summary>
+        static readonly Dictionary<Type, Action<MultiUIPanelBase>> PanelParts = new Dictionary<Type, Action<MultiUIPanelBase>>
         {
             // The team's places, one per hero of a team (HEROES_PER_TEAM of the param table: 3).
             { typeof(UI_TeamArrangePanel), p => ((UI_TeamArrangePanel)p).currentTeamItemParentList.AddRange(
                 Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "TeamPlace" + i).transform)) },
-            // The win panel's three stars with their rules, and a place per hero of the team.
+            // The win panel's three stars and a place per hero of the team.
             { typeof(UI_NewBattleResultWin), p =>
                 {
                     UI_NewBattleResultWin win = (UI_NewBattleResultWin)p;
                     win.stars = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Star" + i)).ToList();
                     win.stars.ForEach(star => star.AddComponent<Image>());
-                    win.conditionString = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "StarRule" + i).AddComponent<Text>()).ToList();
                     win.heroObject = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Hero" + i).AddComponent<HeroResultObject>()).ToArray();
                 } },
-            // A chapter's star bar: a bar and a chest per bonus (three at most).
-            { typeof(NewCampaignChapterBonus), p =>
-                {
-                    NewCampaignChapterBonus bonus = (NewCampaignChapterBonus)p;
-                    bonus.chapterBonusBars.AddRange(Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Bar" + i).AddComponent<ChapterBonusBar>()));
-                    bonus.chapterBonusChests.AddRange(Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Chest" + i).AddComponent<ChapterBonusChest>()));
-                } },
-            // A campaign stage's three star places.
-            { typeof(NewCampaignStageBlock), p => ((NewCampaignStageBlock)p).imgSlot.AddRange(
-                Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "StarSlot" + i).AddComponent<Image>())) },
         };
 
-        /// <summary>Adds FieldComponents' components and the Parts of its components to a prefab's tree.</summary>
-        static void Complete(GameObject prefab)
+        /// <summary>
+        /// Adds what Holds names (in its order) and then ChildLists' children to the components of
+        /// that tree, and to each input field the text that shows what is typed (its child "Text").
+        /// </summary>
+        static void Complete(GameObject root)
         {
-            foreach ((Type owner, string field, Type component) in FieldComponents)
+            foreach (InputField input in root.GetComponentsInChildren<InputField>(true))
             {
-                foreach (Component c in prefab.GetComponentsInChildren(owner, true))
+                if (input.textComponent == null)
+                    input.textComponent = Child(input.gameObject, "Text").AddComponent<Text>();
+            }
+            foreach ((Type owner, string field, Type component, int children) in Holds)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
-                    Component target = owner.GetField(field).GetValue(c) as Component;
-                    if (target != null && target.GetComponent(component) == null)
+                    object held = field == null ? c : owner.GetField(field).GetValue(c);
+                    Component target = held is GameObject ? ((GameObject)held).transform : held as Component;
+                    if (target == null)
+                        continue;
+                    if (children == 0 && target.GetComponent(component) == null)
                         target.gameObject.AddComponent(component);
+                    for (int i = 0; i < children; i++)
+                        Child(target.gameObject, component.Name).AddComponent(component);
                 }
             }
-            foreach (Component c in prefab.GetComponentsInChildren<Component>(true))
+            foreach ((Type owner, string field, Type[] children) in ChildLists)
             {
-                Action<Component> parts;
-                if (c != null && Parts.TryGetValue(c.GetType(), out parts))
-                    parts(c);
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    object holder = owner.GetField(field).GetValue(c);
+                    GameObject parent = holder is Component ? ((Component)holder).gameObject : holder as GameObject ?? c.gameObject;
+                    foreach (Type type in children)
+                    {
+                        Component child = Child(parent, type.Name).AddComponent(type);
+                        (holder as System.Collections.IList)?.Add(child);
+                    }
+                }
             }
         }
 
@@ -164,11 +198,17 @@ namespace Player
                 new GameObject("SceneLoadingSystem").AddComponent<SceneLoadingSystem>();
             });
 
-            // The hall: its manager; the panels and pop-ups come from Resources as they are asked for.
+            // The hall: its manager, with the panels that the scene holds under its Panels (those
+            // whose Instance their own Awake sets, which nothing loads); the other panels and
+            // pop-ups come from Resources as they are asked for.
             Host.RegisterScene(SceneName.GameHall.ToString(), () =>
             {
                 MainCamera();
-                new GameObject("UI_MainUIManager").AddComponent<UI_MainUIManager>();
+                UI_MainUIManager manager = new GameObject("UI_MainUIManager").AddComponent<UI_MainUIManager>();
+                // The panel and pop-up that only the scene holds (nothing loads them: their Instance
+                // is set by their own Awake), under the manager's panels and pop-ups.
+                foreach ((string prefab, GameObject parent) in new[] { ("Panel/UI_IndexBookPanel", manager.Panels), ("Popup/UI_GuildDiaryPopup", manager.PopUps) })
+                    UnityEngine.Object.Instantiate(Resources.Load<GameObject>(prefab), parent.transform).name = System.IO.Path.GetFileName(prefab);
                 new GameObject("NewToolTip").AddComponent<NewToolTip>();
                 new GameObject("NewContentReminder").AddComponent<NewContentReminder>();
             });
@@ -301,6 +341,9 @@ namespace Player
                         PopUp(g, panelType);
                     else
                         g.AddComponent(panelType);
+                    Action<MultiUIPanelBase> parts;
+                    if (PanelParts.TryGetValue(panelType, out parts))
+                        parts((MultiUIPanelBase)g.GetComponent(panelType));
                     Complete(g);
                 });
             }
@@ -354,11 +397,16 @@ namespace Player
             camera.AddComponent<Camera>();
         }
 
-        /// <summary>A pop-up is a canvas of its own (its sorting order sets it above the others).</summary>
+        /// <summary>
+        /// A pop-up is a canvas of its own (its sorting order sets it above the others), its
+        /// container hidden until it is shown (a pop-up loaded and not shown is not on screen).
+        /// </summary>
         static void PopUp(GameObject g, Type popUpType)
         {
             g.AddComponent<Canvas>();
-            g.AddComponent(popUpType);
+            GameObject container = ((MultiUIPanelBase)g.AddComponent(popUpType)).container;
+            if (container != null)
+                container.SetActive(false);
         }
 
         /// <summary>A button child whose onClick calls the handler, as the scene's button does.</summary>
