@@ -39,7 +39,7 @@ namespace Player
         {
             using (IDisposable servers = Setup(AppContext.BaseDirectory))
             {
-                Host.LoadScene(args.Length > 0 ? args[0] : SceneName.StartingSceneNew.ToString());
+                LoadFirstScene(args.Length > 0 ? args[0] : SceneName.StartingSceneNew.ToString());
                 Run();
             }
             return 0;
@@ -90,6 +90,34 @@ namespace Player
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[Player] scene " + scene.name);
             return new Servers(server, gameServer);
+        }
+
+        /// <summary>
+        /// Loads the first scene (a test calls it too). Another scene than the start is opened as the
+        /// editor opens it, with the project's tables at hand: the game reads a table through
+        /// DorvimexAssetBundleReader.LoadAsset, whose editor path (Assets/GameData/CSVData/) the
+        /// editor reads from the project and a build from the CSVData bundle that the start scene's
+        /// patcher opens; these scripts hold only the bundle's way. So the Player opens the table
+        /// bundle of the installed app (the reader's own LoadAssetBundleNew), and the game's loader
+        /// of the developer scenes' tables, SkillEditorExcelHandler (a scene component that no code
+        /// calls), fills the table managers and the language before the scene starts. The offline
+        /// player record is made too, as the start's developer buttons (onOfflineIngameClick) make it
+        /// before the loading scene, which reads it, as do the scenes' own buttons before a fight.
+        /// </summary>
+        public static void LoadFirstScene(string scene)
+        {
+            if (scene != SceneName.StartingSceneNew.ToString())
+            {
+                DontDestroy.createIfNotExist();
+                System.Collections.IEnumerator open = DorvimexAssetBundleReader.LoadAssetBundleNew(GameExcelManagerLoader.CSV_BUNDLE_NAME, 1, 0, true);
+                while (open.MoveNext())
+                {
+                }
+                SkillEditorExcelHandler tables = new GameObject("SkillEditorExcelHandler").AddComponent<SkillEditorExcelHandler>();
+                Host.RunUntil(() => tables.isExcelLoaded == "Done", 10000);
+                DataManager.Instance.fakeDataInitialize();
+            }
+            Host.LoadScene(scene);
         }
 
         sealed class Servers : IDisposable

@@ -207,7 +207,7 @@ namespace Player
                     Type type = typeof(StartingSceneController).Assembly.GetType(controller);
                     GameObject root = new GameObject(controller);
                     if (type != null)
-                        HeroPanels(root.AddComponent(type) as IngameFakeDataPrepare);
+                        HeroPanels(root.AddComponent(type));
                     else
                         Debug.LogWarning("[Player] " + controller + " is not in the build");
                 });
@@ -216,15 +216,28 @@ namespace Player
 
         /// <summary>
         /// A developer scene's hero panel (the scene holds one per hero it sets up; one here), and
-        /// for the versus scenes the opponent's.
+        /// for the versus scenes the opponent's; the summit scene's ally and enemy team, each with
+        /// its hero panel.
         /// </summary>
-        static void HeroPanels(IngameFakeDataPrepare prepare)
+        static void HeroPanels(Component controller)
         {
-            if (prepare == null)
-                return;
-            prepare.heroPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeHeroPanel"));
-            if (prepare is PVPFakeDataPrepare)
-                prepare.enemyPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeEnemyPanel"));
+            IngameFakeDataPrepare prepare = controller as IngameFakeDataPrepare;
+            if (prepare != null)
+            {
+                prepare.heroPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeHeroPanel"));
+                if (prepare is PVPFakeDataPrepare)
+                    prepare.enemyPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeEnemyPanel"));
+            }
+            SummitPVPDataPrepare summit = controller as SummitPVPDataPrepare;
+            if (summit != null)
+            {
+                foreach ((List<SummitPVPHeroTeam> teams, string name) in new[] { (summit.allyHeroTeam, "AllyTeam"), (summit.enemyHeroTeam, "EnemyTeam") })
+                {
+                    SummitPVPHeroTeam team = Child(summit.gameObject, name).AddComponent<SummitPVPHeroTeam>();
+                    team.heroes.Add(FakeHeroPanel(team.gameObject, "FakeHeroPanel"));
+                    teams.Add(team);
+                }
+            }
         }
 
         /// <summary>A hero panel with its five skill level fields.</summary>
