@@ -25,6 +25,8 @@ namespace Player
     ///                       n-th active object of that name (a list's n-th row);
     ///   Component.handler   a call of that public handler (no arguments) on the active component,
     ///                       as the scene's button would make it; Component#n.handler on the n-th;
+    ///                       a panel or pop-up not shown yet is reached by its own Instance
+    ///                       (UI_TestingPopup.Show); a handler's optional arguments take their defaults;
     ///   quit                ends the program (so does the end of the input).
     /// On the start screen: OfflineButton takes the offline path, OnlineButton the online one.
     /// A scene name given as the argument is loaded instead of StartingSceneNew, as the editor
@@ -251,8 +253,17 @@ namespace Player
                 string typeName = Place(line.Substring(0, dot), out place);
                 List<MonoBehaviour> found = ActiveObjects().SelectMany(g => g.GetComponents<MonoBehaviour>())
                     .Where(b => b != null && (b.GetType().Name == typeName || b.GetType().FullName == typeName)).ToList();
+                if (found.Count == 0 && place == 1)
+                {
+                    // A panel or pop-up not shown yet: its own Instance, as the game's callers reach it.
+                    MonoBehaviour instance = PanelInstance(typeName);
+                    if (instance != null)
+                        found.Add(instance);
+                }
                 MethodInfo method = found.Count < place ? null
-                    : found[place - 1].GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+                    : found[place - 1].GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                        .Where(m => m.Name == handler && m.GetParameters().All(p => p.IsOptional))
+                        .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
                 if (method == null)
                 {
                     Console.WriteLine("[Player] no active " + line.Substring(0, dot) + " with a public " + handler + "()");
@@ -261,7 +272,7 @@ namespace Player
                 Console.WriteLine("[Player] " + line);
                 try
                 {
-                    method.Invoke(found[place - 1], null);
+                    method.Invoke(found[place - 1], method.GetParameters().Select(p => p.DefaultValue).ToArray());
                 }
                 catch (TargetInvocationException e)
                 {
@@ -281,6 +292,19 @@ namespace Player
             }
             Console.WriteLine("[Player] tap " + line);
             Host.Click(Touched(named[n - 1]));
+        }
+
+        /// <summary>
+        /// The static Instance of the game's panel or pop-up of that name (MultiUIPanelBase), which
+        /// loads it through the hall's UI manager when it is not there yet; null for other names.
+        /// </summary>
+        static MonoBehaviour PanelInstance(string typeName)
+        {
+            Type type = typeof(MultiUIPanelBase).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
+            if (type == null || !type.IsSubclassOf(typeof(MultiUIPanelBase)) || UI_MainUIManager.Instance == null)
+                return null;
+            PropertyInfo instance = type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static);
+            return instance == null ? null : instance.GetValue(null) as MonoBehaviour;
         }
 
         /// <summary>"Name#n" gives Name and n; a name without a place is the first (n = 1).</summary>
