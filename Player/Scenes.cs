@@ -87,27 +87,107 @@ namespace Player
             (typeof(UI_ScrapCombinePanel), null, typeof(UI_ScrapCombineSubPanel), 1),
             (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildListSubpanel), 1),
             (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildPartialInfoSubPanel), 1),
+            (typeof(HeroListPanel_SummonedSItem), "reminder", typeof(Image), 0),
+            (typeof(HeroListPanel_SummonedSItem), "evoBar", typeof(Image), 0),
+            (typeof(HeroListPanel_UnsummonedSItem), "reminder", typeof(Image), 0),
+            (typeof(HeroListPanel_UnsummonedSItem), "SoulChipBar", typeof(Image), 0),
+            (typeof(UI_HeroDetailPanel), "m_equipHandler", typeof(SingleEquipment), 6),
+        };
+
+        /// <summary>
+        /// The prefabs' buttons: a component whose object's click calls that public handler of it
+        /// (a row's or slot's item, tapped).
+        /// </summary>
+        static readonly (Type owner, string handler)[] Buttons =
+        {
+            (typeof(ItemObject), "OnClick"),
+        };
+
+        /// <summary>
+        /// Objects of a scene's or prefab's field (null: the owner's own object) that sit in the tree
+        /// as the first child of another field's object, which takes their place when the filler put
+        /// it inside them: the hero detail's equipment slots inside the Equipments that its rank-up
+        /// animation copies, a self-sizing grid inside its scroll view (the grid empties its children).
+        /// </summary>
+        static readonly (Type owner, string field, string parent)[] Under =
+        {
+            (typeof(UI_HeroDetailPanel), "m_equipHandler", "Equipments"),
+            (typeof(GridLayoutAutoAdjust), null, "scrollRect"),
+        };
+
+        /// <summary>
+        /// The tabs of the tab lists (UI_RefreshScrollView_TabPanel), which build their rows when a
+        /// tab activates: each tab a TabButton under the list's TabButtons, named and with the
+        /// Parameter that its TabButton_OnClick reads, in its TabSwitcher's list.
+        /// </summary>
+        static readonly (Type panel, string[] tabs)[] Tabs =
+        {
+            (typeof(UI_HeroListSubPanel), new[] { "All" }),
+            (typeof(UI_ItemListSubPanel), new[] { "All" }),
+            (typeof(UI_ScrapCombineSubPanel), new[] { "All" }),
         };
 
         /// <summary>The panels that the hall's scene holds under its Panels (nothing loads them).</summary>
         static readonly Type[] HallPanels = { typeof(UI_IndexBookPanel) };
 
-        /// <summary>Adds what Holds names to the components of that tree, in the order of Holds.</summary>
+        /// <summary>Adds what Holds, Buttons, Under and Tabs name to the components of that tree, in their order.</summary>
         static void Complete(GameObject root)
         {
             foreach ((Type owner, string field, Type component, int children) in Holds)
             {
                 foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
-                    Component target = field == null ? c : owner.GetField(field).GetValue(c) as Component;
+                    GameObject target = field == null ? c.gameObject : FieldObject(c, field);
                     if (target == null)
                         continue;
                     if (children == 0 && target.GetComponent(component) == null)
-                        target.gameObject.AddComponent(component);
+                        target.AddComponent(component);
                     for (int i = 0; i < children; i++)
-                        Child(target.gameObject, component.Name).AddComponent(component);
+                        Child(target, component.Name).AddComponent(component);
                 }
             }
+            foreach ((Type owner, string handler) in Buttons)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    PrefabButton button = c.gameObject.AddComponent<PrefabButton>();
+                    button.target = c;
+                    button.handler = handler;
+                }
+            }
+            foreach ((Type owner, string field, string parent) in Under)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    Transform moved = field == null ? c.transform : FieldObject(c, field).transform;
+                    Transform place = FieldObject(c, parent).transform;
+                    if (place.IsChildOf(moved))
+                        place.SetParent(moved.parent, false);
+                    moved.SetParent(place, false);
+                    moved.SetAsFirstSibling();
+                }
+            }
+            foreach ((Type panel, string[] tabs) in Tabs)
+            {
+                foreach (Component c in root.GetComponentsInChildren(panel, true))
+                {
+                    TabSwitcher switcher = (TabSwitcher)panel.GetField("TabSwitcherInstance").GetValue(c);
+                    foreach (string tab in tabs)
+                    {
+                        GameObject button = Child(FieldObject(c, "TabButtons"), tab);
+                        button.AddComponent<Image>();
+                        button.AddComponent<TabButton>().Parameter = tab;
+                        switcher.ButtonList.Add(button.GetComponent<TabButton>());
+                    }
+                }
+            }
+        }
+
+        /// <summary>The object of a component's field (a GameObject or a Component field).</summary>
+        static GameObject FieldObject(Component c, string field)
+        {
+            object value = c.GetType().GetField(field).GetValue(c);
+            return value is GameObject ? (GameObject)value : (value as Component)?.gameObject;
         }
 
         public static void Register()
