@@ -92,6 +92,19 @@ namespace Player
             (typeof(HeroListPanel_UnsummonedSItem), "reminder", typeof(Image), 0),
             (typeof(HeroListPanel_UnsummonedSItem), "SoulChipBar", typeof(Image), 0),
             (typeof(UI_HeroDetailPanel), "m_equipHandler", typeof(SingleEquipment), 6),
+            (typeof(UI_EnchantPanel), "unlockPanel", typeof(EnchantUnlockArea), 0),
+            (typeof(UI_EnchantPanel), "attributePanel", typeof(EnchantAttributeArea), 0),
+        };
+
+        /// <summary>
+        /// The lists of objects that a scene or prefab holds in a list field (the enchant panel's
+        /// weapon pictures, the awaken panel's tiers): that many children of the owner, each with
+        /// the list's component, in the list.
+        /// </summary>
+        static readonly (Type owner, string field, int count)[] Lists =
+        {
+            (typeof(UI_EnchantPanel), "weaponImage", 3),
+            (typeof(UI_HeroAwakenPanel), "tierList", 1),
         };
 
         /// <summary>
@@ -101,6 +114,7 @@ namespace Player
         static readonly (Type owner, string handler)[] Buttons =
         {
             (typeof(ItemObject), "OnClick"),
+            (typeof(RealHeroObject), "onClick"),
         };
 
         /// <summary>
@@ -130,7 +144,7 @@ namespace Player
         /// <summary>The panels that the hall's scene holds under its Panels (nothing loads them).</summary>
         static readonly Type[] HallPanels = { typeof(UI_IndexBookPanel) };
 
-        /// <summary>Adds what Holds, Buttons, Under and Tabs name to the components of that tree, in their order.</summary>
+        /// <summary>Adds what Holds, Lists, Buttons, Under and Tabs name to the components of that tree, in their order.</summary>
         static void Complete(GameObject root)
         {
             foreach ((Type owner, string field, Type component, int children) in Holds)
@@ -144,6 +158,16 @@ namespace Player
                         target.AddComponent(component);
                     for (int i = 0; i < children; i++)
                         Child(target, component.Name).AddComponent(component);
+                }
+            }
+            foreach ((Type owner, string field, int count) in Lists)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    System.Collections.IList list = (System.Collections.IList)owner.GetField(field).GetValue(c);
+                    Type component = list.GetType().GetGenericArguments()[0];
+                    for (int i = 0; i < count; i++)
+                        list.Add(Child(c.gameObject, component.Name).AddComponent(component));
                 }
             }
             foreach ((Type owner, string handler) in Buttons)
