@@ -414,8 +414,70 @@ namespace Game.Tests
     }
 
     [Collection("tcore")]
+    public class HeroJobTests
+    {
+        /// <summary>
+        /// Online, the hall's hero list builds its rows when its tab activates: the server's player's
+        /// heroes 1 and 2 summoned, hero 3 not (its soul gems are owned). A row's tap opens the
+        /// hero's detail; feeding it exp items to the next level spends them and raises the level,
+        /// and the server's answer leaves it so.
+        /// </summary>
+        [Fact]
+        public void HeroList_RowOpensTheDetailWhoseFeedRaisesTheLevel()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                UI_MainPagePanel.Instance.OnClickHeroList();
+                Assert.True(Player.Program.RunUntil(() => Rows<HeroListPanel_SummonedSItem>() == 2 && Rows<HeroListPanel_UnsummonedSItem>() == 1, 5));
+
+                Player.Program.Tap("HeroListPanel_SummonedSItem#1");
+                HeroDBEntity hero = UI_HeroDetailPanel.Instance.CurrentHero;
+                Assert.True(UI_HeroDetailPanel.Instance.m_isShow);
+                int level = hero.levelData.level;
+                int expItems = DataManager.Instance.GetPlayerData.getItemQuantity(2001);
+
+                Player.Program.Tap("UI_HeroDetailPanel.onClickFeedExp");
+                Player.Program.Tap("UI_FeedExpPopUp.onClickConfirm");
+                Player.Program.RunUntil(() => false, 1);
+
+                Assert.Equal(level + 1, DataManager.Instance.GetPlayerData.heroDictionary[hero.heroId].levelData.level);
+                Assert.True(DataManager.Instance.GetPlayerData.getItemQuantity(2001) < expItems);
+            }
+        }
+
+        internal static int Rows<T>() where T : UnityEngine.Component
+        {
+            return System.Linq.Enumerable.Count(UnityEngine.Object.FindObjectsOfType<T>(), r => r.gameObject.activeInHierarchy);
+        }
+    }
+
+    [Collection("tcore")]
     public class ItemJobTests
     {
+        /// <summary>
+        /// Online, the item list's row tap opens the item's detail; selling two of it (soul gem 1001,
+        /// 10 gold each) takes them and pays their price.
+        /// </summary>
+        [Fact]
+        public void ItemList_RowSellPaysTheItemsPrice()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                UI_MainPagePanel.Instance.OnClickItemList();
+                Assert.True(Player.Program.RunUntil(() => HeroJobTests.Rows<ItemObject>() > 0, 5));
+                var pd = DataManager.Instance.GetPlayerData;
+
+                Player.Program.Tap("ItemObject#1");
+                Player.Program.Tap("UI_ItemListSubPanel_ItemDetail.SellButton_OnClick");
+                Player.Program.Tap("UI_ItemSellPopUp.AddSellAmount_OnClick");
+                Player.Program.Tap("UI_ItemSellPopUp.ConfirmToSell_OnClick");
+                Player.Program.RunUntil(() => false, 1);
+
+                Assert.Equal(28, pd.getItemQuantity(1001));
+                Assert.Equal(100020, pd.getGoldValue());
+            }
+        }
+
         /// <summary>
         /// The scrap detail's combine button opens the combine pop-up through its Instance (loaded
         /// as the other panels are); its confirm combines the scraps into their target item: the
