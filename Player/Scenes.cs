@@ -90,6 +90,58 @@ namespace Player
             (typeof(InsideMovingPanel), "rightArea", typeof(NewCampaignChapter), 0),
             (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
             (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup), 0),
+            (typeof(HeroListPanel_SummonedSItem), "reminder", typeof(Image), 0),
+            (typeof(HeroListPanel_SummonedSItem), "evoBar", typeof(Image), 0),
+            (typeof(HeroListPanel_UnsummonedSItem), "reminder", typeof(Image), 0),
+            (typeof(HeroListPanel_UnsummonedSItem), "SoulChipBar", typeof(Image), 0),
+            (typeof(UI_HeroDetailPanel), "m_equipHandler", typeof(SingleEquipment), 6),
+            (typeof(UI_EnchantPanel), "unlockPanel", typeof(EnchantUnlockArea), 0),
+            (typeof(UI_EnchantPanel), "attributePanel", typeof(EnchantAttributeArea), 0),
+        };
+
+        /// <summary>
+        /// The lists of objects that a scene or prefab holds in a list field (the enchant panel's
+        /// weapon pictures, the awaken panel's tiers): that many children of the owner, each with
+        /// the list's component, in the list.
+        /// </summary>
+        static readonly (Type owner, string field, int count)[] Lists =
+        {
+            (typeof(UI_EnchantPanel), "weaponImage", 3),
+            (typeof(UI_HeroAwakenPanel), "tierList", 1),
+        };
+
+        /// <summary>
+        /// The prefabs' buttons: a component whose object's click calls that public handler of it
+        /// (a row's or slot's item, tapped).
+        /// </summary>
+        static readonly (Type owner, string handler)[] Buttons =
+        {
+            (typeof(ItemObject), "OnClick"),
+            (typeof(RealHeroObject), "onClick"),
+        };
+
+        /// <summary>
+        /// Objects of a scene's or prefab's field (null: the owner's own object) that sit in the tree
+        /// as the first child of another field's object, which takes their place when the filler put
+        /// it inside them: the hero detail's equipment slots inside the Equipments that its rank-up
+        /// animation copies, a self-sizing grid inside its scroll view (the grid empties its children).
+        /// </summary>
+        static readonly (Type owner, string field, string parent)[] Under =
+        {
+            (typeof(UI_HeroDetailPanel), "m_equipHandler", "Equipments"),
+            (typeof(GridLayoutAutoAdjust), null, "scrollRect"),
+        };
+
+        /// <summary>
+        /// The tabs of the tab lists (UI_RefreshScrollView_TabPanel), which build their rows when a
+        /// tab activates: each tab a TabButton under the list's TabButtons, named and with the
+        /// Parameter that its TabButton_OnClick reads, in its TabSwitcher's list.
+        /// </summary>
+        static readonly (Type panel, string[] tabs)[] Tabs =
+        {
+            (typeof(UI_HeroListSubPanel), new[] { "All" }),
+            (typeof(UI_ItemListSubPanel), new[] { "All" }),
+            (typeof(UI_ScrapCombineSubPanel), new[] { "All" }),
         };
 
         /// <summary>
@@ -130,8 +182,9 @@ namespace Player
         };
 
         /// <summary>
-        /// Adds what Holds names (in its order) and then ChildLists' children to the components of
-        /// that tree, and to each input field the text that shows what is typed (its child "Text").
+        /// Adds what Holds names, then ChildLists', Lists', Buttons', Under's and Tabs' parts, to the
+        /// components of that tree, in their order, and to each input field the text that shows what
+        /// is typed (its child "Text").
         /// </summary>
         static void Complete(GameObject root)
         {
@@ -144,14 +197,13 @@ namespace Player
             {
                 foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
-                    object held = field == null ? c : owner.GetField(field).GetValue(c);
-                    Component target = held is GameObject ? ((GameObject)held).transform : held as Component;
+                    GameObject target = field == null ? c.gameObject : FieldObject(c, field);
                     if (target == null)
                         continue;
                     if (children == 0 && target.GetComponent(component) == null)
-                        target.gameObject.AddComponent(component);
+                        target.AddComponent(component);
                     for (int i = 0; i < children; i++)
-                        Child(target.gameObject, component.Name).AddComponent(component);
+                        Child(target, component.Name).AddComponent(component);
                 }
             }
             foreach ((Type owner, string field, Type[] children) in ChildLists)
@@ -167,6 +219,58 @@ namespace Player
                     }
                 }
             }
+            foreach ((Type owner, string field, int count) in Lists)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    System.Collections.IList list = (System.Collections.IList)owner.GetField(field).GetValue(c);
+                    Type component = list.GetType().GetGenericArguments()[0];
+                    for (int i = 0; i < count; i++)
+                        list.Add(Child(c.gameObject, component.Name).AddComponent(component));
+                }
+            }
+            foreach ((Type owner, string handler) in Buttons)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    PrefabButton button = c.gameObject.AddComponent<PrefabButton>();
+                    button.target = c;
+                    button.handler = handler;
+                }
+            }
+            foreach ((Type owner, string field, string parent) in Under)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    Transform moved = field == null ? c.transform : FieldObject(c, field).transform;
+                    Transform place = FieldObject(c, parent).transform;
+                    if (place.IsChildOf(moved))
+                        place.SetParent(moved.parent, false);
+                    moved.SetParent(place, false);
+                    moved.SetAsFirstSibling();
+                }
+            }
+            foreach ((Type panel, string[] tabs) in Tabs)
+            {
+                foreach (Component c in root.GetComponentsInChildren(panel, true))
+                {
+                    TabSwitcher switcher = (TabSwitcher)panel.GetField("TabSwitcherInstance").GetValue(c);
+                    foreach (string tab in tabs)
+                    {
+                        GameObject button = Child(FieldObject(c, "TabButtons"), tab);
+                        button.AddComponent<Image>();
+                        button.AddComponent<TabButton>().Parameter = tab;
+                        switcher.ButtonList.Add(button.GetComponent<TabButton>());
+                    }
+                }
+            }
+        }
+
+        /// <summary>The object of a component's field (a GameObject or a Component field).</summary>
+        static GameObject FieldObject(Component c, string field)
+        {
+            object value = c.GetType().GetField(field).GetValue(c);
+            return value is GameObject ? (GameObject)value : (value as Component)?.gameObject;
         }
 
         public static void Register()
