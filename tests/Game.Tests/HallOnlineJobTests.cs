@@ -1,0 +1,99 @@
+using System.Linq;
+using Dorvimex.Game.Entity;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The hall's shop, gacha, mail and mission jobs played online as the Player plays them: the
+    /// button, the row's tap, the request, the game-server stand-in's answer (the player's record:
+    /// NewPlayer.csv's stock and mails) and what the client's handler applies.
+    /// </summary>
+    [Collection("tcore")]
+    public class HallOnlineJobTests
+    {
+        static PlayerData Player { get { return DataManager.Instance.GetPlayerData; } }
+
+        /// <summary>A tap once the screen has settled (rows are built over frames), then its result.</summary>
+        static void Tap(string line, System.Func<bool> until)
+        {
+            global::Player.Program.RunUntil(() => false, 0.5);
+            global::Player.Program.Tap(line);
+            Assert.True(global::Player.Program.RunUntil(until, 10), line);
+        }
+
+        /// <summary>
+        /// Job 9: the shop asks for the merchant's stock (the record's), shows a row each, and a
+        /// row bought puts its item in the bag and takes its price.
+        /// </summary>
+        [Fact]
+        public void Shop_ShowsTheRecordsStockAndABuyPutsTheItemInTheBag()
+        {
+            using (HallStart.ToHall(true))
+            {
+                UI_MainPagePanel.Instance.Shop_OnClick();
+                Assert.True(global::Player.Program.RunUntil(() => UI_ShopPanel.Instance.GetMerchant() != null, 10));
+                int gold = Player.getGoldValue();
+                int gems = Player.getItemQuantity(1001);
+
+                Tap("ShopPanel_SItem#1.onClick", () => UI_ShopBuyItemPopPanel.Instance.m_isShow);
+                Tap("UI_ShopBuyItemPopPanel.ConfirmBuyItem_OnClick", () => Player.getItemQuantity(1001) == gems + 5);
+
+                Assert.Equal(gold - 500, Player.getGoldValue());
+                Assert.True(UI_ShopPanel.Instance.GetMerchant().itemTable[0].isSoldOut);
+            }
+        }
+
+        /// <summary>Job 8: a draw on the gacha screen's pool row shows the draw's result pop-up.</summary>
+        [Fact]
+        public void Gacha_ADrawShowsItsResult()
+        {
+            using (HallStart.ToHall(true))
+            {
+                UI_MainPagePanel.Instance.Gacha_OnClick();
+                Assert.True(global::Player.Program.RunUntil(() => UI_GachaNewPanel.Instance != null && UI_GachaNewPanel.Instance.m_isShow, 10));
+
+                Tap("UI_GachaNewSubPanel#2.OnClick_BuyOne", () => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
+                Assert.NotEmpty(Player.gachaDictionary);
+            }
+        }
+
+        /// <summary>Job 14: a mail read (its OK) takes its attachment into the bag and marks it read.</summary>
+        [Fact]
+        public void Mail_ReadingAMailTakesItsAttachment()
+        {
+            using (HallStart.ToHall(true))
+            {
+                UI_MainPagePanel.Instance.onClickMail();
+                Assert.True(global::Player.Program.RunUntil(() => UI_MailPopUp.Instance.mailArea.GetComponentsInChildren<MailPrefab>().Length == 2, 10));
+                int books = Player.getItemQuantity(4002);
+
+                Tap("MailPrefab#1.onClickMail", () => UI_MailPopUp.Instance.mailContent.activeSelf);
+                Tap("UI_MailPopUp.onClickExitMail", () => Player.mailDictionary.Values.Count(m => m.isRead) == 1);
+
+                Assert.Equal(books + 1, Player.getItemQuantity(4002));
+            }
+        }
+
+        /// <summary>
+        /// Job 15: an achievement row whose mission is done gives its reward; a row not done yet
+        /// is refused with the game's message and sends nothing.
+        /// </summary>
+        [Fact]
+        public void Achievement_ADoneMissionGivesItsRewardAndAnUndoneOneIsRefused()
+        {
+            using (HallStart.ToHall(true))
+            {
+                UI_MainPagePanel.Instance.OnClickAchievement();
+                Assert.True(global::Player.Program.RunUntil(() => UI_NewAchievementPopup.Instance.GetComponentsInChildren<NewAchievementSItem>().Length == 3, 10));
+                int gold = Player.getGoldValue();
+
+                Tap("NewAchievementSItem#1.Onclick", () => Player.missionController.isFinished(1001));
+                Assert.Equal(gold + 100, Player.getGoldValue());
+
+                Tap("NewAchievementSItem#2.Onclick", () => UnityEngine.Object.FindObjectsOfType<TextAlertObject>().Any(a => a.isOpen && a.message.Contains("ThisMissionIsNotFinishYet")));
+                Assert.False(Player.missionController.isFinished(1201));
+            }
+        }
+    }
+}
