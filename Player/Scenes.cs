@@ -88,6 +88,8 @@ namespace Player
             (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildListSubpanel), 1),
             (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildPartialInfoSubPanel), 1),
             (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
+            (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_VIP), 1),
+            (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_OnSale), 1),
         };
 
         /// <summary>The panels that the hall's scene holds under its Panels (nothing loads them).</summary>
