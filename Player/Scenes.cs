@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Utilities;
@@ -77,7 +78,8 @@ namespace Player
         /// What the scene's and prefabs' objects hold beyond the filler's blank objects, which the
         /// game's code finds there by GetComponent or by their own Instance: on the object of the
         /// owner's field (a component's or a GameObject's; its own object when the field is null) the component itself (children 0),
-        /// or that many children holding it (a panel's sub-panels, a row of button slots).
+        /// or that many children holding it (a panel's sub-panels, a row of button slots), added to
+        /// the owner's list when the field is one (the slots of a list the prefab fills).
         /// </summary>
         static readonly (Type owner, string field, Type component, int children)[] Holds =
         {
@@ -90,6 +92,7 @@ namespace Player
             (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
             (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_VIP), 1),
             (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_OnSale), 1),
+            (typeof(UI_GuardianChestPopup), "sitemList", typeof(GuardianChestSItem), 2),
         };
 
         /// <summary>The panels that the hall's scene holds under its Panels (nothing loads them).</summary>
@@ -103,13 +106,17 @@ namespace Player
                 foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
                     object held = field == null ? c : owner.GetField(field).GetValue(c);
-                    Component target = held is GameObject ? ((GameObject)held).transform : held as Component;
+                    Component target = held is GameObject ? ((GameObject)held).transform : held is IList ? c : held as Component;
                     if (target == null)
                         continue;
                     if (children == 0 && target.GetComponent(component) == null)
                         target.gameObject.AddComponent(component);
                     for (int i = 0; i < children; i++)
-                        Child(target.gameObject, component.Name).AddComponent(component);
+                    {
+                        Component child = Child(target.gameObject, component.Name).AddComponent(component);
+                        if (held is IList)
+                            ((IList)held).Add(child);
+                    }
                 }
             }
         }

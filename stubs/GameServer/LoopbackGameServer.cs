@@ -16,8 +16,9 @@
 //                     makes one (PlayerData.init, ImportTutorialDataGOP), plus what NewPlayer.csv beside
 //                     the server holds, naming rows of the sample tables: the heroes and items (by
 //                     GainHeroGOP and GainItemGOP, from the tables of TableBundle), what the
-//                     operators put on each merchant's shelf (the stock) and the mails they sent
-//                     (an item each). The record does not change afterwards.
+//                     operators put on each merchant's shelf (the stock), the mails they sent (an
+//                     item each) and the player's guardian chests. The record does not change
+//                     afterwards.
 //   Every other request (Fill): success (GameOPResultCode.Success, Succeed, Success = true), the
 //                     fields that it shares by name with the request copied from it, objects that the
 //                     request fills made from it (a created guild with its name, a gacha's record with
@@ -557,6 +558,11 @@ namespace GameServer
                         AddStock(playerData, row[1], int.Parse(row[2]));
                         continue;
                     }
+                    if (row[0] == "chest")
+                    {
+                        playerData.guardianChestTable[int.Parse(row[1])] = new GuardianChestDBEntity { chestGroupId = int.Parse(row[1]), currentCount = int.Parse(row[2]), previousChargeTime = DateTime.Now };
+                        continue;
+                    }
                     if (row[0] == "mail")
                     {
                         int mailKey = playerData.mailDictionary.Count + 1;
@@ -660,7 +666,8 @@ namespace GameServer
         /// "hero" rows name HeroExcelEntity ids, "item" rows ItemExcelEntity ids and their quantity,
         /// "stock" rows a MerchantExcelEntity id and the MerchantItemTypeExcelEntity id of what the
         /// operators put on that merchant's shelf, "mail" rows the ItemExcelEntity id and quantity
-        /// that a mail from the operators carries (its texts empty).
+        /// that a mail from the operators carries (its texts empty), "chest" rows a
+        /// GuardianChestGroupExcelEntity id and the charges that the player's chest of it holds.
         /// </summary>
         static List<string[]> NewPlayerRows()
         {
