@@ -95,5 +95,22 @@ namespace Game.Tests
                 Assert.False(Player.missionController.isFinished(1201));
             }
         }
+
+        /// <summary>
+        /// Job 17: the diamond button's payment page lists the store's products; a purchase goes
+        /// to the store, whose stand-in refuses it: the refusal shows and no diamond is given.
+        /// </summary>
+        [Fact]
+        public void Payment_APurchaseRefusedByTheStoreShowsItAndGivesNothing()
+        {
+            using (HallStart.ToHall(true))
+            {
+                UI_ResourcesPanel.Instance.onClickPlusDiamondButton();
+                int diamonds = Player.getDiamondValue();
+
+                Tap("Payment_OnSale_SItem#1", () => UnityEngine.Object.FindObjectsOfType<TextAlertObject>().Any(a => a.isOpen && a.message.Contains("PaymentDeclined")));
+                Assert.Equal(diamonds, Player.getDiamondValue());
+            }
+        }
     }
 }
