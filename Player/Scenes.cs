@@ -77,7 +77,8 @@ namespace Player
         /// What the scene's and prefabs' objects hold beyond the filler's blank objects, which the
         /// game's code finds there by GetComponent or by their own Instance: on the object of the
         /// owner's field (a component's or a GameObject's; its own object when the field is null) the component itself (children 0),
-        /// or that many children holding it (a panel's sub-panels, a row of button slots).
+        /// or that many children holding it (a panel's sub-panels, a row of button slots), added to
+        /// the owner's list when the field is one (the slots of a list the prefab fills).
         /// </summary>
         static readonly (Type owner, string field, Type component, int children)[] Holds =
         {
@@ -97,6 +98,8 @@ namespace Player
             (typeof(UI_HeroDetailPanel), "m_equipHandler", typeof(SingleEquipment), 6),
             (typeof(UI_EnchantPanel), "unlockPanel", typeof(EnchantUnlockArea), 0),
             (typeof(UI_EnchantPanel), "attributePanel", typeof(EnchantAttributeArea), 0),
+            (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_VIP), 1),
+            (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_OnSale), 1),
         };
 
         /// <summary>
@@ -108,6 +111,7 @@ namespace Player
         {
             (typeof(UI_EnchantPanel), "weaponImage", 3),
             (typeof(UI_HeroAwakenPanel), "tierList", 1),
+            (typeof(UI_GuardianChestPopup), "sitemList", 2),
         };
 
         /// <summary>
