@@ -77,7 +77,8 @@ namespace Player
         /// What the scene's and prefabs' objects hold beyond the filler's blank objects, which the
         /// game's code finds there by GetComponent or by their own Instance: on the object of the
         /// owner's field (a component's or a GameObject's; its own object when the field is null) the component itself (children 0),
-        /// or that many children holding it (a panel's sub-panels, a row of button slots).
+        /// or that many children holding it (a panel's sub-panels, a row of button slots), added to
+        /// the owner's list when the field is one (the slots of a list the prefab fills).
         /// </summary>
         static readonly (Type owner, string field, Type component, int children)[] Holds =
         {
@@ -90,6 +91,61 @@ namespace Player
             (typeof(InsideMovingPanel), "rightArea", typeof(NewCampaignChapter), 0),
             (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
             (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup), 0),
+            (typeof(HeroListPanel_SummonedSItem), "reminder", typeof(Image), 0),
+            (typeof(HeroListPanel_SummonedSItem), "evoBar", typeof(Image), 0),
+            (typeof(HeroListPanel_UnsummonedSItem), "reminder", typeof(Image), 0),
+            (typeof(HeroListPanel_UnsummonedSItem), "SoulChipBar", typeof(Image), 0),
+            (typeof(UI_HeroDetailPanel), "m_equipHandler", typeof(SingleEquipment), 6),
+            (typeof(UI_EnchantPanel), "unlockPanel", typeof(EnchantUnlockArea), 0),
+            (typeof(UI_EnchantPanel), "attributePanel", typeof(EnchantAttributeArea), 0),
+            (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_VIP), 1),
+            (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_OnSale), 1),
+        };
+
+        /// <summary>
+        /// The lists of objects that a scene or prefab holds in a list field (the enchant panel's
+        /// weapon pictures, the awaken panel's tiers): that many children of the owner, each with
+        /// the list's component, in the list.
+        /// </summary>
+        static readonly (Type owner, string field, int count)[] Lists =
+        {
+            (typeof(UI_EnchantPanel), "weaponImage", 3),
+            (typeof(UI_HeroAwakenPanel), "tierList", 1),
+            (typeof(UI_GuardianChestPopup), "sitemList", 2),
+        };
+
+        /// <summary>
+        /// The prefabs' buttons: a component whose object's click calls that public handler of it
+        /// (a row's or slot's item, tapped).
+        /// </summary>
+        static readonly (Type owner, string handler)[] Buttons =
+        {
+            (typeof(ItemObject), "OnClick"),
+            (typeof(RealHeroObject), "onClick"),
+        };
+
+        /// <summary>
+        /// Objects of a scene's or prefab's field (null: the owner's own object) that sit in the tree
+        /// as the first child of another field's object, which takes their place when the filler put
+        /// it inside them: the hero detail's equipment slots inside the Equipments that its rank-up
+        /// animation copies, a self-sizing grid inside its scroll view (the grid empties its children).
+        /// </summary>
+        static readonly (Type owner, string field, string parent)[] Under =
+        {
+            (typeof(UI_HeroDetailPanel), "m_equipHandler", "Equipments"),
+            (typeof(GridLayoutAutoAdjust), null, "scrollRect"),
+        };
+
+        /// <summary>
+        /// The tabs of the tab lists (UI_RefreshScrollView_TabPanel), which build their rows when a
+        /// tab activates: each tab a TabButton under the list's TabButtons, named and with the
+        /// Parameter that its TabButton_OnClick reads, in its TabSwitcher's list.
+        /// </summary>
+        static readonly (Type panel, string[] tabs)[] Tabs =
+        {
+            (typeof(UI_HeroListSubPanel), new[] { "All" }),
+            (typeof(UI_ItemListSubPanel), new[] { "All" }),
+            (typeof(UI_ScrapCombineSubPanel), new[] { "All" }),
         };
 
         /// <summary>
@@ -102,6 +158,12 @@ namespace Player
             (typeof(UI_Guild_NewPanel), "subPanels", new[] { typeof(UI_GuildInfoPanel), typeof(UI_GuildMembersPanel),
                 typeof(UI_GuildMissionsPanel), typeof(UI_GuildDungeonsPanel), typeof(UI_GuildSettingsPanel) }),
             (typeof(UI_GuildPartialInfoSubPanel), "tabs", new[] { typeof(UI_GuildPanelTabs), typeof(UI_GuildPanelTabs) }),
+            // A campaign stage's three star places; a chapter's star bar, a bar and a chest per
+            // bonus (three at most); the win panel's three star rules.
+            (typeof(NewCampaignStageBlock), "imgSlot", new[] { typeof(Image), typeof(Image), typeof(Image) }),
+            (typeof(NewCampaignChapterBonus), "chapterBonusBars", new[] { typeof(ChapterBonusBar), typeof(ChapterBonusBar), typeof(ChapterBonusBar) }),
+            (typeof(NewCampaignChapterBonus), "chapterBonusChests", new[] { typeof(ChapterBonusChest), typeof(ChapterBonusChest), typeof(ChapterBonusChest) }),
+            (typeof(UI_NewBattleResultWin), "conditionString", new[] { typeof(Text), typeof(Text), typeof(Text) }),
         };
 
         /// <summary>
@@ -113,11 +175,20 @@ namespace Player
             // The team's places, one per hero of a team (HEROES_PER_TEAM of the param table: 3).
             { typeof(UI_TeamArrangePanel), p => ((UI_TeamArrangePanel)p).currentTeamItemParentList.AddRange(
                 Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "TeamPlace" + i).transform)) },
+            // The win panel's three stars and a place per hero of the team.
+            { typeof(UI_NewBattleResultWin), p =>
+                {
+                    UI_NewBattleResultWin win = (UI_NewBattleResultWin)p;
+                    win.stars = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Star" + i)).ToList();
+                    win.stars.ForEach(star => star.AddComponent<Image>());
+                    win.heroObject = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Hero" + i).AddComponent<HeroResultObject>()).ToArray();
+                } },
         };
 
         /// <summary>
-        /// Adds ChildLists' children and what Holds names (in its order) to the components of that
-        /// tree, and to each input field the text that shows what is typed (its child "Text").
+        /// Adds what Holds names, then ChildLists', Lists', Buttons', Under's and Tabs' parts, to the
+        /// components of that tree, in their order, and to each input field the text that shows what
+        /// is typed (its child "Text").
         /// </summary>
         static void Complete(GameObject root)
         {
@@ -125,6 +196,19 @@ namespace Player
             {
                 if (input.textComponent == null)
                     input.textComponent = Child(input.gameObject, "Text").AddComponent<Text>();
+            }
+            foreach ((Type owner, string field, Type component, int children) in Holds)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    GameObject target = field == null ? c.gameObject : FieldObject(c, field);
+                    if (target == null)
+                        continue;
+                    if (children == 0 && target.GetComponent(component) == null)
+                        target.AddComponent(component);
+                    for (int i = 0; i < children; i++)
+                        Child(target, component.Name).AddComponent(component);
+                }
             }
             foreach ((Type owner, string field, Type[] children) in ChildLists)
             {
@@ -139,20 +223,58 @@ namespace Player
                     }
                 }
             }
-            foreach ((Type owner, string field, Type component, int children) in Holds)
+            foreach ((Type owner, string field, int count) in Lists)
             {
                 foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
-                    object held = field == null ? c : owner.GetField(field).GetValue(c);
-                    Component target = held is GameObject ? ((GameObject)held).transform : held as Component;
-                    if (target == null)
-                        continue;
-                    if (children == 0 && target.GetComponent(component) == null)
-                        target.gameObject.AddComponent(component);
-                    for (int i = 0; i < children; i++)
-                        Child(target.gameObject, component.Name).AddComponent(component);
+                    System.Collections.IList list = (System.Collections.IList)owner.GetField(field).GetValue(c);
+                    Type component = list.GetType().GetGenericArguments()[0];
+                    for (int i = 0; i < count; i++)
+                        list.Add(Child(c.gameObject, component.Name).AddComponent(component));
                 }
             }
+            foreach ((Type owner, string handler) in Buttons)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    PrefabButton button = c.gameObject.AddComponent<PrefabButton>();
+                    button.target = c;
+                    button.handler = handler;
+                }
+            }
+            foreach ((Type owner, string field, string parent) in Under)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    Transform moved = field == null ? c.transform : FieldObject(c, field).transform;
+                    Transform place = FieldObject(c, parent).transform;
+                    if (place.IsChildOf(moved))
+                        place.SetParent(moved.parent, false);
+                    moved.SetParent(place, false);
+                    moved.SetAsFirstSibling();
+                }
+            }
+            foreach ((Type panel, string[] tabs) in Tabs)
+            {
+                foreach (Component c in root.GetComponentsInChildren(panel, true))
+                {
+                    TabSwitcher switcher = (TabSwitcher)panel.GetField("TabSwitcherInstance").GetValue(c);
+                    foreach (string tab in tabs)
+                    {
+                        GameObject button = Child(FieldObject(c, "TabButtons"), tab);
+                        button.AddComponent<Image>();
+                        button.AddComponent<TabButton>().Parameter = tab;
+                        switcher.ButtonList.Add(button.GetComponent<TabButton>());
+                    }
+                }
+            }
+        }
+
+        /// <summary>The object of a component's field (a GameObject or a Component field).</summary>
+        static GameObject FieldObject(Component c, string field)
+        {
+            object value = c.GetType().GetField(field).GetValue(c);
+            return value is GameObject ? (GameObject)value : (value as Component)?.gameObject;
         }
 
         public static void Register()
@@ -253,7 +375,7 @@ namespace Player
                     Type type = typeof(StartingSceneController).Assembly.GetType(controller);
                     GameObject root = new GameObject(controller);
                     if (type != null)
-                        HeroPanels(root.AddComponent(type) as IngameFakeDataPrepare);
+                        HeroPanels(root.AddComponent(type));
                     else
                         Debug.LogWarning("[Player] " + controller + " is not in the build");
                 });
@@ -262,15 +384,28 @@ namespace Player
 
         /// <summary>
         /// A developer scene's hero panel (the scene holds one per hero it sets up; one here), and
-        /// for the versus scenes the opponent's.
+        /// for the versus scenes the opponent's; the summit scene's ally and enemy team, each with
+        /// its hero panel.
         /// </summary>
-        static void HeroPanels(IngameFakeDataPrepare prepare)
+        static void HeroPanels(Component controller)
         {
-            if (prepare == null)
-                return;
-            prepare.heroPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeHeroPanel"));
-            if (prepare is PVPFakeDataPrepare)
-                prepare.enemyPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeEnemyPanel"));
+            IngameFakeDataPrepare prepare = controller as IngameFakeDataPrepare;
+            if (prepare != null)
+            {
+                prepare.heroPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeHeroPanel"));
+                if (prepare is PVPFakeDataPrepare)
+                    prepare.enemyPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeEnemyPanel"));
+            }
+            SummitPVPDataPrepare summit = controller as SummitPVPDataPrepare;
+            if (summit != null)
+            {
+                foreach ((List<SummitPVPHeroTeam> teams, string name) in new[] { (summit.allyHeroTeam, "AllyTeam"), (summit.enemyHeroTeam, "EnemyTeam") })
+                {
+                    SummitPVPHeroTeam team = Child(summit.gameObject, name).AddComponent<SummitPVPHeroTeam>();
+                    team.heroes.Add(FakeHeroPanel(team.gameObject, "FakeHeroPanel"));
+                    teams.Add(team);
+                }
+            }
         }
 
         /// <summary>A hero panel with its five skill level fields.</summary>
@@ -321,17 +456,17 @@ namespace Player
                 bool popUp = type.BaseType == typeof(MultiUIPopUpPanel)
                     || type == typeof(UI_DailyAndAchievementPopUp) || type == typeof(UI_ChatSystemPopUp);
                 Type panelType = type;
-                if (popUp)
-                    Host.RegisterPrefab("Popup/" + type.ToString(), g => { PopUp(g, panelType); Complete(g); });
-                else
-                    Host.RegisterPrefab("Panel/" + type.ToString(), g =>
-                    {
-                        MultiUIPanelBase panel = (MultiUIPanelBase)g.AddComponent(panelType);
-                        Action<MultiUIPanelBase> parts;
-                        if (PanelParts.TryGetValue(panelType, out parts))
-                            parts(panel);
-                        Complete(g);
-                    });
+                Host.RegisterPrefab((popUp ? "Popup/" : "Panel/") + type.ToString(), g =>
+                {
+                    if (popUp)
+                        PopUp(g, panelType);
+                    else
+                        g.AddComponent(panelType);
+                    Action<MultiUIPanelBase> parts;
+                    if (PanelParts.TryGetValue(panelType, out parts))
+                        parts((MultiUIPanelBase)g.GetComponent(panelType));
+                    Complete(g);
+                });
             }
 
             Dictionary<string, Type> components = new Dictionary<string, Type>();
