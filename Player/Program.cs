@@ -25,6 +25,12 @@ namespace Player
     ///                       n-th active object of that name (a list's n-th row);
     ///   Component.handler   a call of that public handler (no arguments) on the active component,
     ///                       as the scene's button would make it; Component#n.handler on the n-th;
+    ///                       Component.handler(x) with the one int, float, bool or string argument
+    ///                       that a button gives it (a tab's index, a left or right arrow);
+    ///   ObjectName=text     typing: the active InputField of that name (ObjectName#n=text the n-th)
+    ///                       takes the text as typed (focus, onValueChanged, onEndEdit);
+    ///                       a panel or pop-up not shown yet is reached by its own Instance
+    ///                       (UI_TestingPopup.Show); a handler's optional arguments take their defaults;
     ///   quit                ends the program (so does the end of the input).
     /// On the start screen: OfflineButton takes the offline path, OnlineButton the online one.
     /// A scene name given as the argument is loaded instead of StartingSceneNew, as the editor
@@ -39,7 +45,7 @@ namespace Player
         {
             using (IDisposable servers = Setup(AppContext.BaseDirectory))
             {
-                Host.LoadScene(args.Length > 0 ? args[0] : SceneName.StartingSceneNew.ToString());
+                LoadFirstScene(args.Length > 0 ? args[0] : SceneName.StartingSceneNew.ToString());
                 Run();
             }
             return 0;
@@ -90,6 +96,34 @@ namespace Player
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[Player] scene " + scene.name);
             return new Servers(server, gameServer);
+        }
+
+        /// <summary>
+        /// Loads the first scene (a test calls it too). Another scene than the start is opened as the
+        /// editor opens it, with the project's tables at hand: the game reads a table through
+        /// DorvimexAssetBundleReader.LoadAsset, whose editor path (Assets/GameData/CSVData/) the
+        /// editor reads from the project and a build from the CSVData bundle that the start scene's
+        /// patcher opens; these scripts hold only the bundle's way. So the Player opens the table
+        /// bundle of the installed app (the reader's own LoadAssetBundleNew), and the game's loader
+        /// of the developer scenes' tables, SkillEditorExcelHandler (a scene component that no code
+        /// calls), fills the table managers and the language before the scene starts. The offline
+        /// player record is made too, as the start's developer buttons (onOfflineIngameClick) make it
+        /// before the loading scene, which reads it, as do the scenes' own buttons before a fight.
+        /// </summary>
+        public static void LoadFirstScene(string scene)
+        {
+            if (scene != SceneName.StartingSceneNew.ToString())
+            {
+                DontDestroy.createIfNotExist();
+                System.Collections.IEnumerator open = DorvimexAssetBundleReader.LoadAssetBundleNew(GameExcelManagerLoader.CSV_BUNDLE_NAME, 1, 0, true);
+                while (open.MoveNext())
+                {
+                }
+                SkillEditorExcelHandler tables = new GameObject("SkillEditorExcelHandler").AddComponent<SkillEditorExcelHandler>();
+                Host.RunUntil(() => tables.isExcelLoaded == "Done", 10000);
+                DataManager.Instance.fakeDataInitialize();
+            }
+            Host.LoadScene(scene);
         }
 
         sealed class Servers : IDisposable
@@ -171,8 +205,8 @@ namespace Player
 
         /// <summary>
         /// Prints what the game has shown the player since the last call: each panel or pop-up shown,
-        /// the texts of each pop-up (a confirm's or message's title and content, when they change),
-        /// and each text alert (TextAlertSystem) opened.
+        /// the texts of each pop-up (a confirm's or message's title and content, the chat's messages,
+        /// when they change), and each text alert (TextAlertSystem) opened.
         /// </summary>
         public static void PrintPanels()
         {
@@ -184,7 +218,7 @@ namespace Player
             }
             foreach (MultiUIPanelBase panel in shownPanels)
             {
-                if (!(panel is MultiUIPopUpPanel))
+                if (!(panel is MultiUIPopUpPanel || panel is UI_ChatSystemPopUp))
                     continue;
                 string texts = string.Join(" | ", panel.GetComponentsInChildren<UnityEngine.UI.Text>()
                     .Select(text => text.text).Where(text => !string.IsNullOrEmpty(text)));
@@ -209,12 +243,39 @@ namespace Player
 
         /// <summary>
         /// One tap: "Name" (an active object of that name) or "Name#n" (the n-th of them, in the
-        /// order of the hierarchy: a list's rows in their order); "Component.handler" or
+        /// order of the hierarchy: a list's rows in their order); "Name=text" typing into the
+        /// (n-th) active input field of that name; "Component.handler" or
         /// "Component#n.handler" for a public handler without arguments of the (n-th) active
-        /// component of that type, called as the scene's button would call it.
+        /// component of that type, called as the scene's button would call it, or
+        /// "Component.handler(x)" with the button's one argument.
         /// </summary>
         public static void Tap(string line)
         {
+            int eq = line.IndexOf('=');
+            if (eq > 0)
+            {
+                int at;
+                string fieldName = Place(line.Substring(0, eq), out at);
+                List<UnityEngine.UI.InputField> fields = ActiveObjects().Where(g => g.name == fieldName)
+                    .Select(g => g.GetComponent<UnityEngine.UI.InputField>()).Where(f => f != null).ToList();
+                if (fields.Count < at)
+                {
+                    Console.WriteLine("[Player] no active input field named " + line.Substring(0, eq));
+                    return;
+                }
+                Console.WriteLine("[Player] type " + line);
+                fields[at - 1].ActivateInputField();
+                fields[at - 1].text = line.Substring(eq + 1);
+                fields[at - 1].DeactivateInputField();
+                return;
+            }
+            string argument = null;
+            int open = line.IndexOf('(');
+            if (open > 0 && line.EndsWith(")"))
+            {
+                argument = line.Substring(open + 1, line.Length - open - 2);
+                line = line.Substring(0, open);
+            }
             int dot = line.LastIndexOf('.');
             if (dot > 0)
             {
@@ -223,17 +284,27 @@ namespace Player
                 string typeName = Place(line.Substring(0, dot), out place);
                 List<MonoBehaviour> found = ActiveObjects().SelectMany(g => g.GetComponents<MonoBehaviour>())
                     .Where(b => b != null && (b.GetType().Name == typeName || b.GetType().FullName == typeName)).ToList();
-                MethodInfo method = found.Count < place ? null
-                    : found[place - 1].GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+                if (found.Count == 0 && place == 1)
+                {
+                    // A panel or pop-up not shown yet: its own Instance, as the game's callers reach it.
+                    MonoBehaviour instance = PanelInstance(typeName);
+                    if (instance != null)
+                        found.Add(instance);
+                }
+                MethodInfo method = found.Count < place ? null : found[place - 1].GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                    .Where(m => m.Name == handler && (argument == null ? m.GetParameters().All(p => p.IsOptional)
+                        : m.GetParameters().Length == 1 && new[] { typeof(int), typeof(float), typeof(bool), typeof(string) }.Contains(m.GetParameters()[0].ParameterType)))
+                    .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
                 if (method == null)
                 {
                     Console.WriteLine("[Player] no active " + line.Substring(0, dot) + " with a public " + handler + "()");
                     return;
                 }
-                Console.WriteLine("[Player] " + line);
+                Console.WriteLine("[Player] " + line + (argument == null ? "" : "(" + argument + ")"));
                 try
                 {
-                    method.Invoke(found[place - 1], null);
+                    method.Invoke(found[place - 1], argument == null ? method.GetParameters().Select(p => p.DefaultValue).ToArray()
+                        : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
                 }
                 catch (TargetInvocationException e)
                 {
@@ -253,6 +324,19 @@ namespace Player
             }
             Console.WriteLine("[Player] tap " + line);
             Host.Click(Touched(named[n - 1]));
+        }
+
+        /// <summary>
+        /// The static Instance of the game's panel or pop-up of that name (MultiUIPanelBase), which
+        /// loads it through the hall's UI manager when it is not there yet; null for other names.
+        /// </summary>
+        static MonoBehaviour PanelInstance(string typeName)
+        {
+            Type type = typeof(MultiUIPanelBase).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
+            if (type == null || !type.IsSubclassOf(typeof(MultiUIPanelBase)) || UI_MainUIManager.Instance == null)
+                return null;
+            PropertyInfo instance = type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static);
+            return instance == null ? null : instance.GetValue(null) as MonoBehaviour;
         }
 
         /// <summary>"Name#n" gives Name and n; a name without a place is the first (n = 1).</summary>
@@ -283,13 +367,14 @@ namespace Player
         }
 
         /// <summary>
-        /// What a touch on that object reaches: the object itself when it takes clicks (a Button, a
-        /// row's IPointerClickHandler), else the first active Button inside it (a row's button), else
+        /// What a touch on that object reaches: the object itself when it takes touches (a Button, a
+        /// row's IPointerClickHandler, a panel's IPointerDownHandler), else the first active Button inside it (a row's button), else
         /// the nearest parent that takes clicks, as the event system passes a click up.
         /// </summary>
         static GameObject Touched(GameObject target)
         {
-            if (target.GetComponent<UnityEngine.EventSystems.IPointerClickHandler>() != null)
+            if (target.GetComponent<UnityEngine.EventSystems.IPointerClickHandler>() != null
+                || target.GetComponent<UnityEngine.EventSystems.IPointerDownHandler>() != null)
                 return target;
             UnityEngine.UI.Button button = target.GetComponentInChildren<UnityEngine.UI.Button>();
             if (button != null)
