@@ -445,6 +445,39 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The detail's rank-up is refused while a slot of the rank is empty; a tap on each empty
+        /// slot opens its equipment pop-up, whose button equips it (item 3001 owned, 3003 made from
+        /// its scraps), and then the rank-up goes through: rank 2, the slots emptied for the next
+        /// rank's items.
+        /// </summary>
+        [Fact]
+        public void HeroDetail_SlotTapsEquipTheRankThenItRanksUp()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                UI_MainPagePanel.Instance.OnClickHeroList();
+                Assert.True(Player.Program.RunUntil(() => Rows<HeroListPanel_SummonedSItem>() == 3, 5));
+                Player.Program.Tap("HeroListPanel_SummonedSItem#1");
+                HeroDBEntity hero = UI_HeroDetailPanel.Instance.CurrentHero;
+
+                Player.Program.Tap("UI_HeroDetailPanel.RankUp_OnClick");
+                Assert.Equal(1, hero.rank);
+                for (int slot = 1; slot <= 2; slot++)
+                {
+                    Player.Program.Tap("itemObj#" + slot);
+                    Player.Program.Tap("UI_NewEquipmentPopUp.onClick_EquipItemToHero");
+                }
+                Player.Program.Tap("UI_HeroDetailPanel.RankUp_OnClick");
+                Player.Program.Tap("UI_YesOrNoPopUp.Confirm_OnClick");
+                Player.Program.RunUntil(() => false, 1);
+
+                hero = DataManager.Instance.GetPlayerData.heroDictionary[hero.heroId];
+                Assert.Equal(2, hero.rank);
+                Assert.All(hero.equipItemDict.Values, e => Assert.Equal(-1, e.enchantValue));
+            }
+        }
+
         internal static int Rows<T>() where T : UnityEngine.Component
         {
             return System.Linq.Enumerable.Count(UnityEngine.Object.FindObjectsOfType<T>(), r => r.gameObject.activeInHierarchy);
