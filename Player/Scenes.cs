@@ -77,7 +77,8 @@ namespace Player
         /// What the scene's and prefabs' objects hold beyond the filler's blank objects, which the
         /// game's code finds there by GetComponent or by their own Instance: on the object of the
         /// owner's field (a component's or a GameObject's; its own object when the field is null) the component itself (children 0),
-        /// or that many children holding it (a panel's sub-panels, a row of button slots).
+        /// or that many children holding it (a panel's sub-panels, a row of button slots), added to
+        /// the owner's list when the field is one (the slots of a list the prefab fills).
         /// </summary>
         static readonly (Type owner, string field, Type component, int children)[] Holds =
         {
@@ -97,27 +98,20 @@ namespace Player
             (typeof(UI_HeroDetailPanel), "m_equipHandler", typeof(SingleEquipment), 6),
             (typeof(UI_EnchantPanel), "unlockPanel", typeof(EnchantUnlockArea), 0),
             (typeof(UI_EnchantPanel), "attributePanel", typeof(EnchantAttributeArea), 0),
+            (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_VIP), 1),
+            (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_OnSale), 1),
         };
 
         /// <summary>
-        /// The panels whose prefab holds its sub panels or tabs as children, listed in a field in the
-        /// order that the panel reads them (the owner's type, its field, the children's types).
+        /// The lists of objects that a scene or prefab holds in a list field (the enchant panel's
+        /// weapon pictures, the awaken panel's tiers): that many children of the owner, each with
+        /// the list's component, in the list.
         /// </summary>
-        static readonly (Type owner, string field, Type[] children)[] ChildLists =
+        static readonly (Type owner, string field, int count)[] Lists =
         {
-            (typeof(UI_GuildCreateOrJoinPanel), "subPanels", new[] { typeof(UI_GuildPartialInfoSubPanel), typeof(UI_GuildListSubpanel) }),
-            (typeof(UI_Guild_NewPanel), "subPanels", new[] { typeof(UI_GuildInfoPanel), typeof(UI_GuildMembersPanel),
-                typeof(UI_GuildMissionsPanel), typeof(UI_GuildDungeonsPanel), typeof(UI_GuildSettingsPanel) }),
-            (typeof(UI_GuildPartialInfoSubPanel), "tabs", new[] { typeof(UI_GuildPanelTabs), typeof(UI_GuildPanelTabs) }),
-            // A campaign stage's three star places; a chapter's star bar, a bar and a chest per
-            // bonus (three at most); the win panel's three star rules.
-            (typeof(NewCampaignStageBlock), "imgSlot", new[] { typeof(Image), typeof(Image), typeof(Image) }),
-            (typeof(NewCampaignChapterBonus), "chapterBonusBars", new[] { typeof(ChapterBonusBar), typeof(ChapterBonusBar), typeof(ChapterBonusBar) }),
-            (typeof(NewCampaignChapterBonus), "chapterBonusChests", new[] { typeof(ChapterBonusChest), typeof(ChapterBonusChest), typeof(ChapterBonusChest) }),
-            (typeof(UI_NewBattleResultWin), "conditionString", new[] { typeof(Text), typeof(Text), typeof(Text) }),
-            // The enchant panel's weapon pictures (one per enchant row of a hero); the awaken panel's tier.
-            (typeof(UI_EnchantPanel), "weaponImage", new[] { typeof(Image), typeof(Image), typeof(Image) }),
-            (typeof(UI_HeroAwakenPanel), "tierList", new[] { typeof(HeroTierObject) }),
+            (typeof(UI_EnchantPanel), "weaponImage", 3),
+            (typeof(UI_HeroAwakenPanel), "tierList", 1),
+            (typeof(UI_GuardianChestPopup), "sitemList", 2),
         };
 
         /// <summary>
@@ -155,6 +149,24 @@ namespace Player
         };
 
         /// <summary>
+        /// The panels whose prefab holds its sub panels or tabs as children, listed in a field in the
+        /// order that the panel reads them (the owner's type, its field, the children's types).
+        /// </summary>
+        static readonly (Type owner, string field, Type[] children)[] ChildLists =
+        {
+            (typeof(UI_GuildCreateOrJoinPanel), "subPanels", new[] { typeof(UI_GuildPartialInfoSubPanel), typeof(UI_GuildListSubpanel) }),
+            (typeof(UI_Guild_NewPanel), "subPanels", new[] { typeof(UI_GuildInfoPanel), typeof(UI_GuildMembersPanel),
+                typeof(UI_GuildMissionsPanel), typeof(UI_GuildDungeonsPanel), typeof(UI_GuildSettingsPanel) }),
+            (typeof(UI_GuildPartialInfoSubPanel), "tabs", new[] { typeof(UI_GuildPanelTabs), typeof(UI_GuildPanelTabs) }),
+            // A campaign stage's three star places; a chapter's star bar, a bar and a chest per
+            // bonus (three at most); the win panel's three star rules.
+            (typeof(NewCampaignStageBlock), "imgSlot", new[] { typeof(Image), typeof(Image), typeof(Image) }),
+            (typeof(NewCampaignChapterBonus), "chapterBonusBars", new[] { typeof(ChapterBonusBar), typeof(ChapterBonusBar), typeof(ChapterBonusBar) }),
+            (typeof(NewCampaignChapterBonus), "chapterBonusChests", new[] { typeof(ChapterBonusChest), typeof(ChapterBonusChest), typeof(ChapterBonusChest) }),
+            (typeof(UI_NewBattleResultWin), "conditionString", new[] { typeof(Text), typeof(Text), typeof(Text) }),
+        };
+
+        /// <summary>
         /// What a panel holds in its scene beyond the filler's blank objects: lists of places that
         /// its code fills by index.
         /// </summary>
@@ -174,9 +186,9 @@ namespace Player
         };
 
         /// <summary>
-        /// Adds what Holds names (in its order), then ChildLists' children, Buttons, Under and Tabs to
-        /// the components of that tree, and to each input field the text that shows what is typed
-        /// (its child "Text").
+        /// Adds what Holds names, then ChildLists', Lists', Buttons', Under's and Tabs' parts, to the
+        /// components of that tree, in their order, and to each input field the text that shows what
+        /// is typed (its child "Text").
         /// </summary>
         static void Complete(GameObject root)
         {
@@ -189,14 +201,13 @@ namespace Player
             {
                 foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
-                    object held = field == null ? c : owner.GetField(field).GetValue(c);
-                    Component target = held is GameObject ? ((GameObject)held).transform : held as Component;
+                    GameObject target = field == null ? c.gameObject : FieldObject(c, field);
                     if (target == null)
                         continue;
                     if (children == 0 && target.GetComponent(component) == null)
-                        target.gameObject.AddComponent(component);
+                        target.AddComponent(component);
                     for (int i = 0; i < children; i++)
-                        Child(target.gameObject, component.Name).AddComponent(component);
+                        Child(target, component.Name).AddComponent(component);
                 }
             }
             foreach ((Type owner, string field, Type[] children) in ChildLists)
@@ -210,6 +221,16 @@ namespace Player
                         Component child = Child(parent, type.Name).AddComponent(type);
                         (holder as System.Collections.IList)?.Add(child);
                     }
+                }
+            }
+            foreach ((Type owner, string field, int count) in Lists)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    System.Collections.IList list = (System.Collections.IList)owner.GetField(field).GetValue(c);
+                    Type component = list.GetType().GetGenericArguments()[0];
+                    for (int i = 0; i < count; i++)
+                        list.Add(Child(c.gameObject, component.Name).AddComponent(component));
                 }
             }
             foreach ((Type owner, string handler) in Buttons)
