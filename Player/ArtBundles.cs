@@ -25,10 +25,7 @@ namespace Player
             Directory.CreateDirectory(folder);
             foreach (string name in names)
             {
-                string path = Path.Combine(folder, name + ".unity3d");
-                if (File.Exists(path))
-                    continue;
-                using (FileStream file = File.Create(path))
+                using (FileStream file = File.Create(Path.Combine(folder, name + ".unity3d")))
                 using (ZipArchive zip = new ZipArchive(file, ZipArchiveMode.Create))
                 {
                     if (name == UI_AsseteBundleName.Name.UI_AB_HeroIcon.ToString())
