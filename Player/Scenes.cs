@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Utilities;
@@ -64,7 +63,7 @@ namespace Player
             { "AwakenItemObject", new[] { typeof(AwakenMaterialObject) } },
             { "XopRankMember", new[] { typeof(RankMember) } },
             { "TextOnlySItem", new[] { typeof(TextOnly_SItem) } },
-            { "CampaignStageBlock", new[] { typeof(NewCampaignStageBlock) } },
+            { "CampaignStageBlock", new[] { typeof(NewCampaignStageBlock), typeof(Image) } },
             { "CampaignStarAnimation", new[] { typeof(CampaignStarAnimation_SItem) } },
             { "EpisodeTab", new[] { typeof(TabButton) } },
             { "CoopTab", new[] { typeof(TabButton) } },
@@ -78,8 +77,7 @@ namespace Player
         /// What the scene's and prefabs' objects hold beyond the filler's blank objects, which the
         /// game's code finds there by GetComponent or by their own Instance: on the object of the
         /// owner's field (a component's or a GameObject's; its own object when the field is null) the component itself (children 0),
-        /// or that many children holding it (a panel's sub-panels, a row of button slots), added to
-        /// the owner's list when the field is one (the slots of a list the prefab fills).
+        /// or that many children holding it (a panel's sub-panels, a row of button slots).
         /// </summary>
         static readonly (Type owner, string field, Type component, int children)[] Holds =
         {
@@ -87,35 +85,88 @@ namespace Player
             (typeof(UI_RankingPanel), "xopButtonArea", typeof(XOPLeaderBoardSItem), 3),
             (typeof(XOPLeaderBoardSItem), null, typeof(Button), 0),
             (typeof(UI_ScrapCombinePanel), null, typeof(UI_ScrapCombineSubPanel), 1),
-            (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildListSubpanel), 1),
-            (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildPartialInfoSubPanel), 1),
+            (typeof(InsideMovingPanel), "leftArea", typeof(NewCampaignChapter), 0),
+            (typeof(InsideMovingPanel), "middleArea", typeof(NewCampaignChapter), 0),
+            (typeof(InsideMovingPanel), "rightArea", typeof(NewCampaignChapter), 0),
             (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
             (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_VIP), 1),
             (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_OnSale), 1),
-            (typeof(UI_GuardianChestPopup), "sitemList", typeof(GuardianChestSItem), 2),
+            (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup), 0),
         };
 
-        /// <summary>The panels that the hall's scene holds under its Panels (nothing loads them).</summary>
-        static readonly Type[] HallPanels = { typeof(UI_IndexBookPanel) };
+        /// <summary>
+        /// The panels whose prefab holds its sub panels or tabs as children, listed in a field in the
+        /// order that the panel reads them (the owner's type, its field, the children's types).
+        /// </summary>
+        static readonly (Type owner, string field, Type[] children)[] ChildLists =
+        {
+            (typeof(UI_GuildCreateOrJoinPanel), "subPanels", new[] { typeof(UI_GuildPartialInfoSubPanel), typeof(UI_GuildListSubpanel) }),
+            (typeof(UI_Guild_NewPanel), "subPanels", new[] { typeof(UI_GuildInfoPanel), typeof(UI_GuildMembersPanel),
+                typeof(UI_GuildMissionsPanel), typeof(UI_GuildDungeonsPanel), typeof(UI_GuildSettingsPanel) }),
+            (typeof(UI_GuildPartialInfoSubPanel), "tabs", new[] { typeof(UI_GuildPanelTabs), typeof(UI_GuildPanelTabs) }),
+            // A campaign stage's three star places; a chapter's star bar, a bar and a chest per
+            // bonus (three at most); the win panel's three star rules.
+            (typeof(NewCampaignStageBlock), "imgSlot", new[] { typeof(Image), typeof(Image), typeof(Image) }),
+            (typeof(NewCampaignChapterBonus), "chapterBonusBars", new[] { typeof(ChapterBonusBar), typeof(ChapterBonusBar), typeof(ChapterBonusBar) }),
+            (typeof(NewCampaignChapterBonus), "chapterBonusChests", new[] { typeof(ChapterBonusChest), typeof(ChapterBonusChest), typeof(ChapterBonusChest) }),
+            (typeof(UI_NewBattleResultWin), "conditionString", new[] { typeof(Text), typeof(Text), typeof(Text) }),
+            (typeof(UI_GuardianChestPopup), "sitemList", new[] { typeof(GuardianChestSItem), typeof(GuardianChestSItem) }),
+        };
 
-        /// <summary>Adds what Holds names to the components of that tree, in the order of Holds.</summary>
+        /// <summary>
+        /// What a panel holds in its scene beyond the filler's blank objects: lists of places that
+        /// its code fills by index.
+        /// </summary>
+        static readonly Dictionary<Type, Action<MultiUIPanelBase>> PanelParts = new Dictionary<Type, Action<MultiUIPanelBase>>
+        {
+            // The team's places, one per hero of a team (HEROES_PER_TEAM of the param table: 3).
+            { typeof(UI_TeamArrangePanel), p => ((UI_TeamArrangePanel)p).currentTeamItemParentList.AddRange(
+                Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "TeamPlace" + i).transform)) },
+            // The win panel's three stars and a place per hero of the team.
+            { typeof(UI_NewBattleResultWin), p =>
+                {
+                    UI_NewBattleResultWin win = (UI_NewBattleResultWin)p;
+                    win.stars = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Star" + i)).ToList();
+                    win.stars.ForEach(star => star.AddComponent<Image>());
+                    win.heroObject = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Hero" + i).AddComponent<HeroResultObject>()).ToArray();
+                } },
+        };
+
+        /// <summary>
+        /// Adds what Holds names (in its order) and then ChildLists' children to the components of
+        /// that tree, and to each input field the text that shows what is typed (its child "Text").
+        /// </summary>
         static void Complete(GameObject root)
         {
+            foreach (InputField input in root.GetComponentsInChildren<InputField>(true))
+            {
+                if (input.textComponent == null)
+                    input.textComponent = Child(input.gameObject, "Text").AddComponent<Text>();
+            }
             foreach ((Type owner, string field, Type component, int children) in Holds)
             {
                 foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
                     object held = field == null ? c : owner.GetField(field).GetValue(c);
-                    Component target = held is GameObject ? ((GameObject)held).transform : held is IList ? c : held as Component;
+                    Component target = held is GameObject ? ((GameObject)held).transform : held as Component;
                     if (target == null)
                         continue;
                     if (children == 0 && target.GetComponent(component) == null)
                         target.gameObject.AddComponent(component);
                     for (int i = 0; i < children; i++)
+                        Child(target.gameObject, component.Name).AddComponent(component);
+                }
+            }
+            foreach ((Type owner, string field, Type[] children) in ChildLists)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    object holder = owner.GetField(field).GetValue(c);
+                    GameObject parent = holder is Component ? ((Component)holder).gameObject : holder as GameObject ?? c.gameObject;
+                    foreach (Type type in children)
                     {
-                        Component child = Child(target.gameObject, component.Name).AddComponent(component);
-                        if (held is IList)
-                            ((IList)held).Add(child);
+                        Component child = Child(parent, type.Name).AddComponent(type);
+                        (holder as System.Collections.IList)?.Add(child);
                     }
                 }
             }
@@ -157,9 +208,10 @@ namespace Player
             {
                 MainCamera();
                 UI_MainUIManager manager = new GameObject("UI_MainUIManager").AddComponent<UI_MainUIManager>();
-                foreach (Type panel in HallPanels)
-                    Child(manager.Panels, panel.Name).AddComponent(panel);
-                Complete(manager.Panels);
+                // The panel and pop-up that only the scene holds (nothing loads them: their Instance
+                // is set by their own Awake), under the manager's panels and pop-ups.
+                foreach ((string prefab, GameObject parent) in new[] { ("Panel/UI_IndexBookPanel", manager.Panels), ("Popup/UI_GuildDiaryPopup", manager.PopUps) })
+                    UnityEngine.Object.Instantiate(Resources.Load<GameObject>(prefab), parent.transform).name = System.IO.Path.GetFileName(prefab);
                 new GameObject("NewToolTip").AddComponent<NewToolTip>();
                 new GameObject("NewContentReminder").AddComponent<NewContentReminder>();
             });
@@ -218,7 +270,7 @@ namespace Player
                     Type type = typeof(StartingSceneController).Assembly.GetType(controller);
                     GameObject root = new GameObject(controller);
                     if (type != null)
-                        HeroPanels(root.AddComponent(type) as IngameFakeDataPrepare);
+                        HeroPanels(root.AddComponent(type));
                     else
                         Debug.LogWarning("[Player] " + controller + " is not in the build");
                 });
@@ -227,15 +279,28 @@ namespace Player
 
         /// <summary>
         /// A developer scene's hero panel (the scene holds one per hero it sets up; one here), and
-        /// for the versus scenes the opponent's.
+        /// for the versus scenes the opponent's; the summit scene's ally and enemy team, each with
+        /// its hero panel.
         /// </summary>
-        static void HeroPanels(IngameFakeDataPrepare prepare)
+        static void HeroPanels(Component controller)
         {
-            if (prepare == null)
-                return;
-            prepare.heroPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeHeroPanel"));
-            if (prepare is PVPFakeDataPrepare)
-                prepare.enemyPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeEnemyPanel"));
+            IngameFakeDataPrepare prepare = controller as IngameFakeDataPrepare;
+            if (prepare != null)
+            {
+                prepare.heroPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeHeroPanel"));
+                if (prepare is PVPFakeDataPrepare)
+                    prepare.enemyPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeEnemyPanel"));
+            }
+            SummitPVPDataPrepare summit = controller as SummitPVPDataPrepare;
+            if (summit != null)
+            {
+                foreach ((List<SummitPVPHeroTeam> teams, string name) in new[] { (summit.allyHeroTeam, "AllyTeam"), (summit.enemyHeroTeam, "EnemyTeam") })
+                {
+                    SummitPVPHeroTeam team = Child(summit.gameObject, name).AddComponent<SummitPVPHeroTeam>();
+                    team.heroes.Add(FakeHeroPanel(team.gameObject, "FakeHeroPanel"));
+                    teams.Add(team);
+                }
+            }
         }
 
         /// <summary>A hero panel with its five skill level fields.</summary>
@@ -286,10 +351,17 @@ namespace Player
                 bool popUp = type.BaseType == typeof(MultiUIPopUpPanel)
                     || type == typeof(UI_DailyAndAchievementPopUp) || type == typeof(UI_ChatSystemPopUp);
                 Type panelType = type;
-                if (popUp)
-                    Host.RegisterPrefab("Popup/" + type.ToString(), g => { PopUp(g, panelType); Complete(g); });
-                else
-                    Host.RegisterPrefab("Panel/" + type.ToString(), g => { g.AddComponent(panelType); Complete(g); });
+                Host.RegisterPrefab((popUp ? "Popup/" : "Panel/") + type.ToString(), g =>
+                {
+                    if (popUp)
+                        PopUp(g, panelType);
+                    else
+                        g.AddComponent(panelType);
+                    Action<MultiUIPanelBase> parts;
+                    if (PanelParts.TryGetValue(panelType, out parts))
+                        parts((MultiUIPanelBase)g.GetComponent(panelType));
+                    Complete(g);
+                });
             }
 
             Dictionary<string, Type> components = new Dictionary<string, Type>();
@@ -341,11 +413,16 @@ namespace Player
             camera.AddComponent<Camera>();
         }
 
-        /// <summary>A pop-up is a canvas of its own (its sorting order sets it above the others).</summary>
+        /// <summary>
+        /// A pop-up is a canvas of its own (its sorting order sets it above the others), its
+        /// container hidden until it is shown (a pop-up loaded and not shown is not on screen).
+        /// </summary>
         static void PopUp(GameObject g, Type popUpType)
         {
             g.AddComponent<Canvas>();
-            g.AddComponent(popUpType);
+            GameObject container = ((MultiUIPanelBase)g.AddComponent(popUpType)).container;
+            if (container != null)
+                container.SetActive(false);
         }
 
         /// <summary>A button child whose onClick calls the handler, as the scene's button does.</summary>
