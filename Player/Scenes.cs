@@ -91,6 +91,9 @@ namespace Player
             (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
             (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_VIP), 1),
             (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_OnSale), 1),
+            (typeof(InsideMovingPanel), "leftArea", typeof(VIP_Rule_SItem), 0),
+            (typeof(InsideMovingPanel), "middleArea", typeof(VIP_Rule_SItem), 0),
+            (typeof(InsideMovingPanel), "rightArea", typeof(VIP_Rule_SItem), 0),
             (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup), 0),
         };
 
