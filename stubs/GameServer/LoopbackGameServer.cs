@@ -14,11 +14,11 @@
 //   GetAllData (11):  the player record of the logged-in member, with the ignored data types that the
 //                     request listed. At its first request a new player's record, made as the game
 //                     makes one (PlayerData.init, CreatePlayerGOP, ImportTutorialDataGOP), plus what
-//                     NewPlayer.csv beside the server holds, naming rows of the sample tables: the heroes and items (by
-//                     GainHeroGOP and GainItemGOP, from the tables of TableBundle), what the
-//                     operators put on each merchant's shelf (the stock), the mails they sent (an
-//                     item each) and the player's guardian chests. The record does not change
-//                     afterwards.
+//                     NewPlayer.csv beside the server holds, naming rows of the sample tables: the
+//                     heroes and items (by GainHeroGOP and GainItemGOP, from the tables of
+//                     TableBundle), the player's guardian chests, and what the operators set: the
+//                     stock on each merchant's shelf and the mails they sent (an item each). The
+//                     record does not change afterwards.
 //   Every other request (Fill): success (GameOPResultCode.Success, Succeed, Success = true), the
 //                     fields that it shares by name with the request copied from it, objects that the
 //                     request fills made from it (a created guild with its name, a gacha's record with

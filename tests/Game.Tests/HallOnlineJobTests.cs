@@ -44,7 +44,10 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Job 8: a draw on the gacha screen's pool row shows the draw's result pop-up.</summary>
+        /// <summary>
+        /// Job 8: a draw on the gacha screen's pool row (a player of three heroes chooses one draw
+        /// or ten first) shows the draw's result pop-up.
+        /// </summary>
         [Fact]
         public void Gacha_ADrawShowsItsResult()
         {
@@ -53,7 +56,8 @@ namespace Game.Tests
                 UI_MainPagePanel.Instance.Gacha_OnClick();
                 Assert.True(global::Player.Program.RunUntil(() => UI_GachaNewPanel.Instance != null && UI_GachaNewPanel.Instance.m_isShow, 10));
 
-                Tap("UI_GachaNewSubPanel#2.OnClick_BuyOne", () => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
+                Tap("UI_GachaNewSubPanel#2.OnClick_BuyOne", () => UI_MutipleBuyChestPopUp.Instance != null && UI_MutipleBuyChestPopUp.Instance.m_isShow);
+                Tap("UI_MutipleBuyChestPopUp.OnOneButtonClick", () => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
                 Assert.NotEmpty(Player.gachaDictionary);
             }
         }
