@@ -25,6 +25,9 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("PLAYER_PERSISTENT_PATH", Path.Combine(Path.GetTempPath(), "dev-test-" + Guid.NewGuid().ToString("N")));
             using (Player.Program.Setup(AppContext.BaseDirectory))
             {
+                // The stages' chapter index is built once per process: a new manager, as in a new process
+                // (an earlier test loaded other stages).
+                CampaignStageExcelManager.Instance = new CampaignStageExcelManager();
                 Player.Program.LoadFirstScene("Temp_FakeData");
                 Assert.True(Player.Program.RunUntil(() => IngameFakeDataPrepare.Instance != null && IngameFakeDataPrepare.Instance.txtStage.text == "1", 10));
                 Assert.Equal("E1_1", IngameFakeDataPrepare.Instance.txtChapter.text);
