@@ -25,6 +25,10 @@ namespace Player
     ///                       n-th active object of that name (a list's n-th row);
     ///   Component.handler   a call of that public handler (no arguments) on the active component,
     ///                       as the scene's button would make it; Component#n.handler on the n-th;
+    ///                       Component.handler(x) with the one int, float, bool or string argument
+    ///                       that a button gives it (a tab's index, a left or right arrow);
+    ///   ObjectName=text     typing: the active InputField of that name (ObjectName#n=text the n-th)
+    ///                       takes the text as typed (focus, onValueChanged, onEndEdit);
     ///                       a panel or pop-up not shown yet is reached by its own Instance
     ///                       (UI_TestingPopup.Show); a handler's optional arguments take their defaults;
     ///   quit                ends the program (so does the end of the input).
@@ -201,8 +205,8 @@ namespace Player
 
         /// <summary>
         /// Prints what the game has shown the player since the last call: each panel or pop-up shown,
-        /// the texts of each pop-up (a confirm's or message's title and content, when they change),
-        /// and each text alert (TextAlertSystem) opened.
+        /// the texts of each pop-up (a confirm's or message's title and content, the chat's messages,
+        /// when they change), and each text alert (TextAlertSystem) opened.
         /// </summary>
         public static void PrintPanels()
         {
@@ -214,7 +218,7 @@ namespace Player
             }
             foreach (MultiUIPanelBase panel in shownPanels)
             {
-                if (!(panel is MultiUIPopUpPanel))
+                if (!(panel is MultiUIPopUpPanel || panel is UI_ChatSystemPopUp))
                     continue;
                 string texts = string.Join(" | ", panel.GetComponentsInChildren<UnityEngine.UI.Text>()
                     .Select(text => text.text).Where(text => !string.IsNullOrEmpty(text)));
@@ -239,12 +243,39 @@ namespace Player
 
         /// <summary>
         /// One tap: "Name" (an active object of that name) or "Name#n" (the n-th of them, in the
-        /// order of the hierarchy: a list's rows in their order); "Component.handler" or
+        /// order of the hierarchy: a list's rows in their order); "Name=text" typing into the
+        /// (n-th) active input field of that name; "Component.handler" or
         /// "Component#n.handler" for a public handler without arguments of the (n-th) active
-        /// component of that type, called as the scene's button would call it.
+        /// component of that type, called as the scene's button would call it, or
+        /// "Component.handler(x)" with the button's one argument.
         /// </summary>
         public static void Tap(string line)
         {
+            int eq = line.IndexOf('=');
+            if (eq > 0)
+            {
+                int at;
+                string fieldName = Place(line.Substring(0, eq), out at);
+                List<UnityEngine.UI.InputField> fields = ActiveObjects().Where(g => g.name == fieldName)
+                    .Select(g => g.GetComponent<UnityEngine.UI.InputField>()).Where(f => f != null).ToList();
+                if (fields.Count < at)
+                {
+                    Console.WriteLine("[Player] no active input field named " + line.Substring(0, eq));
+                    return;
+                }
+                Console.WriteLine("[Player] type " + line);
+                fields[at - 1].ActivateInputField();
+                fields[at - 1].text = line.Substring(eq + 1);
+                fields[at - 1].DeactivateInputField();
+                return;
+            }
+            string argument = null;
+            int open = line.IndexOf('(');
+            if (open > 0 && line.EndsWith(")"))
+            {
+                argument = line.Substring(open + 1, line.Length - open - 2);
+                line = line.Substring(0, open);
+            }
             int dot = line.LastIndexOf('.');
             if (dot > 0)
             {
@@ -260,19 +291,20 @@ namespace Player
                     if (instance != null)
                         found.Add(instance);
                 }
-                MethodInfo method = found.Count < place ? null
-                    : found[place - 1].GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                        .Where(m => m.Name == handler && m.GetParameters().All(p => p.IsOptional))
-                        .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
+                MethodInfo method = found.Count < place ? null : found[place - 1].GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                    .Where(m => m.Name == handler && (argument == null ? m.GetParameters().All(p => p.IsOptional)
+                        : m.GetParameters().Length == 1 && new[] { typeof(int), typeof(float), typeof(bool), typeof(string) }.Contains(m.GetParameters()[0].ParameterType)))
+                    .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
                 if (method == null)
                 {
                     Console.WriteLine("[Player] no active " + line.Substring(0, dot) + " with a public " + handler + "()");
                     return;
                 }
-                Console.WriteLine("[Player] " + line);
+                Console.WriteLine("[Player] " + line + (argument == null ? "" : "(" + argument + ")"));
                 try
                 {
-                    method.Invoke(found[place - 1], method.GetParameters().Select(p => p.DefaultValue).ToArray());
+                    method.Invoke(found[place - 1], argument == null ? method.GetParameters().Select(p => p.DefaultValue).ToArray()
+                        : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
                 }
                 catch (TargetInvocationException e)
                 {
@@ -335,13 +367,14 @@ namespace Player
         }
 
         /// <summary>
-        /// What a touch on that object reaches: the object itself when it takes clicks (a Button, a
-        /// row's IPointerClickHandler), else the first active Button inside it (a row's button), else
+        /// What a touch on that object reaches: the object itself when it takes touches (a Button, a
+        /// row's IPointerClickHandler, a panel's IPointerDownHandler), else the first active Button inside it (a row's button), else
         /// the nearest parent that takes clicks, as the event system passes a click up.
         /// </summary>
         static GameObject Touched(GameObject target)
         {
-            if (target.GetComponent<UnityEngine.EventSystems.IPointerClickHandler>() != null)
+            if (target.GetComponent<UnityEngine.EventSystems.IPointerClickHandler>() != null
+                || target.GetComponent<UnityEngine.EventSystems.IPointerDownHandler>() != null)
                 return target;
             UnityEngine.UI.Button button = target.GetComponentInChildren<UnityEngine.UI.Button>();
             if (button != null)

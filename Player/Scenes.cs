@@ -63,7 +63,7 @@ namespace Player
             { "AwakenItemObject", new[] { typeof(AwakenMaterialObject) } },
             { "XopRankMember", new[] { typeof(RankMember) } },
             { "TextOnlySItem", new[] { typeof(TextOnly_SItem) } },
-            { "CampaignStageBlock", new[] { typeof(NewCampaignStageBlock) } },
+            { "CampaignStageBlock", new[] { typeof(NewCampaignStageBlock), typeof(Image) } },
             { "CampaignStarAnimation", new[] { typeof(CampaignStarAnimation_SItem) } },
             { "EpisodeTab", new[] { typeof(TabButton) } },
             { "CoopTab", new[] { typeof(TabButton) } },
@@ -76,8 +76,9 @@ namespace Player
         /// <summary>
         /// What the scene's and prefabs' objects hold beyond the filler's blank objects, which the
         /// game's code finds there by GetComponent or by their own Instance: on the object of the
-        /// owner's field (its own object when the field is null) the component itself (children 0),
-        /// or that many children holding it (a panel's sub-panels, a row of button slots).
+        /// owner's field (a component's or a GameObject's; its own object when the field is null) the component itself (children 0),
+        /// or that many children holding it (a panel's sub-panels, a row of button slots), added to
+        /// the owner's list when the field is one (the slots of a list the prefab fills).
         /// </summary>
         static readonly (Type owner, string field, Type component, int children)[] Holds =
         {
@@ -85,29 +86,195 @@ namespace Player
             (typeof(UI_RankingPanel), "xopButtonArea", typeof(XOPLeaderBoardSItem), 3),
             (typeof(XOPLeaderBoardSItem), null, typeof(Button), 0),
             (typeof(UI_ScrapCombinePanel), null, typeof(UI_ScrapCombineSubPanel), 1),
-            (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildListSubpanel), 1),
-            (typeof(UI_GuildCreateOrJoinPanel), null, typeof(UI_GuildPartialInfoSubPanel), 1),
+            (typeof(InsideMovingPanel), "leftArea", typeof(NewCampaignChapter), 0),
+            (typeof(InsideMovingPanel), "middleArea", typeof(NewCampaignChapter), 0),
+            (typeof(InsideMovingPanel), "rightArea", typeof(NewCampaignChapter), 0),
+            (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
+            (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup), 0),
+            (typeof(HeroListPanel_SummonedSItem), "reminder", typeof(Image), 0),
+            (typeof(HeroListPanel_SummonedSItem), "evoBar", typeof(Image), 0),
+            (typeof(HeroListPanel_UnsummonedSItem), "reminder", typeof(Image), 0),
+            (typeof(HeroListPanel_UnsummonedSItem), "SoulChipBar", typeof(Image), 0),
+            (typeof(UI_HeroDetailPanel), "m_equipHandler", typeof(SingleEquipment), 6),
+            (typeof(UI_EnchantPanel), "unlockPanel", typeof(EnchantUnlockArea), 0),
+            (typeof(UI_EnchantPanel), "attributePanel", typeof(EnchantAttributeArea), 0),
+            (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_VIP), 1),
+            (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_OnSale), 1),
         };
 
-        /// <summary>The panels that the hall's scene holds under its Panels (nothing loads them).</summary>
-        static readonly Type[] HallPanels = { typeof(UI_IndexBookPanel) };
+        /// <summary>
+        /// The lists of objects that a scene or prefab holds in a list field (the enchant panel's
+        /// weapon pictures, the awaken panel's tiers): that many children of the owner, each with
+        /// the list's component, in the list.
+        /// </summary>
+        static readonly (Type owner, string field, int count)[] Lists =
+        {
+            (typeof(UI_EnchantPanel), "weaponImage", 3),
+            (typeof(UI_HeroAwakenPanel), "tierList", 1),
+            (typeof(UI_GuardianChestPopup), "sitemList", 2),
+        };
 
-        /// <summary>Adds what Holds names to the components of that tree, in the order of Holds.</summary>
+        /// <summary>
+        /// The prefabs' buttons: a component whose object's click calls that public handler of it
+        /// (a row's or slot's item, tapped).
+        /// </summary>
+        static readonly (Type owner, string handler)[] Buttons =
+        {
+            (typeof(ItemObject), "OnClick"),
+            (typeof(RealHeroObject), "onClick"),
+        };
+
+        /// <summary>
+        /// Objects of a scene's or prefab's field (null: the owner's own object) that sit in the tree
+        /// as the first child of another field's object, which takes their place when the filler put
+        /// it inside them: the hero detail's equipment slots inside the Equipments that its rank-up
+        /// animation copies, a self-sizing grid inside its scroll view (the grid empties its children).
+        /// </summary>
+        static readonly (Type owner, string field, string parent)[] Under =
+        {
+            (typeof(UI_HeroDetailPanel), "m_equipHandler", "Equipments"),
+            (typeof(GridLayoutAutoAdjust), null, "scrollRect"),
+        };
+
+        /// <summary>
+        /// The tabs of the tab lists (UI_RefreshScrollView_TabPanel), which build their rows when a
+        /// tab activates: each tab a TabButton under the list's TabButtons, named and with the
+        /// Parameter that its TabButton_OnClick reads, in its TabSwitcher's list.
+        /// </summary>
+        static readonly (Type panel, string[] tabs)[] Tabs =
+        {
+            (typeof(UI_HeroListSubPanel), new[] { "All" }),
+            (typeof(UI_ItemListSubPanel), new[] { "All" }),
+            (typeof(UI_ScrapCombineSubPanel), new[] { "All" }),
+        };
+
+        /// <summary>
+        /// The panels whose prefab holds its sub panels or tabs as children, listed in a field in the
+        /// order that the panel reads them (the owner's type, its field, the children's types).
+        /// </summary>
+        static readonly (Type owner, string field, Type[] children)[] ChildLists =
+        {
+            (typeof(UI_GuildCreateOrJoinPanel), "subPanels", new[] { typeof(UI_GuildPartialInfoSubPanel), typeof(UI_GuildListSubpanel) }),
+            (typeof(UI_Guild_NewPanel), "subPanels", new[] { typeof(UI_GuildInfoPanel), typeof(UI_GuildMembersPanel),
+                typeof(UI_GuildMissionsPanel), typeof(UI_GuildDungeonsPanel), typeof(UI_GuildSettingsPanel) }),
+            (typeof(UI_GuildPartialInfoSubPanel), "tabs", new[] { typeof(UI_GuildPanelTabs), typeof(UI_GuildPanelTabs) }),
+            // A campaign stage's three star places; a chapter's star bar, a bar and a chest per
+            // bonus (three at most); the win panel's three star rules.
+            (typeof(NewCampaignStageBlock), "imgSlot", new[] { typeof(Image), typeof(Image), typeof(Image) }),
+            (typeof(NewCampaignChapterBonus), "chapterBonusBars", new[] { typeof(ChapterBonusBar), typeof(ChapterBonusBar), typeof(ChapterBonusBar) }),
+            (typeof(NewCampaignChapterBonus), "chapterBonusChests", new[] { typeof(ChapterBonusChest), typeof(ChapterBonusChest), typeof(ChapterBonusChest) }),
+            (typeof(UI_NewBattleResultWin), "conditionString", new[] { typeof(Text), typeof(Text), typeof(Text) }),
+        };
+
+        /// <summary>
+        /// What a panel holds in its scene beyond the filler's blank objects: lists of places that
+        /// its code fills by index.
+        /// </summary>
+        static readonly Dictionary<Type, Action<MultiUIPanelBase>> PanelParts = new Dictionary<Type, Action<MultiUIPanelBase>>
+        {
+            // The team's places, one per hero of a team (HEROES_PER_TEAM of the param table: 3).
+            { typeof(UI_TeamArrangePanel), p => ((UI_TeamArrangePanel)p).currentTeamItemParentList.AddRange(
+                Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "TeamPlace" + i).transform)) },
+            // The win panel's three stars and a place per hero of the team.
+            { typeof(UI_NewBattleResultWin), p =>
+                {
+                    UI_NewBattleResultWin win = (UI_NewBattleResultWin)p;
+                    win.stars = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Star" + i)).ToList();
+                    win.stars.ForEach(star => star.AddComponent<Image>());
+                    win.heroObject = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Hero" + i).AddComponent<HeroResultObject>()).ToArray();
+                } },
+        };
+
+        /// <summary>
+        /// Adds what Holds names, then ChildLists', Lists', Buttons', Under's and Tabs' parts, to the
+        /// components of that tree, in their order, and to each input field the text that shows what
+        /// is typed (its child "Text").
+        /// </summary>
         static void Complete(GameObject root)
         {
+            foreach (InputField input in root.GetComponentsInChildren<InputField>(true))
+            {
+                if (input.textComponent == null)
+                    input.textComponent = Child(input.gameObject, "Text").AddComponent<Text>();
+            }
             foreach ((Type owner, string field, Type component, int children) in Holds)
             {
                 foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
-                    Component target = field == null ? c : owner.GetField(field).GetValue(c) as Component;
+                    GameObject target = field == null ? c.gameObject : FieldObject(c, field);
                     if (target == null)
                         continue;
                     if (children == 0 && target.GetComponent(component) == null)
-                        target.gameObject.AddComponent(component);
+                        target.AddComponent(component);
                     for (int i = 0; i < children; i++)
-                        Child(target.gameObject, component.Name).AddComponent(component);
+                        Child(target, component.Name).AddComponent(component);
                 }
             }
+            foreach ((Type owner, string field, Type[] children) in ChildLists)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    object holder = owner.GetField(field).GetValue(c);
+                    GameObject parent = holder is Component ? ((Component)holder).gameObject : holder as GameObject ?? c.gameObject;
+                    foreach (Type type in children)
+                    {
+                        Component child = Child(parent, type.Name).AddComponent(type);
+                        (holder as System.Collections.IList)?.Add(child);
+                    }
+                }
+            }
+            foreach ((Type owner, string field, int count) in Lists)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    System.Collections.IList list = (System.Collections.IList)owner.GetField(field).GetValue(c);
+                    Type component = list.GetType().GetGenericArguments()[0];
+                    for (int i = 0; i < count; i++)
+                        list.Add(Child(c.gameObject, component.Name).AddComponent(component));
+                }
+            }
+            foreach ((Type owner, string handler) in Buttons)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    PrefabButton button = c.gameObject.AddComponent<PrefabButton>();
+                    button.target = c;
+                    button.handler = handler;
+                }
+            }
+            foreach ((Type owner, string field, string parent) in Under)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    Transform moved = field == null ? c.transform : FieldObject(c, field).transform;
+                    Transform place = FieldObject(c, parent).transform;
+                    if (place.IsChildOf(moved))
+                        place.SetParent(moved.parent, false);
+                    moved.SetParent(place, false);
+                    moved.SetAsFirstSibling();
+                }
+            }
+            foreach ((Type panel, string[] tabs) in Tabs)
+            {
+                foreach (Component c in root.GetComponentsInChildren(panel, true))
+                {
+                    TabSwitcher switcher = (TabSwitcher)panel.GetField("TabSwitcherInstance").GetValue(c);
+                    foreach (string tab in tabs)
+                    {
+                        GameObject button = Child(FieldObject(c, "TabButtons"), tab);
+                        button.AddComponent<Image>();
+                        button.AddComponent<TabButton>().Parameter = tab;
+                        switcher.ButtonList.Add(button.GetComponent<TabButton>());
+                    }
+                }
+            }
+        }
+
+        /// <summary>The object of a component's field (a GameObject or a Component field).</summary>
+        static GameObject FieldObject(Component c, string field)
+        {
+            object value = c.GetType().GetField(field).GetValue(c);
+            return value is GameObject ? (GameObject)value : (value as Component)?.gameObject;
         }
 
         public static void Register()
@@ -146,9 +313,10 @@ namespace Player
             {
                 MainCamera();
                 UI_MainUIManager manager = new GameObject("UI_MainUIManager").AddComponent<UI_MainUIManager>();
-                foreach (Type panel in HallPanels)
-                    Child(manager.Panels, panel.Name).AddComponent(panel);
-                Complete(manager.Panels);
+                // The panel and pop-up that only the scene holds (nothing loads them: their Instance
+                // is set by their own Awake), under the manager's panels and pop-ups.
+                foreach ((string prefab, GameObject parent) in new[] { ("Panel/UI_IndexBookPanel", manager.Panels), ("Popup/UI_GuildDiaryPopup", manager.PopUps) })
+                    UnityEngine.Object.Instantiate(Resources.Load<GameObject>(prefab), parent.transform).name = System.IO.Path.GetFileName(prefab);
                 new GameObject("NewToolTip").AddComponent<NewToolTip>();
                 new GameObject("NewContentReminder").AddComponent<NewContentReminder>();
             });
@@ -288,10 +456,17 @@ namespace Player
                 bool popUp = type.BaseType == typeof(MultiUIPopUpPanel)
                     || type == typeof(UI_DailyAndAchievementPopUp) || type == typeof(UI_ChatSystemPopUp);
                 Type panelType = type;
-                if (popUp)
-                    Host.RegisterPrefab("Popup/" + type.ToString(), g => { PopUp(g, panelType); Complete(g); });
-                else
-                    Host.RegisterPrefab("Panel/" + type.ToString(), g => { g.AddComponent(panelType); Complete(g); });
+                Host.RegisterPrefab((popUp ? "Popup/" : "Panel/") + type.ToString(), g =>
+                {
+                    if (popUp)
+                        PopUp(g, panelType);
+                    else
+                        g.AddComponent(panelType);
+                    Action<MultiUIPanelBase> parts;
+                    if (PanelParts.TryGetValue(panelType, out parts))
+                        parts((MultiUIPanelBase)g.GetComponent(panelType));
+                    Complete(g);
+                });
             }
 
             Dictionary<string, Type> components = new Dictionary<string, Type>();
@@ -343,11 +518,16 @@ namespace Player
             camera.AddComponent<Camera>();
         }
 
-        /// <summary>A pop-up is a canvas of its own (its sorting order sets it above the others).</summary>
+        /// <summary>
+        /// A pop-up is a canvas of its own (its sorting order sets it above the others), its
+        /// container hidden until it is shown (a pop-up loaded and not shown is not on screen).
+        /// </summary>
         static void PopUp(GameObject g, Type popUpType)
         {
             g.AddComponent<Canvas>();
-            g.AddComponent(popUpType);
+            GameObject container = ((MultiUIPanelBase)g.AddComponent(popUpType)).container;
+            if (container != null)
+                container.SetActive(false);
         }
 
         /// <summary>A button child whose onClick calls the handler, as the scene's button does.</summary>
