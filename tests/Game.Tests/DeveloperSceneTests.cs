@@ -30,7 +30,7 @@ namespace Game.Tests
                 CampaignStageExcelManager.Instance = new CampaignStageExcelManager();
                 Player.Program.LoadFirstScene("Temp_FakeData");
                 Assert.True(Player.Program.RunUntil(() => IngameFakeDataPrepare.Instance != null && IngameFakeDataPrepare.Instance.txtStage.text == "1", 10));
-                Assert.Equal("E1_1", IngameFakeDataPrepare.Instance.txtChapter.text);
+                Assert.Equal("Normal_1", IngameFakeDataPrepare.Instance.txtChapter.text);
                 Assert.Equal(1, IngameFakeDataPrepare.Instance.heroPanels[0].heroData.heroId);
 
                 Player.Program.Tap("IngameFakeDataPrepare.btnGO_OnClick");
@@ -38,7 +38,7 @@ namespace Game.Tests
                     && BattleContorller.Instance != null && BattleContorller.Instance.CharaList.Count > 0, 30));
                 BattleContorller battle = BattleContorller.Instance;
                 Assert.Equal("Temp_FakeData", battle.comeFromScene);
-                Assert.Equal("E1_1_1", battle.normalFightData.stageData.ID);
+                Assert.Equal("Normal_1_1", battle.normalFightData.stageData.ID);
                 Assert.Equal("Hero_001", Assert.Single(battle.CharaList).Unit.Data.m_prefabName);
                 Assert.True(Player.Program.RunUntil(() => IngameUIController.Instance.IsBeginGameFinish && IngameUIController.Instance.IsWaveInfoFinish, 30));
 
