@@ -418,7 +418,7 @@ namespace Game.Tests
     {
         /// <summary>
         /// Online, the hall's hero list builds its rows when its tab activates: the server's player's
-        /// heroes 1 and 2 summoned, hero 3 not (its soul gems are owned). A row's tap opens the
+        /// heroes 1 to 3 summoned, hero 4 not (its soul gems are owned). A row's tap opens the
         /// hero's detail; feeding it exp items to the next level spends them and raises the level,
         /// and the server's answer leaves it so.
         /// </summary>
@@ -428,7 +428,7 @@ namespace Game.Tests
             using (HallStart.ToHall(online: true))
             {
                 UI_MainPagePanel.Instance.OnClickHeroList();
-                Assert.True(Player.Program.RunUntil(() => Rows<HeroListPanel_SummonedSItem>() == 2 && Rows<HeroListPanel_UnsummonedSItem>() == 1, 5));
+                Assert.True(Player.Program.RunUntil(() => Rows<HeroListPanel_SummonedSItem>() == 3 && Rows<HeroListPanel_UnsummonedSItem>() == 1, 5));
 
                 Player.Program.Tap("HeroListPanel_SummonedSItem#1");
                 HeroDBEntity hero = UI_HeroDetailPanel.Instance.CurrentHero;
@@ -442,6 +442,39 @@ namespace Game.Tests
 
                 Assert.Equal(level + 1, DataManager.Instance.GetPlayerData.heroDictionary[hero.heroId].levelData.level);
                 Assert.True(DataManager.Instance.GetPlayerData.getItemQuantity(2001) < expItems);
+            }
+        }
+
+        /// <summary>
+        /// The detail's rank-up is refused while a slot of the rank is empty; a tap on each empty
+        /// slot opens its equipment pop-up, whose button equips it (item 3001 owned, 3003 made from
+        /// its scraps), and then the rank-up goes through: rank 2, the slots emptied for the next
+        /// rank's items.
+        /// </summary>
+        [Fact]
+        public void HeroDetail_SlotTapsEquipTheRankThenItRanksUp()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                UI_MainPagePanel.Instance.OnClickHeroList();
+                Assert.True(Player.Program.RunUntil(() => Rows<HeroListPanel_SummonedSItem>() == 3, 5));
+                Player.Program.Tap("HeroListPanel_SummonedSItem#1");
+                HeroDBEntity hero = UI_HeroDetailPanel.Instance.CurrentHero;
+
+                Player.Program.Tap("UI_HeroDetailPanel.RankUp_OnClick");
+                Assert.Equal(1, hero.rank);
+                for (int slot = 1; slot <= 2; slot++)
+                {
+                    Player.Program.Tap("itemObj#" + slot);
+                    Player.Program.Tap("UI_NewEquipmentPopUp.onClick_EquipItemToHero");
+                }
+                Player.Program.Tap("UI_HeroDetailPanel.RankUp_OnClick");
+                Player.Program.Tap("UI_YesOrNoPopUp.Confirm_OnClick");
+                Player.Program.RunUntil(() => false, 1);
+
+                hero = DataManager.Instance.GetPlayerData.heroDictionary[hero.heroId];
+                Assert.Equal(2, hero.rank);
+                Assert.All(hero.equipItemDict.Values, e => Assert.Equal(-1, e.enchantValue));
             }
         }
 
