@@ -50,6 +50,7 @@ using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Game.XData;
+using Dorvimex.Game.XOperation;
 using ExitGames.Client.Photon;
 using ProtoBuf;
 
@@ -268,7 +269,11 @@ namespace GameServer
                     if (request is GetAllDataRequest)
                     {
                         detail = ": player " + playerData.playerDBEntity.playerKey;
-                        response = new GetAllDataResponse(playerData, ((GetAllDataRequest)request).ignoreDataType, new XWholeDatas(), new Dictionary<PlayerPartialData, HeroDBEntity>());
+                        response = new GetAllDataResponse(playerData, ((GetAllDataRequest)request).ignoreDataType, Events(), new Dictionary<PlayerPartialData, HeroDBEntity>());
+                    }
+                    else if (request is GetXDataRequest)
+                    {
+                        response = new GetXDataResponse(Events());
                     }
                     else
                     {
@@ -553,6 +558,10 @@ namespace GameServer
                 foreach (string[] row in NewPlayerRows())
                 {
                     GameOPBase gop;
+                    if (row[0] == "event")
+                    {
+                        continue;
+                    }
                     if (row[0] == "stock")
                     {
                         AddStock(playerData, row[1], int.Parse(row[2]));
@@ -589,6 +598,39 @@ namespace GameServer
             playerData.memberDBEntity = session.member;
             playerData.serverTime = DateTime.Now;
             return playerData;
+        }
+
+        /// <summary>
+        /// The running events that the operators set, from the "event" rows of NewPlayer.csv (event,
+        /// key, XOpeartionType, what it holds): each an enabled XOperationBase of that key and type,
+        /// for every server, open at all times (empty time strings), with its one extension of the
+        /// same key: an ExtraDailyBonus the day-1 item ("itemId:quantity"), an ItemExchange the items
+        /// paid and gained (the game's item lists, "itemId:quantity;..."), once; a BuyableGift the
+        /// GiftExcelEntity id. Other types carry only their base.
+        /// </summary>
+        static XWholeDatas Events()
+        {
+            XWholeDatas xData = new XWholeDatas();
+            foreach (string[] row in NewPlayerRows().Where(r => r[0] == "event"))
+            {
+                int key = int.Parse(row[1]);
+                XOpeartionType type = (XOpeartionType)Enum.Parse(typeof(XOpeartionType), row[2]);
+                xData.xOperationBaseList.Add(new XOperationBase { key = key, opeationType = type, isEnable = true, strName = string.Empty, strDesc = string.Empty,
+                    strTime = string.Empty, pic = string.Empty, leftPic = string.Empty, strWorkingTimeJudger = string.Empty, strDisplayTimeJudger = string.Empty });
+                if (type == XOpeartionType.ExtraDailyBonus)
+                {
+                    xData.xOperationDailyList.Add(new XOperation_Daily { key = key, xOp_key = key, dayCount = 1, stringNormalItem = row[3] });
+                }
+                else if (type == XOpeartionType.ItemExchange)
+                {
+                    xData.xOperationExchangeList.Add(new XOperation_Exchange { key = key, xOp_key = key, strName = string.Empty, strPayItems = row[3], strGainItems = row[4], allowTimes = 1 });
+                }
+                else if (type == XOpeartionType.BuyableGift)
+                {
+                    xData.xOperationGiftList.Add(new XOperation_Gift { key = key, xOp_key = key, giftId = int.Parse(row[3]) });
+                }
+            }
+            return xData;
         }
 
         /// <summary>
