@@ -5,9 +5,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The hall's shop, gacha, mail and mission jobs played online as the Player plays them: the
+    /// The hall's shop, gacha, mail, mission, payment and event jobs played online as the Player plays them: the
     /// button, the row's tap, the request, the game-server stand-in's answer (the player's record:
-    /// NewPlayer.csv's stock and mails) and what the client's handler applies.
+    /// NewPlayer.csv's stock, mails and events) and what the client's handler applies.
     /// </summary>
     [Collection("tcore")]
     public class HallOnlineJobTests
@@ -114,6 +114,25 @@ namespace Game.Tests
 
                 Tap("Payment_OnSale_SItem#1", () => UnityEngine.Object.FindObjectsOfType<TextAlertObject>().Any(a => a.isOpen && a.message.Contains("PaymentDeclined")));
                 Assert.Equal(diamonds, Player.getDiamondValue());
+            }
+        }
+
+        /// <summary>
+        /// Job 18: the activity pop-up shows the operators' daily event (NewPlayer.csv's), and
+        /// claiming its day (XOpAquireDaily) gives its item and shows it.
+        /// </summary>
+        [Fact]
+        public void Activity_TheDailyEventShowsAndItsClaimGivesItsItem()
+        {
+            using (HallStart.ToHall(true))
+            {
+                UI_MainPagePanel.Instance.onClickActivity();
+                Assert.True(global::Player.Program.RunUntil(() => UnityEngine.Object.FindObjectsOfType<SignInItem>().Length == 1, 10));
+                int gold = Player.getGoldValue();
+
+                Tap("itemObj#1", () => UI_DailyConfirmOnlyPopUpPanel.Instance.m_isShow);
+                Assert.Equal(gold + 1000, Player.getGoldValue());
+                Assert.True(Player.dailyRecordTable[1].isTodaySignIn);
             }
         }
     }
