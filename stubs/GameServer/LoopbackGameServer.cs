@@ -18,7 +18,10 @@
 //                     heroes and items (by GainHeroGOP and GainItemGOP, from the tables of
 //                     TableBundle), the player's guardian chests, and what the operators set: the
 //                     stock on each merchant's shelf and the mails they sent (an item each). The
-//                     record does not change afterwards.
+//                     record does not change afterwards. Its XData: the running events that the
+//                     operators set, NewPlayer.csv's "event" rows (a daily, an exchange, a gift),
+//                     each open at all times, with its one extension row.
+//   GetXData:         that same XData.
 //   Every other request (Fill): success (GameOPResultCode.Success, Succeed, Success = true), the
 //                     fields that it shares by name with the request copied from it, objects that the
 //                     request fills made from it (a created guild with its name, a gacha's record with

@@ -5,8 +5,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The hall's shop, gacha, mail, mission, payment and event jobs played online as the Player plays them: the
-    /// button, the row's tap, the request, the game-server stand-in's answer (the player's record:
+    /// The hall's shop, gacha, mail, mission, payment and event jobs played online as the Player
+    /// plays them: the button, the row's tap, the request, the game-server stand-in's answer (the player's record:
     /// NewPlayer.csv's stock, mails and events) and what the client's handler applies.
     /// </summary>
     [Collection("tcore")]
