@@ -90,6 +90,8 @@ namespace Player
             (typeof(InsideMovingPanel), "rightArea", typeof(NewCampaignChapter), 0),
             (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
             (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup), 0),
+            (typeof(ChapterBonusBar), null, typeof(Animator), 0),
+            (typeof(ChapterBonusChest), null, typeof(Animator), 0),
         };
 
         /// <summary>
@@ -140,20 +142,7 @@ namespace Player
                 if (input.textComponent == null)
                     input.textComponent = Child(input.gameObject, "Text").AddComponent<Text>();
             }
-            foreach ((Type owner, string field, Type component, int children) in Holds)
-            {
-                foreach (Component c in root.GetComponentsInChildren(owner, true))
-                {
-                    object held = field == null ? c : owner.GetField(field).GetValue(c);
-                    Component target = held is GameObject ? ((GameObject)held).transform : held as Component;
-                    if (target == null)
-                        continue;
-                    if (children == 0 && target.GetComponent(component) == null)
-                        target.gameObject.AddComponent(component);
-                    for (int i = 0; i < children; i++)
-                        Child(target.gameObject, component.Name).AddComponent(component);
-                }
-            }
+            AddHolds(root, true);
             foreach ((Type owner, string field, Type[] children) in ChildLists)
             {
                 foreach (Component c in root.GetComponentsInChildren(owner, true))
@@ -165,6 +154,29 @@ namespace Player
                         Component child = Child(parent, type.Name).AddComponent(type);
                         (holder as System.Collections.IList)?.Add(child);
                     }
+                }
+            }
+            // The components that Holds names on what ChildLists has just added (a list's rows).
+            AddHolds(root, false);
+        }
+
+        /// <summary>Adds what Holds names to that tree: all of it, or only its components (not its children, made once).</summary>
+        static void AddHolds(GameObject root, bool withChildren)
+        {
+            foreach ((Type owner, string field, Type component, int children) in Holds)
+            {
+                if (children > 0 && !withChildren)
+                    continue;
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    object held = field == null ? c : owner.GetField(field).GetValue(c);
+                    Component target = held is GameObject ? ((GameObject)held).transform : held as Component;
+                    if (target == null)
+                        continue;
+                    if (children == 0 && target.GetComponent(component) == null)
+                        target.gameObject.AddComponent(component);
+                    for (int i = 0; i < children; i++)
+                        Child(target.gameObject, component.Name).AddComponent(component);
                 }
             }
         }
