@@ -72,30 +72,43 @@ namespace Game.Tests
         /// <summary>
         /// The campaign online, as a player taps it: the episode's chapter, the first stage's
         /// information, the team of three (SetHeroTeam), EnterCampaignStage to the fight, the pause
-        /// menu's direct win (VictoryCampaignStage answered and applied) and back to the hall, where
-        /// the stage shows cleared and the second stage opens.
+        /// menu's direct win (VictoryCampaignStage answered) back to the hall's win panel, whose tap
+        /// applies the victory: the stage has its three stars and the second stage opens. The
+        /// second stage, entered with the saved team, is lost from the pause menu: the lose panel.
         /// </summary>
         [Fact]
-        public void Campaign_Online_StageEnteredWonAndShownCleared()
+        public void Campaign_Online_StageWonThenNextStageLost()
         {
             using (HallStart.ToHall(online: true))
             {
-                Player.Program.Tap("UI_MainPagePanel.Campaign_OnClick");
-                Player.Program.Tap("CampaignEpisode_SItem.onClick");
-                Player.Program.Tap("NewCampaignStageBlock.onClick");
-                Player.Program.Tap("UI_StageInformationPanel.Ready_OnClick");
-                for (int i = 1; i <= 3; i++)
-                    Player.Program.Tap("TeamArrangePanel_SItem#" + i + ".OnClick");
-                Assert.Equal(3, UI_TeamArrangePanel.Instance.currentTeam.Count(h => h != null));
-                Player.Program.Tap("UI_TeamArrangePanel.onClickGetLeaderListButton");
+                PlayerData player = DataManager.Instance.GetPlayerData;
+                foreach (string tap in new[] { "UI_MainPagePanel.Campaign_OnClick", "CampaignEpisode_SItem.onClick",
+                    "NewCampaignStageBlock.onClick", "UI_StageInformationPanel.Ready_OnClick",
+                    "TeamArrangePanel_SItem#1.OnClick", "TeamArrangePanel_SItem#2.OnClick", "TeamArrangePanel_SItem#3.OnClick",
+                    "UI_TeamArrangePanel.onClickGetLeaderListButton" })
+                    Player.Program.Tap(tap);
                 Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "Real_NormalFight"
                     && BattleContorller.Instance != null && IngameUIController.Instance.IsWaveInfoFinish, 60));
                 Player.Program.Tap("BattleContorller.pauseToDirectWin");
                 Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall"
-                    && UnityEngine.Object.FindObjectOfType<UI_NewBattleResultWin>() != null && UI_NewBattleResultWin.Instance.m_isShow, 60));
-                Assert.True(Player.Program.RunUntil(() => false, 5) || true);
-                PlayerData player = DataManager.Instance.GetPlayerData;
-                Assert.True(player.campaignQuotaContainer.checkStagePassed("Normal_1_1", player));
+                    && UnityEngine.Object.FindObjectOfType<UI_NewBattleResultWin>() != null && UI_NewBattleResultWin.Instance.m_isShow
+                    && DataManager.Instance.victoryCampaignResponse != null, 60));
+                Assert.Equal(StageProgressState.OverProgress, player.checkStageProgress(CampaignStageExcelManager.Instance.GetDataByID("Normal_1_2")));
+                Player.Program.RunUntil(() => false, 2);
+                Player.Program.Tap("UI_NewBattleResultWin");
+                Assert.Equal(3, player.starContainer.getData(CampaignStageExcelManager.Instance.GetDataByID("Normal_1_1"), player).star);
+                Assert.Equal(StageProgressState.Newest, player.checkStageProgress(CampaignStageExcelManager.Instance.GetDataByID("Normal_1_2")));
+
+                Player.Program.RunUntil(() => false, 2);
+                foreach (string tap in new[] { "UI_ConfirmOnlyPopUp.Confirm_OnClick", "NewCampaignStageBlock#2.onClick",
+                    "UI_StageInformationPanel.Ready_OnClick", "UI_TeamArrangePanel.onClickGetLeaderListButton" })
+                    Player.Program.Tap(tap);
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "Real_NormalFight"
+                    && BattleContorller.Instance != null && IngameUIController.Instance.IsWaveInfoFinish, 60));
+                Player.Program.Tap("BattleContorller.pauseToQuitBattle");
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall"
+                    && UnityEngine.Object.FindObjectOfType<UI_BattleResultLose>() != null && UI_BattleResultLose.Instance.m_isShow, 60));
+                Assert.Equal(0, player.starContainer.getData(CampaignStageExcelManager.Instance.GetDataByID("Normal_1_2"), player).star);
             }
         }
     }
