@@ -110,6 +110,8 @@ namespace Player
             (typeof(NewCampaignChapterBonus), "chapterBonusBars", new[] { typeof(ChapterBonusBar), typeof(ChapterBonusBar), typeof(ChapterBonusBar) }),
             (typeof(NewCampaignChapterBonus), "chapterBonusChests", new[] { typeof(ChapterBonusChest), typeof(ChapterBonusChest), typeof(ChapterBonusChest) }),
             (typeof(UI_NewBattleResultWin), "conditionString", new[] { typeof(Text), typeof(Text), typeof(Text) }),
+            // The coop room's panel per player of a room (its MaxPlayers: 3).
+            (typeof(UI_CoopRoomPanel), "coopPlayerInfoPanel", new[] { typeof(CoopPlayerInfoPanelController), typeof(CoopPlayerInfoPanelController), typeof(CoopPlayerInfoPanelController) }),
         };
 
         /// <summary>
@@ -240,13 +242,19 @@ namespace Player
                 prefabs.m_buffTextPrefab = FightPrefab("BuffText", typeof(BuffTextControl));
                 prefabs.m_shadowPrefab = FightPrefab("Shadow", typeof(ShadowController));
                 // The controller's Awake reads the unit models from the prefab handler, awake before it.
-                new GameObject("BattleContorller").AddComponent<BattleContorller>();
+                // Its PhotonView carries the coop fight's calls (RPC) to the room's players.
+                GameObject battle = new GameObject("BattleContorller");
+                battle.AddComponent<PhotonView>();
+                battle.AddComponent<BattleContorller>();
                 // The gem board and the fight's other controllers that the battle calls.
                 foreach (Type controller in new[] { typeof(RG_Ingame_BattleToGemBridge), typeof(ReGemController), typeof(EnergyBarController),
                     typeof(ChainTextController), typeof(ComboTextController), typeof(FeverUIController), typeof(FXHandler),
                     typeof(PSkillController), typeof(EnvironmentBuffController), typeof(PVPAutoSkillController),
                     typeof(ReGemLineController), typeof(ReGemEffectController) })
                     new GameObject(controller.Name).AddComponent(controller);
+                // The gem bridge's PhotonView carries the coop fight's gems; the coop fight's delegate manager.
+                RG_Ingame_BattleToGemBridge.Instance.gameObject.AddComponent<PhotonView>();
+                new GameObject("CoopDelegateManager").AddComponent<CoopDelegateManager>();
                 ReGemController gems = ReGemController.Instance;
                 gems.gemPool.parentTransform = Child(gems.gameObject, "GemPool").transform;
                 gems.gemPool.componentPrefab = FightPrefab("Gem", typeof(ReGemContainer)).GetComponent<ReGemContainer>();
@@ -383,13 +391,15 @@ namespace Player
             });
         }
 
-        /// <summary>A unit's model as its prefab holds it: the collider, the body and the unit controller.</summary>
+        /// <summary>A unit's model as its prefab holds it: the collider, the body, the photon view and the unit controller.</summary>
         static PrefabOfNameToModel UnitModel(string name)
         {
             GameObject model = Host.RegisterPrefab("Character/" + name, g =>
             {
                 g.AddComponent<BoxCollider2D>();
                 g.AddComponent<Rigidbody2D>();
+                // Its PhotonView, which a coop fight numbers for the room's players.
+                g.AddComponent<PhotonView>();
                 // The model's animator has its controller asset, here a blank one (no clips).
                 g.AddComponent<BattleUnitAI>().m_animator.runtimeAnimatorController = new RuntimeAnimatorController();
             });
