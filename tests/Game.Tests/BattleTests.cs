@@ -111,5 +111,49 @@ namespace Game.Tests
                 Assert.Equal(0, player.starContainer.getData(CampaignStageExcelManager.Instance.GetDataByID("Normal_1_2"), player).star);
             }
         }
+    
+
+        /// <summary>
+        /// A coop room made from stage 1's information (the PUN stand-in's room, this player alone):
+        /// InviteBroadcast is answered, and the start sets up the coop fight with this player's hero.
+        /// </summary>
+        [Fact]
+        public void Coop_RoomFromAStage_InvitesAndStartsTheCoopFight()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                foreach (string tap in new[] { "UI_MainPagePanel.Campaign_OnClick", "CampaignEpisode_SItem.onClick",
+                    "NewCampaignStageBlock.onClick", "UI_StageInformationPanel.Coop_OnClick", "UI_CoopRoomCreatePopup.ConfirmButton_OnClick" })
+                    Player.Program.Tap(tap);
+                Assert.True(Player.Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_CoopRoomPanel>() != null
+                    && UI_CoopRoomPanel.Instance.m_isShow && PhotonNetwork.inRoom, 10));
+                Player.Program.Tap("UI_CoopRoomPanel.onClickInviteBroadcast");
+                Player.Program.RunUntil(() => false, 2);
+                Player.Program.Tap("UI_CoopRoomPanel.OnStartButtonClick");
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "Real_NormalFight"
+                    && BattleContorller.Instance != null && BattleContorller.Instance.m_gameMode == BattleContorller.GameMode.CoopFight
+                    && BattleContorller.Instance.CharaList.Count(c => c != null) == 1, 60));
+            }
+        }
+
+        /// <summary>
+        /// The far quest's reset (RefreshFarQuest) is answered and spends the day's reset; a second
+        /// reset without quota shows the game's way to a higher VIP instead of a request.
+        /// </summary>
+        [Fact]
+        public void FarQuest_ResetSpendsTheQuotaAndASecondResetPointsToVip()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                PlayerData player = DataManager.Instance.GetPlayerData;
+                Player.Program.Tap("UI_MainPagePanel.FarQuest_OnClick");
+                Player.Program.Tap("UI_NewFarQuestPanel.onClick_ResetFarQuest");
+                Player.Program.Tap("UI_YesOrNoPopUp.Confirm_OnClick");
+                Assert.True(Player.Program.RunUntil(() => player.playerDBEntity.farQuestRefreshQuota == 0, 10));
+                Player.Program.Tap("UI_NewFarQuestPanel.onClick_ResetFarQuest");
+                Player.Program.Tap("UI_YesOrNoPopUp.Confirm_OnClick");
+                Assert.True(Player.Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_GoToVIPPopUp>() != null && UI_GoToVIPPopUp.Instance.m_isShow, 10));
+            }
+        }
     }
 }
