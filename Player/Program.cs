@@ -29,6 +29,8 @@ namespace Player
     ///                       that a button gives it (a tab's index, a left or right arrow);
     ///   ObjectName=text     typing: the active InputField of that name (ObjectName#n=text the n-th)
     ///                       takes the text as typed (focus, onValueChanged, onEndEdit);
+    ///                       a panel or pop-up not shown yet is reached by its own Instance
+    ///                       (UI_TestingPopup.Show); a handler's optional arguments take their defaults;
     ///   quit                ends the program (so does the end of the input).
     /// On the start screen: OfflineButton takes the offline path, OnlineButton the online one.
     /// A scene name given as the argument is loaded instead of StartingSceneNew, as the editor
@@ -43,7 +45,7 @@ namespace Player
         {
             using (IDisposable servers = Setup(AppContext.BaseDirectory))
             {
-                Host.LoadScene(args.Length > 0 ? args[0] : SceneName.StartingSceneNew.ToString());
+                LoadFirstScene(args.Length > 0 ? args[0] : SceneName.StartingSceneNew.ToString());
                 Run();
             }
             return 0;
@@ -94,6 +96,34 @@ namespace Player
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[Player] scene " + scene.name);
             return new Servers(server, gameServer);
+        }
+
+        /// <summary>
+        /// Loads the first scene (a test calls it too). Another scene than the start is opened as the
+        /// editor opens it, with the project's tables at hand: the game reads a table through
+        /// DorvimexAssetBundleReader.LoadAsset, whose editor path (Assets/GameData/CSVData/) the
+        /// editor reads from the project and a build from the CSVData bundle that the start scene's
+        /// patcher opens; these scripts hold only the bundle's way. So the Player opens the table
+        /// bundle of the installed app (the reader's own LoadAssetBundleNew), and the game's loader
+        /// of the developer scenes' tables, SkillEditorExcelHandler (a scene component that no code
+        /// calls), fills the table managers and the language before the scene starts. The offline
+        /// player record is made too, as the start's developer buttons (onOfflineIngameClick) make it
+        /// before the loading scene, which reads it, as do the scenes' own buttons before a fight.
+        /// </summary>
+        public static void LoadFirstScene(string scene)
+        {
+            if (scene != SceneName.StartingSceneNew.ToString())
+            {
+                DontDestroy.createIfNotExist();
+                System.Collections.IEnumerator open = DorvimexAssetBundleReader.LoadAssetBundleNew(GameExcelManagerLoader.CSV_BUNDLE_NAME, 1, 0, true);
+                while (open.MoveNext())
+                {
+                }
+                SkillEditorExcelHandler tables = new GameObject("SkillEditorExcelHandler").AddComponent<SkillEditorExcelHandler>();
+                Host.RunUntil(() => tables.isExcelLoaded == "Done", 10000);
+                DataManager.Instance.fakeDataInitialize();
+            }
+            Host.LoadScene(scene);
         }
 
         sealed class Servers : IDisposable
@@ -254,9 +284,17 @@ namespace Player
                 string typeName = Place(line.Substring(0, dot), out place);
                 List<MonoBehaviour> found = ActiveObjects().SelectMany(g => g.GetComponents<MonoBehaviour>())
                     .Where(b => b != null && (b.GetType().Name == typeName || b.GetType().FullName == typeName)).ToList();
+                if (found.Count == 0 && place == 1)
+                {
+                    // A panel or pop-up not shown yet: its own Instance, as the game's callers reach it.
+                    MonoBehaviour instance = PanelInstance(typeName);
+                    if (instance != null)
+                        found.Add(instance);
+                }
                 MethodInfo method = found.Count < place ? null : found[place - 1].GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                    .FirstOrDefault(m => m.Name == handler && (argument == null ? m.GetParameters().Length == 0
-                        : m.GetParameters().Length == 1 && new[] { typeof(int), typeof(float), typeof(bool), typeof(string) }.Contains(m.GetParameters()[0].ParameterType)));
+                    .Where(m => m.Name == handler && (argument == null ? m.GetParameters().All(p => p.IsOptional)
+                        : m.GetParameters().Length == 1 && new[] { typeof(int), typeof(float), typeof(bool), typeof(string) }.Contains(m.GetParameters()[0].ParameterType)))
+                    .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
                 if (method == null)
                 {
                     Console.WriteLine("[Player] no active " + line.Substring(0, dot) + " with a public " + handler + "()");
@@ -265,7 +303,7 @@ namespace Player
                 Console.WriteLine("[Player] " + line + (argument == null ? "" : "(" + argument + ")"));
                 try
                 {
-                    method.Invoke(found[place - 1], argument == null ? null
+                    method.Invoke(found[place - 1], argument == null ? method.GetParameters().Select(p => p.DefaultValue).ToArray()
                         : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
                 }
                 catch (TargetInvocationException e)
@@ -286,6 +324,19 @@ namespace Player
             }
             Console.WriteLine("[Player] tap " + line);
             Host.Click(Touched(named[n - 1]));
+        }
+
+        /// <summary>
+        /// The static Instance of the game's panel or pop-up of that name (MultiUIPanelBase), which
+        /// loads it through the hall's UI manager when it is not there yet; null for other names.
+        /// </summary>
+        static MonoBehaviour PanelInstance(string typeName)
+        {
+            Type type = typeof(MultiUIPanelBase).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
+            if (type == null || !type.IsSubclassOf(typeof(MultiUIPanelBase)) || UI_MainUIManager.Instance == null)
+                return null;
+            PropertyInfo instance = type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static);
+            return instance == null ? null : instance.GetValue(null) as MonoBehaviour;
         }
 
         /// <summary>"Name#n" gives Name and n; a name without a place is the first (n = 1).</summary>

@@ -77,7 +77,8 @@ namespace Player
         /// What the scene's and prefabs' objects hold beyond the filler's blank objects, which the
         /// game's code finds there by GetComponent or by their own Instance: on the object of the
         /// owner's field (a component's or a GameObject's; its own object when the field is null) the component itself (children 0),
-        /// or that many children holding it (a panel's sub-panels, a row of button slots).
+        /// or that many children holding it (a panel's sub-panels, a row of button slots), added to
+        /// the owner's list when the field is one (the slots of a list the prefab fills).
         /// </summary>
         static readonly (Type owner, string field, Type component, int children)[] Holds =
         {
@@ -90,8 +91,66 @@ namespace Player
             (typeof(InsideMovingPanel), "rightArea", typeof(NewCampaignChapter), 0),
             (typeof(ShopPanel_SItem), "soldOutObj", typeof(Image), 0),
             (typeof(UI_ChatSystemPopUp), "Grid", typeof(GridLayoutGroup), 0),
+            (typeof(HeroListPanel_SummonedSItem), "reminder", typeof(Image), 0),
+            (typeof(HeroListPanel_SummonedSItem), "evoBar", typeof(Image), 0),
+            (typeof(HeroListPanel_UnsummonedSItem), "reminder", typeof(Image), 0),
+            (typeof(HeroListPanel_UnsummonedSItem), "SoulChipBar", typeof(Image), 0),
+            (typeof(UI_HeroDetailPanel), "m_equipHandler", typeof(SingleEquipment), 6),
+            (typeof(UI_EnchantPanel), "unlockPanel", typeof(EnchantUnlockArea), 0),
+            (typeof(UI_EnchantPanel), "attributePanel", typeof(EnchantAttributeArea), 0),
+            (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_VIP), 1),
+            (typeof(UI_PaymentPopUp), null, typeof(UI_PaymentPopUp_OnSale), 1),
+            (typeof(InsideMovingPanel), "leftArea", typeof(VIP_Rule_SItem), 0),
+            (typeof(InsideMovingPanel), "middleArea", typeof(VIP_Rule_SItem), 0),
+            (typeof(InsideMovingPanel), "rightArea", typeof(VIP_Rule_SItem), 0),
             (typeof(ChapterBonusBar), null, typeof(Animator), 0),
             (typeof(ChapterBonusChest), null, typeof(Animator), 0),
+        };
+
+        /// <summary>
+        /// The lists of objects that a scene or prefab holds in a list field (the enchant panel's
+        /// weapon pictures, the awaken panel's tiers): that many children of the owner, each with
+        /// the list's component, in the list.
+        /// </summary>
+        static readonly (Type owner, string field, int count)[] Lists =
+        {
+            (typeof(UI_EnchantPanel), "weaponImage", 3),
+            (typeof(UI_HeroAwakenPanel), "tierList", 1),
+            (typeof(UI_GuardianChestPopup), "sitemList", 2),
+        };
+
+        /// <summary>
+        /// The prefabs' buttons: a component whose object's click calls that public handler of it
+        /// (a row's or slot's item, tapped).
+        /// </summary>
+        static readonly (Type owner, string handler)[] Buttons =
+        {
+            (typeof(ItemObject), "OnClick"),
+            (typeof(RealHeroObject), "onClick"),
+        };
+
+        /// <summary>
+        /// Objects of a scene's or prefab's field (null: the owner's own object) that sit in the tree
+        /// as the first child of another field's object, which takes their place when the filler put
+        /// it inside them: the hero detail's equipment slots inside the Equipments that its rank-up
+        /// animation copies, a self-sizing grid inside its scroll view (the grid empties its children).
+        /// </summary>
+        static readonly (Type owner, string field, string parent)[] Under =
+        {
+            (typeof(UI_HeroDetailPanel), "m_equipHandler", "Equipments"),
+            (typeof(GridLayoutAutoAdjust), null, "scrollRect"),
+        };
+
+        /// <summary>
+        /// The tabs of the tab lists (UI_RefreshScrollView_TabPanel), which build their rows when a
+        /// tab activates: each tab a TabButton under the list's TabButtons, named and with the
+        /// Parameter that its TabButton_OnClick reads, in its TabSwitcher's list.
+        /// </summary>
+        static readonly (Type panel, string[] tabs)[] Tabs =
+        {
+            (typeof(UI_HeroListSubPanel), new[] { "All" }),
+            (typeof(UI_ItemListSubPanel), new[] { "All" }),
+            (typeof(UI_ScrapCombineSubPanel), new[] { "All" }),
         };
 
         /// <summary>
@@ -134,8 +193,9 @@ namespace Player
         };
 
         /// <summary>
-        /// Adds what Holds names (in its order) and then ChildLists' children to the components of
-        /// that tree, and to each input field the text that shows what is typed (its child "Text").
+        /// Adds what Holds names, then ChildLists', Lists', Buttons', Under's and Tabs' parts, to the
+        /// components of that tree, in their order, and to each input field the text that shows what
+        /// is typed (its child "Text").
         /// </summary>
         static void Complete(GameObject root)
         {
@@ -160,6 +220,51 @@ namespace Player
             }
             // The components that Holds names on what ChildLists has just added (a list's rows).
             AddHolds(root, false);
+            foreach ((Type owner, string field, int count) in Lists)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    System.Collections.IList list = (System.Collections.IList)owner.GetField(field).GetValue(c);
+                    Type component = list.GetType().GetGenericArguments()[0];
+                    for (int i = 0; i < count; i++)
+                        list.Add(Child(c.gameObject, component.Name).AddComponent(component));
+                }
+            }
+            foreach ((Type owner, string handler) in Buttons)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    PrefabButton button = c.gameObject.AddComponent<PrefabButton>();
+                    button.target = c;
+                    button.handler = handler;
+                }
+            }
+            foreach ((Type owner, string field, string parent) in Under)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    Transform moved = field == null ? c.transform : FieldObject(c, field).transform;
+                    Transform place = FieldObject(c, parent).transform;
+                    if (place.IsChildOf(moved))
+                        place.SetParent(moved.parent, false);
+                    moved.SetParent(place, false);
+                    moved.SetAsFirstSibling();
+                }
+            }
+            foreach ((Type panel, string[] tabs) in Tabs)
+            {
+                foreach (Component c in root.GetComponentsInChildren(panel, true))
+                {
+                    TabSwitcher switcher = (TabSwitcher)panel.GetField("TabSwitcherInstance").GetValue(c);
+                    foreach (string tab in tabs)
+                    {
+                        GameObject button = Child(FieldObject(c, "TabButtons"), tab);
+                        button.AddComponent<Image>();
+                        button.AddComponent<TabButton>().Parameter = tab;
+                        switcher.ButtonList.Add(button.GetComponent<TabButton>());
+                    }
+                }
+            }
         }
 
         /// <summary>Adds what Holds names to that tree: all of it, or only its components (not its children, made once).</summary>
@@ -171,16 +276,22 @@ namespace Player
                     continue;
                 foreach (Component c in root.GetComponentsInChildren(owner, true))
                 {
-                    object held = field == null ? c : owner.GetField(field).GetValue(c);
-                    Component target = held is GameObject ? ((GameObject)held).transform : held as Component;
+                    GameObject target = field == null ? c.gameObject : FieldObject(c, field);
                     if (target == null)
                         continue;
                     if (children == 0 && target.GetComponent(component) == null)
-                        target.gameObject.AddComponent(component);
+                        target.AddComponent(component);
                     for (int i = 0; i < children; i++)
-                        Child(target.gameObject, component.Name).AddComponent(component);
+                        Child(target, component.Name).AddComponent(component);
                 }
             }
+        }
+
+        /// <summary>The object of a component's field (a GameObject or a Component field).</summary>
+        static GameObject FieldObject(Component c, string field)
+        {
+            object value = c.GetType().GetField(field).GetValue(c);
+            return value is GameObject ? (GameObject)value : (value as Component)?.gameObject;
         }
 
         public static void Register()
@@ -287,7 +398,7 @@ namespace Player
                     Type type = typeof(StartingSceneController).Assembly.GetType(controller);
                     GameObject root = new GameObject(controller);
                     if (type != null)
-                        HeroPanels(root.AddComponent(type) as IngameFakeDataPrepare);
+                        HeroPanels(root.AddComponent(type));
                     else
                         Debug.LogWarning("[Player] " + controller + " is not in the build");
                 });
@@ -296,15 +407,28 @@ namespace Player
 
         /// <summary>
         /// A developer scene's hero panel (the scene holds one per hero it sets up; one here), and
-        /// for the versus scenes the opponent's.
+        /// for the versus scenes the opponent's; the summit scene's ally and enemy team, each with
+        /// its hero panel.
         /// </summary>
-        static void HeroPanels(IngameFakeDataPrepare prepare)
+        static void HeroPanels(Component controller)
         {
-            if (prepare == null)
-                return;
-            prepare.heroPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeHeroPanel"));
-            if (prepare is PVPFakeDataPrepare)
-                prepare.enemyPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeEnemyPanel"));
+            IngameFakeDataPrepare prepare = controller as IngameFakeDataPrepare;
+            if (prepare != null)
+            {
+                prepare.heroPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeHeroPanel"));
+                if (prepare is PVPFakeDataPrepare)
+                    prepare.enemyPanels.Add(FakeHeroPanel(prepare.gameObject, "FakeEnemyPanel"));
+            }
+            SummitPVPDataPrepare summit = controller as SummitPVPDataPrepare;
+            if (summit != null)
+            {
+                foreach ((List<SummitPVPHeroTeam> teams, string name) in new[] { (summit.allyHeroTeam, "AllyTeam"), (summit.enemyHeroTeam, "EnemyTeam") })
+                {
+                    SummitPVPHeroTeam team = Child(summit.gameObject, name).AddComponent<SummitPVPHeroTeam>();
+                    team.heroes.Add(FakeHeroPanel(team.gameObject, "FakeHeroPanel"));
+                    teams.Add(team);
+                }
+            }
         }
 
         /// <summary>A hero panel with its five skill level fields.</summary>

@@ -13,11 +13,12 @@
 //   Any other request before a login: a FailSequenceResponse.
 //   GetAllData (11):  the player record of the logged-in member, with the ignored data types that the
 //                     request listed. At its first request a new player's record, made as the game
-//                     makes one (PlayerData.init, CreatePlayerGOP, ImportTutorialDataGOP), plus what
-//                     NewPlayer.csv beside the server holds, naming rows of the sample tables: the heroes and items (by
-//                     GainHeroGOP and GainItemGOP, from the tables of TableBundle), what the
-//                     operators put on each merchant's shelf (the stock) and the mails they sent
-//                     (an item each). The record does not change afterwards.
+//                     makes one (PlayerData.init, ImportTutorialDataGOP), plus what
+//                     NewPlayer.csv beside the server holds, naming rows of the sample tables: the
+//                     heroes and items (by GainHeroGOP and GainItemGOP, from the tables of
+//                     TableBundle), the player's guardian chests, and what the operators set: the
+//                     stock on each merchant's shelf and the mails they sent (an item each). The
+//                     record does not change afterwards.
 //   Every other request (Fill): success (GameOPResultCode.Success, Succeed, Success = true), the
 //                     fields that it shares by name with the request copied from it, objects that the
 //                     request fills made from it (a created guild with its name, a gacha's record with
@@ -531,8 +532,8 @@ namespace GameServer
 
         /// <summary>
         /// The member's player record on this server. At its first request a new player's, made as the
-        /// game makes one (PlayerData.init, CreatePlayerGOP's starting values, then
-        /// ImportTutorialDataGOP, as DataManager's fake data does), given the heroes and items of NewPlayer.csv by the game's own GainHeroGOP and
+        /// game makes one (PlayerData.init, then ImportTutorialDataGOP, as DataManager's fake data
+        /// does), given the heroes and items of NewPlayer.csv by the game's own GainHeroGOP and
         /// GainItemGOP. Called under m_lock, once the client has loaded the tables (the server runs in
         /// the client's process).
         /// </summary>
@@ -544,8 +545,6 @@ namespace GameServer
                 LoadTables();
                 playerData = new PlayerData();
                 playerData.init();
-                playerData.memberDBEntity = session.member;
-                new CreatePlayerGOP(session.member.memberKey, session.serverId).execute(playerData);
                 playerData.playerDBEntity.playerKey = session.member.memberKey;
                 playerData.playerDBEntity.memberKey = session.member.memberKey;
                 playerData.playerDBEntity.serverId = session.serverId;
@@ -557,6 +556,11 @@ namespace GameServer
                     if (row[0] == "stock")
                     {
                         AddStock(playerData, row[1], int.Parse(row[2]));
+                        continue;
+                    }
+                    if (row[0] == "chest")
+                    {
+                        playerData.guardianChestTable[int.Parse(row[1])] = new GuardianChestDBEntity { chestGroupId = int.Parse(row[1]), currentCount = int.Parse(row[2]), previousChargeTime = DateTime.Now };
                         continue;
                     }
                     if (row[0] == "mail")
@@ -662,7 +666,8 @@ namespace GameServer
         /// "hero" rows name HeroExcelEntity ids, "item" rows ItemExcelEntity ids and their quantity,
         /// "stock" rows a MerchantExcelEntity id and the MerchantItemTypeExcelEntity id of what the
         /// operators put on that merchant's shelf, "mail" rows the ItemExcelEntity id and quantity
-        /// that a mail from the operators carries (its texts empty).
+        /// that a mail from the operators carries (its texts empty), "chest" rows a
+        /// GuardianChestGroupExcelEntity id and the charges that the player's chest of it holds.
         /// </summary>
         static List<string[]> NewPlayerRows()
         {
