@@ -70,6 +70,16 @@ namespace Game.Tests
     
 
         /// <summary>
+        /// An earlier test's fight that ended without its hall leaves its "from the fight" mark
+        /// for the next hall, which would show that fight's result first.
+        /// </summary>
+        static void ForgetEarlierFight()
+        {
+            object mark;
+            DataPass.GetParameter(SceneLoadingSystem.IsFromInGame, out mark, true);
+        }
+
+        /// <summary>
         /// The campaign online, as a player taps it: the episode's chapter, the first stage's
         /// information, the team of three (SetHeroTeam), EnterCampaignStage to the fight, the pause
         /// menu's direct win (VictoryCampaignStage answered) back to the hall's win panel, whose tap
@@ -79,6 +89,7 @@ namespace Game.Tests
         [Fact]
         public void Campaign_Online_StageWonThenNextStageLost()
         {
+            ForgetEarlierFight();
             using (HallStart.ToHall(online: true))
             {
                 PlayerData player = DataManager.Instance.GetPlayerData;
@@ -120,6 +131,7 @@ namespace Game.Tests
         [Fact]
         public void Coop_RoomFromAStage_InvitesAndStartsTheCoopFight()
         {
+            ForgetEarlierFight();
             using (HallStart.ToHall(online: true))
             {
                 foreach (string tap in new[] { "UI_MainPagePanel.Campaign_OnClick", "CampaignEpisode_SItem.onClick",
@@ -143,6 +155,7 @@ namespace Game.Tests
         [Fact]
         public void FarQuest_ResetSpendsTheQuotaAndASecondResetPointsToVip()
         {
+            ForgetEarlierFight();
             using (HallStart.ToHall(online: true))
             {
                 PlayerData player = DataManager.Instance.GetPlayerData;
