@@ -379,6 +379,8 @@ namespace Player
                 // The banners that play when shown (wave information, warnings, the fever's start) are hidden in the scene.
                 foreach (Animator banner in new[] { ui.m_waveInfo, ui.m_warningPanel, ui.m_raidWarningPanel, ui.m_bigWarningPanel, ui.feverStartEffect })
                     banner.gameObject.SetActive(false);
+                // The wave text sits in the scene's wave group, which an arena fight hides.
+                ui.m_wave.transform.SetParent(Child(ui.gameObject, "WaveGroup").transform, false);
                 // The pause panel's three star rules, each a picture and a text.
                 for (int i = 0; i < 3; i++)
                 {
