@@ -55,18 +55,9 @@ namespace Game.Tests
         [Fact]
         public void StartingSceneNew_ReachesGameHallOnlineWithThePlayerThatTheServerHolds()
         {
-            Host.Reset();
-            Environment.SetEnvironmentVariable("DATASERVER_PORT", DataServerPort());
-            Environment.SetEnvironmentVariable("GAMESERVER_PORT", FreePort());
-            Environment.SetEnvironmentVariable("PLAYER_PERSISTENT_PATH", Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N")));
-            using (Player.Program.Setup(AppContext.BaseDirectory))
+            using (HallStart.ToHall(online: true))
             {
-                Host.LoadScene("StartingSceneNew");
-                Assert.True(Player.Program.RunUntil(() => StartingSceneController.Instance.state == StartingSceneControllerState.startingDone, 30));
-                Player.Program.Tap("OnlineButton");
-                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "GameHall", 60));
-                Assert.True(Player.Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_MainPagePanel>() != null
-                    && UnityEngine.Object.FindObjectOfType<UI_MainPagePanel>().m_isShow, 10));
+                Assert.True(UnityEngine.Object.FindObjectOfType<UI_MainPagePanel>().m_isShow);
                 // The new player's record: the game's own, with the heroes and items of NewPlayer.csv.
                 Dorvimex.Game.Entity.PlayerData player = DataManager.Instance.GetPlayerData;
                 Assert.True(player.heroDictionary.ContainsKey(1));
