@@ -17,7 +17,8 @@
 //                     NewPlayer.csv beside the server holds, naming rows of the sample tables: the
 //                     heroes and items (by GainHeroGOP and GainItemGOP, from the tables of
 //                     TableBundle), the player's guardian chests, and what the operators set: the
-//                     stock on each merchant's shelf and the mails they sent (an item each). The
+//                     stock on each merchant's shelf and the mails they sent (an item each), the
+//                     far quest's map ("farquest" rows: each place's opponents and chest). The
 //                     record does not change afterwards. Its XData: the running events that the
 //                     operators set, NewPlayer.csv's "event" rows (a daily, an exchange, a gift),
 //                     each open at all times, with its one extension row.
@@ -575,6 +576,11 @@ namespace GameServer
                         playerData.guardianChestTable[int.Parse(row[1])] = new GuardianChestDBEntity { chestGroupId = int.Parse(row[1]), currentCount = int.Parse(row[2]), previousChargeTime = DateTime.Now };
                         continue;
                     }
+                    if (row[0] == "farquest")
+                    {
+                        AddFarQuestPlace(playerData, int.Parse(row[1]), int.Parse(row[2]), row[3]);
+                        continue;
+                    }
                     if (row[0] == "mail")
                     {
                         int mailKey = playerData.mailDictionary.Count + 1;
@@ -659,6 +665,18 @@ namespace GameServer
         }
 
         /// <summary>
+        /// Puts on the record's far-quest map, at a place (1 on), the opponents that the operators'
+        /// row names (a FarQuestStageExcelEntity id: its waves and monsters, at the level of that
+        /// place's FarQuestLevelExcelEntity row) and the chest after them ("itemId:quantity;..."),
+        /// as the server's roll would leave them; the answers carry them as record parts.
+        /// </summary>
+        static void AddFarQuestPlace(PlayerData playerData, int place, int stageId, string chestItems)
+        {
+            playerData.farQuestEnemyTable[place] = new FarQuestEnemyDBEntity { enemyWaveCount = place, enemyId = stageId, createTime = DateTime.Now };
+            playerData.farQuestChestTable[place] = new FarQuestChestDBEntity { waveCount = place, chestItemStr = chestItems };
+        }
+
+        /// <summary>
         /// Loads each table of TableBundle into the game's table managers as GameExcelManagerLoader
         /// does (the client, in the same process, loads its own tables only after the login; both
         /// read the same bundle, and the server does so between the client's frames, under Gate).
@@ -712,7 +730,9 @@ namespace GameServer
         /// "stock" rows a MerchantExcelEntity id and the MerchantItemTypeExcelEntity id of what the
         /// operators put on that merchant's shelf, "mail" rows the ItemExcelEntity id and quantity
         /// that a mail from the operators carries (its texts empty), "chest" rows a
-        /// GuardianChestGroupExcelEntity id and the charges that the player's chest of it holds.
+        /// GuardianChestGroupExcelEntity id and the charges that the player's chest of it holds,
+        /// "farquest" rows a place on the far quest's map, its opponents' FarQuestStageExcelEntity
+        /// id and the items of the chest after it.
         /// </summary>
         static List<string[]> NewPlayerRows()
         {
