@@ -237,7 +237,7 @@ public static class ChangeSceneHelper
     {
         Dictionary<string, UnityAssetBundleInformation> abList = new Dictionary<string, UnityAssetBundleInformation>();
 
-        TotalAssetBundleVersion newAssetBundleVersion = DorvimexAssetBundlePatcher_New.Instance.newBundleVersion;
+        TotalAssetBundleVersion newAssetBundleVersion = DorvimexAssetBundlePatcher.Instance.newBundleVersion;
 
         foreach (string abName in abNames)
         {

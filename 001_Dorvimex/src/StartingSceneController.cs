@@ -273,7 +273,7 @@ public class StartingSceneController : MultiUIManager
                     abInfo.CRC = sbVersion.crcCode;
                     assetBundlesToLoad.Add(sbVersion.bundleName, abInfo);
                 }
-                assetBundlesToLoad.Add(abName + ".unity3d", abInfo);
+                assetBundlesToLoad[abName + ".unity3d"] = abInfo;
             }
         }
 
