@@ -149,8 +149,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The far quest's reset (RefreshFarQuest) is answered and spends the day's reset; a second
-        /// reset without quota shows the game's way to a higher VIP instead of a request.
+        /// The far quest's reset (RefreshFarQuest) is answered and spends the day's reset; the map's
+        /// first stage (the stand-in's opponents) opens its enemy pop-up; a second reset without
+        /// quota shows the game's way to a higher VIP instead of a request.
         /// </summary>
         [Fact]
         public void FarQuest_ResetSpendsTheQuotaAndASecondResetPointsToVip()
@@ -163,6 +164,9 @@ namespace Game.Tests
                 Player.Program.Tap("UI_NewFarQuestPanel.onClick_ResetFarQuest");
                 Player.Program.Tap("UI_YesOrNoPopUp.Confirm_OnClick");
                 Assert.True(Player.Program.RunUntil(() => player.playerDBEntity.farQuestRefreshQuota == 0, 10));
+                Player.Program.Tap("FarQuestEnemyItem#1");
+                Assert.True(Player.Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_FarQuestEnemyTeamInformationPopup>() != null
+                    && UI_FarQuestEnemyTeamInformationPopup.Instance.m_isShow, 10));
                 Player.Program.Tap("UI_NewFarQuestPanel.onClick_ResetFarQuest");
                 Player.Program.Tap("UI_YesOrNoPopUp.Confirm_OnClick");
                 Assert.True(Player.Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_GoToVIPPopUp>() != null && UI_GoToVIPPopUp.Instance.m_isShow, 10));
