@@ -28,7 +28,6 @@ namespace Player
             { "TutorialStartingScene", "TutorialStartingSceneController" },
             { "Temp_FakeFarQuest", "FarQuestFakeDataPreparer" },
             { "Temp_FakeSummitPVP", "SummitPVPDataPrepare" },
-            { "SkillTest", "SkillTestController" },
             { "CoopDisconnect", "CoopDisconnectManager" },
             { "TimeOutDisconnect", "TimeoutReconnect_Manager" },
         };
@@ -117,6 +116,10 @@ namespace Player
             (typeof(UI_EnchantPanel), "weaponImage", 3),
             (typeof(UI_HeroAwakenPanel), "tierList", 1),
             (typeof(UI_GuardianChestPopup), "sitemList", 2),
+            // The summit fight's team places (a hero each, HEROES_PER_TEAM) and its round numbers (three teams).
+            (typeof(SummitPVPMemberInfoController), "myTeam", 3),
+            (typeof(SummitPVPMemberInfoController), "enemyTeam", 3),
+            (typeof(SummitWaveController), "numTextList", 3),
         };
 
         /// <summary>
@@ -338,57 +341,16 @@ namespace Player
                 new GameObject("NewContentReminder").AddComponent<NewContentReminder>();
             });
 
-            // The fight: its controller, the prefab handler holding a unit model for each hero's and
-            // monster's prefab name (the scene's inspector list), and the scene's other singletons
-            // that the controller calls.
-            Host.RegisterScene(SceneName.Real_NormalFight.ToString(), () =>
+            Host.RegisterScene(SceneName.Real_NormalFight.ToString(), FightScene);
+
+            // The skill test: the fight scene's objects, its BattleContorller in its default
+            // SkillTest mode with the test hero that its inspector names (the first hero row's
+            // model), beside the test's controller.
+            Host.RegisterScene("SkillTest", () =>
             {
-                MainCamera();
-                GameplayPrefabHandler prefabs = new GameObject("GameplayPrefabHandler").AddComponent<GameplayPrefabHandler>();
-                prefabs.m_heroPrefabs = Dorvimex.Game.Entity.HeroExcelManager.Instance.GetList.Select(h => h.heroPrefab)
-                    .Concat(Dorvimex.Game.Entity.MonsterExcelManager.Instance.GetList.Select(m => m.prefab))
-                    .Distinct().Select(UnitModel).ToArray();
-                prefabs.m_hpBarPreFab = FightPrefab("HPBar", typeof(HPBarControl));
-                prefabs.m_DamageNumberPrefab = FightPrefab("DamageNumber", typeof(DamageTextController));
-                prefabs.m_buffTextPrefab = FightPrefab("BuffText", typeof(BuffTextControl));
-                prefabs.m_shadowPrefab = FightPrefab("Shadow", typeof(ShadowController));
-                // The controller's Awake reads the unit models from the prefab handler, awake before it.
-                // Its PhotonView carries the coop fight's calls (RPC) to the room's players.
-                GameObject battle = new GameObject("BattleContorller");
-                battle.AddComponent<PhotonView>();
-                battle.AddComponent<BattleContorller>();
-                // The gem board and the fight's other controllers that the battle calls.
-                foreach (Type controller in new[] { typeof(RG_Ingame_BattleToGemBridge), typeof(ReGemController), typeof(EnergyBarController),
-                    typeof(ChainTextController), typeof(ComboTextController), typeof(FeverUIController), typeof(FXHandler),
-                    typeof(PSkillController), typeof(EnvironmentBuffController), typeof(PVPAutoSkillController),
-                    typeof(ReGemLineController), typeof(ReGemEffectController) })
-                    new GameObject(controller.Name).AddComponent(controller);
-                // The gem bridge's PhotonView carries the coop fight's gems; the coop fight's delegate manager.
-                RG_Ingame_BattleToGemBridge.Instance.gameObject.AddComponent<PhotonView>();
-                new GameObject("CoopDelegateManager").AddComponent<CoopDelegateManager>();
-                ReGemController gems = ReGemController.Instance;
-                gems.gemPool.parentTransform = Child(gems.gameObject, "GemPool").transform;
-                gems.gemPool.componentPrefab = FightPrefab("Gem", typeof(ReGemContainer)).GetComponent<ReGemContainer>();
-                // The board's art: a gem and a skill picture per team place, blank.
-                foreach (List<Sprite> pictures in new[] { gems.SPRITE_NORMAL_GEMS, gems.SPRITE_NORMAL_SKILLS, gems.SPRITE_ULTIMATE_GEMS, gems.SPRITE_ULTIMATE_SKILLS })
-                    pictures.AddRange(Enumerable.Range(0, GameDefinitions.Instance.HEROES_PER_TEAM).Select(i => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)));
-                new GameObject("BackgroundManager").AddComponent<BackgroundManager>();
-                new GameObject("OSkillController").AddComponent<OSkillController>();
-                new GameObject("TargetObjectPoolController").AddComponent<TargetObjectPoolController>();
-                IngameUIController ui = new GameObject("IngameUIController").AddComponent<IngameUIController>();
-                // The banners that play when shown (wave information, warnings, the fever's start) are hidden in the scene.
-                foreach (Animator banner in new[] { ui.m_waveInfo, ui.m_warningPanel, ui.m_raidWarningPanel, ui.m_bigWarningPanel, ui.feverStartEffect })
-                    banner.gameObject.SetActive(false);
-                // The wave text sits in the scene's wave group, which an arena fight hides.
-                ui.m_wave.transform.SetParent(Child(ui.gameObject, "WaveGroup").transform, false);
-                // The pause panel's three star rules, each a picture and a text.
-                for (int i = 0; i < 3; i++)
-                {
-                    ui.starImageList.Add(Child(ui.gameObject, "Star" + i).AddComponent<Image>());
-                    ui.starTextList.Add(Child(ui.gameObject, "StarText" + i).AddComponent<Text>());
-                }
-                new GameObject("NewBattleTutorialController").AddComponent<NewBattleTutorialController>();
-                new GameObject("UIHandler").AddComponent<UIHandler>();
+                FightScene();
+                BattleContorller.Instance.m_tempCharName = Dorvimex.Game.Entity.HeroExcelManager.Instance.GetList.First().heroPrefab;
+                new GameObject("SkillTestController").AddComponent<SkillTestController>();
             });
 
             for (int i = 0; i < OtherScenes.GetLength(0); i++)
@@ -405,6 +367,72 @@ namespace Player
                         Debug.LogWarning("[Player] " + controller + " is not in the build");
                 });
             }
+        }
+
+        /// <summary>
+        /// The fight: its controller, the prefab handler holding a unit model for each hero's and
+        /// monster's prefab name (the scene's inspector list), and the scene's other singletons
+        /// that the controller calls.
+        /// </summary>
+        static void FightScene()
+        {
+            MainCamera();
+            GameplayPrefabHandler prefabs = new GameObject("GameplayPrefabHandler").AddComponent<GameplayPrefabHandler>();
+            prefabs.m_heroPrefabs = Dorvimex.Game.Entity.HeroExcelManager.Instance.GetList.Select(h => h.heroPrefab)
+                .Concat(Dorvimex.Game.Entity.MonsterExcelManager.Instance.GetList.Select(m => m.prefab))
+                .Distinct().Select(UnitModel).ToArray();
+            prefabs.m_hpBarPreFab = FightPrefab("HPBar", typeof(HPBarControl));
+            prefabs.m_DamageNumberPrefab = FightPrefab("DamageNumber", typeof(DamageTextController));
+            prefabs.m_buffTextPrefab = FightPrefab("BuffText", typeof(BuffTextControl));
+            prefabs.m_shadowPrefab = FightPrefab("Shadow", typeof(ShadowController));
+            // The controller's Awake reads the unit models from the prefab handler, awake before it.
+            // Its PhotonView carries the coop fight's calls (RPC) to the room's players. It wakes
+            // once its summit places (the round tags, Lists' team places) are there for its Awake.
+            GameObject battle = new GameObject("BattleContorller");
+            battle.SetActive(false);
+            battle.AddComponent<PhotonView>();
+            battle.AddComponent<BattleContorller>();
+            // The summit fight's round tags, a win or lose tag per round (three teams, three rounds).
+            SummitWaveController rounds = battle.GetComponent<BattleContorller>().summitWaveController;
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject tag = Child(rounds.gameObject, "Tag" + i);
+                rounds.tagList.Add(new WinLoseTag { obj = tag, tagText = Child(tag, "Text").AddComponent<Text>(), tagImage = tag.AddComponent<Image>() });
+            }
+            Complete(battle);
+            battle.SetActive(true);
+            // The gem board and the fight's other controllers that the battle calls.
+            foreach (Type controller in new[] { typeof(RG_Ingame_BattleToGemBridge), typeof(ReGemController), typeof(EnergyBarController),
+                typeof(ChainTextController), typeof(ComboTextController), typeof(FeverUIController), typeof(FXHandler),
+                typeof(PSkillController), typeof(EnvironmentBuffController), typeof(PVPAutoSkillController),
+                typeof(ReGemLineController), typeof(ReGemEffectController) })
+                new GameObject(controller.Name).AddComponent(controller);
+            // The gem bridge's PhotonView carries the coop fight's gems; the coop fight's delegate manager.
+            RG_Ingame_BattleToGemBridge.Instance.gameObject.AddComponent<PhotonView>();
+            new GameObject("CoopDelegateManager").AddComponent<CoopDelegateManager>();
+            ReGemController gems = ReGemController.Instance;
+            gems.gemPool.parentTransform = Child(gems.gameObject, "GemPool").transform;
+            gems.gemPool.componentPrefab = FightPrefab("Gem", typeof(ReGemContainer)).GetComponent<ReGemContainer>();
+            // The board's art: a gem and a skill picture per team place, blank.
+            foreach (List<Sprite> pictures in new[] { gems.SPRITE_NORMAL_GEMS, gems.SPRITE_NORMAL_SKILLS, gems.SPRITE_ULTIMATE_GEMS, gems.SPRITE_ULTIMATE_SKILLS })
+                pictures.AddRange(Enumerable.Range(0, GameDefinitions.Instance.HEROES_PER_TEAM).Select(i => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)));
+            new GameObject("BackgroundManager").AddComponent<BackgroundManager>();
+            new GameObject("OSkillController").AddComponent<OSkillController>();
+            new GameObject("TargetObjectPoolController").AddComponent<TargetObjectPoolController>();
+            IngameUIController ui = new GameObject("IngameUIController").AddComponent<IngameUIController>();
+            // The banners that play when shown (wave information, warnings, the fever's start) are hidden in the scene.
+            foreach (Animator banner in new[] { ui.m_waveInfo, ui.m_warningPanel, ui.m_raidWarningPanel, ui.m_bigWarningPanel, ui.feverStartEffect })
+                banner.gameObject.SetActive(false);
+            // The wave text sits in the scene's wave group, which an arena fight hides.
+            ui.m_wave.transform.SetParent(Child(ui.gameObject, "WaveGroup").transform, false);
+            // The pause panel's three star rules, each a picture and a text.
+            for (int i = 0; i < 3; i++)
+            {
+                ui.starImageList.Add(Child(ui.gameObject, "Star" + i).AddComponent<Image>());
+                ui.starTextList.Add(Child(ui.gameObject, "StarText" + i).AddComponent<Text>());
+            }
+            new GameObject("NewBattleTutorialController").AddComponent<NewBattleTutorialController>();
+            new GameObject("UIHandler").AddComponent<UIHandler>();
         }
 
         /// <summary>

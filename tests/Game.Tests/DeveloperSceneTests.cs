@@ -19,11 +19,7 @@ namespace Game.Tests
         [Fact]
         public void FakeDataScene_StartedByName_PreparesItsDataAndOpensItsFight()
         {
-            Host.Reset();
-            Environment.SetEnvironmentVariable("DATASERVER_PORT", StartTests.DataServerPort());
-            Environment.SetEnvironmentVariable("GAMESERVER_PORT", StartTests.FreePort());
-            Environment.SetEnvironmentVariable("PLAYER_PERSISTENT_PATH", Path.Combine(Path.GetTempPath(), "dev-test-" + Guid.NewGuid().ToString("N")));
-            using (Player.Program.Setup(AppContext.BaseDirectory))
+            using (Setup())
             {
                 // The stages' chapter index is built once per process: a new manager, as in a new process
                 // (an earlier test loaded other stages).
@@ -45,6 +41,64 @@ namespace Game.Tests
                 Player.Program.Tap("BattleContorller.pauseToDirectWin");
                 Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "Temp_FakeData", 60));
             }
+        }
+
+        /// <summary>
+        /// Temp_FakeSummitPVP: its Go button opens the summit fight of its one hero a side, whose
+        /// opening fills the round's team places and starts the units; the pause menu's direct win
+        /// ends the summit back in the scene.
+        /// </summary>
+        [Fact]
+        public void FakeSummitScene_OpensTheSummitFightAndComesBack()
+        {
+            using (Setup())
+            {
+                Player.Program.LoadFirstScene("Temp_FakeSummitPVP");
+                Assert.True(Player.Program.RunUntil(() => SummitPVPDataPrepare.Instance != null
+                    && SummitPVPDataPrepare.Instance.allyHeroTeam[0].heroes[0].heroData.heroId == 1, 10));
+                Player.Program.Tap("SummitPVPDataPrepare.onClick_GoButton");
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "Real_NormalFight"
+                    && BattleContorller.Instance != null && BattleContorller.Instance.CharaList.Count > 0, 30));
+                BattleContorller battle = BattleContorller.Instance;
+                Assert.Equal(BattleContorller.GameMode.SummitPVP, battle.m_gameMode);
+                Assert.Equal(1, battle.uiStartingSummitData.enemyTeam[0].hero.heroId);
+                Assert.True(Player.Program.RunUntil(() => IngameUIController.Instance.IsBeginGameFinish && IngameUIController.Instance.IsWaveInfoFinish, 30));
+
+                Player.Program.Tap("BattleContorller.pauseToDirectWin");
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "Temp_FakeSummitPVP", 60));
+                Assert.True(battle.summitPvpFightData.isAttackerWin);
+            }
+        }
+
+        /// <summary>
+        /// SkillTest: the fight scene's controller in its SkillTest mode starts its test hero beside
+        /// the test's controller, whose hero switch reads the typed (defaulted) hero's rows.
+        /// </summary>
+        [Fact]
+        public void SkillTestScene_StartsItsTestHeroAndSwitchesHero()
+        {
+            using (Setup())
+            {
+                // An earlier test's fight end leaves its mode for the hall, which a new process has not.
+                object mode;
+                DataPass.GetParameter(SceneLoadingSystem.INGAME_MODE, out mode, true);
+                Player.Program.LoadFirstScene("SkillTest");
+                Assert.True(Player.Program.RunUntil(() => BattleContorller.Instance != null && BattleContorller.Instance.CharaList.Count > 0, 10));
+                Assert.Equal(BattleContorller.GameMode.SkillTest, BattleContorller.Instance.m_gameMode);
+
+                SkillTestController test = UnityEngine.Object.FindObjectOfType<SkillTestController>();
+                test.onClickWitchHero();
+                Assert.Equal("1", test.ID.text);
+            }
+        }
+
+        static IDisposable Setup()
+        {
+            Host.Reset();
+            Environment.SetEnvironmentVariable("DATASERVER_PORT", StartTests.DataServerPort());
+            Environment.SetEnvironmentVariable("GAMESERVER_PORT", StartTests.FreePort());
+            Environment.SetEnvironmentVariable("PLAYER_PERSISTENT_PATH", Path.Combine(Path.GetTempPath(), "dev-test-" + Guid.NewGuid().ToString("N")));
+            return Player.Program.Setup(AppContext.BaseDirectory);
         }
     }
 }
