@@ -19,8 +19,9 @@
 //                     TableBundle), the player's guardian chests, and what the operators set: the
 //                     stock on each merchant's shelf and the mails they sent (an item each). The
 //                     record does not change afterwards. Its XData: the running events that the
-//                     operators set, NewPlayer.csv's "event" rows (a daily, an exchange, a gift),
-//                     each open at all times, with its one extension row.
+//                     operators set, NewPlayer.csv's "event" rows (a daily, an exchange, a gift,
+//                     the tutorial missions 20000 with its days), each open at all times, with its
+//                     extension rows.
 //   GetXData:         that same XData.
 //   Every other request (Fill): success (GameOPResultCode.Success, Succeed, Success = true), the
 //                     fields that it shares by name with the request copied from it, objects that the
@@ -609,7 +610,10 @@ namespace GameServer
         /// for every server, open at all times (empty time strings), with its one extension of the
         /// same key: an ExtraDailyBonus the day-1 item ("itemId:quantity"), an ItemExchange the items
         /// paid and gained (the game's item lists, "itemId:quantity;..."), once; a BuyableGift the
-        /// GiftExcelEntity id. Other types carry only their base.
+        /// GiftExcelEntity id; a PackageMissionMain its sub-events, the keys of its days in order
+        /// ("key:key", the last its final day), and a PackageMissionSub (a day) its missions
+        /// (MissionExcelEntity ids "id:id"), each extension row keyed by the key or id it names.
+        /// Other types carry only their base.
         /// </summary>
         static XWholeDatas Events()
         {
@@ -631,6 +635,20 @@ namespace GameServer
                 else if (type == XOpeartionType.BuyableGift)
                 {
                     xData.xOperationGiftList.Add(new XOperation_Gift { key = key, xOp_key = key, giftId = int.Parse(row[3]) });
+                }
+                else if (type == XOpeartionType.PackageMissionMain)
+                {
+                    foreach (string sub in row[3].Split(':'))
+                    {
+                        xData.xOperationSubList.Add(new XOperation_Sub { key = int.Parse(sub), xOp_key = key, subXOPKey = int.Parse(sub) });
+                    }
+                }
+                else if (type == XOpeartionType.PackageMissionSub)
+                {
+                    foreach (string mission in row[3].Split(':'))
+                    {
+                        xData.xOperationMissionList.Add(new XOperation_Mission { key = int.Parse(mission), xOp_key = key, missionId = int.Parse(mission) });
+                    }
                 }
             }
             return xData;

@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The hall's shop, gacha, mail, mission, payment and event jobs played online as the Player
+    /// The hall's shop, gacha, mail, mission, payment, event and tutorial-mission jobs played online as the Player
     /// plays them: the button, the row's tap, the request, the game-server stand-in's answer (the player's record:
     /// NewPlayer.csv's stock, mails and events) and what the client's handler applies.
     /// </summary>
@@ -133,6 +133,28 @@ namespace Game.Tests
                 Tap("itemObj#1", () => UI_DailyConfirmOnlyPopUpPanel.Instance.m_isShow);
                 Assert.Equal(gold + 1000, Player.getGoldValue());
                 Assert.True(Player.dailyRecordTable[1].isTodaySignIn);
+            }
+        }
+
+        /// <summary>
+        /// Job 21: the tutorial missions (the operators' event 20000 and its days) open on the first
+        /// day; a done mission's claim gives its reward, an undone one (the second tab) is refused.
+        /// </summary>
+        [Fact]
+        public void TutorialMissions_ADoneMissionGivesItsRewardAndAnUndoneOneIsRefused()
+        {
+            using (HallStart.ToHall(true))
+            {
+                UI_MainPagePanel.Instance.onClick_TutorailMission();
+                Assert.True(global::Player.Program.RunUntil(() => UnityEngine.Object.FindObjectsOfType<XOperation_Mission_SItem>().Length == 1, 10));
+                int gold = Player.getGoldValue();
+
+                Tap("XOperation_Mission_SItem#1.onClick_X_GetRewardButton", () => Player.missionController.isFinished(5001));
+                Assert.Equal(gold + 200, Player.getGoldValue());
+
+                Tap("TMissionCategoryButton#2.onClick", () => UnityEngine.Object.FindObjectsOfType<XOperation_Mission_SItem>().Any(s => s.missionExcel.id == 5002));
+                Tap("XOperation_Mission_SItem#1.onClick_X_GetRewardButton", () => UnityEngine.Object.FindObjectsOfType<TextAlertObject>().Any(a => a.isOpen && a.message.Contains("ThisMissionIsNotFinishYet")));
+                Assert.False(Player.missionController.isFinished(5002));
             }
         }
     }
