@@ -123,6 +123,10 @@ namespace Player
                 Host.RunUntil(() => tables.isExcelLoaded == "Done", 10000);
                 DataManager.Instance.fakeDataInitialize();
             }
+            // The login page's tutorial button (SUI_MainLoginPanel.onClick_GoToTutorialStartingScene)
+            // asks the scene for its intro fight before it opens it.
+            if (scene == SceneName.TutorialStartingScene.ToString())
+                TutorialStartingSceneController.staticForceTutorial = true;
             Host.LoadScene(scene);
         }
 
@@ -202,11 +206,13 @@ namespace Player
         static readonly HashSet<MultiUIPanelBase> shownPanels = new HashSet<MultiUIPanelBase>();
         static readonly Dictionary<MultiUIPanelBase, string> shownTexts = new Dictionary<MultiUIPanelBase, string>();
         static readonly Dictionary<TextAlertObject, string> shownAlerts = new Dictionary<TextAlertObject, string>();
+        static string shownTutorialText = string.Empty;
 
         /// <summary>
         /// Prints what the game has shown the player since the last call: each panel or pop-up shown,
         /// the texts of each pop-up (a confirm's or message's title and content, the chat's messages,
-        /// when they change), and each text alert (TextAlertSystem) opened.
+        /// when they change), each text alert (TextAlertSystem) opened, and the battle tutorial's
+        /// text as a step shows it.
         /// </summary>
         public static void PrintPanels()
         {
@@ -239,6 +245,12 @@ namespace Player
                     shownAlerts[alert] = alert.message;
                 }
             }
+
+            // The fight's battle tutorial: the text of each step as it shows.
+            string tutorialText = NewBattleTutorialController.Instance == null ? string.Empty : NewBattleTutorialController.Instance.text.text;
+            if (tutorialText != shownTutorialText && !string.IsNullOrEmpty(tutorialText))
+                Console.WriteLine("[Player] tutorial: " + tutorialText);
+            shownTutorialText = tutorialText;
         }
 
         /// <summary>

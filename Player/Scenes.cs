@@ -387,7 +387,9 @@ namespace Player
                     ui.starImageList.Add(Child(ui.gameObject, "Star" + i).AddComponent<Image>());
                     ui.starTextList.Add(Child(ui.gameObject, "StarText" + i).AddComponent<Text>());
                 }
-                new GameObject("NewBattleTutorialController").AddComponent<NewBattleTutorialController>();
+                GemTouch(gems);
+                FeverButton(EnergyBarController.Instance);
+                BattleTutorial(gems);
                 new GameObject("UIHandler").AddComponent<UIHandler>();
             });
 
@@ -403,6 +405,7 @@ namespace Player
                         HeroPanels(root.AddComponent(type));
                     else
                         Debug.LogWarning("[Player] " + controller + " is not in the build");
+                    TutorialTeam(root.GetComponent<TutorialStartingSceneController>());
                 });
             }
         }
@@ -430,6 +433,78 @@ namespace Player
                     team.heroes.Add(FakeHeroPanel(team.gameObject, "FakeHeroPanel"));
                     teams.Add(team);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The intro fight's team that the tutorial scene's inspector lists (TutorialStartingScene's
+        /// characterDatas, at most three): heroes 1, 2 and 3 of the hero table, at level, rank and star 1.
+        /// </summary>
+        static void TutorialTeam(TutorialStartingSceneController tutorial)
+        {
+            if (tutorial != null)
+                tutorial.characterDatas.AddRange(Enumerable.Range(1, 3).Select(id => new TutorialCharacterData { id = id }));
+        }
+
+        /// <summary>
+        /// What a touch on the gem board (ReGemGridSlot) reaches beside the board: the cancel area
+        /// that a touched gem switches on, the combo counter, the combo text and its damage ratios
+        /// (LittleCubeManager), and the gems' explosions' pools with their effect prefab.
+        /// </summary>
+        static void GemTouch(ReGemController gems)
+        {
+            new GameObject("ReGemCancelArea").AddComponent<ReGemCancelArea>();
+            new GameObject("GemComboController").AddComponent<GemComboController>();
+            new GameObject("LittleCubeManager").AddComponent<LittleCubeManager>();
+            gems.comboTextController = ComboTextController.Instance;
+            ReGemEffectController effects = ReGemEffectController.Instance;
+            RE_GenericEffect explosion = FightPrefab("GemExplosion", typeof(RE_GenericEffect)).GetComponent<RE_GenericEffect>();
+            foreach (RE_GenericEffectPool pool in new[] { effects.normalGemExplositon, effects.specialGemExplositon })
+            {
+                pool.parentTransform = effects.transform;
+                pool.componentPrefab = explosion;
+            }
+        }
+
+        /// <summary>
+        /// What the fever button (EnergyBarController.FeverStart) reaches in the scene: the energy
+        /// bar's numbers per level of its gauge (its drain per second, in and out of fever) and per
+        /// combo (its charge), plain placeholders of the inspector's, the friend's ultimate that
+        /// the fever closes and the board's auto play that the fever switches off.
+        /// </summary>
+        static void FeverButton(EnergyBarController energy)
+        {
+            energy.decreasePerSecByCount = Enumerable.Repeat(0.1f, energy.maxCount).ToArray();
+            energy.feverDecreasePerSecByCount = Enumerable.Repeat(0.2f, energy.maxCount).ToArray();
+            energy.increaseListByCombo = new[] { 0.1f, 0.2f, 0.3f };
+            new GameObject("FriendUltimateController").AddComponent<FriendUltimateController>();
+            new GameObject("ReGem_AIController").AddComponent<ReGem_AIController>();
+        }
+
+        /// <summary>
+        /// The fight's battle tutorial (NewBattleTutorialController) with the step objects that the
+        /// scene holds in its lists: three input blockers (shown by a tap's or a timed step, a skill
+        /// step and the fever step), each a foreground whose tap calls OnForegroundClick (the text's
+        /// next line, then the step's end), and a gem block over each cell of the gem board, all hidden
+        /// until a step shows them; its finger and text are the filler's.
+        /// </summary>
+        static void BattleTutorial(ReGemController gems)
+        {
+            NewBattleTutorialController tutorial = new GameObject("NewBattleTutorialController").AddComponent<NewBattleTutorialController>();
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject blocking = Child(tutorial.gameObject, "BattleTutorialBlocking" + i);
+                blocking.AddComponent<Image>();
+                blocking.AddComponent<Button>().onClick.AddListener(tutorial.OnForegroundClick);
+                blocking.SetActive(false);
+                tutorial.blockingList.Add(blocking);
+            }
+            for (int i = 0; i < gems.GEM_GRID_WIDTH * gems.GEM_GRID_HEIGHT; i++)
+            {
+                GameObject block = Child(tutorial.gameObject, "GemBlock" + i);
+                block.AddComponent<Image>();
+                block.SetActive(false);
+                tutorial.gemBlocks.Add(block);
             }
         }
 

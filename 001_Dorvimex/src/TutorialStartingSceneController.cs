@@ -122,11 +122,12 @@ public class TutorialStartingSceneController : MonoBehaviour {
     }
 
     /// <summary>
-    /// This coroutine only yields one frame; it does not start any later loading step.
+    /// Waits one frame, then loads the table bundle of the version that the patcher holds.
     /// </summary>
     IEnumerator ABVersionDataLoading()
     {
         yield return null;
+        loadExcelABBundle();
     }
 
     void loadExcelABBundle()
