@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("tcore")]
+    public class TutorialTests
+    {
+        /// <summary>
+        /// TutorialStartingScene started by name, as the login page's tutorial button opens it: its
+        /// table load starts its intro fight (stage Normal_1_1, the scene's three heroes), where the
+        /// battle tutorial's first step shows its text over the foreground; a tap there ends the
+        /// step, and the step chained on it (the ultimate gem's) starts. The pause menu's direct win
+        /// goes back to the start screen.
+        /// </summary>
+        [Fact]
+        public void TutorialStartingScene_OpensItsFightWithTheBattleTutorialSteps()
+        {
+            Host.Reset();
+            Environment.SetEnvironmentVariable("DATASERVER_PORT", StartTests.DataServerPort());
+            Environment.SetEnvironmentVariable("GAMESERVER_PORT", StartTests.FreePort());
+            Environment.SetEnvironmentVariable("PLAYER_PERSISTENT_PATH", Path.Combine(Path.GetTempPath(), "tutorial-test-" + Guid.NewGuid().ToString("N")));
+            using (Player.Program.Setup(AppContext.BaseDirectory))
+            {
+                Player.Program.LoadFirstScene("TutorialStartingScene");
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "Real_NormalFight"
+                    && BattleContorller.Instance != null && BattleContorller.Instance.CharaList.Count > 0, 30));
+                BattleContorller battle = BattleContorller.Instance;
+                Assert.Equal("TutorialStartingScene", battle.comeFromScene);
+                Assert.Equal("Normal_1_1", battle.normalFightData.stageData.ID);
+                Assert.Equal(3, battle.CharaList.Count);
+
+                NewBattleTutorialController tutorial = NewBattleTutorialController.Instance;
+                Assert.True(Player.Program.RunUntil(() => tutorial.blockingList[0].activeSelf && tutorial.text.text != string.Empty, 30));
+                string first = tutorial.text.text;
+                Player.Program.Tap("BattleTutorialBlocking0");
+                Assert.True(Player.Program.RunUntil(() => tutorial.blockingList[1].activeSelf && tutorial.text.text != string.Empty, 10));
+                Assert.False(tutorial.blockingList[0].activeSelf);
+                Assert.NotEqual(first, tutorial.text.text);
+
+                Player.Program.Tap("BattleContorller.pauseToDirectWin");
+                Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "StartingSceneNew", 60));
+                // The scene marked the tables loaded, as the patcher's next load clears it; the next
+                // test's tables load anew.
+                UnityExcelManagerLoader.Instance.ExcelIsAlreadyLoaded = false;
+            }
+        }
+    }
+}
