@@ -43,9 +43,12 @@ namespace Game.Tests
 
                 Player.Program.Tap("BattleContorller.pauseToDirectWin");
                 Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "StartingSceneNew", 60));
-                // The scene marked the tables loaded, as the patcher's next load clears it; the next
-                // test's tables load anew.
+                // The scene marked the tables loaded (the patcher's next load clears it), and the
+                // fight read the hero pictures while the art bundles were unloaded (the data
+                // server's bundle list holds the tables only), which the picture cache keeps: the
+                // next test loads both anew.
                 UnityExcelManagerLoader.Instance.ExcelIsAlreadyLoaded = false;
+                ImageLoader.imageTable.Clear();
             }
         }
     }
