@@ -92,7 +92,7 @@ namespace Game.Tests
             }
         }
 
-        static IDisposable Setup()
+        internal static IDisposable Setup()
         {
             Host.Reset();
             Environment.SetEnvironmentVariable("DATASERVER_PORT", StartTests.DataServerPort());

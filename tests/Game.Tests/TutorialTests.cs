@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using UnityEngine.SceneManagement;
-using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests
@@ -19,11 +16,7 @@ namespace Game.Tests
         [Fact]
         public void TutorialStartingScene_OpensItsFightWithTheBattleTutorialSteps()
         {
-            Host.Reset();
-            Environment.SetEnvironmentVariable("DATASERVER_PORT", StartTests.DataServerPort());
-            Environment.SetEnvironmentVariable("GAMESERVER_PORT", StartTests.FreePort());
-            Environment.SetEnvironmentVariable("PLAYER_PERSISTENT_PATH", Path.Combine(Path.GetTempPath(), "tutorial-test-" + Guid.NewGuid().ToString("N")));
-            using (Player.Program.Setup(AppContext.BaseDirectory))
+            using (DeveloperSceneTests.Setup())
             {
                 Player.Program.LoadFirstScene("TutorialStartingScene");
                 Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "Real_NormalFight"
@@ -44,8 +37,8 @@ namespace Game.Tests
                 Player.Program.Tap("BattleContorller.pauseToDirectWin");
                 Assert.True(Player.Program.RunUntil(() => SceneManager.GetActiveScene().name == "StartingSceneNew", 60));
                 // The scene marked the tables loaded (the patcher's next load clears it), and the
-                // fight read the hero pictures while the art bundles were unloaded (the data
-                // server's bundle list holds the tables only), which the picture cache keeps: the
+                // fight read the hero pictures while the art bundles were unloaded (started by name, no
+                // start read the bundle list), which the picture cache keeps: the
                 // next test loads both anew.
                 UnityExcelManagerLoader.Instance.ExcelIsAlreadyLoaded = false;
                 ImageLoader.imageTable.Clear();
