@@ -61,7 +61,7 @@ using ProtoBuf;
 
 namespace GameServer
 {
-    public class LoopbackGameServer : IDisposable
+    public partial class LoopbackGameServer : IDisposable
     {
         /// <summary>What one connection has told the server.</summary>
         class Session
@@ -298,12 +298,18 @@ namespace GameServer
         /// <summary>
         /// The rule for every request without a special answer: the response class of the request's
         /// code, filled by Fill from the request and the player's record. The mail list carries the
-        /// mails that the player's record holds.
+        /// mails that the player's record holds. Then what the action yields, where a Yield method of
+        /// this server takes that request and response (the other files of this folder).
         /// </summary>
-        static ResponseBase Respond(RequestBase request, Type responseType, PlayerData playerData)
+        ResponseBase Respond(RequestBase request, Type responseType, PlayerData playerData)
         {
             ResponseBase response = (ResponseBase)Activator.CreateInstance(responseType, true);
             Fill(response, request, playerData, 0);
+            MethodInfo yield = GetType().GetMethod("Yield", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { request.GetType(), responseType, typeof(PlayerData) }, null);
+            if (yield != null)
+            {
+                yield.Invoke(this, new object[] { request, response, playerData });
+            }
             return response;
         }
 
