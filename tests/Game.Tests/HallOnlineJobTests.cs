@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Entity;
 using Xunit;
@@ -46,7 +47,7 @@ namespace Game.Tests
 
         /// <summary>
         /// Job 8: a draw on the gacha screen's pool row (a player of three heroes chooses one draw
-        /// or ten first) shows the draw's result pop-up.
+        /// or ten first) shows the draw's result pop-up, for the one row of the pool drawn.
         /// </summary>
         [Fact]
         public void Gacha_ADrawShowsItsResult()
@@ -59,6 +60,27 @@ namespace Game.Tests
                 Tap("UI_GachaNewSubPanel#2.OnClick_BuyOne", () => UI_MutipleBuyChestPopUp.Instance != null && UI_MutipleBuyChestPopUp.Instance.m_isShow);
                 Tap("UI_MutipleBuyChestPopUp.OnOneButtonClick", () => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
                 Assert.NotEmpty(Player.gachaDictionary);
+                Assert.NotNull(Assert.Single(BuyGachaClientRequest.itemList).excelData);
+            }
+        }
+
+        /// <summary>
+        /// Job 8: a roulette spin's reward pop-up shows the item drawn, which the bag gains.
+        /// </summary>
+        [Fact]
+        public void Roulette_ASpinShowsTheDrawnItemAndGivesIt()
+        {
+            using (HallStart.ToHall(true))
+            {
+                UI_MainPagePanel.Instance.onClickRoulette();
+                Assert.True(global::Player.Program.RunUntil(() => UI_RoulettePanel.Instance != null && UI_RoulettePanel.Instance.m_isShow, 10));
+                Dictionary<int, int> before = Player.itemDictionary.Values.ToDictionary(i => i.itemId, i => i.quantity);
+
+                Tap("UI_RoulettePanel.onClick_Draw", () => UI_ConfirmOnlyPopUp.Instance != null && UI_ConfirmOnlyPopUp.Instance.m_isShow);
+
+                ItemDBEntity drawn = Assert.Single(UI_ConfirmOnlyPopUp.Instance.GetComponentsInChildren<Reward_SItem>()).itemObject.item;
+                Assert.NotNull(drawn.excelData);
+                Assert.Equal(before.GetValueOrDefault(drawn.itemId) + drawn.quantity, Player.getItemQuantity(drawn.itemId));
             }
         }
 
