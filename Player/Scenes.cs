@@ -107,6 +107,11 @@ namespace Player
             // The far quest's map: its places of opponents and of the chests between them.
             (typeof(UI_NewFarQuestPanel), "enemyParent", typeof(FarQuestEnemyItem), 3),
             (typeof(UI_NewFarQuestPanel), "boxParent", typeof(FarQuestBoxItem), 3),
+            // A guild row's button; a guild member's detail buttons, each checked by guild position.
+            (typeof(GuildListItem), null, typeof(Button), 0),
+            (typeof(UI_FriendDetailPopUp), "addButton", typeof(UI_GuildCheck), 0),
+            (typeof(UI_FriendDetailPopUp), "giveMasterButton", typeof(UI_GuildCheck), 0),
+            (typeof(UI_FriendDetailPopUp), "changeRankButton", typeof(UI_GuildCheck), 0),
         };
 
         /// <summary>

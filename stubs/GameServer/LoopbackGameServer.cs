@@ -599,9 +599,13 @@ namespace GameServer
                     {
                         gop = new GainHeroGOP(int.Parse(row[1]));
                     }
-                    else
+                    else if (row[0] == "item")
                     {
                         gop = new GainItemGOP(int.Parse(row[1]), int.Parse(row[2]));
+                    }
+                    else
+                    {
+                        continue;
                     }
                     GameOPResultCode result = gop.execute(playerData);
                     if (!result.IsGeneralSuccsess())
