@@ -107,6 +107,7 @@ namespace Player
             // The far quest's map: its places of opponents and of the chests between them.
             (typeof(UI_NewFarQuestPanel), "enemyParent", typeof(FarQuestEnemyItem), 3),
             (typeof(UI_NewFarQuestPanel), "boxParent", typeof(FarQuestBoxItem), 3),
+            (typeof(UI_NewSweepResultPopUp), "scrollViewObject", typeof(ScrollRect), 0),
         };
 
         /// <summary>
