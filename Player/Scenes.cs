@@ -180,6 +180,42 @@ namespace Player
         };
 
         /// <summary>
+        /// The state machine behaviours that no code asks an animator for, each on the animator of
+        /// the object whose code plays it (the owner's field's object: a pop-up's container, an
+        /// effect; the owner's own object with no field), on the state of that prefab's controller
+        /// asset that it sits on: the state that the code sends the animator to (its trigger), or,
+        /// none named, the entry state of an effect that plays once when the code shows it (hidden
+        /// in the prefab until then).
+        /// </summary>
+        static readonly (Type owner, string field, Type behaviour, string state)[] Placed =
+        {
+            (typeof(UI_HeroDetailPanel), "rankUpEffectArea", typeof(RankUpAnimationExitState), null),
+            (typeof(UI_HeroDetailPanel), "starUpEffectArea", typeof(StarUpAnimationExitState), null),
+            (typeof(UI_NewBattleResultWin), "dataGroup", typeof(BattleResultAfterStar), null),
+            (typeof(AwakenMaterialObject), "materialAnimation", typeof(AnimationEnter_AwakenMaterial), null),
+            (typeof(UI_EnchantPanel), "effectUnit", typeof(AnimationEnter_InActiveGameObjectState), null),
+            (typeof(HeroLevelUpAnimator), null, typeof(AnimationEnter_DestroyGameObjectBehavior), "Start"),
+            (typeof(GachaResultSItem), null, typeof(AnimationEnter_GachaAfterFlip), "Show"),
+            (typeof(DailyAndAchievement_SItem), "completeCheck", typeof(AnimationEnter_RenewDaily), "Show"),
+            (typeof(UI_NewSweepResultPopUp), "container", typeof(NewSweepResult_ShowOverBehavior), "Show"),
+            (typeof(UI_FarquestResult), "container", typeof(AnimationEnter_FarquestAnimation), "Show"),
+            (typeof(PVPTrophyRankUPPopup), "container", typeof(AnimationEnter_PVPTrophy), "Show"),
+            (typeof(UI_PlayerLevelUpAnimationPopUp), "container", typeof(TeamUpEnterInactive), "Show"),
+            // The pop-ups that their closing state (Hide(true): the "Hide" trigger) hides.
+            (typeof(UI_ChapterOpenPopUp), "container", typeof(AnimationEnter_ChapterOpen), "Hide"),
+            (typeof(UI_ChapterClearPopUp), "container", typeof(AnimationEnter_ChapterClear), "Hide"),
+            (typeof(UI_GachaShowHeroPopUp), "container", typeof(AnimationEnter_GachaAnimationDone), "Hide"),
+            (typeof(UI_GetDiamondPopup), "container", typeof(UI_AnimatonEnter_GetDiamondPopup), "Hide"),
+            (typeof(UI_GetVIPItemPopUp), "container", typeof(UI_AnimatonEnter_GetVIPItemPopUp), "Hide"),
+            // A pop-up's closing state that hides its container and updates the dimmed background
+            // once left (MultiUIPopUpPanel leaves both to an animator), where no other behaviour does.
+            (typeof(UI_NewSweepResultPopUp), "container", typeof(AnimationExit_InActiveGameObjectState), "Hide"),
+            (typeof(UI_NewSweepResultPopUp), "container", typeof(AnimationExit_UpdateBlackBackground), "Hide"),
+            (typeof(UI_FarquestResult), "container", typeof(AnimationExit_InActiveGameObjectState), "Hide"),
+            (typeof(UI_FarquestResult), "container", typeof(AnimationExit_UpdateBlackBackground), "Hide"),
+        };
+
+        /// <summary>
         /// What a panel holds in its scene beyond the filler's blank objects: lists of places that
         /// its code fills by index.
         /// </summary>
@@ -196,10 +232,22 @@ namespace Player
                     win.stars.ForEach(star => star.AddComponent<Image>());
                     win.heroObject = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Hero" + i).AddComponent<HeroResultObject>()).ToArray();
                 } },
+            // The rank-up pop-up's two rows of attribute texts: the name, before, after and the gain.
+            { typeof(UI_HeroRankUpPopUp), p =>
+                {
+                    UI_HeroRankUpPopUp rankUp = (UI_HeroRankUpPopUp)p;
+                    foreach (UI_HeroRankUpPopUp.RankUpAttributeText row in new[] { rankUp.lifeAttrText, rankUp.battlePointAttrText })
+                    {
+                        row.name = Child(p.gameObject, "AttrName").AddComponent<Text>();
+                        row.attrFrom = Child(p.gameObject, "AttrFrom").AddComponent<Text>();
+                        row.attrTo = Child(p.gameObject, "AttrTo").AddComponent<Text>();
+                        row.attrAdd = Child(p.gameObject, "AttrAdd").AddComponent<Text>();
+                    }
+                } },
         };
 
         /// <summary>
-        /// Adds what Holds names, then ChildLists', Lists', Buttons', Under's and Tabs' parts, to the
+        /// Adds what Holds names, then ChildLists', Lists', Buttons', Under's, Tabs' and Placed's parts, to the
         /// components of that tree, in their order, and to each input field the text that shows what
         /// is typed (its child "Text").
         /// </summary>
@@ -269,6 +317,16 @@ namespace Player
                         button.AddComponent<TabButton>().Parameter = tab;
                         switcher.ButtonList.Add(button.GetComponent<TabButton>());
                     }
+                }
+            }
+            foreach ((Type owner, string field, Type behaviour, string state) in Placed)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                {
+                    GameObject target = field == null ? c.gameObject : FieldObject(c, field);
+                    Host.PlaceBehaviour(target.GetComponent<Animator>() ?? target.AddComponent<Animator>(), behaviour, state);
+                    if (state == null)
+                        target.SetActive(false);
                 }
             }
         }

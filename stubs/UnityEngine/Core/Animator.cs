@@ -1,13 +1,15 @@
 // Stand-in for Unity's Animator (Mecanim) and the state machine behaviours on its states. No
-// animator controller asset exists here (no states, transitions or clips), so the animator is
-// plain: it keeps its parameters, holds the behaviours that the code asks it for (one of each kind
-// per animator, made when first asked for, as the controller asset made for the animator would
-// hold them), and plays each state it is sent to out at once, having no clip: the entry state when
-// the animator is enabled, a state given to Play or CrossFade, and the state that a trigger leads
-// to. A state played is run at the animator's update of that frame (after the behaviours' Update):
-// its behaviours see it entered (OnStateEnter), at its end (OnStateUpdate, normalizedTime 1) and
-// left (OnStateExit). Which state a behaviour sits on is written in the controller asset alone, so
-// each behaviour that the animator holds sees every state played.
+// animator controller asset exists here (no transitions or clips), so the animator is plain: it
+// keeps its parameters, holds the behaviours that the code asks it for (one of each kind per
+// animator, made when first asked for, as the controller asset made for the animator would hold
+// them), and plays each state it is sent to out at once, having no clip: the entry state when the
+// animator is enabled, a state given to Play or CrossFade, and the state that a trigger leads to. A
+// state played is run at the animator's update of that frame (after the behaviours' Update): its
+// behaviours see it entered (OnStateEnter), at its end (OnStateUpdate, normalizedTime 1) and left
+// (OnStateExit). Which state a behaviour asked for sits on is written in the controller asset alone,
+// so each of those sees every state played. A behaviour that the host places on a named state of
+// the controller asset (Host.PlaceBehaviour) sees that state alone; copies of the animator share
+// the asset and so its placed behaviours.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +18,9 @@ namespace UnityEngine
 	public class RuntimeAnimatorController : Object
 	{
 		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+
+		/// <summary>The behaviours placed on the asset's states, each with its state's name.</summary>
+		internal readonly List<KeyValuePair<string, StateMachineBehaviour>> placed = new List<KeyValuePair<string, StateMachineBehaviour>>();
 	}
 
 	public class AnimatorOverrideController : RuntimeAnimatorController
@@ -139,15 +144,36 @@ namespace UnityEngine
 				values.Remove(StringToHash(state));
 				current = state;
 				currentPlayedOut = false;
-				foreach (StateMachineBehaviour b in behaviours.ToArray())
+				StateMachineBehaviour[] seeing = Seeing(state);
+				foreach (StateMachineBehaviour b in seeing)
 					b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
 				if (current != state) continue;
 				currentPlayedOut = true;
-				foreach (StateMachineBehaviour b in behaviours.ToArray())
+				foreach (StateMachineBehaviour b in seeing)
 					b.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0);
-				foreach (StateMachineBehaviour b in behaviours.ToArray())
+				foreach (StateMachineBehaviour b in seeing)
 					b.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0);
 			}
+		}
+
+		/// <summary>The behaviours that see a state played: those asked for, and those placed on that state.</summary>
+		StateMachineBehaviour[] Seeing(string state)
+		{
+			List<StateMachineBehaviour> l = new List<StateMachineBehaviour>(behaviours);
+			if (m_Controller != null)
+			{
+				foreach (KeyValuePair<string, StateMachineBehaviour> p in m_Controller.placed)
+					if (p.Key == state) l.Add(p.Value);
+			}
+			return l.ToArray();
+		}
+
+		/// <summary>Places a behaviour of that kind on a state of the controller asset (made when the
+		/// animator has none): the named state, or the entry state when none is named.</summary>
+		internal void Place(Type behaviour, string state)
+		{
+			if (m_Controller == null) m_Controller = new RuntimeAnimatorController();
+			m_Controller.placed.Add(new KeyValuePair<string, StateMachineBehaviour>(state ?? EntryState, (StateMachineBehaviour)ScriptableObject.CreateInstance(behaviour)));
 		}
 
 		/// <summary>Plays what was sent to the animator now (the manual update).</summary>

@@ -11,6 +11,7 @@
 //   Host.ResourcesRoot, PersistentDataPath, StreamingAssetsPath: the folders the game reads;
 //   Host.RegisterPrefab(path, build) a prefab for Resources.Load and asset bundles;
 //   Host.RegisterPrefabRule(folder, rule) how the prefabs of a folder are built, from their names;
+//   Host.PlaceBehaviour(animator, type, state) a state machine behaviour on a state of its controller;
 //   Host.Click(target), PressKey/ReleaseKey, Touch: taps and keys.
 using System;
 using UnityEngine.EventSystems;
@@ -75,6 +76,11 @@ namespace UnityEngine.StandIn
 		/// <summary>How the prefabs under that folder ("PrefabLoader") that nobody registered are built:
 		/// at the first load of folder/name, rule(name) gives the build (null: a blank object).</summary>
 		public static void RegisterPrefabRule(string folder, Func<string, Action<GameObject>> rule) { AssetFactory.prefabRules[folder] = rule; }
+
+		/// <summary>Places a state machine behaviour of that kind on a state of the animator's controller
+		/// asset, as the editor does: the named state, or the entry state when none is named; there it
+		/// sees that state alone.</summary>
+		public static void PlaceBehaviour(Animator animator, Type behaviour, string state) { animator.Place(behaviour, state); }
 
 		/// <summary>A tap on that object: pointer down, up and click reach its handlers (a Button's
 		/// onClick among them), as the event system sends them.</summary>
