@@ -104,6 +104,8 @@ namespace Player
             (typeof(InsideMovingPanel), "rightArea", typeof(VIP_Rule_SItem), 0),
             (typeof(ChapterBonusBar), null, typeof(Animator), 0),
             (typeof(ChapterBonusChest), null, typeof(Animator), 0),
+            // The sweep result's scroll view, which its rows' looper scrolls (from its placed behaviour).
+            (typeof(UI_NewSweepResultPopUp), "scrollViewObject", typeof(ScrollRect), 0),
             // The far quest's map: its places of opponents and of the chests between them.
             (typeof(UI_NewFarQuestPanel), "enemyParent", typeof(FarQuestEnemyItem), 3),
             (typeof(UI_NewFarQuestPanel), "boxParent", typeof(FarQuestBoxItem), 3),
