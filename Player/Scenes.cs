@@ -249,9 +249,9 @@ namespace Player
         };
 
         /// <summary>
-        /// Adds what Holds names, then ChildLists', Lists', Buttons', Under's, Tabs' and Placed's parts, to the
-        /// components of that tree, in their order, and to each input field the text that shows what
-        /// is typed (its child "Text").
+        /// Adds what Holds names, then ChildLists', Lists', Buttons', Under's, Tabs' and Placed's
+        /// parts, to the components of that tree, in their order, and to each input field the text
+        /// that shows what is typed (its child "Text").
         /// </summary>
         static void Complete(GameObject root)
         {
