@@ -114,7 +114,6 @@ namespace Player
             (typeof(UI_FriendDetailPopUp), "addButton", typeof(UI_GuildCheck), 0),
             (typeof(UI_FriendDetailPopUp), "giveMasterButton", typeof(UI_GuildCheck), 0),
             (typeof(UI_FriendDetailPopUp), "changeRankButton", typeof(UI_GuildCheck), 0),
-            (typeof(UI_NewSweepResultPopUp), "scrollViewObject", typeof(ScrollRect), 0),
         };
 
         /// <summary>
