@@ -123,6 +123,15 @@ namespace Player
             (typeof(SummitPVPMemberInfoController), "myTeam", 3),
             (typeof(SummitPVPMemberInfoController), "enemyTeam", 3),
             (typeof(SummitWaveController), "numTextList", 3),
+            // The arena's and the summit arena's opponent places (a set of three opponents).
+            (typeof(UI_PvPPanel), "uiOpponents", 3),
+            (typeof(UI_SummitPVPPanel), "uiOpponents", 3),
+            // The summit's three teams of three: the player's defence, the team arrange's places.
+            (typeof(UI_SummitPVPPanel), "heroTeamList", 3),
+            (typeof(NewToolTip_SummitPVPHeroTeam), "heroObjects", 3),
+            (typeof(UI_SummitTeamArrangePanel), "enemeyHeroObjects", 3),
+            (typeof(UI_SummitTeamArrangePanel), "yourHeroObjects", 3),
+            (typeof(UI_PVPResultWinPopup), "heroObjects", 3),
         };
 
         /// <summary>
@@ -195,6 +204,13 @@ namespace Player
                     win.stars = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Star" + i)).ToList();
                     win.stars.ForEach(star => star.AddComponent<Image>());
                     win.heroObject = Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "Hero" + i).AddComponent<HeroResultObject>()).ToArray();
+                } },
+            // The arena win's rank pictures, one per hero left standing (three at most), blank.
+            { typeof(UI_PVPResultWinPopup), p =>
+                {
+                    UI_PVPResultWinPopup win = (UI_PVPResultWinPopup)p;
+                    foreach (List<Sprite> pictures in new[] { win.sptRankFront, win.sptRankBack })
+                        pictures.AddRange(Enumerable.Range(0, 3).Select(i => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)));
                 } },
         };
 

@@ -569,7 +569,7 @@ namespace GameServer
                 foreach (string[] row in NewPlayerRows())
                 {
                     GameOPBase gop;
-                    if (row[0] == "event")
+                    if (row[0] == "event" || row[0] == "player")
                     {
                         continue;
                     }
