@@ -107,6 +107,8 @@ namespace Player
             // The far quest's map: its places of opponents and of the chests between them.
             (typeof(UI_NewFarQuestPanel), "enemyParent", typeof(FarQuestEnemyItem), 3),
             (typeof(UI_NewFarQuestPanel), "boxParent", typeof(FarQuestBoxItem), 3),
+            // The friend pop-up's invite tab.
+            (typeof(UI_FriendListPopUp), "inviteArea", typeof(InviteArea), 0),
         };
 
         /// <summary>
