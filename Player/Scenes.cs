@@ -84,6 +84,7 @@ namespace Player
             (typeof(RankMember), "txtRank", typeof(global::Gradient), 0),
             (typeof(UI_RankingPanel), "xopButtonArea", typeof(XOPLeaderBoardSItem), 3),
             (typeof(XOPLeaderBoardSItem), null, typeof(Button), 0),
+            (typeof(XOPLeaderBoardSItem), "activityTime", typeof(UI_XOperation_Timer), 0),
             (typeof(UI_ScrapCombinePanel), null, typeof(UI_ScrapCombineSubPanel), 1),
             (typeof(InsideMovingPanel), "leftArea", typeof(NewCampaignChapter), 0),
             (typeof(InsideMovingPanel), "middleArea", typeof(NewCampaignChapter), 0),
@@ -156,6 +157,8 @@ namespace Player
         {
             (typeof(UI_HeroDetailPanel), "m_equipHandler", "Equipments"),
             (typeof(GridLayoutAutoAdjust), null, "scrollRect"),
+            // The friend pop-up's list inside the area that its friend and asking tabs show.
+            (typeof(UI_FriendListPopUp), "friendListArea", "friendArea"),
         };
 
         /// <summary>

@@ -624,7 +624,8 @@ namespace GameServer
         /// paid and gained (the game's item lists, "itemId:quantity;..."), once; a BuyableGift the
         /// GiftExcelEntity id; a PackageMissionMain its sub-events, the keys of its days in order
         /// ("key:key", the last its final day), and a PackageMissionSub (a day) its missions
-        /// (MissionExcelEntity ids "id:id"), each extension row keyed by the key or id it names.
+        /// (MissionExcelEntity ids "id:id"), each extension row keyed by the key or id it names; a
+        /// LeaderBoard its XopLeaderboardExcelEntity id.
         /// Other types carry only their base.
         /// </summary>
         static XWholeDatas Events()
@@ -654,6 +655,10 @@ namespace GameServer
                     {
                         xData.xOperationSubList.Add(new XOperation_Sub { key = int.Parse(sub), xOp_key = key, subXOPKey = int.Parse(sub) });
                     }
+                }
+                else if (type == XOpeartionType.LeaderBoard)
+                {
+                    xData.xOperationLeaderboardList.Add(new XOperation_LeaderBoard { key = key, xOp_key = key, leaderBoardId = int.Parse(row[3]) });
                 }
                 else if (type == XOpeartionType.PackageMissionSub)
                 {

@@ -7,11 +7,13 @@
 // "summit" (a summit arena opponent), "friend" (on the player's friend list), "asking" (asking to be
 // the player's friend), "invited" (invited by the player's code). Its team for either arena is its
 // heroes, in the row's order; its leader the first of them. Every player is found by its nickname
-// (SearchPlayer) and listed on the ranking boards, in the rows' order. An accepted friend leaves
-// the asking list and joins the friends; a declined one leaves the asking list.
-using System;
+// (SearchPlayer) and listed on the ranking boards (an event's board too: a LeaderBoard "event"
+// row), in the rows' order. An accepted friend leaves the asking list and joins the friends; a
+// declined one leaves the asking list. The player's own record starts the arena (StartArena) and
+// the summit arena (StartHyperArena), as the arena's check and the opponents' answers read back.
 using System.Collections.Generic;
 using System.Linq;
+using Dorvimex.Core.Data;
 using Dorvimex.Core.DataStructures;
 using Dorvimex.Game.Entity;
 using Dorvimex.Game.Photon.Operations;
@@ -191,6 +193,28 @@ namespace GameServer
             if (gift != null)
             {
                 response.gainItems.AddRange(gift.conditionGift);
+            }
+        }
+
+        /// <summary>
+        /// An event's board (a LeaderBoard "event" row naming its XopLeaderboardExcelEntity id): every
+        /// other player's record of it, ranked in the rows' order, with its value on that board.
+        /// </summary>
+        void Yield(XOpGetLeaderBoardRequest request, XOpGetLeaderBoardResponse response, PlayerData playerData)
+        {
+            string[] board = NewPlayerRows().FirstOrDefault(r => r[0] == "event" && r[1] == request.xopId.ToString() && r[2] == "LeaderBoard");
+            if (board == null)
+            {
+                return;
+            }
+            response.excelId = int.Parse(board[3]);
+            LeaderBoardType type = DataWithIDManager<XopLeaderboardExcelEntity, int>.Instance.GetDataByID(response.excelId).leaderBoardType;
+            List<OtherPlayer> players = OtherPlayers();
+            for (int i = 0; i < players.Count; i++)
+            {
+                PlayerDBEntity entity = players[i].record.playerDBEntity;
+                response.rankRecords[i + 1] = new XOperation_LeaderBoard_Record { xopBaseKey = request.xopId, rank = i + 1, playerKey = entity.playerKey, playerNickname = entity.nickname,
+                    playerIcon = entity.picName, playerLevel = entity.levelData.level, comapreValue = entity.getRankingValue(type), additionalValue = string.Empty, guildName = string.Empty };
             }
         }
 

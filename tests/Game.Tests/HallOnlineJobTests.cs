@@ -45,7 +45,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Job 8: a draw on the gacha screen's pool row (a player of three heroes chooses one draw
+        /// Job 8: a draw on the gacha screen's pool row (a player of three heroes or more chooses one draw
         /// or ten first) shows the draw's result pop-up.
         /// </summary>
         [Fact]

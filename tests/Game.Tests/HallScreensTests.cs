@@ -101,10 +101,10 @@ namespace Game.Tests
 
         /// <summary>
         /// The ranking: the panel shows the always-shown boards of XopLeaderboardExcelEntity.csv
-        /// and asks for the first one (GetLeaderBoard); with no other players it has no rows.
+        /// and asks for the first one (GetLeaderBoard): a row for each of the stand-in's six players.
         /// </summary>
         [Fact]
-        public void Ranking_OnlineShowsTheBoardsAndAnEmptyFirstBoard()
+        public void Ranking_OnlineShowsTheBoardsAndTheFirstBoardsRows()
         {
             using (HallStart.ToHall(online: true))
             {
@@ -113,21 +113,21 @@ namespace Game.Tests
                 Assert.True(ranking.m_isShow);
                 Assert.Equal(new[] { 1, 2 }, ranking.xopButtonArea.GetComponentsInChildren<XOPLeaderBoardSItem>(true)
                     .Where(b => b.excelData != null).Select(b => b.excelData.id));
-                Assert.Empty(ranking.rankArea.GetComponentsInChildren<RankMember>(true));
+                Assert.Equal(6, ranking.rankArea.GetComponentsInChildren<RankMember>(true).Length);
                 Assert.False(TimedOut());
             }
         }
 
-        /// <summary>The friend list, online: GetPlayerList is answered and, with no other players, the list is empty.</summary>
+        /// <summary>The friend list, online: GetPlayerList is answered with the stand-in's two friends.</summary>
         [Fact]
-        public void Friends_OnlineFriendListIsEmpty()
+        public void Friends_OnlineFriendListShowsTheFriends()
         {
             using (HallStart.ToHall(online: true))
             {
                 Tap("UI_MainPagePanel.onClickFriend");
                 Tap("UI_FriendListPopUp.onClickFriendListButton");
-                Assert.True(Player.Program.RunUntil(() => UI_FriendListPopUp.Instance.currentFriend.text.StartsWith("0/"), 10));
-                Assert.Empty(UI_FriendListPopUp.Instance.friendListArea.GetComponentsInChildren<FriendListSItem>(true));
+                Assert.True(Player.Program.RunUntil(() => UI_FriendListPopUp.Instance.currentFriend.text.StartsWith("2/"), 10));
+                Assert.Equal(2, UI_FriendListPopUp.Instance.friendListArea.GetComponentsInChildren<FriendListSItem>(true).Length);
                 Assert.False(TimedOut());
             }
         }

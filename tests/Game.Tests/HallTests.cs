@@ -82,11 +82,11 @@ namespace Game.Tests
 
         /// <summary>
         /// The arena (PvP_OnClick), online: the server's CheckPVPIsAvalible answer opens the arena
-        /// panel at the player's rank (ArenaRankExcelEntity.csv), which asks for opponents; the
-        /// stand-in has no other players, so there is no set of opponents to show.
+        /// panel at the player's rank (ArenaRankExcelEntity.csv), which asks for opponents: the
+        /// stand-in's set of three arena players.
         /// </summary>
         [Fact]
-        public void ArenaButton_OnlineOpensTheArenaAtThePlayersRankWithNoOpponents()
+        public void ArenaButton_OnlineOpensTheArenaAtThePlayersRankWithItsOpponents()
         {
             using (HallStart.ToHall(online: true))
             {
@@ -95,7 +95,7 @@ namespace Game.Tests
                 Player.Program.RunUntil(() => false, 1);
 
                 Assert.Equal(1, DataManager.Instance.GetPlayerData.playerDBEntity.arenaLevelData.level);
-                Assert.Null(DataManager.Instance.getCurrentArenaOpponent());
+                Assert.Equal(3, DataManager.Instance.getCurrentArenaOpponent().list.Count);
                 Assert.DoesNotContain(Object.FindObjectsOfType<MultiUIPanelBase>(), p => p.m_isShow && p is UI_LoadingTimeOutPopUp);
             }
         }

@@ -418,7 +418,7 @@ namespace Game.Tests
     {
         /// <summary>
         /// Online, the hall's hero list builds its rows when its tab activates: the server's player's
-        /// heroes 1 to 3 summoned, hero 4 not (its soul gems are owned). A row's tap opens the
+        /// heroes 1 to 3 and 5 to 10 summoned, hero 4 not (its soul gems are owned). A row's tap opens the
         /// hero's detail; feeding it exp items to the next level spends them and raises the level,
         /// and the server's answer leaves it so.
         /// </summary>
@@ -428,7 +428,7 @@ namespace Game.Tests
             using (HallStart.ToHall(online: true))
             {
                 UI_MainPagePanel.Instance.OnClickHeroList();
-                Assert.True(Player.Program.RunUntil(() => Rows<HeroListPanel_SummonedSItem>() == 3 && Rows<HeroListPanel_UnsummonedSItem>() == 1, 5));
+                Assert.True(Player.Program.RunUntil(() => Rows<HeroListPanel_SummonedSItem>() == 9 && Rows<HeroListPanel_UnsummonedSItem>() == 1, 5));
 
                 Player.Program.Tap("HeroListPanel_SummonedSItem#1");
                 HeroDBEntity hero = UI_HeroDetailPanel.Instance.CurrentHero;
