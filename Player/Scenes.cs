@@ -84,6 +84,7 @@ namespace Player
             (typeof(RankMember), "txtRank", typeof(global::Gradient), 0),
             (typeof(UI_RankingPanel), "xopButtonArea", typeof(XOPLeaderBoardSItem), 3),
             (typeof(XOPLeaderBoardSItem), null, typeof(Button), 0),
+            (typeof(XOPLeaderBoardSItem), "activityTime", typeof(UI_XOperation_Timer), 0),
             (typeof(UI_ScrapCombinePanel), null, typeof(UI_ScrapCombineSubPanel), 1),
             (typeof(InsideMovingPanel), "leftArea", typeof(NewCampaignChapter), 0),
             (typeof(InsideMovingPanel), "middleArea", typeof(NewCampaignChapter), 0),
@@ -114,6 +115,8 @@ namespace Player
             (typeof(UI_FriendDetailPopUp), "addButton", typeof(UI_GuildCheck), 0),
             (typeof(UI_FriendDetailPopUp), "giveMasterButton", typeof(UI_GuildCheck), 0),
             (typeof(UI_FriendDetailPopUp), "changeRankButton", typeof(UI_GuildCheck), 0),
+            // The friend pop-up's invite tab.
+            (typeof(UI_FriendListPopUp), "inviteArea", typeof(InviteArea), 0),
         };
 
         /// <summary>
@@ -130,6 +133,15 @@ namespace Player
             (typeof(SummitPVPMemberInfoController), "myTeam", 3),
             (typeof(SummitPVPMemberInfoController), "enemyTeam", 3),
             (typeof(SummitWaveController), "numTextList", 3),
+            // The arena's and the summit arena's opponent places (a set of three opponents).
+            (typeof(UI_PvPPanel), "uiOpponents", 3),
+            (typeof(UI_SummitPVPPanel), "uiOpponents", 3),
+            // The summit's three teams of three: the player's defence, the team arrange's places.
+            (typeof(UI_SummitPVPPanel), "heroTeamList", 3),
+            (typeof(NewToolTip_SummitPVPHeroTeam), "heroObjects", 3),
+            (typeof(UI_SummitTeamArrangePanel), "enemeyHeroObjects", 3),
+            (typeof(UI_SummitTeamArrangePanel), "yourHeroObjects", 3),
+            (typeof(UI_PVPResultWinPopup), "heroObjects", 3),
         };
 
         /// <summary>
@@ -152,6 +164,8 @@ namespace Player
         {
             (typeof(UI_HeroDetailPanel), "m_equipHandler", "Equipments"),
             (typeof(GridLayoutAutoAdjust), null, "scrollRect"),
+            // The friend pop-up's list inside the area that its friend and asking tabs show.
+            (typeof(UI_FriendListPopUp), "friendListArea", "friendArea"),
         };
 
         /// <summary>
@@ -250,6 +264,13 @@ namespace Player
                         row.attrTo = Child(p.gameObject, "AttrTo").AddComponent<Text>();
                         row.attrAdd = Child(p.gameObject, "AttrAdd").AddComponent<Text>();
                     }
+                } },
+            // The arena win's rank pictures, one per hero left standing (three at most), blank.
+            { typeof(UI_PVPResultWinPopup), p =>
+                {
+                    UI_PVPResultWinPopup win = (UI_PVPResultWinPopup)p;
+                    foreach (List<Sprite> pictures in new[] { win.sptRankFront, win.sptRankBack })
+                        pictures.AddRange(Enumerable.Range(0, 3).Select(i => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)));
                 } },
         };
 

@@ -251,19 +251,6 @@ namespace GameServer
             }
         }
 
-        /// <summary>
-        /// A guild member's own details, found by the nickname that a member row's tap searches
-        /// (the world's other players are searched as their own rows say).
-        /// </summary>
-        void Yield(SearchPlayerRequest request, SearchPlayerResponse response, PlayerData playerData)
-        {
-            PlayerPartialData member = Guilds().Values.SelectMany(g => g.guildMemberList).FirstOrDefault(m => m.nickName == request.playerName);
-            if (member != null)
-            {
-                response.player = member;
-            }
-        }
-
         /// <summary>The world's raid bosses: the "raidboss" rows, each with this player's attack record.</summary>
         List<RaidBossDBEntity> RaidBosses(PlayerData playerData)
         {
