@@ -33,8 +33,10 @@
 //                     MerchantDBEntity of its merchantId), a collection of the type of a record's
 //                     member (the merchants, the mails, the guardian chests ...), limited to the keys
 //                     that the request lists where it lists some. Left empty: every other list,
-//                     dictionary and set (no drawn items, opponents, rankings, other players, exchange
-//                     or event records), and every other value at its default.
+//                     dictionary and set, and every other value at its default. Then what the action
+//                     yields, by a Yield method of the other files of this folder: draws and exchanges
+//                     (Draws.cs), a chest's, gift's or sweep's items, a name, a code (Yields.cs), the
+//                     world's other players (Players.cs), guilds and raid bosses (Guilds.cs).
 //   Events: a SendChatMessageRequest also sends its message back to the same connection as a
 //                     SendChatMessageEvent (code 1), as the room's broadcast. No other event; no timer.
 using System;
