@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.Tables;
+using static Game.Tests.HallStart;
 
 namespace Game.Tests
 {
@@ -18,14 +19,6 @@ namespace Game.Tests
     public class GuildAndRaidJobTests
     {
         static PlayerData Player { get { return DataManager.Instance.GetPlayerData; } }
-
-        /// <summary>A tap once the screen has settled (rows are built over frames), then its result.</summary>
-        static void Tap(string line, System.Func<bool> until)
-        {
-            global::Player.Program.RunUntil(() => false, 0.5);
-            global::Player.Program.Tap(line);
-            Assert.True(global::Player.Program.RunUntil(until, 10), line);
-        }
 
         static PlayerPartialData Member(string name)
         {

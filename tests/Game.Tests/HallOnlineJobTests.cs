@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Entity;
 using Xunit;
+using static Game.Tests.HallStart;
 
 namespace Game.Tests
 {
@@ -14,14 +15,6 @@ namespace Game.Tests
     public class HallOnlineJobTests
     {
         static PlayerData Player { get { return DataManager.Instance.GetPlayerData; } }
-
-        /// <summary>A tap once the screen has settled (rows are built over frames), then its result.</summary>
-        static void Tap(string line, System.Func<bool> until)
-        {
-            global::Player.Program.RunUntil(() => false, 0.5);
-            global::Player.Program.Tap(line);
-            Assert.True(global::Player.Program.RunUntil(until, 10), line);
-        }
 
         /// <summary>
         /// Job 9: the shop asks for the merchant's stock (the record's), shows a row each, and a

@@ -28,6 +28,14 @@ namespace Game.Tests
             Assert.True(Player.Program.RunUntil(() => UI_MainUIManager.Instance != null && UI_MainUIManager.Instance.uiManagerState == UIManagerState.Done, 20));
             return run;
         }
+
+        /// <summary>A tap once the screen has settled (rows are built over frames), then its result.</summary>
+        internal static void Tap(string line, Func<bool> until)
+        {
+            Player.Program.RunUntil(() => false, 0.5);
+            Player.Program.Tap(line);
+            Assert.True(Player.Program.RunUntil(until, 60), line);
+        }
     }
 
     [Collection("tcore")]

@@ -2,6 +2,7 @@ using System.Linq;
 using Dorvimex.Game.Entity;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.HallStart;
 
 namespace Game.Tests
 {
@@ -14,14 +15,6 @@ namespace Game.Tests
     public class OtherPlayersJobTests
     {
         static PlayerData Player { get { return DataManager.Instance.GetPlayerData; } }
-
-        /// <summary>A tap once the screen has settled (rows are built over frames), then its result.</summary>
-        static void Tap(string line, System.Func<bool> until)
-        {
-            global::Player.Program.RunUntil(() => false, 0.5);
-            global::Player.Program.Tap(line);
-            Assert.True(global::Player.Program.RunUntil(until, 30), line);
-        }
 
         static bool Alert(string message)
         {

@@ -2,6 +2,7 @@ using System.Linq;
 using Dorvimex.Game.Entity;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.HallStart;
 
 namespace Game.Tests
 {
@@ -14,14 +15,6 @@ namespace Game.Tests
     public class ServerYieldJobTests
     {
         static PlayerData Player { get { return DataManager.Instance.GetPlayerData; } }
-
-        /// <summary>A tap once the screen has settled, then its result.</summary>
-        static void Tap(string line, System.Func<bool> until)
-        {
-            global::Player.Program.RunUntil(() => false, 0.5);
-            global::Player.Program.Tap(line);
-            Assert.True(global::Player.Program.RunUntil(until, 60), line);
-        }
 
         /// <summary>Taps the team panel's Go (after the taps before it), then the fight's direct win back to the hall.</summary>
         static void WinFight(System.Func<bool> inHall, params string[] taps)
