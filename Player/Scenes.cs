@@ -665,6 +665,10 @@ namespace Player
                 });
             }
 
+            // The model in each hero row's model bundle (ArtBundles), which the hall's screens load.
+            foreach (string name in ArtBundles.HeroModels(System.IO.Path.Combine(Host.ResourcesRoot, "CSVData")))
+                Host.RegisterPrefab(string.Format(ArtBundles.HeroModel, name), UnitBody);
+
             Dictionary<string, Type> components = new Dictionary<string, Type>();
             foreach (Type type in typeof(UI_PrefabLoader).Assembly.GetTypes())
             {
@@ -691,16 +695,17 @@ namespace Player
         /// <summary>A unit's model as its prefab holds it: the collider, the body, the photon view and the unit controller.</summary>
         static PrefabOfNameToModel UnitModel(string name)
         {
-            GameObject model = Host.RegisterPrefab("Character/" + name, g =>
-            {
-                g.AddComponent<BoxCollider2D>();
-                g.AddComponent<Rigidbody2D>();
-                // Its PhotonView, which a coop fight numbers for the room's players.
-                g.AddComponent<PhotonView>();
-                // The model's animator has its controller asset, here a blank one (no clips).
-                g.AddComponent<BattleUnitAI>().m_animator.runtimeAnimatorController = new RuntimeAnimatorController();
-            });
-            return new PrefabOfNameToModel { name = name, model = model };
+            return new PrefabOfNameToModel { name = name, model = Host.RegisterPrefab("Character/" + name, UnitBody) };
+        }
+
+        static void UnitBody(GameObject g)
+        {
+            g.AddComponent<BoxCollider2D>();
+            g.AddComponent<Rigidbody2D>();
+            // Its PhotonView, which a coop fight numbers for the room's players.
+            g.AddComponent<PhotonView>();
+            // The model's animator has its controller asset, here a blank one (no clips).
+            g.AddComponent<BattleUnitAI>().m_animator.runtimeAnimatorController = new RuntimeAnimatorController();
         }
 
         /// <summary>A prefab of the fight scene's prefab handler: the object with the component its users ask for.</summary>

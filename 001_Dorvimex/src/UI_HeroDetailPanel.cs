@@ -875,8 +875,8 @@ public class UI_HeroDetailPanel : MultiUIPanelBase {
 
             // Load
             string abName = heroPrefab + ".unity3d";
-            if(DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions.ContainsKey(abName) == true){
-                var aBundle = DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions[abName];
+            if(DorvimexAssetBundlePatcher.Instance.newBundleVersion.bundleVersions.ContainsKey(abName) == true){
+                var aBundle = DorvimexAssetBundlePatcher.Instance.newBundleVersion.bundleVersions[abName];
                 StartCoroutine(DorvimexAssetBundleReader.LoadAssetBundleNew(abName, aBundle.version, aBundle.crcCode, true, onLoadABDone));
             }
         }
