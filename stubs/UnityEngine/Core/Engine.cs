@@ -663,6 +663,9 @@ namespace UnityEngine
 
 		internal static void RunFrame(float step)
 		{
+			// What a tap or the host destroyed between frames goes first: Unity takes a tap in a
+			// frame's update, at whose end that frame's destroys are done.
+			DestroyDue();
 			Time.Advance(step);
 			SceneManager.RunPendingLoad();
 			foreach (Behaviour b in ActiveBehaviours())
@@ -674,9 +677,14 @@ namespace UnityEngine
 			RunCoroutines(false);
 			CallEach(live, "LateUpdate");
 			RunCoroutines(true);
+			DestroyDue();
+			Input.EndFrame();
+		}
+
+		static void DestroyDue()
+		{
 			foreach (KeyValuePair<Object, float> p in pendingDestroy.ToArray())
 				if (p.Value <= Time.time) { pendingDestroy.Remove(p); DestroyNow(p.Key); }
-			Input.EndFrame();
 		}
 
 		/// <summary>Destroys every scene object not kept by DontDestroyOnLoad (on a scene load).</summary>

@@ -3,7 +3,8 @@
 //   Host.RegisterScene(name, build)  what a scene holds: build creates its root objects (the order
 //                                    of registration gives the build indexes);
 //   Host.LoadScene(name)             loads a registered scene at once;
-//   Host.RunFrame() / RunFrames(n)   one frame (or n): Time advances by FrameStep, then Start,
+//   Host.RunFrame() / RunFrames(n)   one frame (or n): what was destroyed between frames goes,
+//                                    Time advances by FrameStep, then Start,
 //                                    FixedUpdate, Update, Invoke, coroutines, LateUpdate,
 //                                    end-of-frame coroutines and deferred Destroy run;
 //   Host.FrameLock                   held over each frame (RunFrame);
