@@ -478,6 +478,28 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// A row's tap loads the hero's model into the detail from its model bundle (its row's
+        /// heroPrefab, on the bundle list of the start's patcher): the unit model without its fight
+        /// parts, whose animator the end of a rank-up or star-up restarts.
+        /// </summary>
+        [Fact]
+        public void HeroDetail_RowLoadsTheHerosModelFromItsBundle()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                UI_MainPagePanel.Instance.OnClickHeroList();
+                Assert.True(Player.Program.RunUntil(() => Rows<HeroListPanel_SummonedSItem>() == 3, 5));
+                Player.Program.Tap("HeroListPanel_SummonedSItem#2");
+                Player.Program.RunUntil(() => false, 0.2);
+
+                UnityEngine.Transform model = UI_HeroDetailPanel.Instance.HeroModel.transform;
+                Assert.Equal(1, model.childCount);
+                Assert.NotNull(model.GetChild(0).GetComponentInChildren<UnityEngine.Animator>());
+                Assert.Null(model.GetChild(0).GetComponent<BattleUnitAI>());
+            }
+        }
+
         internal static int Rows<T>() where T : UnityEngine.Component
         {
             return System.Linq.Enumerable.Count(UnityEngine.Object.FindObjectsOfType<T>(), r => r.gameObject.activeInHierarchy);
