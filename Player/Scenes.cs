@@ -692,12 +692,13 @@ namespace Player
             });
         }
 
-        /// <summary>A unit's model as its prefab holds it: the collider, the body, the photon view and the unit controller.</summary>
+        /// <summary>The prefab handler's unit model of that prefab name.</summary>
         static PrefabOfNameToModel UnitModel(string name)
         {
             return new PrefabOfNameToModel { name = name, model = Host.RegisterPrefab("Character/" + name, UnitBody) };
         }
 
+        /// <summary>A unit's model as its prefab holds it: the collider, the body, the photon view and the unit controller.</summary>
         static void UnitBody(GameObject g)
         {
             g.AddComponent<BoxCollider2D>();
