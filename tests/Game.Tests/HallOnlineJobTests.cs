@@ -39,21 +39,34 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Job 8: a draw on the gacha screen's pool row (a player of three heroes or more chooses one draw
-        /// or ten first) shows the draw's result pop-up, for the one row of the pool drawn.
+        /// Job 8: ten draws on the gacha screen's gold pool row (a player of three heroes or more chooses one draw
+        /// or ten first) show the items drawn in the get-item pop-up, which the bag gains; the exception exchange's
+        /// purchase (BuyExceptionExchange) takes its row's price.
         /// </summary>
         [Fact]
-        public void Gacha_ADrawShowsItsResult()
+        public void Gacha_TenDrawsShowTheItemsDrawnAndGiveThemAndAnExchangeTakesItsPrice()
         {
             using (HallStart.ToHall(true))
             {
                 UI_MainPagePanel.Instance.Gacha_OnClick();
                 Assert.True(global::Player.Program.RunUntil(() => UI_GachaNewPanel.Instance != null && UI_GachaNewPanel.Instance.m_isShow, 10));
+                Dictionary<int, int> before = Player.itemDictionary.Values.ToDictionary(i => i.itemId, i => i.quantity);
 
-                Tap("UI_GachaNewSubPanel#2.OnClick_BuyOne", () => UI_MutipleBuyChestPopUp.Instance != null && UI_MutipleBuyChestPopUp.Instance.m_isShow);
-                Tap("UI_MutipleBuyChestPopUp.OnOneButtonClick", () => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
-                Assert.NotEmpty(Player.gachaDictionary);
-                Assert.NotNull(Assert.Single(BuyGachaClientRequest.itemList).excelData);
+                Tap("UI_GachaNewSubPanel#3.OnClick_BuyOne", () => UI_MutipleBuyChestPopUp.Instance != null && UI_MutipleBuyChestPopUp.Instance.m_isShow);
+                Tap("UI_MutipleBuyChestPopUp.OnManyButtonClick", () => UI_GetItemPopUp.Instance != null && UI_GetItemPopUp.Instance.m_isShow);
+                Assert.Equal(10, BuyGachaClientRequest.itemList.Count);
+                ItemObject[] shownItems = UI_GetItemPopUp.Instance.itemGrid.GetComponentsInChildren<ItemObject>();
+                Assert.NotEmpty(shownItems);
+                foreach (ItemObject shown in shownItems)
+                {
+                    Assert.Equal(before.GetValueOrDefault(shown.item.itemId) + shown.item.quantity, Player.getItemQuantity(shown.item.itemId));
+                }
+
+                // The player's exchange (PlayerData.GetExMerchantID: key 1's) is exchange 2, for 200 diamonds.
+                int diamonds = Player.getDiamondValue();
+                Tap("UI_GetItemPopUp.BlackBackground_OnClick", () => !UI_GetItemPopUp.Instance.m_isShow);
+                Tap("UI_GachaNewSubPanel#1.OnClick_BuyEx", () => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
+                Assert.Equal(diamonds - 200, Player.getDiamondValue());
             }
         }
 
