@@ -10,7 +10,8 @@
 // (SearchPlayer) and listed on the ranking boards (an event's board too: a LeaderBoard "event"
 // row), in the rows' order. An accepted friend leaves the asking list and joins the friends; a
 // declined one leaves the asking list. The player's own record starts the arena (StartArena) and
-// the summit arena (StartHyperArena), as the arena's check and the opponents' answers read back.
+// the summit arena (StartHyperArena), as the arena's check and the opponents' answers read back. An
+// arena fight's finish carries its record: the opponent and the winner that the request names.
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Core.Data;
@@ -102,6 +103,13 @@ namespace GameServer
         {
             playerData.playerDBEntity.arenaExp = 0;
             new CheckPlayerFunctionsTimeGOP().execute(playerData);
+        }
+
+        /// <summary>The fight's record: the player against the opponent that the request names, won as the request says.</summary>
+        void Yield(ArenaFinishFightRequest request, ArenaFinishFightResponse response, PlayerData playerData)
+        {
+            response.record = new ArenaRecordDBEntity { attackerKey = playerData.playerDBEntity.playerKey, defenderKey = request.detailFightData.enemyData.playerKey,
+                winnerIsAttacker = request.detailFightData.isAttackerWin };
         }
 
         /// <summary>The player's start in the summit arena: the record's, as the answer and the opponents' answer carry it.</summary>

@@ -31,7 +31,8 @@ namespace Game.Tests
         /// <summary>
         /// Job 10, the arena: its opponents shown, a challenge on the first (team arrange,
         /// ArenaStartFight, the arena fight), won from the pause menu (ArenaFinishFight) shows the
-        /// result; the fight starts the cooldown, so a challenge on the second is refused.
+        /// result; the fight starts the cooldown, so a challenge on the second is refused until the
+        /// cooldown is released (ArenaRelaseCooldown); the result closes and the second is challenged.
         /// </summary>
         [Fact]
         public void Arena_AChallengeFightsWinsShowsTheResultAndStartsTheCooldown()
@@ -51,6 +52,9 @@ namespace Game.Tests
                 Assert.NotNull(DataManager.Instance.finishArenaResponse);
 
                 Tap("UI_ArenaOpponent#2.btnOnClick_Challenge", () => Alert("ArenaFightIsOnCooldown"));
+                Tap("UI_PvPPanel.btnOnClick_ReleaseCooldown", () => Player.getNextArenaFightCooldown().TotalSeconds <= 0);
+                Tap("UI_PVPResultWinPopup.onClickReturnToMain", () => !UI_PVPResultWinPopup.Instance.m_isShow);
+                Tap("UI_ArenaOpponent#2.btnOnClick_Challenge", () => UI_TeamArrangePanel.Instance.m_isShow);
             }
         }
 
