@@ -117,6 +117,8 @@ namespace Player
             (typeof(UI_FriendDetailPopUp), "changeRankButton", typeof(UI_GuildCheck), 0),
             // The friend pop-up's invite tab.
             (typeof(UI_FriendListPopUp), "inviteArea", typeof(InviteArea), 0),
+            // The win panel's data, whose level a level-up after the fight resets.
+            (typeof(UI_NewBattleResultWin), "dataObject", typeof(UI_BattleWinData), 0),
         };
 
         /// <summary>
