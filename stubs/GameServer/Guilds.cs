@@ -111,6 +111,16 @@ namespace GameServer
             return key != null && Guilds().TryGetValue(key.Value, out guild) ? guild : null;
         }
 
+        /// <summary>The player leaves its guild and joins this one at that position; the guild as the answer carries it.</summary>
+        GuildContainer Join(GuildContainer guild, PlayerData playerData, GuildPositionType position)
+        {
+            LeaveOwnGuild(playerData);
+            PlayerPartialData self = new PlayerPartialData(playerData.playerDBEntity);
+            self.guildPosition = position;
+            AddMember(guild, self);
+            return Carried(guild, playerData);
+        }
+
         /// <summary>The player leaves its guild: gone from its list, the record holds no guild.</summary>
         void LeaveOwnGuild(PlayerData playerData)
         {
@@ -148,11 +158,7 @@ namespace GameServer
             GuildContainer guild;
             if (Guilds().TryGetValue(request.targetGuildKey, out guild))
             {
-                LeaveOwnGuild(playerData);
-                PlayerPartialData self = new PlayerPartialData(playerData.playerDBEntity);
-                self.guildPosition = GuildPositionType.Member;
-                AddMember(guild, self);
-                response.guildContainer = Carried(guild, playerData);
+                response.guildContainer = Join(guild, playerData, GuildPositionType.Member);
             }
         }
 
@@ -165,11 +171,7 @@ namespace GameServer
             guildData.guildAnnounce = string.Empty;
             GuildContainer guild = NewGuild(guildData);
             guilds[guildData.guildKey] = guild;
-            LeaveOwnGuild(playerData);
-            PlayerPartialData self = new PlayerPartialData(playerData.playerDBEntity);
-            self.guildPosition = GuildPositionType.Master;
-            AddMember(guild, self);
-            response.guildContainer = Carried(guild, playerData);
+            response.guildContainer = Join(guild, playerData, GuildPositionType.Master);
         }
 
         void Yield(GetGuildMemebersRequest request, GetGuildMemebersResponse response, PlayerData playerData)
