@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Dorvimex.Game.Entity;
 using Dorvimex.Game.Utilities;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -70,6 +71,14 @@ namespace Player
             { "HeroRaiseUpAnimationText", new[] { typeof(Text), typeof(Animator) } },
             { "GetEquippedEffect", new[] { typeof(Animator) } },
             { "SpecialGacha", new[] { typeof(Animator) } },
+            // The draw's effects, each with the receiver of its clip's events (Events).
+            { "Gacha_Start_effect_01", new[] { typeof(UI_GachaStartEffect) } },
+            { "Gacha_Start_effect_02", new[] { typeof(UI_GachaStartEffect) } },
+            { "Gacha_Start_effect_03", new[] { typeof(UI_GachaStartEffect) } },
+            { "Gacha_open_effect_N", new[] { typeof(UI_GachaOpenEffect) } },
+            { "Gacha_open_effect_R", new[] { typeof(UI_GachaOpenEffect) } },
+            { "Gacha_open_effect_SR", new[] { typeof(UI_GachaOpenEffect) } },
+            { "Gacha_open_effect_UR", new[] { typeof(UI_GachaOpenEffect) } },
         };
 
         /// <summary>
@@ -239,11 +248,32 @@ namespace Player
         };
 
         /// <summary>
-        /// What a panel holds in its scene beyond the filler's blank objects: lists of places that
-        /// its code fills by index.
+        /// The animation events of the effects' clips (engine content): each calls the owner's public
+        /// receiver of that name, on the animator of the owner's object, when that state (none named:
+        /// the entry state, which the effect plays once loaded) plays out, in this order.
         /// </summary>
-        static readonly Dictionary<Type, Action<MultiUIPanelBase>> PanelParts = new Dictionary<Type, Action<MultiUIPanelBase>>
+        static readonly (Type owner, string function, string state)[] Events =
         {
+            (typeof(UI_GachaStartEffect), "eventTriggerShowNext", null),
+            (typeof(UI_GachaOpenEffect), "eventTriggerShowItems", null),
+            (typeof(UI_GachaOpenEffect), "eventTriggerCloseAnimation", null),
+        };
+
+        /// <summary>
+        /// What a panel, or a PrefabLoader row, holds in its scene or prefab beyond the filler's blank
+        /// objects: lists of places that its code fills by index.
+        /// </summary>
+        static readonly Dictionary<Type, Action<Component>> PanelParts = new Dictionary<Type, Action<Component>>
+        {
+            // A draw's card's blank pictures for each hero rarity and each item rank (EquipRankExcelEntity).
+            { typeof(GachaResultSItem), c =>
+                {
+                    GachaResultSItem card = (GachaResultSItem)c;
+                    foreach (HeroRarity rarity in Enum.GetValues(typeof(HeroRarity)))
+                        card.heroPics.Add(new GachaSItemPicGroupByHero { rarity = rarity });
+                    foreach (EquipRankExcelEntity rank in EquipRankExcelManager.Instance.GetList)
+                        card.itemPics.Add(new GachaSItemPicGroupByItem { itemRank = rank.itemRank });
+                } },
             // The team's places, one per hero of a team (HEROES_PER_TEAM of the param table: 3).
             { typeof(UI_TeamArrangePanel), p => ((UI_TeamArrangePanel)p).currentTeamItemParentList.AddRange(
                 Enumerable.Range(0, 3).Select(i => Child(p.gameObject, "TeamPlace" + i).transform)) },
@@ -277,8 +307,8 @@ namespace Player
         };
 
         /// <summary>
-        /// Adds what Holds names, then ChildLists', Lists', Buttons', Under's, Tabs' and Placed's
-        /// parts, to the components of that tree, in their order, and to each input field the text
+        /// Adds what Holds names, then ChildLists', Lists', Buttons', Under's, Tabs', Placed's and
+        /// Events' parts, to the components of that tree, in their order, and to each input field the text
         /// that shows what is typed (its child "Text").
         /// </summary>
         static void Complete(GameObject root)
@@ -358,6 +388,11 @@ namespace Player
                     if (state == null)
                         target.SetActive(false);
                 }
+            }
+            foreach ((Type owner, string function, string state) in Events)
+            {
+                foreach (Component c in root.GetComponentsInChildren(owner, true))
+                    Host.PlaceEvent(c.GetComponent<Animator>() ?? c.gameObject.AddComponent<Animator>(), function, state);
             }
         }
 
@@ -681,9 +716,9 @@ namespace Player
                         PopUp(g, panelType);
                     else
                         g.AddComponent(panelType);
-                    Action<MultiUIPanelBase> parts;
+                    Action<Component> parts;
                     if (PanelParts.TryGetValue(panelType, out parts))
-                        parts((MultiUIPanelBase)g.GetComponent(panelType));
+                        parts(g.GetComponent(panelType));
                     Complete(g);
                 });
             }
@@ -709,7 +744,12 @@ namespace Player
                 return g =>
                 {
                     foreach (Type t in types)
-                        g.AddComponent(t);
+                    {
+                        Action<Component> parts;
+                        Component c = g.AddComponent(t);
+                        if (PanelParts.TryGetValue(t, out parts))
+                            parts(c);
+                    }
                     Complete(g);
                 };
             });

@@ -2,8 +2,10 @@
 // one row of the pool for each draw, picked by the game's own GachaEntryPool.getRandomItem, which
 // weights each row by its chance column (GachaMatchExcelEntity's chance for a nested pool,
 // GachaItemExcelEntity's itemChance for an item), and the items that an exchange's rows name. A hero
-// is drawn as its FullHero item, as the tables name it. A draw's price, the wheel's counters and the
-// records stay as the generic rule leaves them (none): the server's checks and records are not rebuilt.
+// is drawn as its FullHero item, as the tables name it. A draw's answer carries its price as the
+// client shows it (the row's gachaPrice, or alternativePrice where the request pays that; none for a
+// draw that the request marks free), which the client takes; the wheel's counters and the records
+// stay as the generic rule leaves them (none): the server's checks and records are not rebuilt.
 using System.Linq;
 using Dorvimex.Core.Data;
 using Dorvimex.Game.Entity;
@@ -16,11 +18,16 @@ namespace GameServer
         /// <summary>
         /// BuyGacha: for each of the gacha's gachaTimes draws, one row of its pool
         /// (normalGachaPoolId's match rows and the GachaItemExcelEntity rows they list), in getItems
-        /// as the row's item and quantity (times the multipliers of the pools it came through).
+        /// as the row's item and quantity (times the multipliers of the pools it came through); in
+        /// costItem the draw's price, unless the request marks it free (BuyGachaAllowType.IsFree).
         /// </summary>
         void Yield(BuyGachaRequest request, BuyGachaResponse response, PlayerData playerData)
         {
             GachaExcelEntity gacha = DataWithIDManager<GachaExcelEntity, string>.Instance.GetDataByID(request.gachaId);
+            if (gacha != null && request.allowType != BuyGachaAllowType.IsFree)
+            {
+                response.costItem = request.isUsingAlternativePrice ? gacha.alternativePrice : gacha.gachaPrice;
+            }
             for (int i = 0; gacha != null && i < gacha.gachaTimes; i++)
             {
                 GachaItemExcelEntity row = gacha.normalGachaPool.getRandomItem(playerData);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Dorvimex.Game.Entity;
+using Dorvimex.Game.Utilities;
 using Xunit;
 using static Game.Tests.HallStart;
 
@@ -40,11 +41,12 @@ namespace Game.Tests
 
         /// <summary>
         /// Job 8: ten draws on the gacha screen's gold pool row (a player of three heroes or more chooses one draw
-        /// or ten first) show the items drawn in the get-item pop-up, which the bag gains; the exception exchange's
-        /// purchase (BuyExceptionExchange) takes its row's price.
+        /// or ten first) show the items drawn in the get-item pop-up, which the bag gains, for the row's price; the
+        /// exception exchange's purchase (BuyExceptionExchange) reveals its soul gems one pop-up at a time and gives
+        /// them for its row's price.
         /// </summary>
         [Fact]
-        public void Gacha_TenDrawsShowTheItemsDrawnAndGiveThemAndAnExchangeTakesItsPrice()
+        public void Gacha_TenDrawsShowTheItemsDrawnAndGiveThemAndAnExchangeGivesItsItemsForItsPrice()
         {
             using (HallStart.ToHall(true))
             {
@@ -57,17 +59,99 @@ namespace Game.Tests
                 Assert.Equal(10, BuyGachaClientRequest.itemList.Count);
                 ItemObject[] shownItems = UI_GetItemPopUp.Instance.itemGrid.GetComponentsInChildren<ItemObject>();
                 Assert.NotEmpty(shownItems);
-                foreach (ItemObject shown in shownItems)
-                {
-                    Assert.Equal(before.GetValueOrDefault(shown.item.itemId) + shown.item.quantity, Player.getItemQuantity(shown.item.itemId));
-                }
+                AssertGained(before, shownItems.Select(shown => shown.item), Gacha("Gold10").gachaPrice);
 
-                // The player's exchange (PlayerData.GetExMerchantID: key 1's) is exchange 2, for 200 diamonds.
-                int diamonds = Player.getDiamondValue();
+                // The player's exchange (PlayerData.GetExMerchantID: key 1's) is exchange 2: two N heroes' soul
+                // gems for 200 diamonds.
+                before = Player.itemDictionary.Values.ToDictionary(i => i.itemId, i => i.quantity);
                 Tap("UI_GetItemPopUp.BlackBackground_OnClick", () => !UI_GetItemPopUp.Instance.m_isShow);
-                Tap("UI_GachaNewSubPanel#1.OnClick_BuyEx", () => UI_NewGachaResultPopUpPanel.Instance != null && UI_NewGachaResultPopUpPanel.Instance.m_isShow);
-                Assert.Equal(diamonds - 200, Player.getDiamondValue());
+                Tap("UI_GachaNewSubPanel#1.OnClick_BuyEx", () => UI_GachaShowHeroPopUp.Instance != null && UI_GachaShowHeroPopUp.Instance.m_isShow);
+                Tap("UI_GachaShowHeroPopUp.onClickNext", () => UI_GachaShowHeroPopUp.Instance.m_isShow);
+                Assert.False(UI_NewGachaResultPopUpPanel.Instance.confirmButton.activeSelf);
+                Tap("UI_GachaShowHeroPopUp.onClickNext", () => UI_NewGachaResultPopUpPanel.Instance.confirmButton.activeSelf);
+                GachaResultSItem[] cards = UI_NewGachaResultPopUpPanel.Instance.Grid.GetComponentsInChildren<GachaResultSItem>();
+                Assert.Equal(2, cards.Length);
+                AssertGained(before, cards.Select(card => card.itemObject.item), new ItemDBEntity(2, 200));
             }
+        }
+
+        /// <summary>
+        /// Job 8: one draw on the gold pool row reveals its card as its effects' clips fire their events (the start
+        /// effect's, then the open effect's), then shows the result's buttons; the bag gains the item drawn and the
+        /// draw's price is taken once.
+        /// </summary>
+        [Fact]
+        public void Gacha_OneDrawRevealsItsCardAndGivesTheItemForItsPrice()
+        {
+            using (HallStart.ToHall(true))
+            {
+                UI_MainPagePanel.Instance.Gacha_OnClick();
+                Assert.True(global::Player.Program.RunUntil(() => UI_GachaNewPanel.Instance != null && UI_GachaNewPanel.Instance.m_isShow, 10));
+                Dictionary<int, int> before = Player.itemDictionary.Values.ToDictionary(i => i.itemId, i => i.quantity);
+
+                Tap("UI_GachaNewSubPanel#3.OnClick_BuyOne", () => UI_MutipleBuyChestPopUp.Instance != null && UI_MutipleBuyChestPopUp.Instance.m_isShow);
+                Tap("UI_MutipleBuyChestPopUp.OnOneButtonClick", () => UI_NewGachaResultPopUpPanel.Instance.m_isShow && UI_NewGachaResultPopUpPanel.Instance.confirmButton.activeSelf);
+
+                ItemDBEntity drawn = Assert.Single(BuyGachaClientRequest.itemList);
+                GachaResultSItem card = Assert.Single(UI_NewGachaResultPopUpPanel.Instance.Grid.GetComponentsInChildren<GachaResultSItem>());
+                Assert.Equal(drawn.excelData.getName, card.name.text);
+                AssertGained(before, new[] { drawn }, Gacha("Gold1").gachaPrice);
+            }
+        }
+
+        /// <summary>
+        /// Job 8: a hero drawn stops the reveal until its pop-up is tapped: a new hero on its big picture (the
+        /// player gains the hero), then, drawn again, as the soul gems that a duplicate hero becomes
+        /// (UI_GachaShowHeroPopUp, whose next goes on). The diamond pool is made to yield its hero row alone.
+        /// </summary>
+        [Fact]
+        public void Gacha_AHeroDrawnStopsTheRevealOnItsPopUpUntilTapped()
+        {
+            using (HallStart.ToHall(true))
+            {
+                List<GachaEntry> rows = Gacha("Diamond1").normalGachaPool.entryList;
+                List<float> chances = rows.ConvertAll(row => row.chance);
+                try
+                {
+                    rows.ForEach(row => row.chance = ((GachaEntryItem)row).gachaItem.itemDBEntity.excelData.itemType == ItemType.FullHero ? 1 : 0);
+                    UI_MainPagePanel.Instance.Gacha_OnClick();
+                    Assert.True(global::Player.Program.RunUntil(() => UI_GachaNewPanel.Instance != null && UI_GachaNewPanel.Instance.m_isShow, 10));
+                    Assert.False(Player.heroDictionary.ContainsKey(4));
+
+                    Tap("UI_GachaNewSubPanel#2.OnClick_BuyOne", () => UI_MutipleBuyChestPopUp.Instance != null && UI_MutipleBuyChestPopUp.Instance.m_isShow);
+                    Tap("UI_MutipleBuyChestPopUp.OnOneButtonClick", () => UI_HeroBigPicturePopUp.Instance != null && UI_HeroBigPicturePopUp.Instance.m_isShow);
+                    Assert.False(UI_NewGachaResultPopUpPanel.Instance.confirmButton.activeSelf);
+                    Tap("UI_HeroBigPicturePopUp.ConfirmButton_OnClick", () => UI_NewGachaResultPopUpPanel.Instance.confirmButton.activeSelf);
+                    Assert.True(Player.heroDictionary.ContainsKey(4));
+
+                    int gems = Player.getItemQuantity(HeroExcelManager.Instance.GetDataByID(4).soulGemItemId);
+                    Tap("UI_NewGachaResultPopUpPanel.ShowOneButton_OnClick", () => UI_GachaShowHeroPopUp.Instance != null && UI_GachaShowHeroPopUp.Instance.m_isShow);
+                    Assert.False(UI_NewGachaResultPopUpPanel.Instance.confirmButton.activeSelf);
+                    Tap("UI_GachaShowHeroPopUp.onClickNext", () => UI_NewGachaResultPopUpPanel.Instance.confirmButton.activeSelf);
+                    Assert.Equal(gems + GameDefinitions.Instance.COUNT_OF_SOULGEMS_WHEN_DUPLICATE_HERO, Player.getItemQuantity(HeroExcelManager.Instance.GetDataByID(4).soulGemItemId));
+                }
+                finally
+                {
+                    // The tables are loaded once for every test.
+                    for (int i = 0; i < rows.Count; i++)
+                        rows[i].chance = chances[i];
+                }
+            }
+        }
+
+        static GachaExcelEntity Gacha(string id)
+        {
+            return Dorvimex.Core.Data.DataWithIDManager<GachaExcelEntity, string>.Instance.GetDataByID(id);
+        }
+
+        /// <summary>Each item's quantity is what it was, plus what was gained of it, less the price paid in it.</summary>
+        static void AssertGained(Dictionary<int, int> before, IEnumerable<ItemDBEntity> gained, ItemDBEntity price)
+        {
+            Dictionary<int, int> expected = new Dictionary<int, int>(before) { [price.itemId] = before.GetValueOrDefault(price.itemId) - price.quantity };
+            foreach (ItemDBEntity item in gained)
+                expected[item.itemId] = expected.GetValueOrDefault(item.itemId) + item.quantity;
+            foreach (KeyValuePair<int, int> item in expected)
+                Assert.Equal(item.Value, Player.getItemQuantity(item.Key));
         }
 
         /// <summary>

@@ -21,6 +21,9 @@ namespace UnityEngine
 
 		/// <summary>The behaviours placed on the asset's states, each with its state's name.</summary>
 		internal readonly List<KeyValuePair<string, StateMachineBehaviour>> placed = new List<KeyValuePair<string, StateMachineBehaviour>>();
+
+		/// <summary>The events of the states' clips, each a function's name with its state's name, in the clips' order.</summary>
+		internal readonly List<KeyValuePair<string, string>> events = new List<KeyValuePair<string, string>>();
 	}
 
 	public class AnimatorOverrideController : RuntimeAnimatorController
@@ -149,6 +152,11 @@ namespace UnityEngine
 					b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
 				if (current != state) continue;
 				currentPlayedOut = true;
+				if (m_Controller != null)
+				{
+					foreach (KeyValuePair<string, string> e in m_Controller.events.ToArray())
+						if (e.Key == state) Engine.SendMessage(gameObject, e.Value, null, false);
+				}
 				foreach (StateMachineBehaviour b in seeing)
 					b.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0);
 				foreach (StateMachineBehaviour b in seeing)
@@ -174,6 +182,14 @@ namespace UnityEngine
 		{
 			if (m_Controller == null) m_Controller = new RuntimeAnimatorController();
 			m_Controller.placed.Add(new KeyValuePair<string, StateMachineBehaviour>(state ?? EntryState, (StateMachineBehaviour)ScriptableObject.CreateInstance(behaviour)));
+		}
+
+		/// <summary>Places an event calling that function on a state's clip of the controller asset (made
+		/// when the animator has none): the named state, or the entry state when none is named.</summary>
+		internal void PlaceEvent(string function, string state)
+		{
+			if (m_Controller == null) m_Controller = new RuntimeAnimatorController();
+			m_Controller.events.Add(new KeyValuePair<string, string>(state ?? EntryState, function));
 		}
 
 		/// <summary>Plays what was sent to the animator now (the manual update).</summary>

@@ -13,6 +13,7 @@
 //   Host.RegisterPrefab(path, build) a prefab for Resources.Load and asset bundles;
 //   Host.RegisterPrefabRule(folder, rule) how the prefabs of a folder are built, from their names;
 //   Host.PlaceBehaviour(animator, type, state) a state machine behaviour on a state of its controller;
+//   Host.PlaceEvent(animator, function, state) an animation event on a state's clip of its controller;
 //   Host.Click(target), PressKey/ReleaseKey, Touch: taps and keys.
 using System;
 using UnityEngine.EventSystems;
@@ -82,6 +83,11 @@ namespace UnityEngine.StandIn
 		/// asset, as the editor does: the named state, or the entry state when none is named; there it
 		/// sees that state alone.</summary>
 		public static void PlaceBehaviour(Animator animator, Type behaviour, string state) { animator.Place(behaviour, state); }
+
+		/// <summary>Places an animation event on the clip of a state of the animator's controller asset, as
+		/// the editor does: the named state, or the entry state when none is named; when that state plays
+		/// out, it calls that function on the components of the animator's object, after those placed before.</summary>
+		public static void PlaceEvent(Animator animator, string function, string state) { animator.PlaceEvent(function, state); }
 
 		/// <summary>A tap on that object: pointer down, up and click reach its handlers (a Button's
 		/// onClick among them), as the event system sends them.</summary>
