@@ -153,14 +153,14 @@ public class AwakenMaterialObject : MonoBehaviour, IPointerDownHandler, IPointer
     public void renew()
     {
 		materialAnimation.SetActive(false);
-        // Null item or missing table data clears the sprites and text. imgItemPic must still exist
-        // here, since it is not null-checked.
+        // Null item or missing table data clears the sprites and text of the parts that still
+        // exist.
         if (item == null || item.excelData == null)
         {
-            imgItemBack.sprite = null;
-            imgItemPic.sprite = null;
-            imgItemFrame.sprite = null;
-            txtQuantity.text = string.Empty;
+            if (imgItemBack != null) { imgItemBack.sprite = null; }
+            if (imgItemPic != null) { imgItemPic.sprite = null; }
+            if (imgItemFrame != null) { imgItemFrame.sprite = null; }
+            if (txtQuantity != null) { txtQuantity.text = string.Empty; }
         }
         else
         {
@@ -169,11 +169,12 @@ public class AwakenMaterialObject : MonoBehaviour, IPointerDownHandler, IPointer
             if (imgItemFrame != null && showFrame) { imgItemFrame.sprite = ImageLoader.LoadItemFrame(item.excelData.rankExcelEntity.rankPic); }
 
             // Added once so the bling and rainbow materials get the extra vertex data they read.
-            if(imgItemPic.GetComponent<VertIndexAsUV1>() == null)
+            if(imgItemPic != null && imgItemPic.GetComponent<VertIndexAsUV1>() == null)
             {
                 imgItemPic.gameObject.AddComponent<VertIndexAsUV1>();
             }
 
+            if (imgItemPic != null)
             switch (item.excelData.showMaterial)
             {
                 case ItemShowMaterialType.Bling:
