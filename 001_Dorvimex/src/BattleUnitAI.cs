@@ -18,6 +18,9 @@ public class BattleUnitAI : BattleUnitController
 	// Timer used while a dead unit fades out.
 	private float deadTime;
 
+	// Set once the fade-out coroutine has started for the current death.
+	private bool deadWaitingStarted;
+
 	KeyCode m_restart = KeyCode.Space;
 
 	KeyCode m_whenHit = KeyCode.A;				// <
@@ -107,16 +110,17 @@ public class BattleUnitAI : BattleUnitController
 			blinking();
 		}
 
-		// While m_isDeadEnd stays set, a new deadWaiting coroutine starts on every frame, and all
-		// of them run side by side.
+		// Once m_isDeadEnd is set, a single deadWaiting coroutine starts for this death.
 		if (m_isDead) {
-			if ( m_deadBehavior != null && m_deadBehavior.m_isDeadEnd ){
+			if ( m_deadBehavior != null && m_deadBehavior.m_isDeadEnd && !deadWaitingStarted ){
+				deadWaitingStarted = true;
 				StartCoroutine(deadWaiting(2.5f));
 				
 			}
 
 			return;
 		}
+		deadWaitingStarted = false;
 
 		if (m_flyUnit) {
 			// Fliers drift toward a height of 10 at 10 units per second and stop within 0.5, which
