@@ -984,7 +984,7 @@ public class BattleUnitController : MonoBehaviour
         }
         if (m_hpBar != null)
         {
-            if (m_unit.Data.m_showBigHPBar)
+            if (m_unit.Data != null && m_unit.Data.m_showBigHPBar)
             {
                 IngameUIController.Instance.HideBigHPBar();
             }
@@ -2669,7 +2669,7 @@ public class BattleUnitController : MonoBehaviour
             float agi = fullData.caster.Unit.getCurrentAttrValue(AttributeType.Agi);
             float res = Unit.getCurrentAttrValue(AttributeType.Res);
             float criticalRate = GetCriticalChance(agi, res);
-            criticalRate += Unit.getCurrentAttrValue(AttributeType.CriticalChance);
+            criticalRate += fullData.caster.Unit.getCurrentAttrValue(AttributeType.CriticalChance);
             criticalRate = Mathf.Clamp(criticalRate, IngameDefaultValue.MinCriticalRate, IngameDefaultValue.MaxCriticalRate);
             if (criticalRate >= 100f)
             {
@@ -2691,7 +2691,7 @@ public class BattleUnitController : MonoBehaviour
             float dex = fullData.caster.Unit.getCurrentAttrValue(AttributeType.Dex);
             float res = Unit.getCurrentAttrValue(AttributeType.Res);
             float penetratRate = GetPenetrateChance(dex, res);
-            penetratRate += Unit.getCurrentAttrValue(AttributeType.PenetrateChance);
+            penetratRate += fullData.caster.Unit.getCurrentAttrValue(AttributeType.PenetrateChance);
             penetratRate = Mathf.Clamp(penetratRate, IngameDefaultValue.MinPenetrateRate, IngameDefaultValue.MaxPenetrateRate);
 
             if (penetratRate >= 100f)
