@@ -48,6 +48,7 @@ public class BeamSkill : BaseSkill
 
 	protected BeamState                 m_state;
 	protected float                     m_timeCounter;
+	private bool                        m_angleMirrored;
 
 
 
@@ -315,11 +316,15 @@ public class BeamSkill : BaseSkill
 		m_length = 0;
 
 		// This runs on every start, including loop restarts, so a left-facing beam flips its x
-		// scale and mirrors its angle again each cycle.
+		// scale each cycle; its angle is mirrored only on the first start.
 		if (!m_facingRight)
 		{
 			transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);
-			m_angleDegree = 360f - m_angleDegree;
+			if (!m_angleMirrored)
+			{
+				m_angleDegree = 360f - m_angleDegree;
+				m_angleMirrored = true;
+			}
 		}
 		sizeChange();
 		lengthChange();
