@@ -29,13 +29,15 @@ public class BuffViewController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every icon gets the same offset, derived from the remaining count with a 1.3 step, so icons
-    /// are not spread apart by this call.
+    /// Each remaining icon is shifted 1.8 units left per icon before it, matching setPosition, so
+    /// icons are spread apart by this call.
     /// </summary>
     public void updateBuffPosition() {
+        int i = 0;
         foreach (var buff in buffList)
         {
-            buff.Value.GetComponent<TargetFollow>().m_followOffset= offset - new Vector3((buffList.Count-1) * 1.3f, 0f, 0f);
+            buff.Value.GetComponent<TargetFollow>().m_followOffset= offset - new Vector3(i * 1.8f, 0f, 0f);
+            i++;
         }
     }
 
