@@ -101,14 +101,14 @@ public class ChangeViewGrid : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     }
 
     /// <summary>
-    /// A repeat call rebuilds the page list from Grid's current children, but the first call
-    /// appends to whatever insertObj already added. Any pending moves are dropped.
+    /// A repeat call rebuilds the page list from Grid's current children and drops pending moves,
+    /// but the first call appends to whatever insertObj already added and keeps queued moves.
     /// </summary>
     public virtual void Initialize() {
         if(isInit) {
             m_dataList = new List<GameObject>();
+            m_moveQueue = new Queue<Action>();
         }
-        m_moveQueue = new Queue<Action>();
         Grid.anchoredPosition = Vector3.zero;
         if(Grid == null) {
             return;
@@ -333,7 +333,7 @@ public class ChangeViewGrid : MonoBehaviour, IPointerDownHandler, IPointerUpHand
                 MovingAction();
             }
 
-            if(m_nextItemIndex == m_lockIndex && ReachLockIndexAction != null) {
+            if(m_itemIndex == m_lockIndex && ReachLockIndexAction != null) {
                 ReachLockIndexAction();
             }
             if(onChangeIndexCallback != null) {
@@ -395,7 +395,7 @@ public class ChangeViewGrid : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     }
 
     private int m_itemIndex = 0;
-    private Queue<Action> m_moveQueue;
+    private Queue<Action> m_moveQueue = new Queue<Action>();
     private bool m_isLockIndex = false;
     private int m_lockIndex = 999;
     private Vector2 m_pointDownPos = new Vector2();
