@@ -35,7 +35,7 @@ public class ChapterBonusBar : MonoBehaviour {
     /// to one step and never shrinks.
     /// </summary>
     public IEnumerator setFillAmountWithAnimation(float fill) {
-        while (insideImage.fillAmount < fill) {
+        while (insideImage.fillAmount < Mathf.Min(fill, 1f)) {
             yield return 0;
             insideImage.fillAmount += 0.02f;
             shineImage.fillAmount += 0.02f;
