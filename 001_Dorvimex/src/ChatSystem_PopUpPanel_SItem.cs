@@ -44,7 +44,7 @@ public class ChatSystem_PopUpPanel_SItem : ScrollViewSingleItem
 			else
 			{
 				ChatContent.text = _chatMessage.messageContent;
-				playerName.text = _chatMessage.targetPlayerData.nickName;
+				playerName.text = _chatMessage.targetPlayerData != null ? _chatMessage.targetPlayerData.nickName : string.Empty;
 				// Month/day, AM-PM designator, then 12-hour time, using the current culture.
 				string format = "MM/dd tt hh:mm"; 
 				SendTime.text = _chatMessage.messageTime.ToString(format);

@@ -201,7 +201,7 @@ public class IngameChatSystemController  :UI_RefreshScrollView_PopUpPanel<ChatMe
         {
             if(chatMessage.chatMessageType == ChatMessageType.WhisperSend)
                 msgItem.PlayerIcon.sprite = ImageLoader.LoadPlayerIcon(DataManager.Instance.GetPlayerData.playerDBEntity.picName);
-            else
+            else if (chatMessage.targetPlayerData != null)
             msgItem.PlayerIcon.sprite = ImageLoader.LoadPlayerIcon(chatMessage.targetPlayerData.picName);
         }
 

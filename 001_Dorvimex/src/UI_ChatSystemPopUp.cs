@@ -240,7 +240,7 @@ public class UI_ChatSystemPopUp :
             {
                 chatItem.PlayerIcon.sprite = ImageLoader.LoadPlayerIcon(DataManager.Instance.GetPlayerData.playerDBEntity.picName);
             }
-            else
+            else if (chatMessage.targetPlayerData != null)
             {
                 chatItem.PlayerIcon.sprite = ImageLoader.LoadPlayerIcon(chatMessage.targetPlayerData.picName);
             }
