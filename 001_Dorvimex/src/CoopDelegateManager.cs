@@ -22,6 +22,8 @@ public class CoopDelegateManager : MonoBehaviour
 
     public bool victoryFlag = false;
 
+    private bool leftForDisconnect = false;
+
     void Awake()
     {
         m_instance = this;
@@ -47,6 +49,7 @@ public class CoopDelegateManager : MonoBehaviour
         // view.
         this.GetComponent<PhotonView>().viewID = 666;
         setVictoryFlag(false);
+        leftForDisconnect = false;
 
         // Coop chat and the previous disconnect reason are cleared on each join so an old room's
         // state does not carry over.
@@ -108,7 +111,11 @@ public class CoopDelegateManager : MonoBehaviour
     {
         bool isHandle = false;
 
-        if (SceneManager.GetActiveScene().name != SceneName.GameHall.ToString())
+        if (leftForDisconnect)
+        {
+            leftForDisconnect = false;
+        }
+        else if (SceneManager.GetActiveScene().name != SceneName.GameHall.ToString())
         {
             changeToCoopDisconnectScene("CoopDis_YouLeaveRoom");  //O isHandle
             isHandle = true;
@@ -155,8 +162,9 @@ public class CoopDelegateManager : MonoBehaviour
                 SceneLoadingSystem.Instance.coopDisconnectFunc();
             }
 
-            // Leaving here raises OnLeftRoom again; that call lands in this method once more,
-            // which only stores the reason again.
+            // Leaving here raises OnLeftRoom again; the flag makes that call keep the stored
+            // reason.
+            leftForDisconnect = true;
             PhotonNetwork.LeaveRoom();
             isHandle = true;  //O
         }
