@@ -188,8 +188,8 @@ public class CoopPhotonManager : Photon.MonoBehaviour
     /// </summary>
     public void CreateRoom(RoomOptions roomOptions)
     {
-        // Closed in OnJoinedRoom or OnPhotonJoinRoomFailed under the JoinRoom key, shared with
-        // JoinRoom.
+        // Closed in OnJoinedRoom, OnPhotonJoinRoomFailed or OnPhotonCreateRoomFailed under the
+        // JoinRoom key, shared with JoinRoom.
         ClientLoadingSystem.Instance.startUnitLoading_Specific(true, OPRequestDesc.JoinRoom.ToString(), null, null);
         PhotonNetwork.CreateRoom(getRoomKey(), roomOptions, null);
 
@@ -346,6 +346,14 @@ public class CoopPhotonManager : Photon.MonoBehaviour
         UI_MainUIManager.Instance.GoBackPreviousConfig();
     }
     #endregion
+
+    /// <summary>
+    /// 建立房間失敗，處理方式與進入房間失敗相同
+    /// </summary>
+    public virtual void OnPhotonCreateRoomFailed(object[] codeAndMsg)
+    {
+        OnPhotonJoinRoomFailed(codeAndMsg);
+    }
 
     #region 主機切換
     public virtual void OnMasterClientSwitched(PhotonPlayer newMasterClient)
