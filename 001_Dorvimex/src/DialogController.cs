@@ -120,7 +120,8 @@ public class DialogController : MonoBehaviour, IPointerClickHandler
     /// </summary>
     IEnumerator currentFadeOut()
     {
-        Vector3 origPos = m_currentDialog.transform.localPosition;
+        DialogBox dialog = m_currentDialog;
+        Vector3 origPos = dialog.transform.localPosition;
         float timeCouter = 0f;
         bool end = false;
         while (!end)
@@ -130,10 +131,10 @@ public class DialogController : MonoBehaviour, IPointerClickHandler
             switch (m_fadeOutDir)
             {
                 case FadeDir.LEFT:
-                    newX = Mathf.Lerp(0f, -m_currentDialog.Size.x, timeCouter / m_fadeTime);
+                    newX = Mathf.Lerp(0f, -dialog.Size.x, timeCouter / m_fadeTime);
                     break;
                 case FadeDir.RIGHT:
-                    newX = Mathf.Lerp(0f, m_currentDialog.Size.x, timeCouter / m_fadeTime);
+                    newX = Mathf.Lerp(0f, dialog.Size.x, timeCouter / m_fadeTime);
                     break;
                 case FadeDir.UP:
                     newY = Mathf.Lerp(0f, 15f, timeCouter / m_fadeTime);
@@ -145,8 +146,8 @@ public class DialogController : MonoBehaviour, IPointerClickHandler
             }
             
             float alpha = Mathf.Lerp(1f, 0f, timeCouter / m_fadeTime);
-            m_currentDialog.transform.localPosition = new Vector3(origPos.x + newX, origPos.y + newY, origPos.z);
-            m_currentDialog.Alpha = alpha;
+            dialog.transform.localPosition = new Vector3(origPos.x + newX, origPos.y + newY, origPos.z);
+            dialog.Alpha = alpha;
             yield return null;
             timeCouter += Time.deltaTime;
             if (timeCouter >= m_fadeTime)
@@ -155,10 +156,10 @@ public class DialogController : MonoBehaviour, IPointerClickHandler
                 switch (m_fadeOutDir)
                 {
                     case FadeDir.LEFT:
-                        newX = -m_currentDialog.Size.x;
+                        newX = -dialog.Size.x;
                         break;
                     case FadeDir.RIGHT:
-                        newX = m_currentDialog.Size.x;
+                        newX = dialog.Size.x;
                         break;
                     case FadeDir.UP:
                         newY = 15f;
@@ -168,12 +169,12 @@ public class DialogController : MonoBehaviour, IPointerClickHandler
                         break;
 
                 }
-                m_currentDialog.transform.localPosition = new Vector3(origPos.x + newX, origPos.y + newY, origPos.z);
-                m_currentDialog.Alpha = 0f;
+                dialog.transform.localPosition = new Vector3(origPos.x + newX, origPos.y + newY, origPos.z);
+                dialog.Alpha = 0f;
 
             }
         }
-        m_currentDialog.gameObject.SetActive(false);
+        dialog.gameObject.SetActive(false);
     }
 
     /// <summary>
