@@ -180,8 +180,8 @@ public class DontDestroy : MonoBehaviour
             //  launch get game data
             GetAllDataRequest req = new GetAllDataRequest(new HashSet<PlayerDataType>());
             DorvimexPhotonClient.Instance.SendRequest(req, false);
-            // The loading entry opened here is keyed GetData, but HandleGetAllResponseEvents
-            // closes the Login key.
+            // The loading entry opened here is keyed GetData; HandleGetAllResponseEvents
+            // closes it along with the Login key.
             ClientLoadingSystem.Instance.startUnitLoading_Specific(true, OPRequestDesc.GetData.ToString(), req, new List<Action>());
 
             //  legacy player make sure data is cleared
@@ -200,6 +200,7 @@ public class DontDestroy : MonoBehaviour
     public void HandleGetAllResponseEvents(GetAllDataResponse response)
     {
         ClientLoadingSystem.Instance.endUnitLoading(OPRequestDesc.Login.ToString());
+        ClientLoadingSystem.Instance.endUnitLoading(OPRequestDesc.GetData.ToString());
 
         DataManager.Instance.setPlayerData(response.playerData);
         DataManager.Instance.friendList = response.friendList;
