@@ -364,6 +364,25 @@ namespace Dorvimex.Core.Libraries.ExpressionCalculator
 
 				prevToken.m_type = TokenDefinition.TokenType.Operand;
 			}
+
+			// Operand text after the last operator is emitted, then the remaining stacked
+			// operators are emitted in stack order.
+			if (end + 1 < characters.Length) {
+				TokenDefinition lastToken = new TokenDefinition ();
+				lastToken.m_value = skillString.Substring (end + 1);
+				lastToken.m_type = TokenDefinition.TokenType.Operand;
+				postOrderEquation.Add (lastToken);
+			}
+
+			while (skillStack.Count > 0) {
+				OperatorDefinition stackDef = skillStack.Pop ();
+				if ((stackDef.m_options & (byte)OperatorDefinition.Options.EnqueueToQueue) > 0) {
+					TokenDefinition opToken = new TokenDefinition ();
+					opToken.m_type = TokenDefinition.TokenType.Operator;
+					opToken.m_value = stackDef.m_functionName;
+					postOrderEquation.Add (opToken);
+				}
+			}
 			return true;
 		}
 	}
