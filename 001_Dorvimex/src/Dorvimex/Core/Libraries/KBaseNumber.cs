@@ -64,12 +64,11 @@ namespace Dorvimex.Core.Libraries
 				this.displayStr = displayStr;
 			}
 
-			// length is at least 1, but realData gets the raw count, so a length of 0 leaves
-			// realData empty.
+			// length is at least 1, and realData gets that many digits.
 			this.length = Math.Max (length, 1);
 
-			realData = new List<int> (length);
-			for (int i = 0; i < length; i++) {
+			realData = new List<int> (this.length);
+			for (int i = 0; i < this.length; i++) {
 				realData.Add (0);
 			}
 		}
