@@ -91,13 +91,14 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// An arena player (teams of two, ten minutes between fights; 20 diamonds end the wait).
+        /// An arena player (teams of two, ten minutes between fights; 20 diamonds end the wait or buy
+        /// the first extra fights, 40 the next).
         /// The team arena takes three teams of two, three fights a day, an hour apart.
         /// </summary>
         public static PlayerData ArenaPlayer(int arenaExp, int quota, int lastFightMinutesAgo)
         {
-            var pd = CampaignWorld.NewPlayer(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(
-                CampaignWorld.CampaignParams, CampaignWorld.P("ARENA_RELEASE_COOLDOWN_DIAMOND_COST", "20"))));
+            var pd = CampaignWorld.NewPlayer(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(CampaignWorld.CampaignParams, new[] {
+                CampaignWorld.P("ARENA_RELEASE_COOLDOWN_DIAMOND_COST", "20"), CampaignWorld.P("ARENA_BUY_QUOTA_PRICE", "20:40") })));
             VIPExcelManager.Instance.GetDataByID(0).hyperArenaCount = 3;
             VIPExcelManager.Instance.GetDataByID(0).hyperArenaCd = TimeSpan.FromHours(1);
             VIPExcelManager.Instance.GetDataByID(0).arenaCooldown = TimeSpan.FromMinutes(10);
@@ -477,6 +478,21 @@ namespace Game.Tests
 
             Assert.Equal(diamonds, pd.getDiamondValue());
             Assert.Equal(wait.TotalMinutes, pd.getNextArenaFightCooldown().TotalMinutes, 1);
+        }
+
+        [Fact]
+        public void ArenaBuyQuota_AJustStartedArenaBuysFightsForDiamonds()
+        {
+            var pd = ShopWorld.ArenaPlayer(0, 0, 20);
+            VIPExcelManager.Instance.GetDataByID(0).arenaBuyCount = 1;
+            VIPExcelManager.Instance.GetDataByID(0).arenaCount = 5;
+            CampaignWorld.Give(pd, CampaignWorld.Diamond, 25);
+
+            Assert.Equal(GameOPResultCode.Success, new ArenaBuyQuotaGOP(1).execute(pd));
+
+            Assert.Equal(5, pd.playerDBEntity.arenaQuota);
+            Assert.Equal(1, pd.playerDBEntity.arenaBuyCount);
+            Assert.Equal(5, pd.getDiamondValue());
         }
 
             // ---- team (hyper) arena: start a fight ----

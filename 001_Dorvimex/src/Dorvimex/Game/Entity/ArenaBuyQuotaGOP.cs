@@ -37,8 +37,8 @@ namespace Dorvimex.Game.Entity
             // result without buying again.
             if (result == GameOPResultCode.NotExcute)
             {
-                // A player with no arena exp returns NONE_EXCEPTION and nothing is charged.
-                if (playerData.playerDBEntity.arenaExp <= 0)
+                // A player with negative arena exp returns NONE_EXCEPTION and nothing is charged.
+                if (playerData.playerDBEntity.arenaExp < 0)
                     return result = GameOPResultCode.ArenaIsNotStartYet;
 
                 int oldBuyCount = playerData.playerDBEntity.arenaBuyCount;
