@@ -207,18 +207,20 @@ namespace Dorvimex.Game.Entity
                 if( _requireLevel < 0)
                 {
                     int rl = 1;
+                    bool taken = false;
                     // Stages are looked up by the combined chapter ID, not by episodeId alone.
                     List<CampaignStageExcelEntity> stages = CampaignStageExcelManager.Instance.getStageByEpisode(ID);
                     foreach(CampaignStageExcelEntity cse in stages)
                     {
                         int t = cse.requireLevel;
-                        // The value 1 doubles as the start value and as "nothing taken yet", so
+                        // The start value 1 is kept only until a stage is taken, so
                         // the first stage always replaces it. The result is the lowest stage
                         // level, or 1 when there are no stages. For example, levels 5, 3, 8 give
                         // 3.
-                        if (t < rl || rl ==1)
+                        if (t < rl || !taken)
                         {
                             rl = t;
+                            taken = true;
                         }
                     }
                     _requireLevel = rl;
