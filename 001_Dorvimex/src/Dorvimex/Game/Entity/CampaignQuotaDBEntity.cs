@@ -95,8 +95,8 @@ namespace Dorvimex.Game.Entity
         {
             get
             {
-                // For a stage record with an unknown id, stageExcel is null and this throws.
-                return idType == IdType.Stage ? stageExcel.getChapterExcelEntity : CampaignChapterExcelManager.Instance.GetDataByID(this.id);
+                // For a stage record with an unknown id, stageExcel is null and this gives null.
+                return idType == IdType.Stage ? stageExcel?.getChapterExcelEntity : CampaignChapterExcelManager.Instance.GetDataByID(this.id);
             }
         }
 
