@@ -183,6 +183,18 @@ namespace Game.Tests
             Assert.InRange(pd.synchronizedNowTime - gop.nextEnergyTime, TimeSpan.Zero, TimeSpan.FromSeconds(1));
         }
 
+        [Fact]
+        public void CheckEnergy_FilledWhileAwayReportsFullNow()
+        {
+            var pd = PlayerActionWorld.NewPlayer();
+            pd.playerDBEntity.energyTime = pd.synchronizedNowTime.AddDays(-1);
+            pd.playerDBEntity.currentEnergy = 40;
+            var gop = new CheckEnergyGOP();
+            Assert.Equal(GameOPResultCode.Success, gop.execute(pd));
+            Assert.Equal(50f, gop.currentTimeEnergy);
+            Assert.InRange(pd.synchronizedNowTime - gop.fullEnergyTime, TimeSpan.Zero, TimeSpan.FromSeconds(1));
+        }
+
         [Theory]
         [InlineData(5, 0, -1, GameOPResultCode.MerchantIsNotEnableDueToLevel)]
         // a restock time has passed: the shop opens and asks the server for its new stock

@@ -191,6 +191,15 @@ namespace Dorvimex.Game.Entity
                     var time2 = spt * (currentEnergy - lvData.playerLevelData.maximumEnergy);
 
                     fullEnergyTime = minChangeTime.AddSeconds((-1) * time2);
+
+                    // If the cap was already reached before now, energy is full now.
+                    if (fullEnergyTime <= playerData.synchronizedNowTime)
+                    {
+                        nextEnergyTime = playerData.synchronizedNowTime;
+                        fullEnergyTime = playerData.synchronizedNowTime;
+                        currentTimeEnergy = lvData.playerLevelData.maximumEnergy;
+                    }
+
                     return this.result = GameOPResultCode.Success;
                 }
 
