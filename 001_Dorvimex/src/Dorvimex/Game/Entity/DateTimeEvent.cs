@@ -190,8 +190,11 @@ namespace Dorvimex.Game.Entity
                         var evt = new DorvimexTuple<System.DateTime, string>(currentTime, dataString);
                         result.Add(evt);
                     }
-                    // A one-time event with a zero interval repeats the same time until
-                    // maximumSize is reached.
+                    // A one-time event, or one with a zero interval, has a single occurrence.
+                    if (eventType == DateTimeEventType.OneTime || timeInterval == System.TimeSpan.Zero)
+                    {
+                        break;
+                    }
                     currentTime = currentTime.Add(timeInterval);
                 }
             }
