@@ -186,11 +186,11 @@ namespace Dorvimex.Game.Entity
         
         protected override bool Init(bool forceInit = false)
         {
-            // Grouping happens only after a successful base load. A second successful Init would
-            // add entries again, because the dictionary is never cleared.
+            // Grouping happens only after a successful base load.
             bool ret = base.Init(forceInit);
             if (ret)
             {
+                dialogExcelPriorityDic.Clear();
                 foreach (DecorationDialogExcelEntity entity in GetList)
                 {
                     if (!dialogExcelPriorityDic.ContainsKey(entity.priority))

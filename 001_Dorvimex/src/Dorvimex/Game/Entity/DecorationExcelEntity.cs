@@ -54,6 +54,7 @@ namespace Dorvimex.Game.Entity
             bool ret = base.Init(forceInit);
             if (ret)
             {
+                byDecorationTable.Clear();
                 foreach (DecorationExcelEntity entity in GetList)
                 {
                     if (!byDecorationTable.ContainsKey(entity.decorationType))

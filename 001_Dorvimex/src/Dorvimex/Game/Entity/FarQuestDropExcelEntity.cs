@@ -53,13 +53,10 @@ namespace Dorvimex.Game.Entity {
 
         public new static FarQuestDropExcelManager Instance = new FarQuestDropExcelManager();
 
-        /// <summary>
-        /// Entries are only appended, so re-running this after a successful load would add every
-        /// row twice.
-        /// </summary>
         protected override bool Init(bool forceInit = false) {
             bool result = base.Init(forceInit);
             if (result == true) {
+                stageTable.Clear();
                 foreach (var item in m_list) {
                     if (stageTable.ContainsKey(item.dropRank) == false) {
                         stageTable.Add(item.dropRank, new Dictionary<int, List<FarQuestDropExcelEntity>>());

@@ -16,6 +16,7 @@ namespace Dorvimex.Game.Entity
             bool result = base.Init(forceInit);
             if(result)
             {
+                table.Clear();
                 // Rows keep the order of the base list inside each group, which decides which
                 // range wins when ranges overlap.
                 foreach(PeriodBonusDaysExcelEntity item in m_list)
