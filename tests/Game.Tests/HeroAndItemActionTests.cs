@@ -350,6 +350,25 @@ namespace Game.Tests
             Assert.Equal(owned, pd.getItemQuantity(HeroAndItemWorld.EquipB));
         }
 
+        [Fact]
+        public void HeroCombineAndEquip_OneCopyOwnedIsEquippedWithoutCombining()
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            Stream<HeroRankExcelEntity, int>(
+                new HeroRankExcelEntity { id = 1, heroId = HeroAndItemWorld.HeroId, rank = 1, equipList = new List<int> { HeroAndItemWorld.Product } });
+            var hero = HeroAndItemWorld.AddHero(pd);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Product, 1);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Sellable, 2);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Gold, 100);
+
+            Assert.Equal(GameOPResultCode.Success, new HeroCombineAndEquipGOP(HeroAndItemWorld.HeroId, 0).execute(pd));
+
+            Assert.Equal(0, hero.equipItemDict[0].enchantValue);
+            Assert.Equal(0, pd.getItemQuantity(HeroAndItemWorld.Product));
+            Assert.Equal(2, pd.getItemQuantity(HeroAndItemWorld.Sellable));
+            Assert.Equal(100, pd.getGoldValue());
+        }
+
         // ---- confirm enchant ----
 
         [Theory]

@@ -58,9 +58,9 @@ namespace Dorvimex.Game.Entity
                 return GameOPResultCode.HeroLevelIsNotEnough;
             }
 
-            // Combining is skipped only when more than one copy is held; with exactly one, a
-            // combine is still attempted.
-            if (playerData.itemDictionary.ContainsKey(item.itemId) && playerData.itemDictionary[item.itemId].quantity > 1)
+            // Combining is skipped whenever at least one copy is held; only with none is a
+            // combine attempted.
+            if (playerData.itemDictionary.ContainsKey(item.itemId) && playerData.itemDictionary[item.itemId].quantity >= 1)
             {
                 result = GameOPResultCode.Success;
             }
