@@ -88,10 +88,14 @@ namespace Dorvimex.Game.Entity
                     }
                     return result = doneGOPResult;
                 }
-                // Runs after the deletes, so materials worth zero points are still consumed when
-                // this returns.
+                // Runs after the deletes, so they are rolled back when materials are worth zero
+                // points.
                 if (totalEnchantPoint <= 0)
                 {
+                    foreach (DeleteItemGOP gop in doneGOP)
+                    {
+                        gop.rollback(playerData);
+                    }
                     return result = (GameOPResultCode)(-24); //Have no EnchantPoint to Add
                 }
 
