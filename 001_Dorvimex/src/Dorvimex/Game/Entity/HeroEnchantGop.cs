@@ -81,7 +81,7 @@ namespace Dorvimex.Game.Entity
 					}
                 }
 			}
-            return GameOPResultCode.Success;
+            return result == GameOPResultCode.NotExcute ? GameOPResultCode.Success : result;
         }
        
 

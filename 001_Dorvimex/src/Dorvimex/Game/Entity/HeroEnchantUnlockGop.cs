@@ -52,7 +52,7 @@ namespace Dorvimex.Game.Entity
                     return result = (GameOPResultCode)(-318); //Requirement not meet
                 }
             }
-            return GameOPResultCode.Success;
+            return result == GameOPResultCode.NotExcute ? GameOPResultCode.Success : result;
         }
 
         public override GameOPResultCode execute(PlayerData playerData)
