@@ -205,10 +205,8 @@ namespace Dorvimex.Game.Entity
 					try
 					{
 						list.Add(new StringList());
-						// list[i] only lines up with segment i while no earlier segment was empty;
-						// after an empty segment this index points elsewhere, the exception is
-						// swallowed and parts of that segment can be lost.
-						list[i].List = new List<string>();
+						// The entry just added is the last one in list; empty segments add none.
+						list[list.Count - 1].List = new List<string>();
 						var result2 =  result[i].Split(":".ToCharArray());
 						for (int j = 0, length2 = result2.Length; j < length2; j++)
 						{
@@ -216,7 +214,7 @@ namespace Dorvimex.Game.Entity
 							{
 								try
 								{
-									list[i].List.Add(result2[j]);
+									list[list.Count - 1].List.Add(result2[j]);
 								}
 								catch (Exception)
 								{
