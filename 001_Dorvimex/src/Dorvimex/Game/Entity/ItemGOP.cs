@@ -135,8 +135,10 @@ namespace Dorvimex.Game.Entity
                         } else {
                             executeResult = GameOPResultCode.NotExcute;
                         }
-                        if (!executeResult.IsGeneralSuccsess()) {
+                        if (!executeResult.IsGeneralSuccsess() && executeResult != GameOPResultCode.ReachMaxPlayerLevel) {
+                            deleteItemGOP.rollback(playerData);
                             result = executeResult;
+                            return result;
                         }
                     }
                     result = GameOPResultCode.Success;
@@ -301,6 +303,7 @@ namespace Dorvimex.Game.Entity
     public class DeleteMultiItemGOP : GameOPBase
     {
         public List<ItemDBEntity> targetItemList = new List<ItemDBEntity>();
+        private List<DeleteItemGOP> executedDeleteList = new List<DeleteItemGOP>();
 
         ///outcome
         private LogItemDBEntity itemLog;
@@ -360,6 +363,7 @@ namespace Dorvimex.Game.Entity
                 foreach (ItemDBEntity item in targetItemList) {
                     DeleteItemGOP deleteItemGOP = new DeleteItemGOP(item.itemId, item.quantity);
                     deleteItemGOP.execute(playerData);
+                    executedDeleteList.Add(deleteItemGOP);
                 }
                 result = GameOPResultCode.Success;
                 return result;
@@ -369,10 +373,10 @@ namespace Dorvimex.Game.Entity
         public override GameOPResultCode rollback(PlayerData playerData)
         {
             if (result == GameOPResultCode.Success) {
-                foreach (ItemDBEntity item in targetItemList) {
-                    DeleteItemGOP deleteItemGOP = new DeleteItemGOP(item.itemId, item.quantity);
+                foreach (DeleteItemGOP deleteItemGOP in executedDeleteList) {
                     deleteItemGOP.rollback(playerData);
                 }
+                executedDeleteList.Clear();
             }
             result = GameOPResultCode.NotExcute;
             return result;
@@ -540,7 +544,9 @@ namespace Dorvimex.Game.Entity
 			}
             DataFactoryBase.Instance.createItemLog(playerData, this, oldItem, newItem);
             
-            result = GameOPResultCode.Success;
+            if (result == GameOPResultCode.NotExcute || result.IsGeneralSuccsess()) {
+                result = GameOPResultCode.Success;
+            }
             return result;
         }
         public override GameOPResultCode rollback(PlayerData playerData)
