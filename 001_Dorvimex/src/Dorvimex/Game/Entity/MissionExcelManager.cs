@@ -20,9 +20,9 @@ namespace Dorvimex.Game.Entity {
         {
             if (base.Init(forceInit))
             {
-                // The daily index is rebuilt on every successful init, but the achievement index
-                // is not reset, so a forced re-init appends achievement entries again.
+                // Both the daily and the achievement index are rebuilt on every successful init.
                 this.dictByDailyGroupTable = new Dictionary<int, List<MissionExcelEntity>>();
+                this.dictByAchievementGroupTable = new Dictionary<int, List<MissionExcelEntity>>();
 
                 foreach (var entity in this.GetList)
                 {
