@@ -883,7 +883,7 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public int getTotalStar()
         {
-            return itemDictionary[GameDefinitions.Instance.ITEM_STAR_ID].quantity;
+            return this.getItemQuantity(GameDefinitions.Instance.ITEM_STAR_ID);
         }
 
         /// <summary>
