@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 using Dorvimex.Game.Factory;
 using Dorvimex.Game.Utilities;
 
@@ -17,6 +18,8 @@ namespace Dorvimex.Game.Entity
         /// oldLevel.totalExp, so oldLevel must hold the pre-gain state.
         /// </summary>
         public PlayerLevelExpData newLevel = new PlayerLevelExpData();
+
+        private List<GainEnergyGOP> energyGOPs = new List<GainEnergyGOP>();
 
         public PlayerGainExpGOP(int exp)
         {
@@ -54,6 +57,7 @@ namespace Dorvimex.Game.Entity
 
                 //1.记录玩家现在的等级信息(老等级)
                 oldLevel = playerData.playerDBEntity.levelData;
+                energyGOPs.Clear();
                
                 //2.增加经验
                 playerData.playerDBEntity.exp += exp;
@@ -82,6 +86,7 @@ namespace Dorvimex.Game.Entity
                         PlayerLevelExcelEntity plEntityWeGet = PlayerLevelExcelManager.Instance.GetDataByID(level);
                         GainEnergyGOP energyGOP = new GainEnergyGOP(plEntityWeGet.energyWhenLvUp);
                         energyGOP.execute(playerData);
+                        energyGOPs.Add(energyGOP);
                         // Overwrites SuccessButMaxPlayerLevel, so a level-up result reports the
                         // energy gain rather than the cap.
                         result = GameOPResultCode.SuccessAndIncreaseEnergy;
@@ -105,9 +110,14 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public override GameOPResultCode rollback(PlayerData playerData)
         {
-            // Only these two results restore exp; a SuccessAndIncreaseEnergy run is left as it is.
-            if (this.result == GameOPResultCode.Success || this.result == GameOPResultCode.SuccessButMaxPlayerLevel)  
+            // These results restore exp; a SuccessAndIncreaseEnergy run also rolls back its energy gains.
+            if (this.result == GameOPResultCode.Success || this.result == GameOPResultCode.SuccessButMaxPlayerLevel || this.result == GameOPResultCode.SuccessAndIncreaseEnergy)  
             { 
+                for (int i = energyGOPs.Count - 1; i >= 0; i--)
+                {
+                    playerData.playerDBEntity.currentEnergy -= energyGOPs[i].gainEnergy;
+                }
+                energyGOPs.Clear();
                 playerData.playerDBEntity.exp = oldLevel.totalExp; 
             }
             return this.result = GameOPResultCode.NotExcute;
