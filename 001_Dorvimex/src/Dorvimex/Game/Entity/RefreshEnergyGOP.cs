@@ -83,9 +83,9 @@ namespace Dorvimex.Game.Entity
                     //3.5 根据时间段计算体力叠加倍率
                     foreach(KeyValuePair<XOperationBase, DorvimexTuple<System.DateTime, string>> kvPair in workingNextEventTable)
                     {
-                        // Status is checked at the current time, not at the segment start, so
-                        // every segment gets the bonuses that are active now.
-                        XOperationStatus status = kvPair.Key.getOperationStatus(playerData.synchronizedNowTime, playerData);
+                        // Status is checked at the segment start, so each segment gets the
+                        // bonuses that were active during it.
+                        XOperationStatus status = kvPair.Key.getOperationStatus(timeSegBegin, playerData);
                         if(status == XOperationStatus.Working)
                         {
                             totalRatio += kvPair.Key.ratioExtend.ratio;
