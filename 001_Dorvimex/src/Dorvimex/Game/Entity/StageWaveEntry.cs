@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using Dorvimex.Game.Utilities;
 using Dorvimex.Core.Libraries.CSV;
 using Dorvimex.Core.Libraries;
@@ -76,7 +77,7 @@ namespace Dorvimex.Game.Entity
 						break;
 
 					case 'd':
-						this.seconds = Convert.ToSingle(item);
+						this.seconds = Convert.ToSingle(item, CultureInfo.InvariantCulture);
 						break;
 						// event times
 					case 'w':
@@ -85,7 +86,7 @@ namespace Dorvimex.Game.Entity
 						
 						// size
 					case 's':
-						size = Convert.ToSingle (item);
+						size = Convert.ToSingle (item, CultureInfo.InvariantCulture);
 						break;
 
 						// passive name 
