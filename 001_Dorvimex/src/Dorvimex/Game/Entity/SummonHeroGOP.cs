@@ -81,9 +81,14 @@ namespace Dorvimex.Game.Entity
         {
             if (result == GameOPResultCode.NotExcute)
             {
-                // If check fails before setting soulGemData, the deletion below uses the empty
-                // ItemDBEntity made at construction.
+                // A failed check returns here, so the deletion below only runs once check has
+                // set soulGemData.
                 result = check(playerData);
+
+                if (result != GameOPResultCode.Success)
+                {
+                    return result;
+                }
 
                 DeleteItemGOP deleteItemGOP = new DeleteItemGOP(soulGemData.itemId, soulGemData.quantity);
     
