@@ -214,7 +214,7 @@ namespace Game.Tests
         [InlineData(CampaignWorld.S2, 3, 2, true, 3, 4, 3, false, GameOPResultCode.EnergyIsNotEnough)]
         // a lost fight, and a win without the victory key, cost and give nothing
         [InlineData(CampaignWorld.S2, 3, 2, false, 3, 20, 3, false, GameOPResultCode.SuccessAndIsCurrentStage)]
-        [InlineData(CampaignWorld.S2, 3, 2, true, 3, 20, 0, false, GameOPResultCode.SuccessAndIsCurrentStage)]
+        [InlineData(CampaignWorld.S2, 3, 2, true, 3, 20, 0, false, GameOPResultCode.NoSufficentItems)]
         // a guest of a co-op room pays nothing where the stage asks no energy of guests
         [InlineData(CampaignWorld.S2, 3, 2, true, 3, 20, 3, true, GameOPResultCode.Success)]
         public void VictoryCampaignStage_RefusalLossOrGuestSpendsAndGivesNothing(string stageId, int stars1, int heroes, bool win,
@@ -232,6 +232,8 @@ namespace Game.Tests
             Assert.Equal(keys, pd.getItemQuantity(CampaignWorld.Key));
             Assert.Equal(quota, ShopWorld.Quota(pd, CampaignWorld.S2));
             Assert.Equal(0, pd.playerDBEntity.exp);
+            Assert.Equal(0, pd.starContainer.getData(CampaignWorld.S2, pd).star);
+            Assert.Equal(0, pd.getItemQuantity(CampaignWorld.Star));
         }
             // ---- gacha draw: the mode check that BuyGachaClientRequest runs before it sends ----
 

@@ -80,23 +80,6 @@ namespace Dorvimex.Game.Entity
             quotaData = playerData.campaignQuotaContainer.getData(stageData,playerData);
             starData = playerData.starContainer.getData(stageData,playerData);
             
-            //星星計算
-            int starShouldOver = starData.star;
-            starData.star = Math.Min(Math.Max(starData.star, star), Utilities.GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE);
-            //contianer中沒有StarONade的話則直接創新的entity然後加進去，如果有則直接把數量加上去
-            if (!playerData.itemDictionary.ContainsKey(Utilities.GameDefinitions.Instance.ITEM_STAR_ID))
-            {
-                ItemDBEntity starItemData = new ItemDBEntity(Utilities.GameDefinitions.Instance.ITEM_STAR_ID, star - starShouldOver);
-                GainItemGOP gainItemGOP = new GainItemGOP(starItemData);
-                gainItemGOP.execute(playerData);
-            }
-            else
-            {
-                if (star > starShouldOver)
-                {
-                    playerData.itemDictionary[Utilities.GameDefinitions.Instance.ITEM_STAR_ID].quantity += (star - starShouldOver);
-                }
-            }
             //檢查此次戰鬥是否是在進入當下檢查的關卡
             //不能重打的話則檢查是否為當前關卡
             if(stageData.campaignReplayAbleType == Utilities.CampaignReplayAbleType.CannotReplay)
@@ -145,6 +128,23 @@ namespace Dorvimex.Game.Entity
 
 
                     
+                    //星星計算
+                    int starShouldOver = starData.star;
+                    starData.star = Math.Min(Math.Max(starData.star, star), Utilities.GameDefinitions.Instance.MAXIMUM_STAR_OF_CAMPAIGN_STAGE);
+                    //contianer中沒有StarONade的話則直接創新的entity然後加進去，如果有則直接把數量加上去
+                    if (!playerData.itemDictionary.ContainsKey(Utilities.GameDefinitions.Instance.ITEM_STAR_ID))
+                    {
+                        ItemDBEntity starItemData = new ItemDBEntity(Utilities.GameDefinitions.Instance.ITEM_STAR_ID, star - starShouldOver);
+                        GainItemGOP starGainItemGOP = new GainItemGOP(starItemData);
+                        starGainItemGOP.execute(playerData);
+                    }
+                    else
+                    {
+                        if (star > starShouldOver)
+                        {
+                            playerData.itemDictionary[Utilities.GameDefinitions.Instance.ITEM_STAR_ID].quantity += (star - starShouldOver);
+                        }
+                    }
                     //集齊三星後會可以領取關卡額外獎勵
                     if(starShouldOver < 3 && star == 3 && stageData.clearBonusItems != null && stageData.clearBonusItems.Count > 0)
                     {
@@ -210,6 +210,10 @@ namespace Dorvimex.Game.Entity
                         HeroGainExpGOP heroExp = new HeroGainExpGOP(heroData.heroId, stageData.heroExp);
                         heroExp.execute(playerData);
                     }
+                }
+                else
+                {
+                    return result = deleteItemOP.result;
                 }
             }
             return result = isCurrentFightStageOP.result;
