@@ -122,7 +122,7 @@ namespace Dorvimex.Game.Entity
                         // On a duplicate key the first value wins and later ones are ignored.
                         if (!returnList.ContainsKey(item.List[0]))
                         {
-                            returnList.Add(item.List[0], Convert.ToSingle(item.List[1]));
+                            returnList.Add(item.List[0], Convert.ToSingle(item.List[1], System.Globalization.CultureInfo.InvariantCulture));
                         }
                     }
                     catch (Exception)
