@@ -401,7 +401,7 @@ namespace Dorvimex.Game.Photon.Operations
         [ProtoMember(30)]
         public int sweepCount = 1;
 
-        [ProtoMember(40)]
+        [ProtoMember(40, IsRequired = true)]
         public bool isUsingTicket = true;
 
         
@@ -497,7 +497,7 @@ namespace Dorvimex.Game.Photon.Operations
         /// <summary>
         /// Echoes the request's ticket and sweep-count choice back to the client.
         /// </summary>
-        [ProtoMember(50)]
+        [ProtoMember(50, IsRequired = true)]
         public bool isUsingTicket = true;
 
         [ProtoMember(60)]
