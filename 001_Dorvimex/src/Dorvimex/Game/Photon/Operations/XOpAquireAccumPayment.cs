@@ -84,8 +84,8 @@ namespace Dorvimex.Game.Photon.Operations
         /// <summary>
         /// Starts at -1 so a missing field reads as "no index" rather than as the first index 0.
         /// </summary>
-        [ProtoMember(60)] public int currentSubIndex = -1;
-        [ProtoMember(70)] public int maxSubIndex = -1;
+        [ProtoMember(60, IsRequired = true)] public int currentSubIndex = -1;
+        [ProtoMember(70, IsRequired = true)] public int maxSubIndex = -1;
 
         private XOpAquireAccumPaymentResponse()
         {
