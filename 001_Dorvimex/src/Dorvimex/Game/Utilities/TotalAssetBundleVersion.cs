@@ -30,9 +30,8 @@ namespace Dorvimex.Game.Utilities
         {
             string str = string.Empty;
             var list = bundleVersions.Select(item => item.Value.ToString()).ToList();
-            // Aggregate without a seed throws InvalidOperationException when bundleVersions is
-            // empty, so this fails for a version with no bundles.
-            str += list.Aggregate((a, b) => a + "," + b);
+            // Entries are joined with ","; a version with no bundles gives an empty string.
+            str += string.Join(",", list.ToArray());
 
             return str;
         }
