@@ -210,12 +210,8 @@ namespace Dorvimex.Game.XData
                     }
                     if (Game.XOperation.XOperation_LeaderBoardManager.Instance.byOperationTable.ContainsKey(explanation.key))
                     {
-                        // The key check gates the loop, but the loop walks every value of
-                        // byOperationTable, not just this key's entry.
-                        foreach (var xOpLeaderboard in Game.XOperation.XOperation_LeaderBoardManager.Instance.byOperationTable.Values)
-                        {
-                            xOperationLeaderboardList.Add(xOpLeaderboard);
-                        }
+                        // Only this key's leaderboard entry is added.
+                        xOperationLeaderboardList.Add(Game.XOperation.XOperation_LeaderBoardManager.Instance.byOperationTable[explanation.key]);
                     }
                     if (XOperation_ItemDropManager.Instance.byOperationTable.ContainsKey(explanation.key))
                     {
