@@ -74,10 +74,10 @@ namespace Dorvimex.Game.XOperation
             if (this.m_tbl.ContainsKey(id))
             {
                 XOperation_LeaderBoard task = this.m_tbl[id];
-                if (byOperationTable.ContainsKey(task.xOp_key))
+                if (byOperationTable.ContainsKey(task.xOp_key) && byOperationTable[task.xOp_key].ID == id)
                 {
-                    // Removes the event entry whatever record it holds, even if a later add
-                    // replaced the one being deleted.
+                    // Removes the event entry only when it still holds the record being
+                    // deleted.
                     byOperationTable.Remove(task.xOp_key);
                 }
             }
