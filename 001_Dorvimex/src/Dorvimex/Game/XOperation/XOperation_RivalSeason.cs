@@ -79,9 +79,11 @@ namespace Dorvimex.Game.XOperation
         {
             get
             {
-                // Cached on first access. If the season had no rounds yet, a private empty table
-                // is cached and rounds added later never show up here.
-                if (_roundExtendTable == null)
+                // Re-resolved whenever the manager's table for this season is missing or has been
+                // replaced, so rounds added later show up here.
+                if (_roundExtendTable == null
+                    || !XOperation_RivalRoundManager.Instance.byOperationTable.ContainsKey(key)
+                    || _roundExtendTable != XOperation_RivalRoundManager.Instance.byOperationTable[key])
                 {
                     if (XOperation_RivalRoundManager.Instance.byOperationTable.ContainsKey(key))
                     {
