@@ -39,7 +39,7 @@ namespace Dorvimex.Game.XOperation
     }
 
     /// <summary>
-    /// Groups sub-operations by xOp_key. The inner key is subXOPKey after init, but record key
+    /// Groups sub-operations by xOp_key. The inner key is subXOPKey, both after init and
     /// after AddDataByID.
     /// </summary>
     public class XOperation_SubManager : DataWithIDManager<XOperation_Sub, int>
@@ -81,9 +81,9 @@ namespace Dorvimex.Game.XOperation
             {
                 byOperationTable.Add(value.xOp_key, new Dictionary<int, XOperation_Sub>());
             }
-            // Uses the record key here rather than subXOPKey, so entries added this way are keyed
-            // differently from those built on init.
-            byOperationTable[value.xOp_key][value.key] = value;
+            // Uses subXOPKey here, so entries added this way are keyed the same as those built
+            // on init.
+            byOperationTable[value.xOp_key][value.subXOPKey] = value;
 
             base.AddDataByID(value, id);
         }
@@ -97,9 +97,8 @@ namespace Dorvimex.Game.XOperation
                 XOperation_Sub obj = m_tbl[id];
                 if (byOperationTable.ContainsKey(obj.xOp_key))
                 {
-                    // Removes by record id, so entries added on init under a different subXOPKey
-                    // stay in the index.
-                    byOperationTable[obj.xOp_key].Remove(id);
+                    // Removes by subXOPKey, matching how entries are keyed in the index.
+                    byOperationTable[obj.xOp_key].Remove(obj.subXOPKey);
                 }
             }
             base.DelDataByID(id);
