@@ -110,8 +110,8 @@ public class DorvimexAssetBundlePatcher : MonoBehaviour {
             startLoadingNewAssetBundle();
         } else if (patcherState == AssetBundlePatcherState.NewAssetBundleLoading) {
             // isDone only tracks bundles marked as loading; the local file loads started here
-            // never mark themselves, so this can pass on the first frame after starting.
-            if (DorvimexAssetBundleReader.isDone) {
+            // never mark themselves, so the done count also waits for every bundle's callback.
+            if (DorvimexAssetBundleReader.isDone && _assetBundleDoneCount >= newBundleVersion.bundleVersions.Count) {
                 stateChange(AssetBundlePatcherState.ExcelDataStartLoad);
             }
         } else if (patcherState == AssetBundlePatcherState.ExcelDataStartLoad) {
@@ -237,10 +237,10 @@ public class DorvimexAssetBundlePatcher : MonoBehaviour {
         }
         //save new version to client oldBundles
         string clientFilePath = Application.persistentDataPath + "/" + CLIENT_ASSET_BUNDLE_FILE_NAME;
-        // OpenOrCreate does not truncate: if the new data is shorter than the old file, the old
-        // tail bytes remain after it.
-        Stream newAssetBundleVersionStream = new FileStream(clientFilePath, FileMode.OpenOrCreate);
-        TotalAssetBundleVersion.storeToStream(newAssetBundleVersionStream, newBundleVersion);
+        // Create truncates an existing file, so no old tail bytes remain after the new data.
+        using (Stream newAssetBundleVersionStream = new FileStream(clientFilePath, FileMode.Create)) {
+            TotalAssetBundleVersion.storeToStream(newAssetBundleVersionStream, newBundleVersion);
+        }
 
         // From here on both fields refer to the same object.
         oldBundleVersion = newBundleVersion;
