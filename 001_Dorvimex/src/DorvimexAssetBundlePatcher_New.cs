@@ -152,11 +152,14 @@ public class DorvimexAssetBundlePatcher_New : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        // The timer also runs during idle states such as NotActive, so it keeps firing
-        // ERROR_OutOfTime every frame once it passes zero, until a state change refills it.
-        stuckingTime -= Time.deltaTime;
-        if (stuckingTime < 0)
-            stateChange(AssetBundlePatcherState_New.ERROR_OutOfTime);
+        // The timer runs only while a step is in progress. It does not run in NotActive or in
+        // error states, and any state change refills it.
+        if (patcherState > AssetBundlePatcherState_New.NotActive)
+        {
+            stuckingTime -= Time.deltaTime;
+            if (stuckingTime < 0)
+                stateChange(AssetBundlePatcherState_New.ERROR_OutOfTime);
+        }
 
         if (patcherState == AssetBundlePatcherState_New.NotActive)
         { }
