@@ -113,8 +113,8 @@ public class DorvimexAssetBundleReader {
                     errorCallback();
                 }
             } else {
-                // With replace set, the previous bundle is overwritten here without being
-                // unloaded.
+                // With replace set, the previous bundle is unloaded before it is overwritten.
+                UnloadAssetBundle(bundleName);
                 AssetBundles[bundleName] = CurrentWWW.assetBundle;
             }
 
