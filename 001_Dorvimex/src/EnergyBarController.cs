@@ -181,7 +181,9 @@ public class EnergyBarController : MonoBehaviour {
 
     void OnCountChange() {
         // Each level adds half a step of recovery. For example, level 3 gives 0.5 * 3 + 1 = 2.5.
-        BattleContorller.Instance.SetAllyEnergyRecoveryRatio(0.5f * (float)nowCount + 1f);
+        if (!isFever) {
+            BattleContorller.Instance.SetAllyEnergyRecoveryRatio(0.5f * (float)nowCount + 1f);
+        }
         if (countText != null) {
             countText.text = nowCount.ToString();
         }
