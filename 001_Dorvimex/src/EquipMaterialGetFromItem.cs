@@ -13,6 +13,8 @@ public class EquipMaterialGetFromItem : ScrollViewSingleItem
     // comefrom
     private DisplayType _displayType = DisplayType.Stage;
     public Sprite disableSprtie;
+    private Sprite m_enableSprite;
+    private bool m_enableSpriteSaved;
     // 狀態有關
     public string DISABLE_TEXT = "_DISABLE";
     public Color AvalibleColor = new Color(0, 0, 0); //黑色
@@ -139,8 +141,8 @@ public class EquipMaterialGetFromItem : ScrollViewSingleItem
             changeTextColorWithSubAvalible(true, stageName);
             sortingValue = 0;
             setText(DISABLE_TEXT, string.Empty, string.Empty, string.Empty);
-            // The background is only switched to the disabled sprite, never back, so a pooled row
-            // that was once disabled stays on that sprite.
+            // The background is switched to the disabled sprite here, and back to its original
+            // sprite when the row is redrawn as available.
             setAvalible(false, true, true, true);
         }
         else
@@ -457,10 +459,12 @@ public class EquipMaterialGetFromItem : ScrollViewSingleItem
     /// </summary>
     public void setAvalible(bool txt,bool numFirst,bool numSlash, bool numSecond)
     {
-        if (!txt)
+        if (!m_enableSpriteSaved)
         {
-            enableBackground.sprite = disableSprtie;
+            m_enableSprite = enableBackground.sprite;
+            m_enableSpriteSaved = true;
         }
+        enableBackground.sprite = txt ? m_enableSprite : disableSprtie;
         changeTextColorWithAvalible(txt, txtStatusText);
         changeTextColorWithAvalible(numFirst, txtStatusNumberFirst);
         changeTextColorWithAvalible(numSlash, txtStatusNumberSlash);
