@@ -110,6 +110,10 @@ public class FakeHeroPanel : MonoBehaviour
         heroData.getSkill(DataManager.Instance.GetPlayerData, 4).level = 8;
 
         heroData.cleanAllEquip();
+        foreach (FakeEquipButton equip in equips)
+        {
+            equip.equipItem = null;
+        }
         refreshData();
 
     }
