@@ -48,9 +48,9 @@ public class FriendUltimateController : MonoBehaviour {
                 }
             }
 
-            // At the top level both requirePower values are equal, so the division gives NaN and
-            // Clamp01 decides the fill.
-            float ratio = (_currentPower - prevData.requirePower) / (currentData.requirePower - prevData.requirePower);
+            // At the top level both requirePower values are equal, so the gauge is shown full.
+            float span = currentData.requirePower - prevData.requirePower;
+            float ratio = span != 0f ? (_currentPower - prevData.requirePower) / span : 1f;
             imgFront.fillAmount = Mathf.Clamp01(ratio);
         }
     }
