@@ -13,8 +13,8 @@ public class GemAIController : MonoBehaviour
     }
 
     /// <summary>
-    /// When false, only diagonal neighbours are kept, because a zero product drops horizontal and
-    /// vertical ones.
+    /// When false, only horizontal and vertical neighbours are kept, because a non-zero product drops
+    /// diagonal ones.
     /// </summary>
     public bool isObliqueCount = true;    //是否判定交叉
     public int minimumAutoLinkCount = 4;
@@ -122,7 +122,7 @@ public class GemAIController : MonoBehaviour
 
                                 if (!isObliqueCount)
                                 {
-                                    if (diffX * diffY == 0)
+                                    if (diffX * diffY != 0)
                                     {
                                         continue;
                                     }
