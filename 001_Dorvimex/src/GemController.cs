@@ -1237,8 +1237,9 @@ public class GemController : MonoBehaviour {
         else
         {
             clearLineEffect();
-            foreach (GemGrid grid in m_selectPath)
+            foreach (GemGrid grid in m_gridMap)
             {
+                if (grid.GetGem.State != Gem.GemState.SELECT) { continue; }
                 grid.IsSelect = false;
                 grid.GetGem.State = Gem.GemState.DISAPPEAR;
                 grid.State = GemGrid.GridState.Normal;
@@ -1439,6 +1440,18 @@ public class GemController : MonoBehaviour {
             grid.GetGem.State = Gem.GemState.IDEL;
             grid.IsSelect = false;
             m_selectPath.Remove(grid);
+
+            if ((int)grid.GetGem.Value > 2 && (int)grid.GetGem.Value < 99 && !m_selectPath.Exists(p => (int)p.GetGem.Value > 2 && (int)p.GetGem.Value < 99 && (int)p.GetGem.Value % 3 == (int)grid.GetGem.Value % 3))
+            {
+                foreach (GemGrid g in m_gridMap)
+                {
+                    if (g.GetGem.State == Gem.GemState.SELECT && !m_selectPath.Contains(g) && (int)g.GetGem.Value < 99 && (int)g.GetGem.Value % 3 == (int)grid.GetGem.Value % 3)
+                    {
+                        g.GetGem.State = Gem.GemState.IDEL;
+                        g.GetGem.SetMaskSelect(false);
+                    }
+                }
+            }
         }
 
         rowbackLineEffect();
