@@ -57,10 +57,12 @@ public class GemToCharObject : MonoBehaviour {
 			}
 			else {
 				destroyGameObject ();
+				return;
 			}
 		}
 		else {
 			destroyGameObject ();
+			return;
 		}
 
 		// After landing, the hit particles play until 1.8 times the flight time, and then the
