@@ -361,10 +361,11 @@ public class ImageLoader
             yield return www;
             // A failed download leaves the image unchanged and caches nothing, so a later call
             // retries.
-            if (www.texture != null)
+            Texture2D wwwTexture = new Texture2D(2, 2);
+            if (string.IsNullOrEmpty(www.error) && wwwTexture.LoadImage(www.bytes))
             {
                 // The sprite covers the whole texture with a centred pivot.
-                Sprite wwwSprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                Sprite wwwSprite = Sprite.Create(wwwTexture, new Rect(0, 0, wwwTexture.width, wwwTexture.height), new Vector2(0.5f, 0.5f));
                 imageTable["WWW"][url] = wwwSprite;
                 targetImage.sprite = wwwSprite;
             }
