@@ -146,8 +146,9 @@ public class IngameChatSystemController  :UI_RefreshScrollView_PopUpPanel<ChatMe
     }
 
     /// <summary>
-    /// Builds one item and puts it at the top of the grid, so the newest message comes first. It
-    /// overwrites messageContent with the translated text, so the stored message is changed too.
+    /// Builds one item and puts it at the top of the grid, so the newest message comes first. For
+    /// system announcements it overwrites messageContent with the translated text, so the stored
+    /// message is changed too.
     /// </summary>
     protected void addSingleChatToFirst(ChatMessage chatMessage)
     {
@@ -168,8 +169,11 @@ public class IngameChatSystemController  :UI_RefreshScrollView_PopUpPanel<ChatMe
 
         ChatSystem_PopUpPanel_SItem msgItem = itemObj.GetComponent<ChatSystem_PopUpPanel_SItem>();
 
-        string translateStr = this.getTranslateString(chatMessage.messageContent);
-        chatMessage.messageContent = translateStr;
+        if (chatMessage.chatMessageType == ChatMessageType.SystemAnnouncement)
+        {
+            string translateStr = this.getTranslateString(chatMessage.messageContent);
+            chatMessage.messageContent = translateStr;
+        }
 
         msgItem.chatMessage = chatMessage;
         if (chatMessage.chatMessageType == ChatMessageType.SystemAnnouncement)
