@@ -143,7 +143,7 @@ public class IngameFakeDataPrepare : MonoBehaviour {
 				stageIndex = 0;
 			}
 			// Stage ids come from sorted keys, so the index maps to the n-th smallest id.
-			int id = stages.Keys.ToList()[stageIndex];
+			int id = stages.Count > 0 ? stages.Keys.ToList()[stageIndex] : 0;
 			if (stages.ContainsKey(id)) {
 				stageData = stages[id];
 				txtStage.text = id.ToString();
