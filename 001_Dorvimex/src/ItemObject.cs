@@ -155,11 +155,15 @@ public class ItemObject : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         if (item == null || item.excelData == null)
         {
-            imgItemBack.sprite = null;
-            imgItemPic.sprite = null;
-            imgItemFrame.sprite = null;
+            if (imgItemBack != null)
+                imgItemBack.sprite = null;
+            if (imgItemPic != null)
+                imgItemPic.sprite = null;
+            if (imgItemFrame != null)
+                imgItemFrame.sprite = null;
 
-            txtQuantity.text = string.Empty;
+            if (txtQuantity != null)
+                txtQuantity.text = string.Empty;
         }
         else
         {
@@ -178,13 +182,14 @@ public class ItemObject : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 			}
 
 			// Adds VertIndexAsUV1 once, and only to the picture image.
-			if (imgItemPic.GetComponent<VertIndexAsUV1>() == null) 
+			if (imgItemPic != null && imgItemPic.GetComponent<VertIndexAsUV1>() == null) 
 			{
 				imgItemPic.gameObject.AddComponent<VertIndexAsUV1> ();
 			}
 
 
 			// Material types not named here keep whatever material the picture already has.
+			if (imgItemPic != null)
 			switch (item.excelData.showMaterial) 
 			{
 				case ItemShowMaterialType.Bling:         
