@@ -99,6 +99,7 @@ public class IzunaAugmentSkill : BaseSkill
     public void startSkill()
     {
         m_isFinished = false;
+        m_startEffect.SetActive(true);
         // The prefab is static, so each start sets the one prefab used by every IzunaEnhancement.
         IzunaAugmentSkill.IzunaEnhancement.m_izunaAugmentEffectPrefab = m_izunaAugmentEffectPrefab;
         if (m_parentController != null)
