@@ -568,6 +568,7 @@ public class NewBattleTutorialController : MonoBehaviour
             }
         }
         realShowString = ((!needEndTag) ? showString.Substring(0, endIndex + 1) : (showString.Substring(0, endIndex + 1) + endTagString));
+        yield return null;
         StartCoroutine(ShowString(endIndex, needEndTag));
     }
 

@@ -9,8 +9,9 @@ namespace Game.Tests
         /// <summary>
         /// TutorialStartingScene started by name, as the login page's tutorial button opens it: its
         /// table load starts its intro fight (stage Normal_1_1, the scene's three heroes), where the
-        /// battle tutorial's first step shows its text over the foreground; a tap there ends the
-        /// step, and the step chained on it (the ultimate gem's) starts. The pause menu's direct win
+        /// battle tutorial's first step types its text over the foreground; a tap while it types
+        /// shows it whole, the next tap ends the step, and the step chained on it (the ultimate
+        /// gem's) starts. The pause menu's direct win
         /// goes back to the start screen.
         /// </summary>
         [Fact]
@@ -28,6 +29,11 @@ namespace Game.Tests
 
                 NewBattleTutorialController tutorial = NewBattleTutorialController.Instance;
                 Assert.True(Player.Program.RunUntil(() => tutorial.blockingList[0].activeSelf && tutorial.text.text != string.Empty, 30));
+                string typed = tutorial.text.text;
+                Player.Program.Tap("BattleTutorialBlocking0");
+                Player.Program.RunUntil(() => false, 1);
+                Assert.True(tutorial.blockingList[0].activeSelf);
+                Assert.True(tutorial.text.text.Length > typed.Length + 1);
                 string first = tutorial.text.text;
                 Player.Program.Tap("BattleTutorialBlocking0");
                 Assert.True(Player.Program.RunUntil(() => tutorial.blockingList[1].activeSelf && tutorial.text.text != string.Empty, 10));
