@@ -123,8 +123,8 @@ public class OSkillAreaEffect : OSkillBase
 				}
 				else
 				{
-					// Unlike the branch above, effectTargetIndex is not range checked here.
-					List<BattleUnitController> targetList = effectTargetList[effectTargetIndex].GetEffectUnits(this.caster, this.skillInput);
+					// As in the branch above, effectTargetIndex is range checked here.
+					List<BattleUnitController> targetList = this.effectTargetList.Count > effectTargetIndex ? effectTargetList[effectTargetIndex].GetEffectUnits(this.caster, this.skillInput) : new List<BattleUnitController>();
 					if(targetList.Count>0)
 					{
 						System.Random random=new System.Random();
