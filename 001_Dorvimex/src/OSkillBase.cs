@@ -109,7 +109,7 @@ public abstract class OSkillBase : MonoBehaviour
         }
 
         //翻轉子彈
-        if (!caster.IsFacingRight)
+        if (caster != null && !caster.IsFacingRight)
         {
             // Negating the X scale of each entry mirrors it; entries left null in the inspector
             // are skipped.
