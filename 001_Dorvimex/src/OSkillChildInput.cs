@@ -30,6 +30,7 @@ public class OSkillChildInput {
 	public OSkillChildInput clone() {
 		OSkillChildInput c = new OSkillChildInput();
 
+		c.effectTargetIndex = this.effectTargetIndex;
 		c.source = this.source.clone();
 		c.time = this.time.clone();
 		c.position = this.position.clone();
