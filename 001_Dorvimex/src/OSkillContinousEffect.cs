@@ -118,14 +118,15 @@ public class OSkillContinousEffect : OSkillBase
 						foreach(var data in attackDataList)
 						{
 							// The circle is re-queried for every attack entry.
+							hitEnemy = false;
 							var target = getTarget(this.transform.position,singleBombRange);
 							foreach(var singleTarget in target)
 							{
 								if(singleTarget != null && singleTarget.gameObject.tag != this.caster.gameObject.tag && data.hit.hitTypes.Count>0 && data.hit.hitTypes[0] != CollisionHitType.Self && data.hit.hitTypes[0] != CollisionHitType.BuffAllyAll)
 								{
 									OnTriggerEnterFunction(singleTarget, data);
-									// hitEnemy is never reset, so after the first hit no later
-									// tick falls back to the position hit.
+									// hitEnemy is reset per entry, so each entry decides its own
+									// position-hit fallback.
 									hitEnemy = true;
 								}
 							}
@@ -144,7 +145,8 @@ public class OSkillContinousEffect : OSkillBase
 				}
 				else
 				{
-					List<BattleUnitController> targetList = effectTargetList[effectTargetIndex].GetEffectUnits(this.caster, this.skillInput);
+					// As in the branch above, effectTargetIndex is range checked here.
+					List<BattleUnitController> targetList = this.effectTargetList.Count > effectTargetIndex ? effectTargetList[effectTargetIndex].GetEffectUnits(this.caster, this.skillInput) : new List<BattleUnitController>();
 					if(targetList.Count>0)
 					{
 						System.Random random=new System.Random();
