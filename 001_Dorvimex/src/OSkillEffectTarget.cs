@@ -78,10 +78,10 @@ public class OSkillEffectTarget
 			}
 			else if (side == Side.Enemy && caster.BattleUnitCamp==BattleUnitController.UnitCamp.PLAYER ||
 				side == Side.Ally && caster.BattleUnitCamp==BattleUnitController.UnitCamp.ENEMY) {
-				lookForUnits = BattleContorller.Instance.BattleEnemyList;
+				lookForUnits = new List<BattleUnitController> (BattleContorller.Instance.BattleEnemyList);
 			}
 			else{
-				lookForUnits = BattleContorller.Instance.BattleHeroList;
+				lookForUnits = new List<BattleUnitController> (BattleContorller.Instance.BattleHeroList);
 			}
 			if (multiTargetConstraint == MultiTargetConstraint.PreferDifferentTarget
 				|| multiTargetConstraint == MultiTargetConstraint.ForceDifferentTarget) {
