@@ -23,6 +23,7 @@ public class OldTextAlertSystem : MonoBehaviour {
 
     private bool m_startFadeOut = false;
     private TextAlertMessageType playType = TextAlertMessageType.Alert; 
+    private Coroutine m_showDurationRoutine;
 
     public static OldTextAlertSystem Instance
     {
@@ -49,12 +50,18 @@ public class OldTextAlertSystem : MonoBehaviour {
             messageContent.text = _content;
         }
 
-        // Restarting clears any fade in progress. A ShowDuration coroutine left from an earlier
-        // call can still start the fade early.
+        // Restarting clears any fade in progress and stops a ShowDuration coroutine left from an
+        // earlier call.
         m_fadeOutCounter = 0f;
         m_startFadeOut = false;
+        if (m_showDurationRoutine != null)
+        {
+            StopCoroutine(m_showDurationRoutine);
+            m_showDurationRoutine = null;
+        }
 
         // Sets the alpha back to the value read in Start, since the fade lowered it.
+        playType = type;
         ResetColor();
         SetActive(true);
 
@@ -75,11 +82,11 @@ public class OldTextAlertSystem : MonoBehaviour {
         // A non-zero TextShowTime in the inspector overrides the duration given by the caller.
         if (TextShowTime != 0)
         {
-            StartCoroutine(ShowDuration(TextShowTime));
+            m_showDurationRoutine = StartCoroutine(ShowDuration(TextShowTime));
         }
         else
         {
-            StartCoroutine(ShowDuration(duration));
+            m_showDurationRoutine = StartCoroutine(ShowDuration(duration));
         }
     }
 
