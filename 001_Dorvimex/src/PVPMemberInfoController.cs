@@ -139,6 +139,7 @@ public class PVPMemberInfoController : MonoBehaviour {
 		if (playerRankIcon != null) {
 			// Re-enables the badge, since the summit overload hides it on the same shared widget.
 			playerRankIcon.gameObject.SetActive (true);
+			playerRankNum.gameObject.SetActive (true);
 			playerRankIcon.sprite = ImageLoader.LoadOtherPic (Dorvimex.Game.Entity.ArenaRankExcelManager.Instance.GetDataByID (DataManager.Instance.GetPlayerData.playerDBEntity.arenaLevelData.level).picBack);
 			playerRankNum.sprite = ImageLoader.LoadOtherPic (Dorvimex.Game.Entity.ArenaRankExcelManager.Instance.GetDataByID (DataManager.Instance.GetPlayerData.playerDBEntity.arenaLevelData.level).picFront);
 		}
@@ -149,6 +150,8 @@ public class PVPMemberInfoController : MonoBehaviour {
 		enemyNameText.text = enemyData.nickName;
 		enemyImage.sprite = ImageLoader.LoadPlayerIcon (enemyData.picName);
 		if (enemyRankIcon != null) {
+			enemyRankIcon.gameObject.SetActive (true);
+			enemyRankNum.gameObject.SetActive (true);
 			enemyRankIcon.sprite = ImageLoader.LoadOtherPic (Dorvimex.Game.Entity.ArenaRankExcelManager.Instance.GetDataByID (enemyData.arenaLevelData.level).picBack);
 			enemyRankNum.sprite = ImageLoader.LoadOtherPic (Dorvimex.Game.Entity.ArenaRankExcelManager.Instance.GetDataByID (enemyData.arenaLevelData.level).picFront);
 		}
