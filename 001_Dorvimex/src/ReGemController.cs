@@ -251,9 +251,9 @@ public class ReGemController : MonoBehaviour {
 
 	void SM_Fever_SyncUpdate(RG_ControllerState state, float deltaTime)
 	{
-		syncUpdate_handleTimeFlow(deltaTime * FEVER_TIME_FACTOR);
+		syncUpdate_handleTimeFlow(deltaTime);
 		handleGemSupply(deltaTime * FEVER_SUPPLIER_TIME_FACTOR);
-		syncUpdate_handleGemFunctions(deltaTime * FEVER_TIME_FACTOR, false);
+		syncUpdate_handleGemFunctions(deltaTime, false);
 	}
 	void SM_Fever_EnterState(RG_ControllerState state)
 	{
@@ -603,7 +603,7 @@ public class ReGemController : MonoBehaviour {
 					if (connectionLine.list.Count > 0){
 						destroyGemsInConnectLine();
 					}
-					if(slot.isConnectAble(this.connectionLine))
+					if(isPlayerInteractble && slot.isConnectAble(this.connectionLine))
 					{
 						selectOneSlotAndRelated(slot);
 					}
