@@ -32,7 +32,7 @@ public class SUI_LegacyLoginPopup : MultiUIPanelBase
 
     /// <summary>
     /// Shows the name of the saved server. GetDataByID returning null for an id with no table row
-    /// would throw at server.getName.
+    /// leaves the server name empty.
     /// </summary>
     protected override void OnShow()
     {
@@ -41,7 +41,7 @@ public class SUI_LegacyLoginPopup : MultiUIPanelBase
         var server = Dorvimex.Core.Data.DataWithIDManager<Dorvimex.Game.Entity.ServerDataExcelEntity, int>.Instance
             .GetDataByID(DataManager.Instance.clientCacheData.serverId);
 
-        this.txtServer.text = server.getName;
+        this.txtServer.text = server != null ? server.getName : string.Empty;
 
         this.txtErrorCode.gameObject.SetActive(false);
     }
