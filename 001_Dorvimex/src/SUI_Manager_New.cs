@@ -411,6 +411,7 @@ public class SUI_Manager_New : MultiUIManager
 	{
 		// Ends the "Login" unit, which was still open after the login succeeded.
 		ClientLoadingSystem.Instance.endUnitLoading("Login");
+		ClientLoadingSystem.Instance.endUnitLoading("GetData");
 
 		DataManager.Instance.setPlayerData (response.playerData);
 		DataManager.Instance.friendList = response.friendList;
