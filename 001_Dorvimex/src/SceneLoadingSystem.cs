@@ -53,8 +53,8 @@ public class SceneLoadingSystem : MonoBehaviour
         if (patcherState == AssetBundlePatcherState_New.Done)
         {
             List<SceneLoadingExcelEntity> ableList = SceneLoadingExcelManager.Instance.getAvailable();
-            // The count is set to the full available list, but it is only decremented for bundles
-            // found in the version table. An entry missing there keeps the count above zero.
+            // The count is set to the full available list. Bundles found in the version table are
+            // decremented when loaded. An entry missing there is decremented at once.
             s_preloadingSceneDataCount = ableList.Count;
             for (int i = 0; i < ableList.Count; i++)
             {
@@ -66,6 +66,10 @@ public class SceneLoadingSystem : MonoBehaviour
                     {
                         s_preloadingSceneDataCount--;
                     }));
+                }
+                else
+                {
+                    s_preloadingSceneDataCount--;
                 }
             }
             // The callback is cleared after the Done state is handled, so the preload runs only
