@@ -115,9 +115,11 @@ public class SignInItem : MonoBehaviour{
 
     private void setDoubleLabel(bool isDouble) {
         
-        // Only hides the label; showing it relies on the prefab's own default state.
+        // Shows or hides the label so a reused item matches its current day.
         if (!isDouble) {
             doubleLabel.SetActive(false);
+        } else {
+            doubleLabel.SetActive(true);
         }
     }
 
