@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using Dorvimex.Core.Libraries.ExpressionCalculator;
 
 /// <summary>
@@ -79,9 +80,9 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
         }
 
         // Results go back as strings through float.ToString and are parsed again by the next
-        // operator, so the values round trip through text. Parsing and formatting both follow the
-        // current culture.
-        output[0] = (float.Parse(input[0]) + float.Parse(input[1])).ToString();
+        // operator, so the values round trip through text. Parsing and formatting both use the
+        // invariant culture.
+        output[0] = (float.Parse(input[0], CultureInfo.InvariantCulture) + float.Parse(input[1], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
         return 1;
     }
 
@@ -94,7 +95,7 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
             return -1;
         }
 
-        output[0] = (float.Parse(input[0]) - float.Parse(input[1])).ToString();
+        output[0] = (float.Parse(input[0], CultureInfo.InvariantCulture) - float.Parse(input[1], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
         return 1;
     }
 
@@ -107,7 +108,7 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
             return -1;
         }
 
-        output[0] = (-float.Parse(input[0])).ToString(); 
+        output[0] = (-float.Parse(input[0], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
         return 1;
     }
 
@@ -120,7 +121,7 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
             return -1;
         }
 
-        output[0] = (float.Parse(input[0]) * float.Parse(input[1])).ToString();
+        output[0] = (float.Parse(input[0], CultureInfo.InvariantCulture) * float.Parse(input[1], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
         return 1;
     }
 
@@ -135,12 +136,12 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
 
         // A divisor of zero returns the distinct code -1001 before any division, so callers can
         // tell it apart from the -1 argument count error.
-        if(float.Parse(input[1]) == 0)
+        if(float.Parse(input[1], CultureInfo.InvariantCulture) == 0)
         {
             return -1001;
         }
 
-        output[0] = (float.Parse(input[0]) / float.Parse(input[1])).ToString();
+        output[0] = (float.Parse(input[0], CultureInfo.InvariantCulture) / float.Parse(input[1], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
         return 1;
     }
 
@@ -272,8 +273,8 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
             BulletSkill bullet = m_currentSkill as BulletSkill;
             // The two arguments fill x and y of the shooting interval in the given order, for
             // example BulletShootRatio(0.1, 0.3) sets x to 0.1 and y to 0.3.
-            bullet.m_shootTimeInterval.x = float.Parse(input[0]);
-            bullet.m_shootTimeInterval.y = float.Parse(input[1]);
+            bullet.m_shootTimeInterval.x = float.Parse(input[0], CultureInfo.InvariantCulture);
+            bullet.m_shootTimeInterval.y = float.Parse(input[1], CultureInfo.InvariantCulture);
         }
 
         return 0;
@@ -297,7 +298,7 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
         if (m_currentSkill.Type == BaseSkill.SkillType.BULLET)
         {
             BulletSkill bullet = m_currentSkill as BulletSkill;
-            bullet.m_shootingDegree = float.Parse(input[0]);
+            bullet.m_shootingDegree = float.Parse(input[0], CultureInfo.InvariantCulture);
         }
 
         return 0;
@@ -350,7 +351,7 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
         if (m_currentSkill.Type == BaseSkill.SkillType.BEAM)
         {
             BeamSkill beamSkill = m_currentSkill as BeamSkill;
-            beamSkill.m_angleDegree = float.Parse(input[0]);
+            beamSkill.m_angleDegree = float.Parse(input[0], CultureInfo.InvariantCulture);
         }
 
         return 0;
@@ -378,28 +379,28 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
             // change only when it is 0 or more. A negative argument therefore keeps the current
             // value, for example BeamViewSet(-1, -1, 0.2, -1, -1, -1) only sets the forward time
             // to 0.2.
-            float data = float.Parse(input[0]);
+            float data = float.Parse(input[0], CultureInfo.InvariantCulture);
             
             if (data > 0)
                 beamSkill.m_targetLength = data;
 
-            data = float.Parse(input[1]);
+            data = float.Parse(input[1], CultureInfo.InvariantCulture);
             if (data > 0)
                 beamSkill.m_targetSize = data;
 
-            data = float.Parse(input[2]);
+            data = float.Parse(input[2], CultureInfo.InvariantCulture);
             if (data >= 0)
                 beamSkill.m_forwardTime = data;
 
-            data = float.Parse(input[3]);
+            data = float.Parse(input[3], CultureInfo.InvariantCulture);
             if (data >= 0)
                 beamSkill.m_growTime = data;
 
-            data = float.Parse(input[4]);
+            data = float.Parse(input[4], CultureInfo.InvariantCulture);
             if (data >= 0)
                 beamSkill.m_hitTime = data;
 
-            data = float.Parse(input[5]);
+            data = float.Parse(input[5], CultureInfo.InvariantCulture);
             if (data >= 0)
                 beamSkill.m_fadeTime = data;
         }
@@ -427,7 +428,7 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
             FieldSkill fieldSkill = m_currentSkill as FieldSkill;
             // The three arguments are stored together as the x, y and z parts of one Vector3 hit
             // setting.
-            fieldSkill.m_hitSetting = new Vector3(float.Parse(input[0]), float.Parse(input[1]), float.Parse(input[2]));
+            fieldSkill.m_hitSetting = new Vector3(float.Parse(input[0], CultureInfo.InvariantCulture), float.Parse(input[1], CultureInfo.InvariantCulture), float.Parse(input[2], CultureInfo.InvariantCulture));
         }
 
         return 0;
@@ -456,14 +457,14 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
             BulletSkill bullet = m_currentSkill as BulletSkill;
             BulletUnitSetHelper bulletUnit = bullet.BulletSetting;
 
-            bulletUnit.m_keepHittingTimeInterval = float.Parse(input[0]);
+            bulletUnit.m_keepHittingTimeInterval = float.Parse(input[0], CultureInfo.InvariantCulture);
             output[0] = "false";
             return 1;
         }
         else if (m_currentSkill.Type == BaseSkill.SkillType.BEAM)
         {
             BeamSkill beam = m_currentSkill as BeamSkill;
-            beam.m_beamHitRatio = float.Parse(input[0]);
+            beam.m_beamHitRatio = float.Parse(input[0], CultureInfo.InvariantCulture);
             output[0] = "false";
             return 1;
         }
@@ -493,7 +494,7 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
             BulletSkill bullet = m_currentSkill as BulletSkill;
             BulletUnitSetHelper bulletUnit = bullet.BulletSetting;
 
-            bulletUnit.m_liveTime = float.Parse(input[0]);
+            bulletUnit.m_liveTime = float.Parse(input[0], CultureInfo.InvariantCulture);
 
             output[0] = "true";
             return 1;
@@ -524,7 +525,7 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
         }
 
         // Chanting applies to every skill type, with no type check.
-        m_currentSkill.setChanting(float.Parse(input[0]));
+        m_currentSkill.setChanting(float.Parse(input[0], CultureInfo.InvariantCulture));
 
         return 0;
     }
@@ -546,7 +547,7 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
 
         // The skill object is moved in the XY plane. Z is always set to 0 whatever the previous
         // depth was.
-        m_currentSkill.transform.position = new Vector3(float.Parse(input[0]), float.Parse(input[1]), 0);
+        m_currentSkill.transform.position = new Vector3(float.Parse(input[0], CultureInfo.InvariantCulture), float.Parse(input[1], CultureInfo.InvariantCulture), 0);
 
         return 0;
     }
@@ -569,8 +570,8 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
         if(m_currentSkill.Type == BaseSkill.SkillType.BULLET)
         {
             BulletSkill bullet = m_currentSkill as BulletSkill;
-            bullet.m_targetPos.x = float.Parse(input[0]);
-            bullet.m_targetPos.y = float.Parse(input[1]);
+            bullet.m_targetPos.x = float.Parse(input[0], CultureInfo.InvariantCulture);
+            bullet.m_targetPos.y = float.Parse(input[1], CultureInfo.InvariantCulture);
         }
 
         return 0;
@@ -594,7 +595,7 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
         if (m_currentSkill.Type == BaseSkill.SkillType.BULLET)
         {
             BulletSkill bullet = m_currentSkill as BulletSkill;
-            bullet.m_range = float.Parse(input[0]);
+            bullet.m_range = float.Parse(input[0], CultureInfo.InvariantCulture);
         }
 
         return 0;
@@ -632,8 +633,8 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
         // relative to the world origin.
         if (caster != null)
         {
-            output[0] = (caster.transform.position.x + float.Parse(input[0])).ToString();
-            output[1] = (caster.transform.position.y + float.Parse(input[1])).ToString();
+            output[0] = (caster.transform.position.x + float.Parse(input[0], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
+            output[1] = (caster.transform.position.y + float.Parse(input[1], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
         }
         else
         {
@@ -686,8 +687,8 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
                 // the same result CasterPos would give.
                 if(aliveIndex.Count < 1)
                 {
-                    output[0] = (caster.transform.position.x + float.Parse(input[0])).ToString();
-                    output[1] = (caster.transform.position.y + float.Parse(input[1])).ToString();
+                    output[0] = (caster.transform.position.x + float.Parse(input[0], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
+                    output[1] = (caster.transform.position.y + float.Parse(input[1], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -695,8 +696,8 @@ public class SkillCreator : ExpressionCalculator<BattleUnitController>
                     // index always falls within aliveIndex.
                     int index = Random.Range(0, aliveIndex.Count);
                     Transform enemyTransform = enemyList[aliveIndex[index]].transform;
-                    output[0] = (enemyTransform.position.x + float.Parse(input[0])).ToString();
-                    output[1] = (enemyTransform.position.y + float.Parse(input[1])).ToString();
+                    output[0] = (enemyTransform.position.x + float.Parse(input[0], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
+                    output[1] = (enemyTransform.position.y + float.Parse(input[1], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                 }
                 
             }
