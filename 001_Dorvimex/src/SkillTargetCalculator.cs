@@ -217,6 +217,7 @@ public class SkillTargetCalculator : ExpressionCalculator<BattleUnitController>
 			if (targetList != null && targetList.Count >= minCount)
 			{
 				m_currentSkillTarget = new BaseSkillTarget(BaseSkillTarget.TargetType.TARGET);
+				targetList = new List<BattleUnitController>(targetList);
 				for (int i = 0; i < targetCount; i++)
 				{
 					if (targetList.Count > 0)
@@ -225,8 +226,8 @@ public class SkillTargetCalculator : ExpressionCalculator<BattleUnitController>
 						m_currentSkillTarget.ObjectList.Add(targetList[index].gameObject);
 						var position = targetList[index].transform.position;
 						m_currentSkillTarget.PosList.Add(position);
-						// Removing the pick prevents duplicates, and it edits the battle
-						// controller's own unit list, not a copy.
+						// Removing the pick prevents duplicates, and it edits a copy, not the
+						// battle controller's own unit list.
 						targetList.RemoveAt(index);
 					}
 					else
