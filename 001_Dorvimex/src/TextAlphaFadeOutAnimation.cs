@@ -58,9 +58,9 @@ public class TextAlphaFadeOutAnimation : MonoBehaviour
 
         string currentTextColor = m_lastFramColorText;
 
-        // The threshold compares a fraction with clip length / 16 * index; for a 1 s clip step 1
+        // The threshold compares a fraction with 1 / 16 * index; step 1
         // starts at 6.25% of the clip.
-        if (percent >= (m_animationClipLength / 16.0f * m_index))
+        if (percent >= (1.0f / 16.0f * m_index))
         {
             // Each step lowers the alpha byte by 0x10, from FF down to 0F; steps after 15 stay at
             // 00.
