@@ -156,15 +156,14 @@ public class TimeoutReconnect_Manager : MonoBehaviour {
 		yield return gameVersionWWW;
 		if(gameVersionWWW.error == null) {
 			try {
-				// Unlike a download error, a parse failure sets the status directly, so the
-				// buttons and message stay unchanged.
+				// A parse failure is reported the same way as a download error.
 				wwwClientVersion = int.Parse(gameVersionWWW.text);
 				if(SUI_Manager_New.Instance.currentVersionText != null) {
 					SUI_Manager_New.Instance.currentVersionText.text = "(" + DorvimexAssetBundlePatcher_New.Instance.localClientVersion + ")";
 				}
 			} catch(System.Exception) {
 				//parse int error
-				errorStatus = ReconnectErrorStatus.GameVersionFileError;
+				ErrorHandle(ReconnectErrorStatus.GameVersionFileError);
 			}
 		} else {
 			ErrorHandle(ReconnectErrorStatus.GameVersionFileError);
@@ -291,8 +290,9 @@ public class TimeoutReconnect_Manager : MonoBehaviour {
 	}
 	
 	public void HandleGetAllResponseEvents(GetAllDataResponse response) {
-		// Ends the "Login" loading unit even though the data request was started under "GetData".
+		// Ends both the "Login" and the "GetData" loading units.
 		ClientLoadingSystem.Instance.endUnitLoading("Login");
+		ClientLoadingSystem.Instance.endUnitLoading("GetData");
 		
 		DataManager.Instance.setPlayerData(response.playerData);
 		DataManager.Instance.friendList = response.friendList;

@@ -92,6 +92,25 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// TimeOutDisconnect started by name: its checks read the data server's server list and game
+        /// version; the version step shows the login page's version label, which this scene does not
+        /// hold, so it shows the version-file error with only its Return button.
+        /// </summary>
+        [Fact]
+        public void TimeOutDisconnectScene_StartedByName_ShowsItsErrorWithOnlyTheReturnButton()
+        {
+            using (Setup())
+            {
+                Player.Program.LoadFirstScene("TimeOutDisconnect");
+                TimeoutReconnect_Manager manager = null;
+                Assert.True(Player.Program.RunUntil(() => (manager = UnityEngine.Object.FindObjectOfType<TimeoutReconnect_Manager>()) != null
+                    && manager.txtInformation.text == PanelContentExcelManager.GetContentText("TOReconnet_GameVersionFileError"), 10));
+                Assert.True(manager.btnReturnToStart.gameObject.activeSelf);
+                Assert.False(manager.btnReLoginToGameHall.gameObject.activeSelf);
+            }
+        }
+
         internal static IDisposable Setup()
         {
             Host.Reset();
