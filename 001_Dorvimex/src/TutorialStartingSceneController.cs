@@ -187,8 +187,7 @@ public class TutorialStartingSceneController : MonoBehaviour {
             HeroExcelEntity heroExcel = new HeroExcelEntity();
 
             List<SceneLoadingExcelEntity> list = SceneLoadingExcelManager.Instance.getAvailable();
-            // With no entries available nothing is loaded, so onLoadABDone never runs and the
-            // scene does not move on.
+            // With no entries available no bundle is loaded and the scene moves straight on.
             if (list.Count > 0) {
                 int newRan = ran.Next(0, list.Count);
 
@@ -198,6 +197,8 @@ public class TutorialStartingSceneController : MonoBehaviour {
                 DataPass.SetParameter<HeroExcelEntity>("SceneLoadingCurrent", heroExcel, true);
 
                 loadSceneLoadingBundle(heroExcel.sceneLoadingBundleName);
+            } else {
+                onLoadABDone(string.Empty);
             }
         } else {
             List<HeroExcelEntity> list = HeroExcelManager.Instance.getSceneLoadingHero();
@@ -206,9 +207,11 @@ public class TutorialStartingSceneController : MonoBehaviour {
             if (list.Count > 0) {
                 newRan = ran.Next(0, list.Count);
                 DataPass.SetParameter<HeroExcelEntity>("SceneLoadingCurrent", list[newRan], true);
+                loadSceneLoadingBundle(list[newRan].sceneLoadingBundleName);
+            } else {
+                // If the hero list is empty, no bundle is loaded and the scene moves straight on.
+                onLoadABDone(string.Empty);
             }
-            // If the hero list is empty, list[0] throws here.
-            loadSceneLoadingBundle(list[newRan].sceneLoadingBundleName);
         }
     }
 
