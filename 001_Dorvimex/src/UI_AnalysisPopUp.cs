@@ -354,7 +354,15 @@ public class UI_AnalysisPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         }
         else
         {
-            enemyStatic.SetActive(false);
+            enemyStatic.SetActive(m_ingameMode == BattleContorller.GameMode.PVP);
+        }
+        for (int j = 0; j < heroGroup.Length; j++)
+        {
+            heroGroup[j].SetActive(j < dataList.Count);
+        }
+        for (int j = 0; j < enemyGroup.Length; j++)
+        {
+            enemyGroup[j].SetActive(j < i);
         }
         // Bar animation only starts once every width is reset and both totals are known.
         switchState(state.ProgressAnimate);
