@@ -37,7 +37,7 @@ public class UI_ArenaOpponent : MonoBehaviour {
         get {
             return _playerArenaData;
         }
-        // Setting null hides the card through alpha only and clears its texts; the object stays
+        // Setting null hides the card through its CanvasGroup and clears its texts; the object stays
         // active.
         set {
             _playerArenaData = value;
@@ -94,12 +94,13 @@ public class UI_ArenaOpponent : MonoBehaviour {
     /// </summary>
     /// <param name="isVisible"></param>
     public void setVisible( bool isVisible ) {
-        // Only alpha changes; the CanvasGroup still takes raycasts while hidden.
+        // Alpha and raycast blocking change together, so a hidden card takes no input.
         if( isVisible ) {
             GetComponent<CanvasGroup>().alpha = 1;
         } else {
             GetComponent<CanvasGroup>().alpha = 0;
         }
+        GetComponent<CanvasGroup>().blocksRaycasts = isVisible;
     }
 
     // =========================================================================
