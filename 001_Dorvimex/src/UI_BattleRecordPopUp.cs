@@ -37,11 +37,12 @@ public class UI_BattleRecordPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     }
 
     /// <summary>
-    /// Adds three entries on every call without clearing earlier ones, so each show makes the list
-    /// longer.
+    /// Clears earlier entries and adds three entries on every call.
     /// </summary>
     public override void RenewData()
     {
+        foreach (GameObject oldObj in rankInfoList) Destroy(oldObj);
+        rankInfoList.Clear();
         for (int i = 0; i < 3; i++)
         {
             GameObject rankInfoObj = Instantiate(rankInfoPrefab);
