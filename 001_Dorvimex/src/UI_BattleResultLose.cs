@@ -99,6 +99,7 @@ public class UI_BattleResultLose : MultiUIPopUpPanel, IBlackGroundOnClick
     public virtual void examineRetryButton(FightDataBase fightData, BattleContorller.GameMode mode)
     {
         bool retryable = false;
+        enterStageGOP = null;
         if (mode == BattleContorller.GameMode.NormalFight)
         {
             try
@@ -339,8 +340,9 @@ public class UI_BattleResultLose : MultiUIPopUpPanel, IBlackGroundOnClick
     /// </summary>
     public void onClickRetryButton()
     {
-        // With no stored operation, the check is skipped and the code goes straight on to read
-        // m_normalFightData.
+        // With no stored operation there is no stage to retry, so the click does nothing.
+        if (enterStageGOP == null)
+            return;
         if (enterStageGOP != null)
         {
             var opResult = enterStageGOP.checkChapterAndStage(DataManager.Instance.GetPlayerData);
