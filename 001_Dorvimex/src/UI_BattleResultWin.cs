@@ -353,6 +353,7 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
         dataGroup.SetActive(true);
 
         gachaUnlockObj.SetActive(false);
+        hasChest = false;
 
         switch (m_ingameMode)
         {
@@ -441,12 +442,16 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
             var prefab = _heroExcel.heroPrefab;
             var ab = prefab + ".unity3d";
             // If no bundle version is listed for the hero prefab, nothing is loaded and
-            // joinHeroChecked stays false. The normal or coop result then never leaves the waiting
-            // state.
+            // joinHeroChecked is set at once, so the normal or coop result is not held in the
+            // waiting state.
             if (DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions.ContainsKey(ab))
             {
                 var ver = DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions[ab];
                 StartCoroutine(DorvimexAssetBundleReader.LoadAssetBundleNew(ab, ver.version, ver.crcCode, true, onLoadABDone));
+            }
+            else
+            {
+                joinHeroChecked = true;
             }
         }
         else
@@ -538,8 +543,8 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
         if (m_ingameMode == GameMode.NormalFight || m_ingameMode == GameMode.CoopFight)
         {
             ListTool.resetList(itemObject);
-            // itemList is rebuilt from the response on every call. itemObject is reset, but
-            // children already under rewardItemParent are not cleared here.
+            // itemList is rebuilt from the response on every call. itemObject is reset, which
+            // also clears the items created under rewardItemParent.
             itemList = UtilitiesFunctions.getDisplayItemList(normalModeResponse.gainItemList, DataManager.Instance.GetPlayerData);
 
             //移除金錢
@@ -560,6 +565,7 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
             for (int i = 0; i < itemList.Count; i++)
             {
                 GameObject ob = UI_PrefabLoader.Load(PrefabName.ItemObject, itemArea, GetType());
+                itemObject.Add(ob);
                 ItemObject it = ob.GetComponent<ItemObject>();
                 it.setItem(itemList[i]);
                 it.setDisplayParameter(true, true, true, true);
@@ -585,6 +591,7 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
                    )
                 {
                     GameObject ob = UI_PrefabLoader.Load(PrefabName.ItemObject, rewardItemParent, GetType());
+                    itemObject.Add(ob);
                     ItemObject it = ob.GetComponent<ItemObject>();
                     it.setItem(itemList[j]);
                     it.setDisplayParameter(true, true, true, true);
