@@ -97,10 +97,10 @@ public class UI_CampaignEpisodePanel : MultiUIPanelBase {
         location = config.GetParamter<string>(0);
         currentTab = config.GetParamter<int>(1);
         setUI(location);
-        // The saved tab is used as an index into the full episode list, though tabs skip hidden
-        // episodes, so the index must stay below that list's length.
-        if (episodeList != null && episodeList.Count > 0) {
-            refreshData(episodeList[currentTab].episodeId);
+        // The saved tab is an index into the shown tabs, which skip hidden episodes, so it is
+        // read from the tab id list and must stay below that list's length.
+        if (currentTab >= 0 && currentTab < tabStringList.Count) {
+            refreshData(tabStringList[currentTab]);
         }
 
         base.OnLoadConfig(config);
