@@ -508,7 +508,10 @@ public class UI_ChatSystemPopUp :
                 }
                 else
                 {
-                    recieverKey = m_targetPlayerData.playerKey;
+                    if (m_targetPlayerData == null)
+                        isSuccess = false;
+                    else
+                        recieverKey = m_targetPlayerData.playerKey;
                     messageContent = whisperInputField.text;
                 }
                 break;
