@@ -105,6 +105,10 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
     /// 玩家自己的信息板
     /// </summary>
     private CoopPlayerInfoPanelController myInfoPanel = null;
+    /// <summary>
+    /// Show 后、进入房间或 Hide 前为 true
+    /// </summary>
+    private bool isConnectingRoom = false;
 
     #endregion
     #region MonoMethods
@@ -123,6 +127,10 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
         if (!isGoingToBattle && PhotonNetwork.connected && PhotonNetwork.room != null && (bool)PhotonNetwork.room.CustomProperties["b"])
         {
             GameStart();
+        }
+        else if (isGoingToBattle && PhotonNetwork.room != null && !(bool)PhotonNetwork.room.CustomProperties["b"])
+        {
+            isGoingToBattle = false;
         }
         // The invite broadcast cooldown lives in DataManager, so it keeps counting across
         // reopenings of this panel.
@@ -204,6 +212,11 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
         else
         {
             TextAlertSystem.Instance.Show(response.resultCode);
+            if (PhotonNetwork.isMasterClient && PhotonNetwork.room != null)
+            {
+                PhotonNetwork.room.IsOpen = true;
+                PhotonNetwork.room.SetCustomProperties(new Hashtable { { "b", false } });
+            }
         }
     }
     /// <summary>
@@ -296,6 +309,7 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
         CoopPhotonManager.Instance.onPlayerPropertiesChange += RenewAllPlayerInfo_Callback;
         CoopPhotonManager.Instance.onDisconnectedFromPhoton += OnDisconnectedFromPhoton_Callback;
         CoopPhotonManager.Instance.onLeftRoomCallback += OnLeaveRoom_Callback;
+        isConnectingRoom = true;
         HeroTeamDBEntity heroTeam = new HeroTeamDBEntity();
         DataManager.Instance.GetPlayerData.getHeroTeam(out heroTeam, HeroTeamType.CoopBattle, 0);
         // Index [0] assumes the saved CoopBattle team holds at least one hero.
@@ -308,10 +322,11 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
     }
     public override void Hide(bool playAnimation = true)
     {
-        // The room is left and the callbacks removed only if the panel was shown. This prevents a
-        // second LeaveRoom when Hide is called on a panel already hidden.
-        if (this.m_isShow)
+        // The room is left and the callbacks removed only if the panel was shown or is still
+        // connecting. This prevents a second LeaveRoom when Hide is called on a panel already hidden.
+        if (this.m_isShow || isConnectingRoom)
         {
+            isConnectingRoom = false;
             UnregistCallbacks();
             CoopPhotonManager.Instance.LeaveRoom();
         }
@@ -368,7 +383,7 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
 
         // 根据玩家的index元数据，将玩家排序
         var pde = from p in players
-                  orderby (int)p.CustomProperties["o"]
+                  orderby p.CustomProperties.ContainsKey("o") ? (int)p.CustomProperties["o"] : int.MaxValue
                   select p;
         List<PhotonPlayer> playerList = pde.ToList<PhotonPlayer>();
         // 搜寻玩家信息
@@ -463,6 +478,7 @@ public class UI_CoopRoomPanel : MultiUIPanelBase
                 myInfoPanel.OnClickHeroIcon(null);
             }
         }
+        isConnectingRoom = false;
         base.Show(true);
     }
 
