@@ -258,6 +258,13 @@ public class UI_EnchantPanel : MultiUIPanelBase
 		// The bundle name without its extension names the folder used in the asset path.
 		string name = abName.Replace(".unity3d", string.Empty);
 
+		// A bundle that no longer belongs to the selected hero is only unloaded.
+		if (currentHero == null || currentHero.heroExcelEntity == null || currentHero.heroExcelEntity.heroPrefab + ".unity3d" != abName)
+		{
+			DorvimexAssetBundleReader.UnloadAssetBundle(abName);
+			return;
+		}
+
 		string container = "_Character_";
 		GameObject prefab = DorvimexAssetBundleReader.LoadAsset<GameObject>(container, "Assets/Media/Ingame/Character/" + name + "/{0}.prefab", abName);
 
