@@ -201,9 +201,11 @@ public class UI_GachaNewSubPanel : MonoBehaviour
                 }
             }
 
-            // Runs even when txtOwningItemValue is null, so that field must be assigned in the
-            // scene whenever one is set.
-            txtOwningItemValue.text = itemQuantity.ToString();
+            // Skipped when txtOwningItemValue is not assigned in the scene.
+            if (txtOwningItemValue != null)
+            {
+                txtOwningItemValue.text = itemQuantity.ToString();
+            }
             reminderP1One.SetActive(isPayAlternative && itemQuantity > 0);
         }
         else if (exDbData != null)
@@ -525,6 +527,7 @@ public class UI_GachaNewSubPanel : MonoBehaviour
             }
             // Setting exRebuyDbData makes buy-again in the result panel repeat the offer purchase.
             exRebuyDbData = response.dbData;
+            rebuyData = null;
             UI_NewGachaResultPopUpPanel.ShowOneButtonName showType =
                 UI_NewGachaResultPopUpPanel.ShowOneButtonName.BuyOnceButton;
             UI_NewGachaResultPopUpPanel.Instance.Show("Gacha_Start_effect_03", response.gainItems, showType,
@@ -544,6 +547,7 @@ public class UI_GachaNewSubPanel : MonoBehaviour
             // Stored before the request so the callback can label analytics and repeat the same
             // draw.
             rebuyData = gacha;
+            exRebuyDbData = null;
             CheckGachaModeGOP modeCheck = new CheckGachaModeGOP(gacha.id, xopId);
             modeCheck.execute(DataManager.Instance.GetPlayerData);
 
