@@ -83,6 +83,10 @@ public class UI_GiftPanel : MultiUIPanelBase {
 			if( giftExcel.priceType == GiftPaymentType.ItemPaid){
 				int giftId = giftExcel.id;
 				System.Action<XOpBuyGiftResponse>  cb = delegate(XOpBuyGiftResponse res) {
+					if( !res.resultCode.IsGeneralSuccsess()){
+						TextAlertSystem.Instance.Show(res.resultCode, 1.5f, new string[]{} );
+						return;
+					}
 					TextAlertSystem.Instance.Show(GameOPResultCode.Success, 1.5f, new string[]{} );
 					UI_MainUIManager.Instance. RenewResourcesPanelAction();
 				};
