@@ -76,7 +76,7 @@ public class UI_GuildCreatePopup : MultiUIPopUpPanel, IBlackGroundOnClick
             return string.Empty;
         }
         else
-            return this.guildNameInput.textComponent.text;
+            return this.guildNameInput.text;
     }
 
     public void BlackBackground_OnClick()
