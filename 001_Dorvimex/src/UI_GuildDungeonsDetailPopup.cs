@@ -66,9 +66,9 @@ public class UI_GuildDungeonsDetailPopup : MultiUIPopUpPanel, IBlackGroundOnClic
 
     private void DungeonFloorButtonInit(GuildDungeonDBEntity dungeonDB, GuildDungeonPersonDBEntity gdp)
     {
-        // If either the guild or the personal record is missing, nothing is refreshed, though Show
-        // still opens the popup.
-        if (dungeonDB == null || gdp == null)
+        // If the guild record is missing, nothing is refreshed, though Show still opens the popup.
+        // A missing personal record shows no personal progress.
+        if (dungeonDB == null)
         {
             return;
         }
@@ -79,7 +79,7 @@ public class UI_GuildDungeonsDetailPopup : MultiUIPopUpPanel, IBlackGroundOnClic
         }
         if (personCheckPointNumText != null)
         {
-            personCheckPointNumText.text = gdp.checkPoint.ToString();
+            personCheckPointNumText.text = gdp != null ? gdp.checkPoint.ToString() : "0";
         }
 
         stage = CampaignStageExcelManager.Instance.GetDataByID(dungeonDB.dungeonId);

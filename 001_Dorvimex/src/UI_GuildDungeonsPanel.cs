@@ -70,7 +70,7 @@ public class UI_GuildDungeonsPanel : MultiUIPanelBase
         foreach (GuildDungeonPersonDBEntity gd in gdpList)
         {
             // No break, so the last matching personal record wins; if none matches, it stays null
-            // and the detail popup does not refresh its content.
+            // and the detail popup shows no personal progress.
             if (gd.dungeonId == gdd.dungeonId)
                 gdp = gd;
         }
