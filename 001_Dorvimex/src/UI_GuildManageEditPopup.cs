@@ -66,14 +66,17 @@ public class UI_GuildManageEditPopup : MultiUIPopUpPanel, IBlackGroundOnClick {
 			TextAlertSystem.Instance.Show(GameOPResultCode.PleaseEnterData,1.5f);
 			return;
 		}
-		// The cached entity is changed before the server answers, so a failed request still leaves
-		// the new notice in local data.
+		// The cached entity is changed before the server answers so the request carries the new
+		// notice; the previous notice is put back if the request is not successful.
+		string previousAnnounce = gDB.guildAnnounce;
 		gDB.guildAnnounce = announceInput.text;
 		EditGuildAnnounceClientRequest request = new EditGuildAnnounceClientRequest(gDB,null,(response)=>{
 			TextAlertSystem.Instance.Show(response.resultCode,1.5f);
 			if(response.resultCode.IsGeneralSuccsess()){
 				DataManager.Instance.GetPlayerData.guildContainer.guildData = response.guildData;
 				UI_GuildInfoPanel.Instance.SetInfoData();
+			} else {
+				gDB.guildAnnounce = previousAnnounce;
 			}
 			this.Hide(true);
 		});
