@@ -509,6 +509,7 @@ public class UI_GuildPanel : MultiUIPanelBase {
         allowRule.text = pd.guildContainer.guildData.guildJoinType.ToString();
         // Assumes the enum's numeric values match the 0 to 2 indexes used by setGuildRule.
         guildRuleIndex = (int)pd.guildContainer.guildData.guildJoinType;
+        joinRule = pd.guildContainer.guildData.guildJoinType;
         limitLevel.text = pd.guildContainer.guildData.minimumLevel.ToString();
         chooseLevel = pd.guildContainer.guildData.minimumLevel;
         guildSettingName.text = pd.guildContainer.guildData.guildName;
@@ -641,8 +642,8 @@ public class UI_GuildPanel : MultiUIPanelBase {
     }
 
     /// <summary>
-    /// Sends joinRule, which only setGuildRule sets. If the rule was never stepped since opening
-    /// settings, it keeps its earlier value.
+    /// Sends joinRule, which onClickSetting and setGuildRule set. If the rule was never stepped since
+    /// opening settings, it keeps the guild's current rule.
     /// </summary>
     public void confirmChange()
     {
