@@ -720,6 +720,7 @@ public class UI_GuildPanel_HasGuild : MultiUIPanelBase
                     {
                         if (item.dungeonId == nowDungeonId)
                         {
+                            nowDungeonId = string.Empty;
                             DungeonFloorButtonInit(item);
                         }
                     }
