@@ -49,9 +49,9 @@ public class UI_GuildSearchPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         if (guildIdInput == null)
             return string.Empty;
 
-        // This reads the displayed text component rather than InputField.text, so it returns what
-        // is currently shown in the field.
-        return guildIdInput.textComponent.text;
+        // This reads InputField.text, so it returns the full entered value rather than
+        // what is currently shown in the field.
+        return guildIdInput.text;
     }
 
     public void BlackBackground_OnClick()
