@@ -77,6 +77,7 @@ public class UI_GuildShopPopup : MultiUIPopUpPanel, IBlackGroundOnClick
 	{
 		// Every call rebuilds the grid from scratch, so SetData can be rerun after each purchase.
 		MultiUIPanelBase.DestroyAllChildGameObject (itemGrid.gameObject);
+		m_indexToSItemDict.Clear();
 		var merchants = DataManager.Instance.GetPlayerData.guildMerchantList;
 		int sItemIndex = 0;
 
@@ -128,9 +129,8 @@ public class UI_GuildShopPopup : MultiUIPopUpPanel, IBlackGroundOnClick
     					shopSItemUI.ChangeItemPicAndBackgroundColor(shopSItemUI.enableColor);
                     }
 
-					// The dictionary is never cleared, so an index keeps its first merchant across
-					// rebuilds; a later SetData with a different merchant order leaves
-					// index-to-merchant pairs from the first build.
+					// The dictionary is cleared at the start of each SetData, so each index maps to
+					// the merchant shown in the current build.
 					if(!m_indexToSItemDict.ContainsKey(shopSItemUI.m_Index))
 					{
 						m_indexToSItemDict.Add(shopSItemUI.m_Index, element);
