@@ -270,9 +270,10 @@ public class UI_GuildTerritoryDetailPopup : MultiUIPopUpPanel, IBlackGroundOnCli
 				}
 				if(response.guildContainer.guildBuildings != null && response.guildContainer.guildBuildings.Count >0)
 				{
-					// Only guildData is copied from the response here. The building list passed to
-					// SetBuildingData is the one already held in the player data.
+					// guildData and the building list are copied from the response before
+					// SetBuildingData rebuilds the tabs.
 					DataManager.Instance.GetPlayerData.guildContainer.guildData = response.guildContainer.guildData;
+					DataManager.Instance.GetPlayerData.guildContainer.guildBuildings = response.guildContainer.guildBuildings;
 					SetBuildingData();
 					UI_GuildInfoPanel.Instance.SetInfoData();
 					UI_GuildMissionsPanel.Instance.SetMissionData();
@@ -284,6 +285,7 @@ public class UI_GuildTerritoryDetailPopup : MultiUIPopUpPanel, IBlackGroundOnCli
 				if(response.guildContainer.guildBuildings != null && response.guildContainer.guildBuildings.Count >0)
 				{
 					DataManager.Instance.GetPlayerData.guildContainer.guildData = response.guildContainer.guildData;
+					DataManager.Instance.GetPlayerData.guildContainer.guildBuildings = response.guildContainer.guildBuildings;
 					SetBuildingData();
 					UI_GuildInfoPanel.Instance.SetInfoData();
 					UI_GuildMissionsPanel.Instance.SetMissionData();
