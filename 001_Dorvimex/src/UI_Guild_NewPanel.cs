@@ -110,6 +110,10 @@ public class UI_Guild_NewPanel : MultiUIPanelBase
     public override void Show(bool playAnimation = false)
     {
         GetMemberData();
+        if (DataManager.Instance.GetPlayerData.guildContainer.guildData == null)
+        {
+            return;
+        }
         // The playAnimation argument is ignored; the base Show always animates.
         base.Show(true);
     }
