@@ -418,7 +418,7 @@ public class UI_HeroDetailPanel : MultiUIPanelBase {
                 // 如果有下一級的數值、進度條走下一級的比例
             }
         }
-        if (ExpBar != null) {
+        if (ExpBar != null && m_currentHero.levelData.hasNextLevel && m_currentHero.levelData.level < heroMaximumLevel) {
             ExpBar.fillAmount = Mathf.Clamp01((float)m_currentHero.levelData.currentExp / (float)m_currentHero.levelData.nextLevelExp);
         }
     }
