@@ -61,7 +61,7 @@ public class UI_HeroDetailSubPanel_EquipPreview : MultiUIPanelBase
         }
 
         int nextRank = hero.rank + 1;
-        // A null entry means the hero has no next rank, so NextRank keeps whatever text it had.
+        // A null entry means the hero has no next rank, so NextRank is cleared.
         HeroRankExcelEntity nextEquipExcelHero =
             HeroRankExcelManager.Instance.getHeroRankEntity(hero.heroId, nextRank);
         
@@ -73,6 +73,10 @@ public class UI_HeroDetailSubPanel_EquipPreview : MultiUIPanelBase
             HeroDBEntity nextEquipHero = new HeroDBEntity();
             nextEquipHero.heroId = hero.heroId;
             nextEquipHero.rank = nextRank;
+        }
+        else if (NextRank != null)
+        {
+            NextRank.text = string.Empty;
         }
     }
 
