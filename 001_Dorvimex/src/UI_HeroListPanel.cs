@@ -317,9 +317,8 @@ public class UI_HeroListPanel : MultiUIPanelBase
 
     private HeroTeamDBEntity getHeroTeam(int index)
     {
-        // The index is compared with Count but used as a slot key; a gap below Count throws
-        // KeyNotFoundException.
-        if (index < m_heroDefaultTeamList.Count)
+        // The index is used as a slot key; a missing slot returns null.
+        if (m_heroDefaultTeamList.ContainsKey(index))
         {
             return m_heroDefaultTeamList[index];
         }
