@@ -28,6 +28,8 @@ public class UI_HeroListSubPanel : UI_RefreshScrollView_TabPanel<HeroExcelEntity
 
 	private HeroSortCategory m_sortType;
 
+	private Coroutine m_loadingCoroutine;
+
 	#region sorting
 
 	public UI_GeneralLevelButton sortButton;
@@ -112,6 +114,11 @@ public class UI_HeroListSubPanel : UI_RefreshScrollView_TabPanel<HeroExcelEntity
         }
         // On HTC models whose name contains "m8" or "610", items are built synchronously in one
         // frame; every other device builds them one per frame through a coroutine.
+        if (m_loadingCoroutine != null)
+        {
+            CoroutineRunner.Instance.StopCoroutine(m_loadingCoroutine);
+            m_loadingCoroutine = null;
+        }
         string devicemodel = SystemInfo.deviceModel.ToLower();
         if (devicemodel.Contains("htc"))
         {
@@ -122,7 +129,7 @@ public class UI_HeroListSubPanel : UI_RefreshScrollView_TabPanel<HeroExcelEntity
             }
                
         }
-        CoroutineRunner.Instance.StartCoroutine(dynamicLoading());
+        m_loadingCoroutine = CoroutineRunner.Instance.StartCoroutine(dynamicLoading());
 	}
 
 
@@ -144,7 +151,7 @@ public class UI_HeroListSubPanel : UI_RefreshScrollView_TabPanel<HeroExcelEntity
 		{
 			HeroExcelEntity heroExcelData = m_itemIndexToItemDataDict[i];
 			int itemIndex = i;
-			yield return CoroutineRunner.Instance.StartCoroutine(dynamicLoadSItem(itemIndex, heroExcelData));
+			yield return dynamicLoadSItem(itemIndex, heroExcelData);
 			i++;
 		}
 	}
