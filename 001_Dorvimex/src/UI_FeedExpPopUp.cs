@@ -127,7 +127,7 @@ public class UI_FeedExpPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         expItems.Clear();
         foreach (var item in DataManager.Instance.GetPlayerData.itemDictionary)
         {
-            if (item.Value.excelData.itemAttributes.ContainsKey(AttributeType.ItemIncreaseHeroExp))
+            if (item.Value.excelData != null && item.Value.excelData.itemAttributes.ContainsKey(AttributeType.ItemIncreaseHeroExp))
             {
                 ItemDBEntity newItem = new ItemDBEntity(item.Value.itemId, item.Value.quantity, item.Value.quantityPoint);
                 // Counts every owned unit, so the sum grows with quantity times base exp, e.g. 5

@@ -128,7 +128,7 @@ public class UI_ItemListSubPanel : UI_RefreshScrollView_TabPanel<ItemDBEntity> {
         List<ItemDBEntity> list_Return
             = playerData.itemDictionary.Values.ToList<ItemDBEntity>()
                 .FindAll(a =>
-                    (itemTypes.Contains(a.excelData.itemType))
+                    (a.excelData != null && itemTypes.Contains(a.excelData.itemType))
                     && (a.quantity > 0)
                 );
 

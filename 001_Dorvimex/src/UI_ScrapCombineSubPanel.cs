@@ -111,7 +111,7 @@ public class UI_ScrapCombineSubPanel : UI_RefreshScrollView_TabPanel<ItemDBEntit
             case ScrapCombineSortCategory.All:
                 foreach (KeyValuePair<int, ItemDBEntity> kvp in player.itemDictionary)
                 {
-                    if (kvp.Value != null && kvp.Value.excelData.itemType == ItemType.EquipScrap)
+                    if (kvp.Value != null && kvp.Value.excelData != null && kvp.Value.excelData.itemType == ItemType.EquipScrap)
                     {
                         // Add is safe from repeats because the keys come straight from another
                         // dictionary.
@@ -123,7 +123,7 @@ public class UI_ScrapCombineSubPanel : UI_RefreshScrollView_TabPanel<ItemDBEntit
             case ScrapCombineSortCategory.EquipmentScrap:
                 foreach (KeyValuePair<int, ItemDBEntity> kvp in player.itemDictionary)
                 {
-                    if (kvp.Value != null && kvp.Value.excelData.itemType == ItemType.EquipScrap)
+                    if (kvp.Value != null && kvp.Value.excelData != null && kvp.Value.excelData.itemType == ItemType.EquipScrap)
                     {
                         tempDic.Add(kvp.Key, kvp.Value);
                     }

@@ -553,6 +553,24 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The summit's page puts its talent item (item 0, which has no table row) into the bag;
+        /// the item list opened afterwards still builds its rows.
+        /// </summary>
+        [Fact]
+        public void ItemList_BuildsItsRowsAfterTheSummitWasOpened()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                UI_MainPagePanel.Instance.onClickSummitPVP();
+                Assert.True(Player.Program.RunUntil(() => UI_SummitPVPPanel.Instance.m_isShow && UI_SummitPVPPanel.Instance.uiOpponents[0].data != null, 10));
+                Assert.Null(DataManager.Instance.GetPlayerData.itemDictionary[0].excelData);
+
+                UI_MainPagePanel.Instance.OnClickItemList();
+                Assert.True(Player.Program.RunUntil(() => HeroJobTests.Rows<ItemObject>() > 0, 5));
+            }
+        }
+
+        /// <summary>
         /// The scrap detail's combine button opens the combine pop-up through its Instance (loaded
         /// as the other panels are); its confirm combines the scraps into their target item: the
         /// local check spends the scraps and the target's gold price before the request goes out.
