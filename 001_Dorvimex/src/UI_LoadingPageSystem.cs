@@ -54,10 +54,12 @@ public class UI_LoadingPageSystem : MonoBehaviour
 
     public void ShowLoadingPage(bool activeLoadingPage, Action enterLoadingAction, Action exitLoadingAction, float duration = 0f)
     {
-		// Any state above StandBy means a loading page is already running, so this request is
-		// dropped and its actions never run.
+		// Any state above StandBy means a loading page is already running, so this request waits
+		// for it to return to StandBy before starting.
 		if ((int)m_loadingStatus > 0)
 		{
+			this.m_waitForStartTimeCounter = 0f;
+			StartCoroutine(waitingForStart(activeLoadingPage, enterLoadingAction, exitLoadingAction, duration));
 		}
 		else
 		{
