@@ -325,11 +325,15 @@ public class UI_MailPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     {
         var contentTitle = PanelContentExcelManager.GetContentText("GetRewardTitle");
 
-        // The reward popup, and so afterGetitems, only appears when the response returned at least
-        // one reward.
+        // The reward popup only appears when the response returned at least one reward;
+        // otherwise afterGetitems runs directly.
         if (ReadMailClientRequest.rewardList.Count > 0)
         {
             UI_ConfirmOnlyPopUp.Instance.Show(contentTitle, ReadMailClientRequest.rewardList, this.afterGetitems);
+        }
+        else
+        {
+            afterGetitems();
         }
     }
 

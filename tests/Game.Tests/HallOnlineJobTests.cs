@@ -191,6 +191,22 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Job 14: "get all" reads every mail and its answer redraws the list with each mail read (dimmed).</summary>
+        [Fact]
+        public void Mail_GetAllShowsEveryMailRead()
+        {
+            using (HallStart.ToHall(true))
+            {
+                UI_MainPagePanel.Instance.onClickMail();
+                Assert.True(global::Player.Program.RunUntil(() => UI_MailPopUp.Instance.mailArea.GetComponentsInChildren<MailPrefab>().Length == 2, 10));
+
+                Tap("UI_MailPopUp.onClickGetAll", () => UI_MailPopUp.Instance.mailArea.GetComponentsInChildren<MailPrefab>().All(m => m.item.imgItemPic.color.r < 1));
+
+                Assert.Equal(2, UI_MailPopUp.Instance.mailArea.GetComponentsInChildren<MailPrefab>().Length);
+                Assert.All(Player.mailDictionary.Values, m => Assert.True(m.isRead));
+            }
+        }
+
         /// <summary>
         /// Job 15: an achievement row whose mission is done gives its reward; a row not done yet
         /// is refused with the game's message and sends nothing.
