@@ -91,6 +91,7 @@ public class UI_MainPagePanel : MultiUIPanelBase {
 
     void OnDestroy()
     {
+        DataManager.Instance.chatData.recieveChatCallback -= setSingleChat;
         m_instance = null;
     }
 
@@ -161,13 +162,14 @@ public class UI_MainPagePanel : MultiUIPanelBase {
     /// </summary>
     public void checkMilkGift()
     {
-        // Every record gets the same temp key, 70001, since the index is never incremented. The
-        // popup opened on click is keyed by this value.
+        // Each record gets its own temp key, counting up from 70001. The popup opened on click is
+        // keyed by this value.
         int index = 70001;
         List<MilkGiftPackageRecord> tmpList = new List<MilkGiftPackageRecord>();
         foreach (KeyValuePair<MilkGiftPackageRecord, List<MilkGiftItemRecord>> milkGift in DataManager.Instance.GetPlayerData.milkGiftItemRecord)
         {
             milkGift.Key.xopTempKey = index;
+            index++;
             tmpList.Add(milkGift.Key);
         }
 
@@ -786,8 +788,8 @@ public class UI_MainPagePanel : MultiUIPanelBase {
 	public void joinChatRoom()
 	{
 
-		// Adds the handler again on every show and never removes it, so repeated shows can run
-		// setSingleChat more than once per message.
+		// Removes any earlier subscription before adding, so setSingleChat runs once per message.
+		DataManager.Instance.chatData.recieveChatCallback -= setSingleChat;
 		DataManager.Instance.chatData.recieveChatCallback += setSingleChat;
 		JoinChatRoom_ClientRequest request = new JoinChatRoom_ClientRequest(joinChatSuccessAction);
 		request.SendRequest();
