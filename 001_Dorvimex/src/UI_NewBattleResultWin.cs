@@ -664,6 +664,7 @@ public class UI_NewBattleResultWin : MultiUIPopUpPanel, IPointerDownHandler, IBl
             {
                 GameObject item = UI_PrefabLoader.Load(PrefabName.BattleResultItem, itemArea, this.GetType());
                 item.SetActive(false);
+                itemObject.Add(item);
 
                 ItemObject itemObj = item.GetComponent<ItemObject>();
 
