@@ -224,6 +224,7 @@ public class UI_NewEquipmentPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
             bool odd = true;
             // Rows alternate odd/even colors only among the rows actually shown. Attributes with a
             // baseValue of 100 are left out.
+            if (m_currentItem != null)
             foreach (var kp in m_currentItem.excelData.itemAttributes)
             {
                 int baseValue = kp.Value.baseValue;
