@@ -340,6 +340,7 @@ public class UI_NewGachaResultPopUpPanel : MultiUIPopUpPanel, IBlackGroundOnClic
 
     private void showOneButton(ShowOneButtonName name)
     {
+        setShowOneButton();
         hideAllShowOneButton();
         // Button children are looked up by enum name, so a child must be named exactly
         // BuyOnceButton or BuyManyTimesButton to appear.
