@@ -92,6 +92,11 @@ public class UI_OpponentInfoPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
                 index++;
             }
 
+            for (; index < heroes.Count; index++)
+            {
+                heroes[index].SetInformation(null, TeamArrangePanel_SItem.ShowType.Common, null);
+            }
+
             power.text = basicPower.ToString("0");
             winGames.text = string.Empty;
             comeFrom.text = string.Empty;
