@@ -55,10 +55,15 @@ public class UI_RankingDetailPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         foreach (var h in m_data.arenaDefendTeam)
         {
             // Assumes heroList has at least as many slots as the defending team has heroes.
+            this.heroList[i].SetActive(true);
             this.heroList[i].GetComponent<RankHero>().init(h.Key.rankEntity.heroIcon, h.Key.rankDataEntity.framePic);
             // Team power is the sum of each defender's fight power, shown as one number.
             p += h.Key.getFightPower(DataManager.Instance.GetPlayerData);
             i++;
+        }
+        for (; i < this.heroList.Length; i++)
+        {
+            this.heroList[i].SetActive(false);
         }
         this.teamPower.text = p.ToString();
 
