@@ -71,6 +71,10 @@ public class UI_ResponseActionHandler
             removeAction(clientRequestName);
             yield return null;
         }
+        else
+        {
+            removeAction(clientRequestName);
+        }
     }
 
     private static void removeAction(string clientRequestName)
