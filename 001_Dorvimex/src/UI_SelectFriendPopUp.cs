@@ -122,8 +122,8 @@ public class UI_SelectFriendPopUp : MultiUIPopUpPanel, IBlackGroundOnClick {
             }
 		}
 
-        // With no leader list no items are built, even if mapFriend already holds friends.
-        if (responseData.leaderList != null) {
+        // Items are built for every entry in mapFriend, whether or not a leader list came back.
+        if (mapFriend.Count > 0) {
             foreach (KeyValuePair<PlayerPartialData, HeroDBEntity> pair in mapFriend) {
                 GameObject obj = UI_PrefabLoader.Load(PrefabName.SelectFriend_SItem, friendGrid, this.GetType());
                 // 把好友輔助英雄等級縮到不超過玩家的隊伍平均等級
