@@ -379,8 +379,9 @@ public class UI_ShopPanel : MultiUIPanelBase
         bool isResultFind = false;
 
         int adder = isNext ? 1 : -1;
+        int triedCount = 0;
 
-        while ( !isResultFind )
+        while ( !isResultFind && triedCount++ < merchantIdList.Count )
         {
             int anotherIndex = ( indexOfNowMerchantId + merchantIdList.Count + adder ) % merchantIdList.Count;
             string anotherMerchantId = merchantIdList[anotherIndex];
@@ -489,7 +490,7 @@ public class UI_ShopPanel : MultiUIPanelBase
     public void Recycle_onClick()
     {
         string Content = PanelContentExcelManager.GetContentText("Shop_RecycleConfirm");
-        UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.YesOrNo,recycle_Confirm,recycle_Cancel, string.Empty, string.Empty);
+        UI_YesOrNoPopUp.Instance.Show(UI_YesOrNoPopUp.ShowType.YesOrNo,recycle_Confirm,recycle_Cancel, Content, string.Empty);
     }
 
     /// <summary>
