@@ -39,7 +39,7 @@ public class UI_ShopResourecePanel : MultiUIPanelBase
 		var playerData = DataManager.Instance.GetPlayerData;
 
 		Sprite _resourcePicture = null;
-		string _resourceAmount;
+		string _resourceAmount = string.Empty;
 
 		// The picture is only loaded when a merchant exists; with no refresh-cost item or no excel
 		// data, an empty picture name is passed to the loader.
@@ -57,12 +57,14 @@ public class UI_ShopResourecePanel : MultiUIPanelBase
 			_resourcePicture = _itemPicture;
 		}
 
-		// Reads the item id outside the merchant null check, so this line needs a merchant with a
-		// refresh-cost item.
-		int _resourceId = _merchant.getRefreshCostItem.itemId;
-		int itemQty = playerData.getItemQuantity(_resourceId);
+		// The item id is read only when a merchant with a refresh-cost item exists.
+		if (_merchant != null && _merchant.getRefreshCostItem != null)
+		{
+			int _resourceId = _merchant.getRefreshCostItem.itemId;
+			int itemQty = playerData.getItemQuantity(_resourceId);
 
-		_resourceAmount = itemQty.ToString();
+			_resourceAmount = itemQty.ToString();
+		}
 
 		setParameter(_resourcePicture, _resourceAmount);
 	}
