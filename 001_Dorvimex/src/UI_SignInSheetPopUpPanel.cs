@@ -28,6 +28,7 @@ public class UI_SignInSheetPopUpPanel : MultiUIPopUpPanel, IBlackGroundOnClick
     SortedDictionary<int, DailyBonusExcelEntity> bonusList;
     List<System.Action> actionList;
     List<GameObject> objectList;
+    bool suppressAutoSign;
 
     public static UI_SignInSheetPopUpPanel Instance
     {
@@ -96,9 +97,12 @@ public class UI_SignInSheetPopUpPanel : MultiUIPopUpPanel, IBlackGroundOnClick
         {
             getBonusCount.text = (pd.playerDBEntity.dailyBonusCount).ToString();
         }
-        // This runs on every RenewData, and callback calls RenewData again. The loop stops only
-        // once isNormalDailyBonusGot turns true after a successful claim.
-        checkAutoSign();
+        // This runs on every RenewData except the refresh after a failed claim, and callback calls
+        // RenewData again. The loop stops once isNormalDailyBonusGot turns true or a claim fails.
+        if (!suppressAutoSign)
+        {
+            checkAutoSign();
+        }
     }
 
     public void checkAutoSign()
@@ -231,7 +235,9 @@ public class UI_SignInSheetPopUpPanel : MultiUIPopUpPanel, IBlackGroundOnClick
         {
             // The panel is also refreshed on failure, so the claim state shown matches the player
             // data after the error.
+            suppressAutoSign = true;
             RenewData();
+            suppressAutoSign = false;
             TextAlertSystem.Instance.Show(response.result);
         }
     }
