@@ -155,7 +155,8 @@ public class UI_SummitPVPPanel : MultiUIPanelBase {
                 picName = currentOpponent[i].picName,
                 playerKey = currentOpponent[i].playerKey,
                 talentQuantity = currentOpponent[i].talentQuantity,
-                exp = currentOpponent[i].exp
+                exp = currentOpponent[i].exp,
+                hyperArenaDefendTime = currentOpponent[i].hyperArenaDefendTime
             };
 
             foreach (var q in currentOpponent[i].arenaDefendTeam) {
@@ -304,8 +305,9 @@ public class UI_SummitPVPPanel : MultiUIPanelBase {
             DataManager.Instance.GetPlayerData.itemDictionary[GameDefinitions.Instance.ITEM_TALENT_ID].quantity = response.talentQuantity;
         }
 
-        // Runs on failure too, then using the previous opponents and records.
-        refreshEnemy();
+        // Runs on failure too, then using the previous opponents and records; the opponents are
+        // refreshed only when the list fills every slot.
+        if (currentOpponent.Count >= uiOpponents.Count) refreshEnemy();
         refreshRecord();
         refreshPlayerBasicData();
 
