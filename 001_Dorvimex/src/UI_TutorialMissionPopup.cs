@@ -180,8 +180,9 @@ public class UI_TutorialMissionPopup : MultiUIPopUpPanel, IBlackGroundOnClick
             tab.init(dayButton.xopBase, recordList.First().excelData.groupId, recordList, onClick_Category);
             this.categoryButtonList.Add(tab);
         }
-        // If the day has no records, no tabs exist and this index access throws.
-        this.categoryButtonList[0].onClick();  
+        // If the day has no records, no tabs exist and no category is selected.
+        if (this.categoryButtonList.Count > 0)
+            this.categoryButtonList[0].onClick();  
     }
     public void onClick_Category(TMissionCategoryButton categoryButton)
     {
