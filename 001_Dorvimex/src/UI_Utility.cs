@@ -515,6 +515,7 @@ public static class UI_Utility
         {
             float currentValue = mat.GetFloat("Effect Amount");
             currentValue = effectAmount;
+            mat.SetFloat("Effect Amount", currentValue);
         }
     }
 
