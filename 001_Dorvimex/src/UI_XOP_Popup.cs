@@ -55,10 +55,10 @@ public class UI_XOP_Popup : MultiUIPopUpPanel,IBlackGroundOnClick {
 
 
     /// <summary>
-    /// Needs an offer to have been selected; currentXOperation is only set once an item is clicked.
+    /// currentXOperation is only set once an item is clicked; without one, a key no item uses is saved.
     /// </summary>
     public override UIWidgetConfig SaveConfig() {
-        return CreateConfig(this.xopType, currentXOperation.ID);
+        return CreateConfig(this.xopType, currentXOperation != null ? currentXOperation.ID : int.MinValue);
     }
 
     /// <summary>
