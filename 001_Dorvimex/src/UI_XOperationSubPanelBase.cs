@@ -76,11 +76,10 @@ public abstract class UI_XOperationSubPanelBase : MonoBehaviour
 
         if (imgMain != null)
         {
-            // An http prefix selects download, but the download reads leftPic while the check
-            // reads pic.
+            // An http prefix selects download; both the check and the download read pic.
             if (data.pic.StartsWith("http"))
             {
-                ImageLoader.loadImageFromWWW(CoroutineRunner.Instance, imgMain, data.leftPic);
+                ImageLoader.loadImageFromWWW(CoroutineRunner.Instance, imgMain, data.pic);
             }
             else
             {
