@@ -72,12 +72,14 @@ public class UI_XOperationSubPanel_BuyAbleGift : UI_XOperationSubPanelBase
                 gift = data.giftExtendTable.First().Value;
             }
 
+            if (gift == null) { return; }
+
             if (gift != null)
             {
                 giftExcel = GiftExcelManager.Instance.GetDataByID(gift.giftId);
 
-                // giftExcel is only reloaded when a gift exists, so with an empty table the code
-                // below uses whatever giftExcel was set before.
+                // giftExcel is only reloaded when a gift exists; with an empty table the panel
+                // returns above.
                 if (giftExcel == null || giftExcel.gainItemList.Count == 0) { return; }
             }
 
