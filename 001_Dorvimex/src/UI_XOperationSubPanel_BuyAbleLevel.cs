@@ -53,9 +53,10 @@ public class UI_XOperationSubPanel_BuyAbleLevel : UI_XOperationSubPanelBase
         {
             giftExcel = GiftExcelManager.Instance.GetDataByID(gift.giftId);
 
-            // As in the gift panel, giftExcel keeps an older value when the gift table is empty.
+            // As in the gift panel, an empty gift table returns below.
             if (giftExcel == null || giftExcel.gainItemList.Count == 0) { return; }
         }
+        else { return; }
 
         // Price
         if (giftExcel.priceType == GiftPaymentType.ItemPaid)
