@@ -72,6 +72,7 @@ public class UI_XOperationSubPanel_Gacha : UI_XOperationSubPanelBase {
 		foreach( ItemDBEntity gainItem in response .getItems ) {
 			// Get item.
 			GainItemGOP gainItemGOP = new GainItemGOP( gainItem );
+			gainItemGOP .execute( DataManager.Instance.GetPlayerData );
 		}
 
 		UI_GetItemPopUp.Instance.Show( response.getItems );
