@@ -34,6 +34,7 @@ public class UI_XOperation_Timer : MonoBehaviour {
     /// </summary>
     public void setData(XOperationBase data) {
         this.data = data;
+        workingTimeJudger = null;
 
         if (data.isPlayerConstraint)
         {
@@ -120,8 +121,8 @@ public class UI_XOperation_Timer : MonoBehaviour {
                     txtTime.text = string.Empty;
 
                     if (prevStatus != status) {
-                        // This reads the event's own judger even for player-constrained events.
-                        nextOpenEvent = data.workingTimeJudger.getNextOpenEvent(now);
+                        // This reads the judger chosen in setData.
+                        nextOpenEvent = workingTimeJudger.getNextOpenEvent(now);
                     }
 
                     if (nextOpenEvent != null && nextOpenEvent.item2 == "Open") {
