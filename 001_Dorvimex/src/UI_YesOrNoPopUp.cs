@@ -139,12 +139,13 @@ public class UI_YesOrNoPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     public void Show(ShowType _type, System.Action<int> confirmActionWithInt, int confirmIntParam, System.Action cancelAction, string contentName, string replaceContent = "")
     {
         m_showType = _type;
-        // This overload does not clear m_confirmAction or update m_replaceContent, so values left
-        // from an earlier call can carry over.
+        // This overload does not clear m_confirmAction, so a value left from an earlier call can
+        // carry over.
         m_confirmActionWithInt = confirmActionWithInt;
         m_confirmIntParam = confirmIntParam;
         m_cancelAction = cancelAction;
         m_contentName = contentName;
+        m_replaceContent = replaceContent;
         m_subContent = string.Empty;
         Show(true);
     }
@@ -163,6 +164,7 @@ public class UI_YesOrNoPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         m_guideAction = guideAction;
         m_cancelAction = cancelAction;
         m_contentName = contentName;
+        m_replaceContent = replaceContent;
         m_subContent = subContent;
 
         Show(true);
