@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class BattleRuleTests
     {
         static ReGemGridSlot Slot(int x, int y, int owner)
@@ -90,7 +90,7 @@ namespace Game.Tests
         [InlineData(1, false, -1, 0)]
         public void GemRatio_FollowsTheParamTables(int gems, bool fever, int combo, double expected)
         {
-            Tcore.SetParams("INGAME_GEM_RATIO,100:150:200", "INGAME_NERF_GEM_RATIO_IN_FEVER,0.5", "GEMCOMBO_ATK_RATIO_LIST,0:1:1.2");
+            TableSetup.SetParams("INGAME_GEM_RATIO,100:150:200", "INGAME_NERF_GEM_RATIO_IN_FEVER,0.5", "GEMCOMBO_ATK_RATIO_LIST,0:1:1.2");
             Assert.Equal(expected, IngameRatio.getGemRatio(gems, fever, combo), 3);
         }
 
@@ -107,7 +107,7 @@ namespace Game.Tests
         public void ElementRatio_RestrainsAndResists(ElementType attacker, ElementType defender, double expected)
         {
             Host.Reset();
-            Tcore.SetParams("ELEMENT_RESTRAINT_RATIO,1.5", "ELEMENT_RESIST_RATIO,0.75");
+            TableSetup.SetParams("ELEMENT_RESTRAINT_RATIO,1.5", "ELEMENT_RESIST_RATIO,0.75");
             BattleUnitController unit = new GameObject("Unit").AddComponent<BattleUnitController>();
             Assert.Equal(expected, unit.GetElementRatio(attacker, defender), 3);
         }

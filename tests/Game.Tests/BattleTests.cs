@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class BattleTests
     {
         /// <summary>

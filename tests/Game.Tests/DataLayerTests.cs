@@ -15,16 +15,16 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>These tests share the game's singletons (table managers, Host, the client): run alone.</summary>
-    [CollectionDefinition("tcore", DisableParallelization = true)]
-    public class TcoreCollection { }
+    [CollectionDefinition("GameSingletons", DisableParallelization = true)]
+    public class GameSingletonsCollection { }
 
-    /// <summary>Shared setup of the tcore tests.</summary>
-    public static class Tcore
+    /// <summary>Shared table setup of the tests.</summary>
+    public static class TableSetup
     {
         /// <summary>A fresh folder holding that file; CSVManager reads from it.</summary>
         public static string CsvFolder(string fileName, params string[] lines)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "tcore-" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "tables-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.WriteAllLines(Path.Combine(folder, fileName), lines);
             CSVManager.Instance.FolderPrefix = folder;
@@ -55,13 +55,13 @@ namespace Game.Tests
         }
     }
 
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class DataLayerTests
     {
         [Fact]
         public void ItemTable_LoadsFromCsvThroughConverterAndManager()
         {
-            Tcore.LoadTable(DataWithIDManager<ItemExcelEntity, int>.Instance,
+            TableSetup.LoadTable(DataWithIDManager<ItemExcelEntity, int>.Instance,
                 "id,itemPic,itemType,itemBackRank,itemRank,showMaterial,itemAttributes,sellGoldPrice,enchantPoint,requireLevel,combineMaterials,combineGoldPrice,isFarquestBroadcast",
                 "item id,picture,type,back rank,rank,material,attributes,gold,enchant,level,materials,gold,broadcast",
                 "1,Item_Gold,Currency,1,1,,,0,0,1,,0,F",
@@ -88,7 +88,7 @@ namespace Game.Tests
         public void HeroTable_KeepsOnlyOpenHeroesAndTheFirstRowOfARepeatedId()
         {
             HeroExcelManager heroes = HeroExcelManager.Instance;
-            Tcore.LoadTable(heroes,
+            TableSetup.LoadTable(heroes,
                 "id,startingStar,heroProperties,isOpen",
                 "hero id,star,properties,open",
                 "1,1,P1:P2,T",
@@ -132,7 +132,7 @@ namespace Game.Tests
         [Fact]
         public void GameDefinitions_AreFilledFromTheParamTableAndRebuiltWhenItReloads()
         {
-            Tcore.SetParams("CONNECTION_TYPE,UDP", "HEROES_PER_TEAM,5", "BUY_ENERGY_PRICE,50:100:200",
+            TableSetup.SetParams("CONNECTION_TYPE,UDP", "HEROES_PER_TEAM,5", "BUY_ENERGY_PRICE,50:100:200",
                 "INGAME_GEM_RATIO,1:1.5", "INGAME_FLOATING_RATIO,0.9:1.1", "SELECT_FRIEND_TOKEN,7:2");
             GameDefinitions definitions = GameDefinitions.Instance;
             Assert.Equal("UDP", definitions.CONNECTION_TYPE);
@@ -143,7 +143,7 @@ namespace Game.Tests
             Assert.Equal((7, 2), (definitions.SELECT_FRIEND_TOKEN.itemId, definitions.SELECT_FRIEND_TOKEN.quantity));
             Assert.Equal(0, definitions.PLAYER_MAX_LEVEL);
 
-            Tcore.SetParams("HEROES_PER_TEAM,4");
+            TableSetup.SetParams("HEROES_PER_TEAM,4");
             Assert.Equal(4, GameDefinitions.Instance.HEROES_PER_TEAM);
             Assert.Null(GameDefinitions.Instance.CONNECTION_TYPE);
         }
@@ -151,7 +151,7 @@ namespace Game.Tests
         [Fact]
         public void Localization_IsBuiltPerLanguageAndLookedUpWithTheDeviceLanguagePrefix()
         {
-            string folder = Tcore.CsvFolder("localization.csv",
+            string folder = TableSetup.CsvFolder("localization.csv",
                 "Category,ID,zh-TW,en",
                 "category,key,Chinese,English",
                 "ContentText,Starting_ErrorTitle,錯誤,Error",

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class DeveloperSceneTests
     {
         /// <summary>

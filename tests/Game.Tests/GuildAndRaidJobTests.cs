@@ -15,7 +15,7 @@ namespace Game.Tests
     /// The guild and raid-boss jobs played online as the Player plays them, against the world that
     /// the game-server stand-in holds (NewPlayer.csv's guild, guild member and raid-boss rows).
     /// </summary>
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class GuildAndRaidJobTests
     {
         static PlayerData Player { get { return DataManager.Instance.GetPlayerData; } }

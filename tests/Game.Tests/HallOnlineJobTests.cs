@@ -12,7 +12,7 @@ namespace Game.Tests
     /// plays them: the button, the row's tap, the request, the game-server stand-in's answer (the player's record:
     /// NewPlayer.csv's stock, mails and events) and what the client's handler applies.
     /// </summary>
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class HallOnlineJobTests
     {
         static PlayerData Player { get { return DataManager.Instance.GetPlayerData; } }

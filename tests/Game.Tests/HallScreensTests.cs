@@ -8,7 +8,7 @@ namespace Game.Tests
     /// The hall's own screens as the Player reaches them online (guild, chat, profile, ranking,
     /// friends) or offline (index book): its taps, the game-server stand-in's answers, the screen.
     /// </summary>
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class HallScreensTests
     {
         static void Tap(string line)

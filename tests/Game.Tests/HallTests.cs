@@ -38,7 +38,7 @@ namespace Game.Tests
         }
     }
 
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class HallTests
     {
         /// <summary>

@@ -432,7 +432,7 @@ namespace Game.Tests
         }
     }
 
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class HeroJobTests
     {
         /// <summary>
@@ -525,7 +525,7 @@ namespace Game.Tests
         }
     }
 
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class ItemJobTests
     {
         /// <summary>

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class NetworkClientTests
     {
         /// <summary>The game's client, made as the start makes it, pointed at that address.</summary>

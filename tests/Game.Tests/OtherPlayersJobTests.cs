@@ -11,7 +11,7 @@ namespace Game.Tests
     /// "player" rows) as the Player joins them online: the arena, the summit arena, the friends and
     /// the ranking boards, with the refusals that they rest on.
     /// </summary>
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class OtherPlayersJobTests
     {
         static PlayerData Player { get { return DataManager.Instance.GetPlayerData; } }

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class PlacedBehaviourTests
     {
         /// <summary>

@@ -11,7 +11,7 @@ namespace Game.Tests
     /// far quest's chest, the gift event's purchase, a new nickname, the legacy code and a sweep,
     /// each through its screen's taps, the game-server stand-in's answer and the client's handler.
     /// </summary>
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class ServerYieldJobTests
     {
         static PlayerData Player { get { return DataManager.Instance.GetPlayerData; } }

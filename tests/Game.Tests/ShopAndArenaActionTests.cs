@@ -607,7 +607,7 @@ namespace Game.Tests
 
 namespace Game.Tests
 {
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class ShopStartTests
     {
         /// <summary>

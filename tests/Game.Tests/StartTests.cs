@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class StartTests
     {
         internal static string FreePort()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class TutorialTests
     {
         /// <summary>
