@@ -54,12 +54,12 @@ public class UI_NewAchievementPopup : MultiUIPopUpPanel, IBlackGroundOnClick
 	{
 		PlayerData getPlayerData = DataManager.Instance.GetPlayerData;
 		base.OnShow();
-		int num = 0;
-		int num2 = 0;
+		int finishedGroupCount = 0;
+		int groupCount = 0;
 		List<NewAchievementSItem.SItemDataForSort> list = new List<NewAchievementSItem.SItemDataForSort>();
 		MultiUIPanelBase.DestroyAllChildGameObject(missionGrid.gameObject);
 		missionTable.Clear();
-		// num counts fully completed groups, num2 all groups, including those without a row.
+		// finishedGroupCount counts fully completed groups, groupCount all groups, including those without a row.
 		foreach (KeyValuePair<int, List<MissionExcelEntity>> dictByAchievementGroup in MissionExcelManager.Instance.dictByAchievementGroupTable)
 		{
 			NewAchievementSItem.SItemDataForSort sItemDataForSort = new NewAchievementSItem.SItemDataForSort
@@ -67,10 +67,10 @@ public class UI_NewAchievementPopup : MultiUIPopUpPanel, IBlackGroundOnClick
 				groupId = dictByAchievementGroup.Key,
 				excelDatas = dictByAchievementGroup.Value
 			};
-			num2++;
+			groupCount++;
 			if (sItemDataForSort.computeData())
 			{
-				num++;
+				finishedGroupCount++;
 			}
 			if (sItemDataForSort.finalRecord != null)
 			{
@@ -78,10 +78,10 @@ public class UI_NewAchievementPopup : MultiUIPopUpPanel, IBlackGroundOnClick
 			}
 		}
 		sortData(list);
-		// With no groups num2 is 0, giving NaN for the fill.
-		float t = (float)num / (float)num2;
+		// With no groups groupCount is 0, giving NaN for the fill.
+		float t = (float)finishedGroupCount / groupCount;
 		imgBarFinishAchievement.fillAmount = Mathf.Clamp01(t);
-		txtFinishAchievement.text = num + "/" + num2;
+		txtFinishAchievement.text = finishedGroupCount + "/" + groupCount;
 		// Rows are built one per frame; claiming and reordering wait for isDoneLoading.
 		dynamicLoadingCoroutine = StartCoroutine(dynamicLoading(list));
 	}
