@@ -52,31 +52,31 @@ namespace Dorvimex.Game.Entity
         /// </summary>
         public bool isMatchRank(int rank)
         {
-            bool flag1 = false;
-            bool flag2 = false;
+            bool fromRankMatched = false;
+            bool toRankMatched = false;
             if (fromRank == -1)
             {
-                flag1 = true;
+                fromRankMatched = true;
             }
             else
             {
                 if (rank >= fromRank)
                 {
-                    flag1 = true;
+                    fromRankMatched = true;
                 }
             }
             if (toRank == -1)
             {
-                flag2 = true;
+                toRankMatched = true;
             }
             else
             {
                 if (rank <= toRank)
                 {
-                    flag2 = true;
+                    toRankMatched = true;
                 }
             }
-            return flag1 && flag2;
+            return fromRankMatched && toRankMatched;
         }
 
         /// <summary>
