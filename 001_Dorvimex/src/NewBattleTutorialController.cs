@@ -190,8 +190,8 @@ public class NewBattleTutorialController : MonoBehaviour
         // scaled seconds after SetNextWave(2). "StageStart" needs no arguments. Any other name
         // must still carry both numbers, or Parse throws.
         string[] array = excelData.triggerCondition.Split('_');
-        string text = array[0];
-        if (text == "StageStart")
+        string triggerType = array[0];
+        if (triggerType == "StageStart")
         {
             if (hasStartGame)
             {
@@ -200,16 +200,16 @@ public class NewBattleTutorialController : MonoBehaviour
         }
         else
         {
-            int num = int.Parse(array[1]);
-            float num2 = float.Parse(array[2]);
-            if (text == "AfterWave")
+            int waveOrTutorialId = int.Parse(array[1]);
+            float delaySeconds = float.Parse(array[2]);
+            if (triggerType == "AfterWave")
             {
-                if (num == nowWave && timeAfterWave > num2)
+                if (waveOrTutorialId == nowWave && timeAfterWave > delaySeconds)
                 {
                     return true;
                 }
             }
-            else if (text == "AfterTutorial" && num == lastTutorialId && timeAfterLastTutorial > num2)
+            else if (triggerType == "AfterTutorial" && waveOrTutorialId == lastTutorialId && timeAfterLastTutorial > delaySeconds)
             {
                 return true;
             }
@@ -224,32 +224,32 @@ public class NewBattleTutorialController : MonoBehaviour
             return true;
         }
         string[] array = nowTutorial.finishCondition.Split('_');
-        string text = array[0];
+        string finishType = array[0];
         // A step ends on a tap only when no text is showing and none is queued (see
         // OnForegroundClick).
-        if (text == "UserClickAfterTextEnd")
+        if (finishType == "UserClickAfterTextEnd")
         {
             if (hasNoText)
             {
                 return true;
             }
         }
-        else if (text == "AfterTime")
+        else if (finishType == "AfterTime")
         {
-            float num = float.Parse(array[1]);
-            if (timeAfterTutorial > num)
+            float finishSeconds = float.Parse(array[1]);
+            if (timeAfterTutorial > finishSeconds)
             {
                 return true;
             }
         }
-        else if (text == "AfterGemSkill" || text == "AfterUltimate")
+        else if (finishType == "AfterGemSkill" || finishType == "AfterUltimate")
         {
             if (hasCastSkill)
             {
                 return true;
             }
         }
-        else if (text == "UseFeverButton")
+        else if (finishType == "UseFeverButton")
         {
             if (hasStartFever)
             {
@@ -270,26 +270,26 @@ public class NewBattleTutorialController : MonoBehaviour
         // Time.timeScale.
         Time.timeScale = 0f;
         string[] array = nowTutorial.finishCondition.Split('_');
-        string text = array[0];
+        string finishType = array[0];
         hasCastSkill = false;
         hasNoText = false;
         hasStartFever = false;
         SetFinger(nowTutorial.hintPath);
         SetGemBlocks(nowTutorial.gemState);
         RG_Ingame_BattleToGemBridge.Instance.ForceChangeGemValueByListOfStringList(nowTutorial.gemState);
-        if (text == "AfterGemSkill")
+        if (finishType == "AfterGemSkill")
         {
             // Sets the required drag length from the second field, for example "AfterGemSkill_4"
             // passes 4. EndTutorial resets it with no argument.
             RG_Ingame_BattleToGemBridge.Instance.setMinDragCount(int.Parse(array[1]));
         }
-        if (text == "UserClickAfterTextEnd" || text == "AfterTime")
+        if (finishType == "UserClickAfterTextEnd" || finishType == "AfterTime")
         {
             // blockingList needs at least three entries. Index 0 is used for tap or timed steps,
             // index 2 for the fever step and index 1 for skill steps.
             blockingList[0].SetActive(value: true);
         }
-        else if (text == "UseFeverButton")
+        else if (finishType == "UseFeverButton")
         {
             blockingList[2].SetActive(value: true);
             // Fills the energy bar so the fever button the finger points at can be used.
@@ -330,8 +330,8 @@ public class NewBattleTutorialController : MonoBehaviour
         {
             SetAllGemBlock(isBlock: false);
             string[] array = nowTutorial.finishCondition.Split('_');
-            string text = array[0];
-            if (text != "UseFeverButton")
+            string finishType = array[0];
+            if (finishType != "UseFeverButton")
             {
                 RG_Ingame_BattleToGemBridge.Instance.enableAllGemSlot();
             }
