@@ -628,10 +628,10 @@ namespace Dorvimex.Game.Entity
 				if (this._displayDropItemsEntity == null)
 				{
 					this._displayDropItemsEntity = new System.Collections.Generic.List<global::Dorvimex.Game.Entity.ItemDBEntity>();
-					foreach (int num in this.displayDropItems)
+					foreach (int itemId in this.displayDropItems)
 					{
 						global::Dorvimex.Game.Entity.ItemDBEntity itemDBEntity = new global::Dorvimex.Game.Entity.ItemDBEntity();
-						itemDBEntity.itemId = num;
+						itemDBEntity.itemId = itemId;
 						this._displayDropItemsEntity.Add(itemDBEntity);
 					}
 				}
@@ -666,10 +666,10 @@ namespace Dorvimex.Game.Entity
 							}
 						}
 					}
-					foreach (int num in list)
+					foreach (int itemId in list)
 					{
 						global::Dorvimex.Game.Entity.ItemDBEntity itemDBEntity = new global::Dorvimex.Game.Entity.ItemDBEntity();
-						itemDBEntity.itemId = num;
+						itemDBEntity.itemId = itemId;
 						this._displayCoopDropItemsEntity.Add(itemDBEntity);
 					}
 				}
@@ -969,26 +969,26 @@ namespace Dorvimex.Game.Entity
 				// worked out again on each access. unlock must be non-null by the time this runs.
 				if (this._requireLevel < 0)
 				{
-					int num = 1;
+					int requiredLevel = 1;
 					foreach (System.Collections.Generic.KeyValuePair<global::Dorvimex.Game.Utilities.CampaignCondition, System.Collections.Generic.List<string>> keyValuePair in this.unlock)
 					{
 						if (keyValuePair.Key == global::Dorvimex.Game.Utilities.CampaignCondition.Level)
 						{
 							// Only the first value of the Level entry is read. A missing value or
 							// non-numeric text throws here on first access, not at load time.
-							// Because of the num == 1 test, the first Level value seen always
+							// Because of the requiredLevel == 1 test, the first Level value seen always
 							// replaces the default of 1, and after that only a lower value
 							// replaces it. Since unlock is keyed by condition, there is at most
 							// one Level entry. Example: Level → ["15"] gives 15, and no Level
 							// entry gives 1.
-							int num2 = int.Parse(keyValuePair.Value[0]);
-							if (num2 < num || num == 1)
+							int levelValue = int.Parse(keyValuePair.Value[0]);
+							if (levelValue < requiredLevel || requiredLevel == 1)
 							{
-								num = num2;
+								requiredLevel = levelValue;
 							}
 						}
 					}
-					this._requireLevel = num;
+					this._requireLevel = requiredLevel;
 				}
 				return this._requireLevel;
 			}
