@@ -31,25 +31,25 @@ namespace Dorvimex.Game.Entity
 			{
 				return null;
 			}
-			float num = 0f;
+			float totalChance = 0f;
 			List<DorvimexTuple<float, GachaEntry>> list = new List<DorvimexTuple<float, GachaEntry>>();
 			foreach (GachaEntry gachaEntry in this.entryList)
 			{
 				if (gachaEntry.isUnlock(playerData))
 				{
-					num += gachaEntry.chance;
-					list.Add(new DorvimexTuple<float, GachaEntry>(num, gachaEntry));
+					totalChance += gachaEntry.chance;
+					list.Add(new DorvimexTuple<float, GachaEntry>(totalChance, gachaEntry));
 				}
 			}
 			// If no unlocked child has positive weight, any child is chosen uniformly, even a
 			// locked one.
-			if (num > 0f)
+			if (totalChance > 0f)
 			{
-				float num2 = Convert.ToSingle(RandomGenerator.Instance.NextDouble() * (double)num);
+				float roll = Convert.ToSingle(RandomGenerator.Instance.NextDouble() * totalChance);
 				foreach (DorvimexTuple<float, GachaEntry> dorvimexTuple in list)
 				{
 					// The strict less-than keeps each range half open.
-					if (num2 < dorvimexTuple.item1)
+					if (roll < dorvimexTuple.item1)
 					{
 						GachaItemExcelEntity randomItem = dorvimexTuple.item2.getRandomItem(playerData, multiply * this.quantityMultiply);
                         this.previousIdsFromRandomItem = dorvimexTuple.item2.specId;
