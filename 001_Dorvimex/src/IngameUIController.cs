@@ -957,8 +957,8 @@ public class PositionFloat : IComparable
         else
         {
             PositionFloat pf = obj as PositionFloat;
-            int flag = m_PositionFloat.CompareTo(pf.Pos);
-            if (flag <= 0)
+            int comparison = m_PositionFloat.CompareTo(pf.Pos);
+            if (comparison <= 0)
             {
                 return -1;
             }
