@@ -32,7 +32,7 @@ public class RandomGemController
 
     public void syncUpdate()
     {
-        bool flag = false;
+        bool ultimateCast = false;
         foreach (BattleUnitController unit in units)
         {
             // At most one action per frame: the first unit with ultimate energy casts, and gem
@@ -40,11 +40,11 @@ public class RandomGemController
             if (unit.Unit.hasUltimateEnergy())
             {
                 unit.PublicCastSkillByType(OSkillTriggerType.Ultimate, 5);
-                flag = true;
+                ultimateCast = true;
                 break;
             }
         }
-        if (!flag && energyData.currentGemEnergy >= GameDefinitions.Instance.GEM_ENERGY_REQUIRE_PER_GEM)
+        if (!ultimateCast && energyData.currentGemEnergy >= GameDefinitions.Instance.GEM_ENERGY_REQUIRE_PER_GEM)
         {
             energyData.removeKGemFromPool(1);
             addOneRandomGem();
@@ -62,8 +62,8 @@ public class RandomGemController
         {
             // Keeps the current colour with probability (13 - currentCount)/14. For example, at
             // count 3 it is 10/14.
-            int num = random.Next(0, 14);
-            if (num > currentCount)
+            int roll = random.Next(0, 14);
+            if (roll > currentCount)
             {
                 addOneGem(currentGem);
                 return;
