@@ -172,8 +172,8 @@ public class UI_Guild_RivalPanel : MultiUIPanelBase
       }
       else
       {
-        XOperation_RivalRound operationRivalRound = (XOperation_RivalRound) null;
-        bool flag = false;
+        XOperation_RivalRound operationRivalRound = null;
+        bool currentRoundFound = false;
         // Finds the round that comes right after the current one in table order. If the current
         // round is the last entry, nothing follows and no text or timer is set.
         using (Dictionary<int, XOperation_RivalRound>.ValueCollection.Enumerator enumerator = roundData.roundRecord.rivalRound.rivalSeason.roundExtendTable.Values.GetEnumerator())
@@ -181,13 +181,13 @@ public class UI_Guild_RivalPanel : MultiUIPanelBase
           while (enumerator.MoveNext())
           {
             XOperation_RivalRound current = enumerator.Current;
-            if (flag)
+            if (currentRoundFound)
             {
               operationRivalRound = current;
               break;
             }
             if (current.ID == roundData.roundRecord.rivalRoundKey)
-              flag = true;
+              currentRoundFound = true;
           }
         }
         if (operationRivalRound != null)
