@@ -120,15 +120,15 @@ public class UI_FriendListPopUp : MultiUIPopUpPanel
                 // rows.
                 if (this.page == UI_FriendListPopUp.currentPage.FriendList)
                 {
-                    GameObject gameObject = UI_PrefabLoader.Load(PrefabName.FriendListSItem, this.friendListArea, base.GetType());
-                    gameObject.GetComponent<FriendListSItem>().init(response.playerList[i], page, null);
-                    this.friendObjList.Add(gameObject);
+                    GameObject friendRow = UI_PrefabLoader.Load(PrefabName.FriendListSItem, this.friendListArea, base.GetType());
+                    friendRow.GetComponent<FriendListSItem>().init(response.playerList[i], page, null);
+                    this.friendObjList.Add(friendRow);
                 }
                 else if (this.page == UI_FriendListPopUp.currentPage.AcceptList)
                 {
-                    GameObject gameObject2 = UI_PrefabLoader.Load(PrefabName.FriendListAcceptSItem, this.friendListArea, base.GetType());
-                    gameObject2.GetComponent<FriendListSItem>().init(response.playerList[i], page, null);
-                    this.friendObjList.Add(gameObject2);
+                    GameObject acceptRow = UI_PrefabLoader.Load(PrefabName.FriendListAcceptSItem, this.friendListArea, base.GetType());
+                    acceptRow.GetComponent<FriendListSItem>().init(response.playerList[i], page, null);
+                    this.friendObjList.Add(acceptRow);
                     // Keeps only the keys of pending requests, so Decline All can send all of them
                     // in one request.
                     this.acceptList.Add(response.playerList[i].playerKey);
@@ -141,15 +141,15 @@ public class UI_FriendListPopUp : MultiUIPopUpPanel
             {
                 if (this.page == UI_FriendListPopUp.currentPage.FriendList)
                 {
-                    GameObject gameObject3 = UI_PrefabLoader.Load(PrefabName.FriendListSItem, this.friendListArea,GetType());
-                    gameObject3.GetComponent<FriendListSItem>().init(current.Key, page, current.Value);
-                    this.friendObjList.Add(gameObject3);
+                    GameObject friendRow = UI_PrefabLoader.Load(PrefabName.FriendListSItem, this.friendListArea,GetType());
+                    friendRow.GetComponent<FriendListSItem>().init(current.Key, page, current.Value);
+                    this.friendObjList.Add(friendRow);
                 }
                 else if (this.page == UI_FriendListPopUp.currentPage.AcceptList)
                 {
-                    GameObject gameObject4 = UI_PrefabLoader.Load(PrefabName.FriendListAcceptSItem,this.friendListArea, GetType());
-                    gameObject4.GetComponent<FriendListSItem>().init(current.Key, page, current.Value);
-                    this.friendObjList.Add(gameObject4);
+                    GameObject acceptRow = UI_PrefabLoader.Load(PrefabName.FriendListAcceptSItem,this.friendListArea, GetType());
+                    acceptRow.GetComponent<FriendListSItem>().init(current.Key, page, current.Value);
+                    this.friendObjList.Add(acceptRow);
                     this.acceptList.Add(current.Key.playerKey);
                 }
             }
