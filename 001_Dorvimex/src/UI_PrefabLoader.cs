@@ -160,15 +160,15 @@ public class UI_PrefabLoader : MonoBehaviour{
 
             if (tempGo != null)
             {
-                GameObject go1 = GameObject.Instantiate(tempGo) as GameObject;
+                GameObject templateGo = GameObject.Instantiate(tempGo) as GameObject;
 
                 if (Instance != null)
                 {
-                    go1.transform.SetParent(Instance.Pool.transform);
+                    templateGo.transform.SetParent(Instance.Pool.transform);
                 }
                 // Add cannot collide here: this branch is reached only when the key is missing or
                 // maps to a destroyed template; in the second case Add throws.
-                m_prefabDict.Add(prefabName.ToString(), go1);
+                m_prefabDict.Add(prefabName.ToString(), templateGo);
                 return Load(prefabName);
             }   
         }
