@@ -47,13 +47,13 @@ public class UI_AnnoucementWidget : MonoBehaviour
 
         foreach (Dorvimex.Game.XOperation.XAnnouncement announcement in dataList)
 		{
-			GameObject go = UI_PrefabLoader.Load(typeof(Annoucement_SItem).ToString(), gridContent.gameObject, GetType());
-			Annoucement_SItem sItem = go.GetComponent<Annoucement_SItem>();
+			GameObject itemObject = UI_PrefabLoader.Load(typeof(Annoucement_SItem).ToString(), gridContent.gameObject, GetType());
+			Annoucement_SItem sItem = itemObject.GetComponent<Annoucement_SItem>();
             sItem.setData(announcement, onClick_SItem);
 			sItemList.Add(sItem);
 
-			GameObject go2 = UI_PrefabLoader.Load(typeof(AnnoucementToggle_SItem).ToString(), gridToggles.gameObject, GetType());
-			AnnoucementToggle_SItem sToggle = go2.GetComponent<AnnoucementToggle_SItem>();
+			GameObject toggleObject = UI_PrefabLoader.Load(typeof(AnnoucementToggle_SItem).ToString(), gridToggles.gameObject, GetType());
+			AnnoucementToggle_SItem sToggle = toggleObject.GetComponent<AnnoucementToggle_SItem>();
 			// The toggle index matches the page index, so dot i always corresponds to
 			// sItemList[i].
 			sToggle.setIndex(i);
