@@ -113,12 +113,12 @@ public class NewAchievementSItem : MissionSItemBase
 	public override void resetRecord(MissionRecordDBEntity missionRecord)
 	{
 		base.resetRecord(missionRecord);
-		// Spreads completed missions over the stars; with 3 stars and 2 of 4 done, num is 1.5,
+		// Spreads completed missions over the stars; with 3 stars and 2 of 4 done, filledStars is 1.5,
 		// giving fills 1, 0.5, 0.
-		float num = (float)stars.Count * (float)data.countFinish / (float)data.countAll;
+		float filledStars = (float)stars.Count * data.countFinish / data.countAll;
 		for (int i = 0; i < stars.Count; i++)
 		{
-			float value = num - (float)i;
+			float value = filledStars - i;
 			value = Mathf.Clamp01(value);
 			stars[i].fillAmount = value;
 		}
