@@ -30,7 +30,7 @@ public class UI_GuildBossDetailPopup : MultiUIPopUpPanel, IBlackGroundOnClick
 
   private void OnDestroy()
   {
-    UI_GuildBossDetailPopup.m_instance = (UI_GuildBossDetailPopup) null;
+    UI_GuildBossDetailPopup.m_instance = null;
   }
 
   public override void Show(bool playAnimation)

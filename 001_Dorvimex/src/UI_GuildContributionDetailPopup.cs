@@ -28,7 +28,7 @@ public class UI_GuildContributionDetailPopup : MultiUIPopUpPanel, IBlackGroundOn
 
   private void OnDestroy()
   {
-    UI_GuildContributionDetailPopup.m_instance = (UI_GuildContributionDetailPopup) null;
+    UI_GuildContributionDetailPopup.m_instance = null;
   }
 
   /// <summary>
