@@ -319,20 +319,18 @@ public class GemController : MonoBehaviour {
     {
         //wait deserve time to show gem map and then start calculate renew time
         yield return new WaitForSeconds(m_keepRenewRatio);
-        GemGrid[,] array;
-        int rowLength6;
-        int columnLength6;
+        int rowLength;
+        int columnLength;
 
-        array = m_gridMap;
-        rowLength6 = array.GetLength(0);
-        columnLength6 = array.GetLength(1);
+        rowLength = m_gridMap.GetLength(0);
+        columnLength = m_gridMap.GetLength(1);
         // m_gridMap is indexed [x, y], so here "rowCount" is actually the x index. All cells are
         // visited whatever the names say.
-        for (int rowCount = 0; rowCount < rowLength6; rowCount += 1)
+        for (int rowCount = 0; rowCount < rowLength; rowCount += 1)
         {
-            for (int columnCount = 0; columnCount < columnLength6; columnCount += 1)
+            for (int columnCount = 0; columnCount < columnLength; columnCount += 1)
             {
-                var grid = array[rowCount, columnCount];
+                var grid = m_gridMap[rowCount, columnCount];
                 grid.GetGem.AutoFallCheck = true;
                 grid.GetGem.checkFalling();
             }
@@ -439,18 +437,13 @@ public class GemController : MonoBehaviour {
                 
                 yield return new WaitForSeconds(m_respawnTimeOffset);
 
-                GemGrid[,] array2;
-                int rowLength2;
-                int columnLength2;
-
-                array2 = m_gridMap;
-                rowLength2 = array2.GetLength(0);
-                columnLength2 = array2.GetLength(1);
-                for (int rowCount = 0; rowCount < rowLength2; rowCount += 1)
+                rowLength = m_gridMap.GetLength(0);
+                columnLength = m_gridMap.GetLength(1);
+                for (int rowCount = 0; rowCount < rowLength; rowCount += 1)
                 {
-                    for (int columnCount = 0; columnCount < columnLength2; columnCount += 1)
+                    for (int columnCount = 0; columnCount < columnLength; columnCount += 1)
                     {
-                        var grid = array2[rowCount, columnCount];
+                        var grid = m_gridMap[rowCount, columnCount];
                         if (grid.GetGem.State == Gem.GemState.RESPAWN)
                         {
                             grid.GetGem.checkFalling();
@@ -643,18 +636,16 @@ public class GemController : MonoBehaviour {
 
                 if (!m_fallingRespawn)
                 {
-                    GemGrid[,] array6;
-                    int rowLength7;
-                    int columnLength7;
+                    int rowLength;
+                    int columnLength;
 
-                    array6 = m_gridMap;
-                    rowLength7 = array6.GetLength(0);
-                    columnLength7 = array6.GetLength(1);
-                    for (int rowCount = 0; rowCount < rowLength7; rowCount += 1)
+                    rowLength = m_gridMap.GetLength(0);
+                    columnLength = m_gridMap.GetLength(1);
+                    for (int rowCount = 0; rowCount < rowLength; rowCount += 1)
                     {
-                        for (int columnCount = 0; columnCount < columnLength7; columnCount += 1)
+                        for (int columnCount = 0; columnCount < columnLength; columnCount += 1)
                         {
-                            var grid = array6[rowCount, columnCount];
+                            var grid = m_gridMap[rowCount, columnCount];
                             if (grid.GetGem.State == Gem.GemState.PRE_RESPAWN)
                             {
                                 grid.GetGem.State = Gem.GemState.RESPAWN;
@@ -663,18 +654,13 @@ public class GemController : MonoBehaviour {
                         }
                     }
                     yield return new WaitForSeconds(m_respawnTimeOffset);
-                    GemGrid[,] array7;
-                    int rowLength8;
-                    int columnLength8;
-
-                    array7 = m_gridMap;
-                    rowLength8 = array7.GetLength(0);
-                    columnLength8 = array7.GetLength(1);
-                    for (int rowCount = 0; rowCount < rowLength8; rowCount += 1)
+                    rowLength = m_gridMap.GetLength(0);
+                    columnLength = m_gridMap.GetLength(1);
+                    for (int rowCount = 0; rowCount < rowLength; rowCount += 1)
                     {
-                        for (int columnCount = 0; columnCount < columnLength8; columnCount += 1)
+                        for (int columnCount = 0; columnCount < columnLength; columnCount += 1)
                         {
-                            var grid = array7[rowCount, columnCount];
+                            var grid = m_gridMap[rowCount, columnCount];
                             if (grid.GetGem.State == Gem.GemState.RESPAWN)
                             {
                                 grid.GetGem.State = Gem.GemState.IDEL;
@@ -1260,21 +1246,19 @@ public class GemController : MonoBehaviour {
     private void computeAndChangeCombText(bool isCancel = false)
     {
         int combo = 0;
-        GemGrid[,] list4;
-        int listLength16;
-        int listLength16Length;
+        int rowLength;
+        int columnLength;
 
-        list4 = m_gridMap;
-        listLength16 = list4.GetLength(0);
-        listLength16Length = list4.GetLength(1);
+        rowLength = m_gridMap.GetLength(0);
+        columnLength = m_gridMap.GetLength(1);
 
-        for (var i = 0; i < listLength16; i += 1)
+        for (var i = 0; i < rowLength; i += 1)
         {
-            for (var j = 0; j < listLength16Length; j += 1)
+            for (var j = 0; j < columnLength; j += 1)
             {
-                GemGrid list4Item;
-                list4Item = list4[i, j];
-                if (list4Item.GetGem.State == Gem.GemState.SELECT) { combo += 1; }
+                GemGrid grid;
+                grid = m_gridMap[i, j];
+                if (grid.GetGem.State == Gem.GemState.SELECT) { combo += 1; }
             }
         }
 
@@ -1326,18 +1310,13 @@ public class GemController : MonoBehaviour {
         }
         else
         {
-            GemGrid[,] array2;
-            int rowLength6;
-            int columnLength6;
-
-            array2 = m_gridMap;
-            rowLength6 = array2.GetLength(0);
-            columnLength6 = array2.GetLength(1);
-            for (int rowCount = 0; rowCount < rowLength6; rowCount += 1)
+            rowLength = m_gridMap.GetLength(0);
+            columnLength = m_gridMap.GetLength(1);
+            for (int rowCount = 0; rowCount < rowLength; rowCount += 1)
             {
-                for (int columnCount = 0; columnCount < columnLength6; columnCount += 1)
+                for (int columnCount = 0; columnCount < columnLength; columnCount += 1)
                 {
-                    var grid = array2[rowCount, columnCount];
+                    var grid = m_gridMap[rowCount, columnCount];
                     grid.GetGem.SetOtherSelect(m_selectPath.Count);
                 }
             }
@@ -1399,17 +1378,15 @@ public class GemController : MonoBehaviour {
 
         if ((int)grid.GetGem.Value > 2 && (int)grid.GetGem.Value < 99)
         {
-            GemGrid[,] array;
-            int rowLength3;
-            int columnLength3;
-            array = m_gridMap;
-            rowLength3 = array.GetLength(0);
-            columnLength3 = array.GetLength(1);
-            for (int rowCount = 0; rowCount < rowLength3; rowCount += 1)
+            int rowLength;
+            int columnLength;
+            rowLength = m_gridMap.GetLength(0);
+            columnLength = m_gridMap.GetLength(1);
+            for (int rowCount = 0; rowCount < rowLength; rowCount += 1)
             {
-                for (int columnCount = 0; columnCount < columnLength3; columnCount += 1)
+                for (int columnCount = 0; columnCount < columnLength; columnCount += 1)
                 {
-                    var g = array[rowCount, columnCount];
+                    var g = m_gridMap[rowCount, columnCount];
                     if (g.GetGem.State == Gem.GemState.IDEL && (int)g.GetGem.Value < 99 && (int)g.GetGem.Value % 3 == (int)grid.GetGem.Value % 3) {
 
                         // When isUltimateGemSelectNormalGem is false, only other special gems of
@@ -1466,18 +1443,16 @@ public class GemController : MonoBehaviour {
             return;
         }
         TargetObjectPoolController.Instance.ClearTargets();
-        GemGrid[,] array3;
-        int rowLength4;
-        int columnLength4;
+        int rowLength;
+        int columnLength;
 
-        array3 = m_gridMap;
-        rowLength4 = array3.GetLength(0);
-        columnLength4 = array3.GetLength(1);
-        for (int rowCount = 0; rowCount < rowLength4; rowCount += 1)
+        rowLength = m_gridMap.GetLength(0);
+        columnLength = m_gridMap.GetLength(1);
+        for (int rowCount = 0; rowCount < rowLength; rowCount += 1)
         {
-            for (int columnCount = 0; columnCount < columnLength4; columnCount += 1)
+            for (int columnCount = 0; columnCount < columnLength; columnCount += 1)
             {
-                var grid = array3[rowCount, columnCount];
+                var grid = m_gridMap[rowCount, columnCount];
                 if (grid.GetGem.State == Gem.GemState.SELECT)
                 {
                     grid.IsSelect = false;
