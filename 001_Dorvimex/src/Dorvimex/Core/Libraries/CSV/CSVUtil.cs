@@ -131,8 +131,8 @@ namespace Dorvimex.Core.Libraries.CSV
 			m_grid.Clear ();
 			try
 			{
-				// The first line read becomes the header. Every later line is stored in m_grid
-				// under its line index minus one, so the first data line goes to row 0.
+				// The first line read becomes the header and the second (the description line) is
+				// skipped. Every later line is stored in m_grid from row 0, starting with the third.
 				StreamReader sr = new StreamReader(m_file, Encoding.UTF8);
 				string content = null;
 				int row=-1;
