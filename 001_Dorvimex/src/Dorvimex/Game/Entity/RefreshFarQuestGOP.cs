@@ -39,13 +39,13 @@ namespace Dorvimex.Game.Entity
 				playerData.playerDBEntity.farQuestProgressWave = 0;
 				playerData.playerDBEntity.isFarQuestEnable = true;
 
-				float num = 0;
+				float heroCount = 0;
 				// Every hero the player owns gets full life and empty mana, not just the heroes in
 				// the current team. The counter is never read afterwards.
 				foreach (HeroDBEntity farQuestHero in playerData.heroDictionary.Values) {
 					farQuestHero.farQuestLifePercentage = 100f;
 					farQuestHero.farQuestManaPercentage = 0f;
-                    num += 1f;
+                    heroCount += 1f;
 				}
 
 				// The tutorial check is run after the flags are set, and its result is ignored.
