@@ -78,9 +78,9 @@ public class TutorialStartingSceneController : MonoBehaviour {
             if (PlayerPrefs.GetInt("StartTutorialShowing", -1) == -1) {
                 // Range(0, 3) returns 0, 1 or 2, so the intro battle is kept with a one in three
                 // chance.
-                int num = UnityEngine.Random.Range(0, 3);
+                int roll = UnityEngine.Random.Range(0, 3);
 
-                if (num == 0) {
+                if (roll == 0) {
                     PlayerPrefs.SetInt("StartTutorialShowing", 1);  //Show StartTutorial next time
                 } else {
                     UnityEngine.PlayerPrefs.SetInt("StartTutorialShowing", 0);
