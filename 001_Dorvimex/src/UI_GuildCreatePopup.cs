@@ -134,18 +134,18 @@ public class UI_GuildCreatePopup : MultiUIPopUpPanel, IBlackGroundOnClick
     public void onClick_Manage_Setting_ChangeType( bool isLeft )
     {
         string[] names = System.Enum.GetNames(typeof(GuildJoinType));
-        int num = (int)currentJoinType;
+        int joinTypeIndex = (int)currentJoinType;
         if (isLeft)
         {
             // Adding Length before the modulo keeps the index non-negative, so index 0 going left
             // wraps to the last value, assuming the enum values run from 0 in order.
-            num = (num - 1 + names.Length) % names.Length;
+            joinTypeIndex = (joinTypeIndex - 1 + names.Length) % names.Length;
         }
         else
         {
-            num = (num + 1 + names.Length) % names.Length;
+            joinTypeIndex = (joinTypeIndex + 1 + names.Length) % names.Length;
         }
-        currentJoinType = (GuildJoinType)num;
+        currentJoinType = (GuildJoinType)joinTypeIndex;
         guildTypeText.text = getGuildJoinTypeStr( currentJoinType );
     }
 
