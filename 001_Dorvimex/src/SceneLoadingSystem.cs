@@ -367,9 +367,9 @@ public class SceneLoadingSystem : MonoBehaviour
         System.Random ran = new System.Random();
         // The upper bound is exclusive, so any hero in the list can be picked. An empty list would
         // throw.
-        int num = ran.Next(0, getHeroList.Count);
-        string heroName = getHeroList[num].heroPrefab;
-        heroId = getHeroList[num].id;
+        int heroIndex = ran.Next(0, getHeroList.Count);
+        string heroName = getHeroList[heroIndex].heroPrefab;
+        heroId = getHeroList[heroIndex].id;
         String abName = heroName + ".unity3d";
         if (DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions.ContainsKey(abName))
         {
