@@ -77,7 +77,7 @@ public class UI_MercenaryPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
     {
         // The reset result is reassigned because allMercenaryList is null until the first use.
         allMercenaryList = ListTool.resetList(allMercenaryList);
-        int num = 0;
+        int createdCount = 0;
 
         if (DataManager.Instance.allMercenaryData != null)
         {
@@ -89,8 +89,8 @@ public class UI_MercenaryPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
                     allMercenaryList.Add(singleAllItem);
                     singleAllItem.GetComponent<AllMercenaryDetail>().init(item.Key, item.Value[i]);
-                    // num counts the created entries but is never read afterwards.
-                    num += 1;
+                    // createdCount counts the created entries but is never read afterwards.
+                    createdCount += 1;
                 }
             }
         }
@@ -170,17 +170,17 @@ public class UI_MercenaryPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
         myMercenary.SetActive(true);
         // The tabs swap places around the background in sibling order, so the selected tab is
         // drawn in front of it and the other behind.
-        int num = background.transform.GetSiblingIndex();
-        myTag.transform.SetSiblingIndex(num + 1);
-        allTag.transform.SetSiblingIndex(num - 1);
+        int backgroundIndex = background.transform.GetSiblingIndex();
+        myTag.transform.SetSiblingIndex(backgroundIndex + 1);
+        allTag.transform.SetSiblingIndex(backgroundIndex - 1);
     }
 
     public void onClickAllTag()
     {
         myMercenary.SetActive(false);
-        int num = background.transform.GetSiblingIndex();
-        myTag.transform.SetSiblingIndex(num - 1);
-        allTag.transform.SetSiblingIndex(num + 1);
+        int backgroundIndex = background.transform.GetSiblingIndex();
+        myTag.transform.SetSiblingIndex(backgroundIndex - 1);
+        allTag.transform.SetSiblingIndex(backgroundIndex + 1);
         // This reuses the shared action list, so a pending request that still holds it would find
         // its callback replaced.
         actionList.Clear();
