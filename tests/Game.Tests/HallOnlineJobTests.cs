@@ -12,7 +12,7 @@ namespace Game.Tests
     /// plays them: the button, the row's tap, the request, the game-server stand-in's answer (the player's record:
     /// NewPlayer.csv's stock, mails and events) and what the client's handler applies.
     /// </summary>
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class HallOnlineJobTests
     {
         static PlayerData Player { get { return DataManager.Instance.GetPlayerData; } }
@@ -188,6 +188,22 @@ namespace Game.Tests
                 Tap("UI_MailPopUp.onClickExitMail", () => Player.mailDictionary.Values.Count(m => m.isRead) == 1);
 
                 Assert.Equal(books + 1, Player.getItemQuantity(4002));
+            }
+        }
+
+        /// <summary>Job 14: "get all" reads every mail and its answer redraws the list with each mail read (dimmed).</summary>
+        [Fact]
+        public void Mail_GetAllShowsEveryMailRead()
+        {
+            using (HallStart.ToHall(true))
+            {
+                UI_MainPagePanel.Instance.onClickMail();
+                Assert.True(global::Player.Program.RunUntil(() => UI_MailPopUp.Instance.mailArea.GetComponentsInChildren<MailPrefab>().Length == 2, 10));
+
+                Tap("UI_MailPopUp.onClickGetAll", () => UI_MailPopUp.Instance.mailArea.GetComponentsInChildren<MailPrefab>().All(m => m.item.imgItemPic.color.r < 1));
+
+                Assert.Equal(2, UI_MailPopUp.Instance.mailArea.GetComponentsInChildren<MailPrefab>().Length);
+                Assert.All(Player.mailDictionary.Values, m => Assert.True(m.isRead));
             }
         }
 

@@ -350,6 +350,25 @@ namespace Game.Tests
             Assert.Equal(owned, pd.getItemQuantity(HeroAndItemWorld.EquipB));
         }
 
+        [Fact]
+        public void HeroCombineAndEquip_OneCopyOwnedIsEquippedWithoutCombining()
+        {
+            var pd = HeroAndItemWorld.NewPlayer();
+            Stream<HeroRankExcelEntity, int>(
+                new HeroRankExcelEntity { id = 1, heroId = HeroAndItemWorld.HeroId, rank = 1, equipList = new List<int> { HeroAndItemWorld.Product } });
+            var hero = HeroAndItemWorld.AddHero(pd);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Product, 1);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Sellable, 2);
+            HeroAndItemWorld.Give(pd, HeroAndItemWorld.Gold, 100);
+
+            Assert.Equal(GameOPResultCode.Success, new HeroCombineAndEquipGOP(HeroAndItemWorld.HeroId, 0).execute(pd));
+
+            Assert.Equal(0, hero.equipItemDict[0].enchantValue);
+            Assert.Equal(0, pd.getItemQuantity(HeroAndItemWorld.Product));
+            Assert.Equal(2, pd.getItemQuantity(HeroAndItemWorld.Sellable));
+            Assert.Equal(100, pd.getGoldValue());
+        }
+
         // ---- confirm enchant ----
 
         [Theory]
@@ -413,7 +432,7 @@ namespace Game.Tests
         }
     }
 
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class HeroJobTests
     {
         /// <summary>
@@ -506,7 +525,7 @@ namespace Game.Tests
         }
     }
 
-    [Collection("tcore")]
+    [Collection("GameSingletons")]
     public class ItemJobTests
     {
         /// <summary>
@@ -530,6 +549,24 @@ namespace Game.Tests
 
                 Assert.Equal(28, pd.getItemQuantity(1001));
                 Assert.Equal(100020, pd.getGoldValue());
+            }
+        }
+
+        /// <summary>
+        /// The summit's page puts its talent item (item 0, which has no table row) into the bag;
+        /// the item list opened afterwards still builds its rows.
+        /// </summary>
+        [Fact]
+        public void ItemList_BuildsItsRowsAfterTheSummitWasOpened()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                UI_MainPagePanel.Instance.onClickSummitPVP();
+                Assert.True(Player.Program.RunUntil(() => UI_SummitPVPPanel.Instance.m_isShow && UI_SummitPVPPanel.Instance.uiOpponents[0].data != null, 10));
+                Assert.Null(DataManager.Instance.GetPlayerData.itemDictionary[0].excelData);
+
+                UI_MainPagePanel.Instance.OnClickItemList();
+                Assert.True(Player.Program.RunUntil(() => HeroJobTests.Rows<ItemObject>() > 0, 5));
             }
         }
 
