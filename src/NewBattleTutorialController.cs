@@ -522,10 +522,10 @@ public class NewBattleTutorialController : MonoBehaviour
     }
 
     /// <summary>
-    /// Reveals one more character of the first queued text per frame. A "&lt;" jumps over a whole
-    /// tag, and an opened colour tag is closed with "&lt;/color&gt;" while typing so the rich text
-    /// stays valid. If isShowing is cleared (a tap), the full string is shown at once. The text is
-    /// dequeued once complete.
+    /// Reveals one more character of the first queued text every showDelayTime seconds of real
+    /// time (timeScale is 0). A "&lt;" jumps over a whole tag, and an opened colour tag is closed
+    /// with "&lt;/color&gt;" while typing so the rich text stays valid. If isShowing is cleared (a
+    /// tap), the full string is shown at once. The text is dequeued once complete.
     /// </summary>
     private IEnumerator ShowString(int endIndex, bool needEndTag = false)
     {
@@ -568,7 +568,7 @@ public class NewBattleTutorialController : MonoBehaviour
             }
         }
         realShowString = ((!needEndTag) ? showString.Substring(0, endIndex + 1) : (showString.Substring(0, endIndex + 1) + endTagString));
-        yield return null;
+        yield return new WaitForSecondsRealtime(showDelayTime);
         StartCoroutine(ShowString(endIndex, needEndTag));
     }
 
