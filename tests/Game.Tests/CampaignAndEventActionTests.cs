@@ -279,6 +279,20 @@ namespace Game.Tests
             Assert.Equal(expected, new CheckCampaignStageGOP(stageId).execute(pd));
         }
 
+        [Fact]
+        public void CampaignStageTable_AStageSentAgainReplacesItsEntryInTheChapterIndex()
+        {
+            var pd = CampaignWorld.NewPlayer(CampaignWorld.CampaignParams);
+            CampaignWorld.Campaign(pd);
+            var first = new CampaignStageExcelEntity { chapterId = "Extra_1", stageId = 1 };
+            var again = new CampaignStageExcelEntity { chapterId = "Extra_1", stageId = 1 };
+
+            CampaignStageExcelManager.Instance.absorbAllData(new List<CampaignStageExcelEntity> { first, again });
+
+            Assert.Same(again, CampaignStageExcelManager.Instance.GetDataByID("Extra_1_1"));
+            Assert.Same(again, CampaignStageExcelManager.Instance.getStagesInOneChapter("Extra_1")[1]);
+        }
+
         // ---- set hero team (as SetHeroTeam_ClientRequest saves it) ----
 
         [Fact]

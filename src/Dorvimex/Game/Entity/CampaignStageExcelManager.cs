@@ -160,6 +160,11 @@ namespace Dorvimex.Game.Entity
 		/// </summary>
 		public override void AddDataByID (CampaignStageExcelEntity value, string id)
 		{
+			//important before super.(it will use table containKey, but its new object id is diff to old id, so it will parse error) 
+			if (m_tbl.ContainsKey (value.ID)) {
+				removeDataByCSID (value.chapterId, value.stageId);
+			}
+
 			//important set table
 			var cid = value.chapterId;
 			var sid = value.stageId;
@@ -167,11 +172,6 @@ namespace Dorvimex.Game.Entity
 				stageTable.Add (cid, new SortedDictionary<int, CampaignStageExcelEntity> ());
 			}
 			stageTable [cid] [sid] = value;
-
-			//important before super.(it will use table containKey, but its new object id is diff to old id, so it will parse error) 
-			if (m_tbl.ContainsKey (value.ID)) {
-				removeDataByCSID (value.chapterId, value.stageId);
-			}
 
 			base.AddDataByID (value, cid + "_" + sid);
 		}
