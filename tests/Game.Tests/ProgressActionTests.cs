@@ -273,5 +273,18 @@ namespace Game.Tests
             Assert.Equal(expected, new HeroAwakeUnlockGOP(ProgressWorld.HeroId).execute(pd));
             if (hasHero) Assert.Equal(tier, hero.awakenTier);
         }
+
+        [Fact]
+        public void HeroAwakeUnlock_ARepeatedExecuteAfterARefusalIsRefusedAgain()
+        {
+            var pd = ProgressWorld.NewPlayer();
+            ProgressWorld.AwakenTiers();
+            var hero = ProgressWorld.AddHero(pd, rank: 1);
+            var gop = new HeroAwakeUnlockGOP(ProgressWorld.HeroId);
+            gop.execute(pd);
+
+            Assert.Equal(GameOPResultCode.NotMeetAwakenCondition, gop.execute(pd));
+            Assert.Equal(0, hero.awakenTier);
+        }
     }
 }

@@ -32,8 +32,8 @@ namespace Dorvimex.Game.Entity
             {
                 if (!pd.isSubSystemAvalible(levelConstriantName))
                 {
-                    // Negative result codes are failures and are stored in result, so a later
-                    // check() on the same instance skips every test and returns Success.
+                    // Failure codes are stored in result, so a later check() on the same
+                    // instance returns the same failure.
                     return result = (GameOPResultCode)(-139); // Currency level is not enough
                 }
                 if (!pd.heroDictionary.ContainsKey(heroId))
@@ -60,7 +60,7 @@ namespace Dorvimex.Game.Entity
                     return result = (GameOPResultCode)(-318); //Requirement not meet
                 }
             }
-            return GameOPResultCode.Success;
+            return result == GameOPResultCode.NotExcute ? GameOPResultCode.Success : result;
         }
 
         public override GameOPResultCode execute(PlayerData playerData)
