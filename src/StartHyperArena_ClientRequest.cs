@@ -47,6 +47,10 @@ public class StartHyperArena_ClientRequest : ClientRequestBaseClass<StartingHype
             {
                 DataManager.Instance.GetPlayerData.itemDictionary.Add(response.gainTalent.itemId, response.gainTalent);
             }
+            else
+            {
+                DataManager.Instance.GetPlayerData.itemDictionary[response.gainTalent.itemId].quantity += response.gainTalent.quantity;
+            }
 
         }
         else

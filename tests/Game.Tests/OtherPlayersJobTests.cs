@@ -113,6 +113,30 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The summit's start request, given its answer as the server would send it.</summary>
+        class StartHyperArena : StartHyperArena_ClientRequest
+        {
+            public StartHyperArena() : base(null) { }
+            public void Answer(Dorvimex.Game.Photon.Operations.StartingHyperArenaResponse response) { receiveServerResponseCallBack(response); }
+        }
+
+        /// <summary>
+        /// Entering the summit (StartHyperArena) adds the talent stones it grants to those the player
+        /// already holds.
+        /// </summary>
+        [Fact]
+        public void Summit_EntryAddsTheGrantedTalentStonesToThoseHeld()
+        {
+            using (HallStart.ToHall())
+            {
+                int talent = Dorvimex.Game.Utilities.GameDefinitions.Instance.ITEM_TALENT_ID;
+                Player.itemDictionary[talent] = new ItemDBEntity(talent, 5);
+                new StartHyperArena().Answer(new Dorvimex.Game.Photon.Operations.StartingHyperArenaResponse(
+                    Dorvimex.Game.Utilities.GameOPResultCode.Success, Player.playerDBEntity, new HeroTeamDBEntity(), new ItemDBEntity(talent, 20)));
+                Assert.Equal(25, Player.itemDictionary[talent].quantity);
+            }
+        }
+
         /// <summary>
         /// The summit refuses a player of fewer than nine heroes (HyperArenaRequestNineHeroes) and
         /// sends nothing; its fight refuses teams that do not hold nine (HeroPerTeamNotMatched).
