@@ -115,6 +115,7 @@ public class UI_GuildPanel_HasGuild : MultiUIPanelBase
                 TextAlertSystem.Instance.Show(GameOPResultCode.GuildNotFound);
                 return;
             }
+            memberList = DataManager.Instance.GetPlayerData.guildContainer.guildMemberList;
             setInfoData();
             checkAvalible();
             showMemeberList();

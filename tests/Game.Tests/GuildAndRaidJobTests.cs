@@ -94,6 +94,23 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The guild panel of a player in a guild (UI_GuildPanel_HasGuild) lists the members that the
+        /// member list request (GetGuildMemebers) brings: the world's guild Wolves has two.
+        /// </summary>
+        [Fact]
+        public void GuildPanelHasGuild_ListsTheMembersOfTheGuild()
+        {
+            using (HallStart.ToHall(true))
+            {
+                Player.guildContainer.guildData = new GuildDBEntity { guildKey = 1001 };
+                var panel = (UI_GuildPanel_HasGuild)UI_MainUIManager.Instance.tryGetInstance(typeof(UI_GuildPanel_HasGuild));
+                panel.Show(false);
+                Assert.True(global::Player.Program.RunUntil(() => Player.guildContainer.guildData.guildName == "Wolves", 10));
+                Assert.Equal(2, panel.memberGrid.GetComponentsInChildren<GuildMember>().Length);
+            }
+        }
+
+        /// <summary>
         /// Job 18: the raid-boss list shows the world's boss that this player helped to kill, and
         /// its reward (GetRaidBossReward) gives the activity's items for the boss's level, once.
         /// </summary>
