@@ -286,5 +286,17 @@ namespace Game.Tests
             Assert.Equal(GameOPResultCode.NotMeetAwakenCondition, gop.execute(pd));
             Assert.Equal(0, hero.awakenTier);
         }
+
+        [Fact]
+        public void HeroAwakeUnlock_AHeroWithNoAwakeningRowsIsRefusedAsAtItsLastTier()
+        {
+            var pd = ProgressWorld.NewPlayer();
+            ProgressWorld.AwakenTiers();
+            var hero = DataFactoryBase.Instance.createHero(pd, pd.playerDBEntity);
+            hero.heroId = 11;
+            pd.heroDictionary.Add(11, hero);
+
+            Assert.Equal(GameOPResultCode.HasReachMaxAwakenTimes, new HeroAwakeUnlockGOP(11).execute(pd));
+        }
     }
 }

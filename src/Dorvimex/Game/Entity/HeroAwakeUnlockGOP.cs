@@ -46,8 +46,8 @@ namespace Dorvimex.Game.Entity
                 string awakenKey = hero.heroId.ToString() + "_" + (hero.awakenTier + 1).ToString();
                 HeroAwakenExcelEntity heroAwakenEntity = HeroAwakenExcelManager.Instance.GetDataByID(awakenKey);
                 // The row count for the hero is taken as the highest tier, so tiers are expected
-                // to be numbered 1..count with no gaps.
-                int maxTierId = HeroAwakenExcelManager.Instance.heroAwakenTable[hero.heroId].Count;
+                // to be numbered 1..count with no gaps; a hero with no rows has no tier to unlock.
+                int maxTierId = HeroAwakenExcelManager.Instance.heroAwakenTable.ContainsKey(hero.heroId) ? HeroAwakenExcelManager.Instance.heroAwakenTable[hero.heroId].Count : 0;
                 // This must come before checkUnlock, because past the last tier the lookup above
                 // finds no row.
                 if (hero.awakenTier >= maxTierId)
