@@ -441,10 +441,14 @@ public class UI_FeedExpPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
     public void onClickConfirm()
     {
-        // Throws if no pick exists for currentUsingExp, for example before any target above the
-        // current level was chosen.
-        ConsumeItemsToHero_ClientRequest request = new ConsumeItemsToHero_ClientRequest(resultDic[currentUsingExp]);
-        bool doGOP_IsSuccess = request.DoGOP_AndSendRequest(m_hero);
+        // With no pick for currentUsingExp (the hero at the cap, or too few exp items for the next
+        // level) nothing is consumed, and the target is the current level: the alert below says so.
+        bool doGOP_IsSuccess = false;
+        if (resultDic.ContainsKey(currentUsingExp))
+        {
+            ConsumeItemsToHero_ClientRequest request = new ConsumeItemsToHero_ClientRequest(resultDic[currentUsingExp]);
+            doGOP_IsSuccess = request.DoGOP_AndSendRequest(m_hero);
+        }
         if (doGOP_IsSuccess)
         {
             SetPlayerFlagClientRequest request2 = new SetPlayerFlagClientRequest("FeedExp");
@@ -456,15 +460,18 @@ public class UI_FeedExpPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
             TextAlertSystem.Instance.Show(TextAlertMessageType.Alert, PanelContentExcelManager.GetContentText("ExpFeed_CannotLowerThanCurrentLevel"), 1.5f);
         }
 
-        // RenewData clears resultDic, so the refresh and success message run only when a pick
-        // existed.
+        // RenewData clears resultDic, so the refresh runs only when a pick existed; the success
+        // message only when it was consumed (a refused local check has shown its own result).
         if( resultDic.Count > 0 )
         {
             RenewData();
             UI_HeroDetailPanel.Instance.RenewDataCustom(true, true, true, false, false);
 
-            TextAlertSystem.Instance.Show(TextAlertMessageType.SystemMessage, PanelContentExcelManager.GetContentText("ExpFeed_Success"), 1.5f);
-            GameObject goLevelUp = UI_PrefabLoader.Load(PrefabName.HeroLevelUpAnimator, levelUpAnimationArea, GetType());
+            if (doGOP_IsSuccess)
+            {
+                TextAlertSystem.Instance.Show(TextAlertMessageType.SystemMessage, PanelContentExcelManager.GetContentText("ExpFeed_Success"), 1.5f);
+                GameObject goLevelUp = UI_PrefabLoader.Load(PrefabName.HeroLevelUpAnimator, levelUpAnimationArea, GetType());
+            }
         }
     }
 

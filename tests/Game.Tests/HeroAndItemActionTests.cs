@@ -465,6 +465,35 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The feed's confirm with its exp items (2001) gone, before the pop-up opened (no pick) or
+        /// after it picked them (the local check refuses), consumes nothing and shows no success.
+        /// </summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void HeroDetail_FeedWithItsItemsGoneConsumesNothingAndShowsNoSuccess(bool goneBeforeOpening)
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                var pd = DataManager.Instance.GetPlayerData;
+                UI_MainPagePanel.Instance.OnClickHeroList();
+                Assert.True(Player.Program.RunUntil(() => Rows<HeroListPanel_SummonedSItem>() > 0, 5));
+                Player.Program.Tap("HeroListPanel_SummonedSItem#1");
+                HeroDBEntity hero = UI_HeroDetailPanel.Instance.CurrentHero;
+                int exp = hero.exp;
+                var spend = new DeleteItemGOP(2001, pd.getItemQuantity(2001));
+                if (goneBeforeOpening) spend.execute(pd);
+                Player.Program.Tap("UI_HeroDetailPanel.onClickFeedExp");
+                if (!goneBeforeOpening) spend.execute(pd);
+
+                UI_FeedExpPopUp.Instance.onClickConfirm();
+
+                Assert.Equal(exp, pd.heroDictionary[hero.heroId].exp);
+                Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<TextAlertObject>(), a => a.isOpen && a.message.Contains("ExpFeed_Success"));
+            }
+        }
+
+        /// <summary>
         /// The detail's rank-up is refused while a slot of the rank is empty; a tap on each empty
         /// slot opens its equipment pop-up, whose button equips it (item 3001 owned, 3003 made from
         /// its scraps), and then the rank-up goes through: rank 2, the slots emptied for the next
