@@ -62,10 +62,15 @@ public class UI_XOperationSubPanel_Gacha : UI_XOperationSubPanelBase {
 
 	private void onRecieveResponse( BuyGachaResponse response ) {
 
+		// A failed draw costs and gives nothing; only its result is shown.
+		if( !response.result.IsGeneralSuccsess() ) {
+			TextAlertSystem.Instance.Show( response.result );
+			return;
+		}
+
 		// Delete spendings.
 		DeleteItemGOP deleteItemGOP = new DeleteItemGOP( response.costItem.itemId, response.costItem.quantity );
-		// The cost is removed from local player data when the response arrives, whatever its
-		// result.
+		// The cost is removed from local player data once the server confirms the draw.
 		deleteItemGOP .execute( DataManager.Instance.GetPlayerData );
 
 		// Gain gotten items
