@@ -281,12 +281,13 @@ public class UI_UseItemToHeroPopUp : MultiUIPopUpPanel
                 // state rather than the captured entity.
                 var newHeroData = updateHeroData(index);
                 renewSItemLevelAndExpBar(sItemObj, newHeroData);
-                updateItem();
 
                 if (m_usingItemAction != null)
                 {
                     m_usingItemAction();
                 }
+                // After the use callback: the last unit used hides this popup, which drops it.
+                updateItem();
 
                 // The yes/no popup is hidden whether or not the operation succeeded.
                 UI_ItemListPanel.Instance.RenewData();

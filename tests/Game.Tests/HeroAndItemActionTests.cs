@@ -582,6 +582,36 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The use-on-hero pop-up's caller is told of each use: using the last unit held of an
+        /// item (exp item 2001 here) on a hero row, confirmed, calls the caller's use callback
+        /// before the emptied pop-up closes. (It was opened once before: a first Show initialises
+        /// the pop-up after taking the callbacks, and that drops them.)
+        /// </summary>
+        [Fact]
+        public void UseItemToHero_UsingTheLastUnitCallsTheCallersUseCallback()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                var pd = DataManager.Instance.GetPlayerData;
+                UI_MainPagePanel.Instance.OnClickItemList();
+                Assert.True(Player.Program.RunUntil(() => HeroJobTests.Rows<ItemObject>() > 0, 5));
+                Player.Program.Tap("ItemObject#1");
+                new DeleteItemGOP(2001, pd.getItemQuantity(2001) - 1).execute(pd);
+                UI_UseItemToHeroPopUp.Instance.Show(pd.itemDictionary[2001], null, null);
+                UI_UseItemToHeroPopUp.Instance.CloseButton_OnClick();
+                int used = 0;
+                UI_UseItemToHeroPopUp.Instance.Show(pd.itemDictionary[2001], () => used++, null);
+
+                Player.Program.Tap("HeroListPanel_UseItemSItem#1");
+                Player.Program.Tap("UI_YesOrNoPopUp.Confirm_OnClick");
+
+                Assert.Equal(0, pd.getItemQuantity(2001));
+                Assert.Equal(1, used);
+                Assert.False(UI_UseItemToHeroPopUp.Instance.m_isShow);
+            }
+        }
+
+        /// <summary>
         /// The summit's page puts its talent item (item 0, which has no table row) into the bag;
         /// the item list opened afterwards still builds its rows.
         /// </summary>
