@@ -127,12 +127,14 @@ public class UI_SelectFriendPopUp : MultiUIPopUpPanel, IBlackGroundOnClick {
             foreach (KeyValuePair<PlayerPartialData, HeroDBEntity> pair in mapFriend) {
                 GameObject obj = UI_PrefabLoader.Load(PrefabName.SelectFriend_SItem, friendGrid, this.GetType());
                 // 把好友輔助英雄等級縮到不超過玩家的隊伍平均等級
-                if (pair.Value.levelData.level > this.targetLevel) {
-                    // This writes into the shared HeroDBEntity itself, so the lowered level
-                    // remains in the friend list and the response after the panel closes.
-                    pair.Value.levelData.level = this.targetLevel;
+                HeroDBEntity hero = pair.Value;
+                if (hero.levelData.level > this.targetLevel) {
+                    // A copy is lowered, so the friend list's and the response's own hero keeps
+                    // its level for the next opening.
+                    hero = ProtoBuf.Serializer.DeepClone(pair.Value);
+                    hero.levelData.level = this.targetLevel;
                 }
-                obj.GetComponent<SelectFriend_SItem> ().init (pair.Key, pair.Value);
+                obj.GetComponent<SelectFriend_SItem> ().init (pair.Key, hero);
                 friendObj.Add (obj);
             }
 		}

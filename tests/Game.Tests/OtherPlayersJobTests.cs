@@ -194,6 +194,31 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The helper choice shows a friend's hero (of the friend list, here hero 1 at level 4) no
+        /// higher than the team's average level, on its own copy: the friend list's hero keeps its
+        /// level, which a later opening with a higher average shows.
+        /// </summary>
+        [Fact]
+        public void SelectFriend_CapsAFriendsHeroAtTheAverageOnlyForThatOpening()
+        {
+            using (HallStart.ToHall(true))
+            {
+                var definitions = Dorvimex.Game.Utilities.GameDefinitions.Instance;
+                definitions.SELECT_FRIEND_TOKEN = definitions.SELECT_NOTFRIEND_TOKEN = new ItemDBEntity(2, 1);
+                var hero = new HeroDBEntity { heroId = 1, exp = 450 };
+                DataManager.Instance.friendList = new System.Collections.Generic.Dictionary<PlayerPartialData, HeroDBEntity> { { new PlayerPartialData { playerKey = 1001, nickName = "Alice" }, hero } };
+                var noLeaders = new Dorvimex.Game.Photon.Operations.GetLeaderListResponse(Dorvimex.Game.Utilities.GameOPResultCode.Success, null);
+
+                UI_SelectFriendPopUp.Instance.Show(noLeaders, 2);
+                Assert.Equal(2, UI_SelectFriendPopUp.Instance.GetComponentInChildren<RealHeroObject>().hero.levelData.level);
+                UI_SelectFriendPopUp.Instance.Show(noLeaders, 10);
+
+                Assert.Equal(4, hero.levelData.level);
+                Assert.Equal(4, UI_SelectFriendPopUp.Instance.GetComponentInChildren<RealHeroObject>().hero.levelData.level);
+            }
+        }
+
+        /// <summary>
         /// The search (SearchPlayer): a name that no player has is refused with the game's own
         /// PlayerNotFound and opens no detail; a player's name opens its detail, whose button
         /// follows how it stands to the player (a stranger to ask, one asking, a friend).
