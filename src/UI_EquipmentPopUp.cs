@@ -432,12 +432,12 @@ public class UI_EquipmentPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
 
         Color hintTextColor = Color.white;
 
-        // Owned or equippable items show the bind-to-hero hint. Any other state shows the required
+        // Worn or equippable items show the bind-to-hero hint. Any other state shows the required
         // level, colored by whether the hero meets it.
         switch ( m_equipmentState )
         {
 
-            case EquipmentStatus.AlreadyEquiped:
+            case EquipmentStatus.DonotHaveEquipment:
             {
                 if (canEquip)
                 {
@@ -465,7 +465,7 @@ public class UI_EquipmentPopUp : MultiUIPopUpPanel, IBlackGroundOnClick
                 break;
             }
 
-            case EquipmentStatus.DonotHaveEquipment:
+            case EquipmentStatus.AlreadyEquiped:
             { 
                 ShowHintText(HintTextType.BindToHero, TextHint_BindToHeroColor);
                 break; 

@@ -527,6 +527,27 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The older equipment pop-up opened from the hero detail hints by the item's state: an
+        /// item the hero wears (its hint's first label) that it is bound to the hero, an item the
+        /// player does not own (the second) the level it needs. (Its hint labels are the prefab's.)
+        /// </summary>
+        [Theory]
+        [InlineData(true, 0)]
+        [InlineData(false, 1)]
+        public void EquipmentPopUp_FromTheHeroDetailHintsBindForAWornItemAndTheLevelForAnUnownedOne(bool worn, int hint)
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                var popUp = UI_MainUIManager.Instance.tryGetInstance<UI_EquipmentPopUp>();
+                foreach (string label in new[] { "BindToHero", "RequiredHeroLevel" })
+                    new UnityEngine.GameObject(label).AddComponent<UnityEngine.UI.Text>().transform.SetParent(popUp.HintText.transform);
+                HeroDBEntity hero = DataManager.Instance.GetPlayerData.heroDictionary[1];
+                popUp.Show(new ItemDBEntity(3004, 1) { enchantValue = worn ? 0 : -1 }, hero, 0, true, null);
+                Assert.True(popUp.HintText.transform.GetChild(hint).gameObject.activeSelf);
+            }
+        }
+
+        /// <summary>
         /// A row's tap loads the hero's model into the detail from its model bundle (its row's
         /// heroPrefab, on the bundle list of the start's patcher): the unit model without its fight
         /// parts, whose animator the end of a rank-up or star-up restarts.
