@@ -34,8 +34,8 @@ public class DailyAndAchievement_SItem : ScrollViewSingleItem
 	public Text goButtonText;
 
 	/// <summary>
-	/// Guards the one-time setup in init, since SetParameter runs again each time a recycled entry
-	/// is reused for another mission.
+	/// Guards the one-time label setup in init, since SetParameter runs again each time a recycled
+	/// entry is reused for another mission.
 	/// </summary>
 	protected bool isInit = false;
 
@@ -56,8 +56,8 @@ public class DailyAndAchievement_SItem : ScrollViewSingleItem
 	}
 
     /// <summary>
-    /// Loads localized labels and hides the mask and check mark once; later calls do nothing, so a
-    /// mask or check shown by setBlackMask or playCheckAnimation stays visible on reuse.
+    /// Loads localized labels once, and hides the mask and check mark on every call, so a mask or
+    /// check shown by setBlackMask or playCheckAnimation does not stay visible on reuse.
     /// </summary>
     protected virtual void init()
     {
@@ -66,14 +66,14 @@ public class DailyAndAchievement_SItem : ScrollViewSingleItem
             isInit = true;
             rewardTitle.text = PanelContentExcelManager.GetContentText("Mission_RewardTitle");
             goButtonText.text = PanelContentExcelManager.GetContentText("Mission_GoButtonText");
-
-            if(completeBlackMask != null)
-            {
-                completeBlackMask.gameObject.SetActive(false);
-            }
-
-            completeCheck.SetActive(false);
         }
+
+        if(completeBlackMask != null)
+        {
+            completeBlackMask.gameObject.SetActive(false);
+        }
+
+        completeCheck.SetActive(false);
     }
 
 	public void SetParameter(MissionRecordDBEntity missionRecord, ProgressPanelType progressPanelType, System.Action<int> _goToTargetAction)

@@ -229,6 +229,30 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Job 15: a mission row that showed a done mission's mask and check mark, back in the pool
+        /// and reused for an undone mission, shows neither.
+        /// </summary>
+        [Fact]
+        public void MissionRow_ReusedForAnUndoneMissionShowsNoMaskOrCheck()
+        {
+            using (HallStart.ToHall(true))
+            {
+                MissionRecordDBEntity done = Player.missionController.recordTable.Values.First(r => r.missionId == 1001);
+                MissionRecordDBEntity undone = Player.missionController.recordTable.Values.First(r => r.missionId == 1201);
+                DailyAndAchievement_SItem row = UI_PrefabLoader.Load(PrefabName.DailyAndAchievement_SItem, null, GetType()).GetComponent<DailyAndAchievement_SItem>();
+                row.SetParameter(done, DailyAndAchievement_SItem.ProgressPanelType.GetReward, null);
+                row.setBlackMask();
+                row.playCheckAnimation();
+                UI_PrefabLoader.DestroyGameObject(row.gameObject);
+
+                Assert.Same(row.gameObject, UI_PrefabLoader.Load(PrefabName.DailyAndAchievement_SItem, null, GetType()));
+                row.SetParameter(undone, DailyAndAchievement_SItem.ProgressPanelType.ProgressWithGoButton, null);
+                Assert.False(row.completeBlackMask.gameObject.activeSelf);
+                Assert.False(row.completeCheck.activeSelf);
+            }
+        }
+
+        /// <summary>
         /// Job 17: the diamond button's payment page lists the store's products; a purchase goes
         /// to the store, whose stand-in refuses it: the refusal shows and no diamond is given.
         /// </summary>
