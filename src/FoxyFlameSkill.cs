@@ -231,9 +231,7 @@ public class FoxyFlameSkill : BaseSkill {
 		m_state = FoxyFlameState.START;
 		m_isFinished = false;
 
-        // Shooting starts at once; the start animation callback set above would call startShoot
-        // again.
-        startShoot();
+        // Shooting starts once the start effect's animation ends, through the callback set above.
 	}
 }
 

@@ -43,6 +43,27 @@ namespace Game.Tests
             Assert.Equal(expected, Slot(x, y, owner).isConnectAble(line));
         }
 
+        // A flame skill's start (or loop restart) shows its start effect first; the flames fire
+        // only when that effect's animation has ended.
+        [Fact]
+        public void FlameSkill_FiresOnlyAfterItsStartEffectPlays()
+        {
+            Host.Reset();
+            FoxyFlameSkill skill = new GameObject("Skill").AddComponent<FoxyFlameSkill>();
+            FoxyFlameUnit flame = new GameObject("Flame").AddComponent<FoxyFlameUnit>();
+            System.Reflection.BindingFlags field = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(FoxyFlameSkill).GetField("m_flames", field).SetValue(skill, new[] { flame });
+            GameObject effect = ((Animator)typeof(FoxyFlameSkill).GetField("m_stratEffect", field).GetValue(skill)).gameObject;
+            skill.initialize();
+            skill.startSkill();
+            Assert.True(effect.activeSelf);
+            Assert.False(flame.gameObject.activeSelf);
+
+            Host.RunFrame();
+            Assert.False(effect.activeSelf);
+            Assert.True(flame.gameObject.activeSelf);
+        }
+
         [Fact]
         public void EmptySlot_NeverJoinsTheLine()
         {
