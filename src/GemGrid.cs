@@ -68,8 +68,8 @@ public class GemGrid : MonoBehaviour, IPointerEnterHandler {
 				int maxDragCount = ctrl.m_maxDragCount;
 				if (ctrl.SelectPath.Count > 0 && ctrl.SelectPath.Count < maxDragCount) {
 					GemGrid gemGrid = ctrl.SelectPath [ctrl.SelectPath.Count - 1];
-					// Only the x distance is checked here; the y distance is not limited.
-					if (Mathf.Abs (gemGrid.Coordinate.x - this.Coordinate.x) <= 1) {
+					// Only a cell within one column and one row of the last one may join.
+					if (Mathf.Abs (gemGrid.Coordinate.x - this.Coordinate.x) <= 1 && Mathf.Abs (gemGrid.Coordinate.y - this.Coordinate.y) <= 1) {
 						if(m_gem.Value == gemGrid.GetGem.Value || 
 							gemGrid.GetGem.Value == Gem.GemValue.Rainbow ||
 							m_gem.Value == Gem.GemValue.Rainbow)

@@ -43,6 +43,26 @@ namespace Game.Tests
             Assert.Equal(expected, Slot(x, y, owner).isConnectAble(line));
         }
 
+        // While dragging, a gem cell of the same colour in the next column but two rows below
+        // the path's last cell is not beside it and does not join the path.
+        [Fact]
+        public void DraggedGem_DoesNotJoinThePathRowsAway()
+        {
+            Host.Reset();
+            GemController gems = new GameObject("Gems").AddComponent<GemController>();
+            GemGrid[] cells = new GemGrid[2];
+            for (int i = 0; i < 2; i++)
+            {
+                cells[i] = new GameObject("Grid").AddComponent<GemGrid>();
+                cells[i].Coordinate = new Vector2(i, 2 * i);
+                cells[i].setGem(new GameObject("Gem").AddComponent<Gem>());
+            }
+            gems.IsDragging = true;
+            gems.SelectPath.Add(cells[0]);
+            cells[1].OnPointerEnter(null);
+            Assert.Single(gems.SelectPath);
+        }
+
         // A flame skill's start (or loop restart) shows its start effect first; the flames fire
         // only when that effect's animation has ended.
         [Fact]
