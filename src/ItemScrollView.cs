@@ -514,14 +514,14 @@ public abstract class ItemScrollView : MonoBehaviour, IPointerDownHandler, IPoin
                 if (Mathf.Abs(m_velocity.y) <= s_endDragVelocityThreshold)
                 {
                     // Same projection as the horizontal case, but a positive y offset settles onto
-                    // the previous item here, while the wrap loops below treat positive y as next.
+                    // the next item here, as the wrap loops above treat positive y as next.
                     float total = (m_velocity.y / DecelerationRate) / 2 + Item.transform.localPosition.y;
                     if (total > Item.cellSize.y / 2 && total < Item.cellSize.y)
                     {
                         if (Item.cellSize.y - Item.transform.localPosition.y < s_dragFinishThreshold)
                         {
                             Item.transform.localPosition = new Vector3(Item.transform.localPosition.x, 0, Item.transform.localPosition.z);
-                            m_itemIndex = PreviousIndex;
+                            m_itemIndex = NextIndex;
 
                             setContent();
 
@@ -540,7 +540,7 @@ public abstract class ItemScrollView : MonoBehaviour, IPointerDownHandler, IPoin
                         if (Item.transform.localPosition.y + Item.cellSize.y < s_dragFinishThreshold)
                         {
                             Item.transform.localPosition = new Vector3(Item.transform.localPosition.x, 0, Item.transform.localPosition.z);
-                            m_itemIndex = NextIndex;
+                            m_itemIndex = PreviousIndex;
 
                             setContent();
 

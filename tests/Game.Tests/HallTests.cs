@@ -61,6 +61,28 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A vertical item scroll view at its first item, released just short of a full cell
+        /// upward, settles onto the next item, as its drag's wrap counts upward as next.
+        /// </summary>
+        [Fact]
+        public void VerticalScrollView_ReleasedUpwardSettlesOnTheNextItem()
+        {
+            Host.Reset();
+            ScrollRows rows = new UnityEngine.GameObject("Rows").AddComponent<ScrollRows>();
+            rows.Type = ScrollType.Vertical;
+            rows.Data = Enumerable.Range(0, 3).Select(i => new UnityEngine.GameObject("Row")).ToList();
+            rows.Item.cellSize = new UnityEngine.Vector2(100, 100);
+            Host.RunFrame();
+            rows.OnPointerDown(null);
+            rows.Item.transform.localPosition = new UnityEngine.Vector3(0, 98, 0);
+            rows.OnPointerUp(null);
+            Host.RunFrame();
+            Assert.Equal(1, rows.CurrentIndex);
+        }
+
+        class ScrollRows : ItemScrollView { }
+
+        /// <summary>
         /// The hall's character: the dialog rows of DecorationDialogExcelEntity.csv that wait for a
         /// tap arm the bubble; a tap on the character shows the dialog's text for the worn
         /// character (the day's row or the night's), and a tap on the bubble follows the row's link
