@@ -85,7 +85,7 @@ public static class PassiveHeroSkillController
         }
 
         // A hero of a matching class and element, or the caster itself under Self, receives the
-        // agent; one agent object is shared by all who receive it.
+        // agent; a normal passive's one agent object is shared by all who receive it.
         foreach( var heroC in heroes)
         {
             if (isApplyNormal)
@@ -118,8 +118,8 @@ public static class PassiveHeroSkillController
                     }
                 }
             }
-            // This block runs once per hero in the loop, so each permanent passive is added once
-            // for every team member, not only once in total.
+            // This block runs once per hero in the loop, so each pass adds the permanent passives
+            // to that hero alone, and each matching hero receives each of them once.
             if (isApplyPermanent)
             {
                 // Permanent passives come from every hero the player owns with star above 0, not
@@ -141,7 +141,8 @@ public static class PassiveHeroSkillController
                                     {
                                         if (skill.excelData.passiveExcel.elementType == ElementType.Normal || skill.excelData.passiveExcel.elementType == individualHero.Unit.Data.heroData.heroExcelEntity.elementType)
                                         {
-                                            individualHero.Unit.Data.passiveSkillAgentList.Add(agent);
+                                            if (heroC == individualHero)
+                                                individualHero.Unit.Data.passiveSkillAgentList.Add(agent);
                                         }
                                     }
                                     else if (skill.excelData.passiveExcel.classType == AttributeType.Self)

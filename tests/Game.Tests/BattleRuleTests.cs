@@ -135,6 +135,33 @@ namespace Game.Tests
             Assert.Equal(expected, IngameRatio.getGemRatio(gems, fever, combo), 3);
         }
 
+        // An owned hero's permanent passive of no class and no element reaches each hero of a
+        // team of two once, not once for every team member.
+        [Fact]
+        public void PermanentPassive_ReachesEachTeamHeroOnce()
+        {
+            using (HallStart.ToHall())
+            {
+                Dorvimex.Game.Entity.PlayerData player = DataManager.Instance.GetPlayerData;
+                new Dorvimex.Game.Entity.GainHeroGOP(1).execute(player);
+                new Dorvimex.Game.Entity.GainHeroGOP(2).execute(player);
+                Tables.Table<Dorvimex.Game.Entity.PassiveHeroSkillExcelEntity, int>(new Dorvimex.Game.Entity.PassiveHeroSkillExcelEntity
+                    { id = 9001, classType = AttributeType.None, elementType = ElementType.Normal, attributeType = AttributeType.Life, baseValue = 10, isPermanentPassive = true });
+                player.heroDictionary[1].skillDict[9001] = new Dorvimex.Game.Entity.HeroSkillDBEntity
+                    { skillId = 9001, level = 1, excelData = new Dorvimex.Game.Entity.HeroSkillExcelEntity { id = 9001, isPassive = true } };
+                new GameObject("Battle").AddComponent<BattleContorller>(); // the units' model size
+                List<BattleUnitController> team = new[] { 1, 2 }.Select(id =>
+                {
+                    BattleUnitController unit = new GameObject("Hero").AddComponent<BattleUnitController>();
+                    unit.unitInitialzie(new BattleUnitData(player.heroDictionary[id], new Dorvimex.Game.Entity.SingleHeroFightData(), false));
+                    return unit;
+                }).ToList();
+
+                PassiveHeroSkillController.applyPassive(team);
+                Assert.All(team, unit => Assert.Single(unit.Unit.Data.passiveSkillAgentList));
+            }
+        }
+
         // Fire > Nature > Water > Fire; Light and Darkness beat each other and resist their own kind.
         [Theory]
         [InlineData(ElementType.Fire, ElementType.Nature, 1.5)]
