@@ -74,7 +74,6 @@ public class SkillTestController : MonoBehaviour
 		// ultimate, then loadDone spawns the hero. If a bundle is not in the version table its
 		// callback never runs and the chain stops.
 		loadHeroBundle ();
-		loadHeroSkill ();
 
 
 	}
@@ -109,7 +108,7 @@ public class SkillTestController : MonoBehaviour
 
 		OSkillController.Instance.AddAttackEffect (heroEntity.attackPrefabs [0]);
 
-
+		loadHeroSkill ();
 
 
 	}

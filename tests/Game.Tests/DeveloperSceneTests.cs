@@ -93,6 +93,33 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// SkillTest: a switch to hero 2, whose skill and ultimate bundles are on the patcher's list
+        /// but whose hero bundle is not, stops at the hero bundle and spawns no hero.
+        /// </summary>
+        [Fact]
+        public void SkillTestScene_HeroSwitchSpawnsNoHeroBeforeItsBundle()
+        {
+            using (Setup())
+            {
+                object mode;
+                DataPass.GetParameter(SceneLoadingSystem.INGAME_MODE, out mode, true);
+                Player.Program.LoadFirstScene("SkillTest");
+                Assert.True(Player.Program.RunUntil(() => BattleContorller.Instance != null && BattleContorller.Instance.CharaList.Count > 0, 10));
+                foreach (int skill in HeroAwakenExcelManager.Instance.GetDataByID("2_0").newSkillList)
+                {
+                    string bundle = HeroSkillExcelManager.Instance.GetDataByID(skill).skillFunctionName + ".unity3d";
+                    DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions[bundle] = new Dorvimex.Game.Utilities.SingleBundleVersion(bundle, 1);
+                }
+
+                SkillTestController test = UnityEngine.Object.FindObjectOfType<SkillTestController>();
+                test.ID.text = "2";
+                test.onClickWitchHero();
+                Player.Program.RunUntil(() => false, 0.5);
+                Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<BattleUnitController>(), unit => unit.Unit != null && unit.Unit.Data.m_id == 2);
+            }
+        }
+
+        /// <summary>
         /// TimeOutDisconnect started by name: its checks read the data server's server list and game
         /// version; the version step shows the login page's version label, which this scene does not
         /// hold, so it shows the version-file error with only its Return button.
