@@ -119,6 +119,9 @@ public class UI_BattleResultPopUp : MultiUIPopUpPanel
             victoryImage.SetActive(false);
             heros.SetActive(false);
             chapterClear.SetActive(false);
+            // Shown again for each result; the modes below hide the ones that do not apply.
+            retryButtonWin.SetActive(true);
+            retryButtonLose.SetActive(true);
             // Rebuilt on each call, so the targets that calcExpFillSpeed appends start empty for
             // this result.
             targetHeroExp = new List<float>();

@@ -125,6 +125,30 @@ namespace Game.Tests
     
 
         /// <summary>
+        /// The battle result pop-up (UI_BattleResultPopUp) of a far quest hides the win's retry; the
+        /// next result, a replayable campaign stage's, shows it again.
+        /// </summary>
+        [Fact]
+        public void BattleResultPopUp_AfterAFarQuestShowsRetryForAReplayableStage()
+        {
+            ForgetEarlierFight();
+            using (HallStart.ToHall())
+            {
+                UI_BattleResultPopUp result = UI_BattleResultPopUp.Instance;
+                DataPass.SetParameter(SceneLoadingSystem.INGAME_MODE, BattleContorller.GameMode.FarQuest);
+                result.Show(true);
+                Player.Program.RunUntil(() => false, 0.2);
+                Assert.False(result.retryButtonWin.activeSelf);
+
+                DataPass.SetParameter(SceneLoadingSystem.INGAME_MODE, BattleContorller.GameMode.NormalFight);
+                DataPass.SetParameter(SceneLoadingSystem.NORMAL_FIGHT_DATA, new NormalFightData("Normal_1_1"));
+                result.Show(true);
+                Player.Program.RunUntil(() => false, 0.2);
+                Assert.True(result.retryButtonWin.activeSelf);
+            }
+        }
+
+        /// <summary>
         /// A coop room made from stage 1's information (the PUN stand-in's room, this player alone):
         /// InviteBroadcast is answered, and the start sets up the coop fight with this player's hero.
         /// </summary>
