@@ -43,6 +43,47 @@ namespace Game.Tests
             Assert.Equal(expected, Slot(x, y, owner).isConnectAble(line));
         }
 
+        // While dragging, a gem cell of the same colour in the next column but two rows below
+        // the path's last cell is not beside it and does not join the path.
+        [Fact]
+        public void DraggedGem_DoesNotJoinThePathRowsAway()
+        {
+            Host.Reset();
+            GemController gems = new GameObject("Gems").AddComponent<GemController>();
+            GemGrid[] cells = new GemGrid[2];
+            for (int i = 0; i < 2; i++)
+            {
+                cells[i] = new GameObject("Grid").AddComponent<GemGrid>();
+                cells[i].Coordinate = new Vector2(i, 2 * i);
+                cells[i].setGem(new GameObject("Gem").AddComponent<Gem>());
+            }
+            gems.IsDragging = true;
+            gems.SelectPath.Add(cells[0]);
+            cells[1].OnPointerEnter(null);
+            Assert.Single(gems.SelectPath);
+        }
+
+        // A flame skill's start (or loop restart) shows its start effect first; the flames fire
+        // only when that effect's animation has ended.
+        [Fact]
+        public void FlameSkill_FiresOnlyAfterItsStartEffectPlays()
+        {
+            Host.Reset();
+            FoxyFlameSkill skill = new GameObject("Skill").AddComponent<FoxyFlameSkill>();
+            FoxyFlameUnit flame = new GameObject("Flame").AddComponent<FoxyFlameUnit>();
+            System.Reflection.BindingFlags field = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(FoxyFlameSkill).GetField("m_flames", field).SetValue(skill, new[] { flame });
+            GameObject effect = ((Animator)typeof(FoxyFlameSkill).GetField("m_stratEffect", field).GetValue(skill)).gameObject;
+            skill.initialize();
+            skill.startSkill();
+            Assert.True(effect.activeSelf);
+            Assert.False(flame.gameObject.activeSelf);
+
+            Host.RunFrame();
+            Assert.False(effect.activeSelf);
+            Assert.True(flame.gameObject.activeSelf);
+        }
+
         [Fact]
         public void EmptySlot_NeverJoinsTheLine()
         {
@@ -92,6 +133,33 @@ namespace Game.Tests
         {
             TableSetup.SetParams("INGAME_GEM_RATIO,100:150:200", "INGAME_NERF_GEM_RATIO_IN_FEVER,0.5", "GEMCOMBO_ATK_RATIO_LIST,0:1:1.2");
             Assert.Equal(expected, IngameRatio.getGemRatio(gems, fever, combo), 3);
+        }
+
+        // An owned hero's permanent passive of no class and no element reaches each hero of a
+        // team of two once, not once for every team member.
+        [Fact]
+        public void PermanentPassive_ReachesEachTeamHeroOnce()
+        {
+            using (HallStart.ToHall())
+            {
+                Dorvimex.Game.Entity.PlayerData player = DataManager.Instance.GetPlayerData;
+                new Dorvimex.Game.Entity.GainHeroGOP(1).execute(player);
+                new Dorvimex.Game.Entity.GainHeroGOP(2).execute(player);
+                Tables.Table<Dorvimex.Game.Entity.PassiveHeroSkillExcelEntity, int>(new Dorvimex.Game.Entity.PassiveHeroSkillExcelEntity
+                    { id = 9001, classType = AttributeType.None, elementType = ElementType.Normal, attributeType = AttributeType.Life, baseValue = 10, isPermanentPassive = true });
+                player.heroDictionary[1].skillDict[9001] = new Dorvimex.Game.Entity.HeroSkillDBEntity
+                    { skillId = 9001, level = 1, excelData = new Dorvimex.Game.Entity.HeroSkillExcelEntity { id = 9001, isPassive = true } };
+                new GameObject("Battle").AddComponent<BattleContorller>(); // the units' model size
+                List<BattleUnitController> team = new[] { 1, 2 }.Select(id =>
+                {
+                    BattleUnitController unit = new GameObject("Hero").AddComponent<BattleUnitController>();
+                    unit.unitInitialzie(new BattleUnitData(player.heroDictionary[id], new Dorvimex.Game.Entity.SingleHeroFightData(), false));
+                    return unit;
+                }).ToList();
+
+                PassiveHeroSkillController.applyPassive(team);
+                Assert.All(team, unit => Assert.Single(unit.Unit.Data.passiveSkillAgentList));
+            }
         }
 
         // Fire > Nature > Water > Fire; Light and Darkness beat each other and resist their own kind.

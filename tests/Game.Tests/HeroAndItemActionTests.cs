@@ -465,6 +465,35 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The feed's confirm with its exp items (2001) gone, before the pop-up opened (no pick) or
+        /// after it picked them (the local check refuses), consumes nothing and shows no success.
+        /// </summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void HeroDetail_FeedWithItsItemsGoneConsumesNothingAndShowsNoSuccess(bool goneBeforeOpening)
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                var pd = DataManager.Instance.GetPlayerData;
+                UI_MainPagePanel.Instance.OnClickHeroList();
+                Assert.True(Player.Program.RunUntil(() => Rows<HeroListPanel_SummonedSItem>() > 0, 5));
+                Player.Program.Tap("HeroListPanel_SummonedSItem#1");
+                HeroDBEntity hero = UI_HeroDetailPanel.Instance.CurrentHero;
+                int exp = hero.exp;
+                var spend = new DeleteItemGOP(2001, pd.getItemQuantity(2001));
+                if (goneBeforeOpening) spend.execute(pd);
+                Player.Program.Tap("UI_HeroDetailPanel.onClickFeedExp");
+                if (!goneBeforeOpening) spend.execute(pd);
+
+                UI_FeedExpPopUp.Instance.onClickConfirm();
+
+                Assert.Equal(exp, pd.heroDictionary[hero.heroId].exp);
+                Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<TextAlertObject>(), a => a.isOpen && a.message.Contains("ExpFeed_Success"));
+            }
+        }
+
+        /// <summary>
         /// The detail's rank-up is refused while a slot of the rank is empty; a tap on each empty
         /// slot opens its equipment pop-up, whose button equips it (item 3001 owned, 3003 made from
         /// its scraps), and then the rank-up goes through: rank 2, the slots emptied for the next
@@ -494,6 +523,27 @@ namespace Game.Tests
                 hero = DataManager.Instance.GetPlayerData.heroDictionary[hero.heroId];
                 Assert.Equal(2, hero.rank);
                 Assert.All(hero.equipItemDict.Values, e => Assert.Equal(-1, e.enchantValue));
+            }
+        }
+
+        /// <summary>
+        /// The older equipment pop-up opened from the hero detail hints by the item's state: an
+        /// item the hero wears (its hint's first label) that it is bound to the hero, an item the
+        /// player does not own (the second) the level it needs. (Its hint labels are the prefab's.)
+        /// </summary>
+        [Theory]
+        [InlineData(true, 0)]
+        [InlineData(false, 1)]
+        public void EquipmentPopUp_FromTheHeroDetailHintsBindForAWornItemAndTheLevelForAnUnownedOne(bool worn, int hint)
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                var popUp = UI_MainUIManager.Instance.tryGetInstance<UI_EquipmentPopUp>();
+                foreach (string label in new[] { "BindToHero", "RequiredHeroLevel" })
+                    new UnityEngine.GameObject(label).AddComponent<UnityEngine.UI.Text>().transform.SetParent(popUp.HintText.transform);
+                HeroDBEntity hero = DataManager.Instance.GetPlayerData.heroDictionary[1];
+                popUp.Show(new ItemDBEntity(3004, 1) { enchantValue = worn ? 0 : -1 }, hero, 0, true, null);
+                Assert.True(popUp.HintText.transform.GetChild(hint).gameObject.activeSelf);
             }
         }
 
@@ -549,6 +599,36 @@ namespace Game.Tests
 
                 Assert.Equal(28, pd.getItemQuantity(1001));
                 Assert.Equal(100020, pd.getGoldValue());
+            }
+        }
+
+        /// <summary>
+        /// The use-on-hero pop-up's caller is told of each use: using the last unit held of an
+        /// item (exp item 2001 here) on a hero row, confirmed, calls the caller's use callback
+        /// before the emptied pop-up closes. (It was opened once before: a first Show initialises
+        /// the pop-up after taking the callbacks, and that drops them.)
+        /// </summary>
+        [Fact]
+        public void UseItemToHero_UsingTheLastUnitCallsTheCallersUseCallback()
+        {
+            using (HallStart.ToHall(online: true))
+            {
+                var pd = DataManager.Instance.GetPlayerData;
+                UI_MainPagePanel.Instance.OnClickItemList();
+                Assert.True(Player.Program.RunUntil(() => HeroJobTests.Rows<ItemObject>() > 0, 5));
+                Player.Program.Tap("ItemObject#1");
+                new DeleteItemGOP(2001, pd.getItemQuantity(2001) - 1).execute(pd);
+                UI_UseItemToHeroPopUp.Instance.Show(pd.itemDictionary[2001], null, null);
+                UI_UseItemToHeroPopUp.Instance.CloseButton_OnClick();
+                int used = 0;
+                UI_UseItemToHeroPopUp.Instance.Show(pd.itemDictionary[2001], () => used++, null);
+
+                Player.Program.Tap("HeroListPanel_UseItemSItem#1");
+                Player.Program.Tap("UI_YesOrNoPopUp.Confirm_OnClick");
+
+                Assert.Equal(0, pd.getItemQuantity(2001));
+                Assert.Equal(1, used);
+                Assert.False(UI_UseItemToHeroPopUp.Instance.m_isShow);
             }
         }
 

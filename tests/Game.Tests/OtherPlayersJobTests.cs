@@ -113,6 +113,30 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The summit's start request, given its answer as the server would send it.</summary>
+        class StartHyperArena : StartHyperArena_ClientRequest
+        {
+            public StartHyperArena() : base(null) { }
+            public void Answer(Dorvimex.Game.Photon.Operations.StartingHyperArenaResponse response) { receiveServerResponseCallBack(response); }
+        }
+
+        /// <summary>
+        /// Entering the summit (StartHyperArena) adds the talent stones it grants to those the player
+        /// already holds.
+        /// </summary>
+        [Fact]
+        public void Summit_EntryAddsTheGrantedTalentStonesToThoseHeld()
+        {
+            using (HallStart.ToHall())
+            {
+                int talent = Dorvimex.Game.Utilities.GameDefinitions.Instance.ITEM_TALENT_ID;
+                Player.itemDictionary[talent] = new ItemDBEntity(talent, 5);
+                new StartHyperArena().Answer(new Dorvimex.Game.Photon.Operations.StartingHyperArenaResponse(
+                    Dorvimex.Game.Utilities.GameOPResultCode.Success, Player.playerDBEntity, new HeroTeamDBEntity(), new ItemDBEntity(talent, 20)));
+                Assert.Equal(25, Player.itemDictionary[talent].quantity);
+            }
+        }
+
         /// <summary>
         /// The summit refuses a player of fewer than nine heroes (HyperArenaRequestNineHeroes) and
         /// sends nothing; its fight refuses teams that do not hold nine (HeroPerTeamNotMatched).
@@ -166,6 +190,31 @@ namespace Game.Tests
                 Tap("UI_FriendListPopUp.onClickTab(InviteList)", () => UI_FriendListPopUp.Instance.inviteArea.GetComponentsInChildren<FriendListSItem>().Length == 1);
                 Tap("FriendListSItem#1.onClickGetCondtion", () => Player.getItemQuantity(2) == gems + 10);
                 Assert.True(UI_GetItemPopUp.Instance.m_isShow);
+            }
+        }
+
+        /// <summary>
+        /// The helper choice shows a friend's hero (of the friend list, here hero 1 at level 4) no
+        /// higher than the team's average level, on its own copy: the friend list's hero keeps its
+        /// level, which a later opening with a higher average shows.
+        /// </summary>
+        [Fact]
+        public void SelectFriend_CapsAFriendsHeroAtTheAverageOnlyForThatOpening()
+        {
+            using (HallStart.ToHall(true))
+            {
+                var definitions = Dorvimex.Game.Utilities.GameDefinitions.Instance;
+                definitions.SELECT_FRIEND_TOKEN = definitions.SELECT_NOTFRIEND_TOKEN = new ItemDBEntity(2, 1);
+                var hero = new HeroDBEntity { heroId = 1, exp = 450 };
+                DataManager.Instance.friendList = new System.Collections.Generic.Dictionary<PlayerPartialData, HeroDBEntity> { { new PlayerPartialData { playerKey = 1001, nickName = "Alice" }, hero } };
+                var noLeaders = new Dorvimex.Game.Photon.Operations.GetLeaderListResponse(Dorvimex.Game.Utilities.GameOPResultCode.Success, null);
+
+                UI_SelectFriendPopUp.Instance.Show(noLeaders, 2);
+                Assert.Equal(2, UI_SelectFriendPopUp.Instance.GetComponentInChildren<RealHeroObject>().hero.levelData.level);
+                UI_SelectFriendPopUp.Instance.Show(noLeaders, 10);
+
+                Assert.Equal(4, hero.levelData.level);
+                Assert.Equal(4, UI_SelectFriendPopUp.Instance.GetComponentInChildren<RealHeroObject>().hero.levelData.level);
             }
         }
 

@@ -273,5 +273,30 @@ namespace Game.Tests
             Assert.Equal(expected, new HeroAwakeUnlockGOP(ProgressWorld.HeroId).execute(pd));
             if (hasHero) Assert.Equal(tier, hero.awakenTier);
         }
+
+        [Fact]
+        public void HeroAwakeUnlock_ARepeatedExecuteAfterARefusalIsRefusedAgain()
+        {
+            var pd = ProgressWorld.NewPlayer();
+            ProgressWorld.AwakenTiers();
+            var hero = ProgressWorld.AddHero(pd, rank: 1);
+            var gop = new HeroAwakeUnlockGOP(ProgressWorld.HeroId);
+            gop.execute(pd);
+
+            Assert.Equal(GameOPResultCode.NotMeetAwakenCondition, gop.execute(pd));
+            Assert.Equal(0, hero.awakenTier);
+        }
+
+        [Fact]
+        public void HeroAwakeUnlock_AHeroWithNoAwakeningRowsIsRefusedAsAtItsLastTier()
+        {
+            var pd = ProgressWorld.NewPlayer();
+            ProgressWorld.AwakenTiers();
+            var hero = DataFactoryBase.Instance.createHero(pd, pd.playerDBEntity);
+            hero.heroId = 11;
+            pd.heroDictionary.Add(11, hero);
+
+            Assert.Equal(GameOPResultCode.HasReachMaxAwakenTimes, new HeroAwakeUnlockGOP(11).execute(pd));
+        }
     }
 }
