@@ -89,29 +89,15 @@ namespace Game.Tests
                 SkillTestController test = UnityEngine.Object.FindObjectOfType<SkillTestController>();
                 test.onClickWitchHero();
                 Assert.Equal("1", test.ID.text);
-            }
-        }
 
-        /// <summary>
-        /// SkillTest: a switch to hero 2, whose skill and ultimate bundles are on the patcher's list
-        /// but whose hero bundle is not, stops at the hero bundle and spawns no hero.
-        /// </summary>
-        [Fact]
-        public void SkillTestScene_HeroSwitchSpawnsNoHeroBeforeItsBundle()
-        {
-            using (Setup())
-            {
-                object mode;
-                DataPass.GetParameter(SceneLoadingSystem.INGAME_MODE, out mode, true);
-                Player.Program.LoadFirstScene("SkillTest");
-                Assert.True(Player.Program.RunUntil(() => BattleContorller.Instance != null && BattleContorller.Instance.CharaList.Count > 0, 10));
+                // Hero 2's skill and ultimate bundles are on the patcher's list but its hero bundle
+                // is not: the switch stops at the hero bundle and spawns no hero.
                 foreach (int skill in HeroAwakenExcelManager.Instance.GetDataByID("2_0").newSkillList)
                 {
                     string bundle = HeroSkillExcelManager.Instance.GetDataByID(skill).skillFunctionName + ".unity3d";
                     DorvimexAssetBundlePatcher_New.Instance.newBundleVersion.bundleVersions[bundle] = new Dorvimex.Game.Utilities.SingleBundleVersion(bundle, 1);
                 }
 
-                SkillTestController test = UnityEngine.Object.FindObjectOfType<SkillTestController>();
                 test.ID.text = "2";
                 test.onClickWitchHero();
                 Player.Program.RunUntil(() => false, 0.5);

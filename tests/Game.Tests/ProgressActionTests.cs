@@ -270,21 +270,11 @@ namespace Game.Tests
             HeroDBEntity hero = hasHero ? ProgressWorld.AddHero(pd, rank: 1) : null;
             if (hasHero) hero.awakenTier = tier;
 
-            Assert.Equal(expected, new HeroAwakeUnlockGOP(ProgressWorld.HeroId).execute(pd));
-            if (hasHero) Assert.Equal(tier, hero.awakenTier);
-        }
-
-        [Fact]
-        public void HeroAwakeUnlock_ARepeatedExecuteAfterARefusalIsRefusedAgain()
-        {
-            var pd = ProgressWorld.NewPlayer();
-            ProgressWorld.AwakenTiers();
-            var hero = ProgressWorld.AddHero(pd, rank: 1);
+            // The same action run again is refused again.
             var gop = new HeroAwakeUnlockGOP(ProgressWorld.HeroId);
-            gop.execute(pd);
-
-            Assert.Equal(GameOPResultCode.NotMeetAwakenCondition, gop.execute(pd));
-            Assert.Equal(0, hero.awakenTier);
+            Assert.Equal(expected, gop.execute(pd));
+            Assert.Equal(expected, gop.execute(pd));
+            if (hasHero) Assert.Equal(tier, hero.awakenTier);
         }
 
         [Fact]
