@@ -408,13 +408,14 @@ public class ChangeViewGrid : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     /// <summary>
     /// Direction comes from the x distance between pointer down and pointer up. A rightward drag of
     /// at least MinScrollPageThreshold goes back, a leftward one goes forward, and shorter drags do
-    /// nothing. When a custom event is non-null, it replaces the built-in move.
+    /// nothing. When a custom event has listeners set in the inspector, it replaces the built-in
+    /// move.
     /// </summary>
     public void OnPointerUp(PointerEventData eventData) {
         float moveX = eventData.position.x - m_pointDownPos.x;
         if (moveX > 0 && Mathf.Abs(moveX) >= MinScrollPageThreshold)
         {
-            if (customMovePrevious == null)
+            if (customMovePrevious == null || customMovePrevious.GetPersistentEventCount() == 0)
             {
                 GoPreviousItem();
             }
@@ -425,7 +426,7 @@ public class ChangeViewGrid : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         }
         else if (moveX < 0 && Mathf.Abs(moveX) >= MinScrollPageThreshold)
         {
-            if (customMoveNext == null)
+            if (customMoveNext == null || customMoveNext.GetPersistentEventCount() == 0)
             {
                 GoNextItem();
             }

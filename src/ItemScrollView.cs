@@ -15,6 +15,7 @@ public abstract class ItemScrollView : MonoBehaviour, IPointerDownHandler, IPoin
 		}
 		set {
             m_defaultIndex = value;
+            m_itemIndex = value;
 			setContent ();
         }
 	}

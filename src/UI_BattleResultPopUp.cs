@@ -110,8 +110,12 @@ public class UI_BattleResultPopUp : MultiUIPopUpPanel
     {
 
 
-        if (DataPass.GetParameter(SceneLoadingSystem.INGAME_MODE, out ingameMode))
+        // The mode is read into a local: the read removes it, and a failed read on a later polling
+        // frame would set the field to the default mode, which polls for no response.
+        BattleContorller.GameMode mode;
+        if (DataPass.GetParameter(SceneLoadingSystem.INGAME_MODE, out mode))
         {
+            ingameMode = mode;
             win.SetActive(false);
             lose.SetActive(false);
             HistoryHighPopUp.SetActive(false);
@@ -446,6 +450,7 @@ public class UI_BattleResultPopUp : MultiUIPopUpPanel
             for (int i = 0; i < itemList.Count; i++)
             {
                 GameObject obj = UI_PrefabLoader.Load(PrefabName.ItemObject, this.itemArea, this.GetType());
+                itemObject.Add(obj);
                 ItemObject itemObj = obj.GetComponent<ItemObject>();
                 itemObj.setItem(itemList[i]);
                 itemObj.setDisplayParameter();

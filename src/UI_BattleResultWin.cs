@@ -627,8 +627,8 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
             TutorialUIManager.Instance.ForceCheck();
             TutorialUIManager.Instance.gameObject.SetActive(true);
             returnButton.SetActive(true);
-            // The retry button is always shown for these modes. shouldRetryButtonActive only greys
-            // it out, and onClickRetryButton re-checks the stage itself.
+            // The retry button is always shown for these modes. shouldRetryButtonActive greys it
+            // out, and onClickRetryButton re-checks the stage itself and refuses when greyed.
             retryButton.SetActive(true);
 
             var retryImage = retryButton.GetComponent<Image>();
@@ -745,6 +745,11 @@ public class UI_BattleResultWin : MultiUIPopUpPanel, IBlackGroundOnClick
                     TextAlertSystem.Instance.Show(result);
                     return;
                 }
+            }
+            // A greyed button (see examineRetryButton: a raid boss in this fight) does not retry.
+            if (!shouldRetryButtonActive)
+            {
+                return;
             }
 
             if (m_ingameMode == GameMode.NormalFight || m_ingameMode == GameMode.CoopFight)

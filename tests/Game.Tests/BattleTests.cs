@@ -149,6 +149,63 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The battle result pop-up of a campaign win whose answer comes a few frames after it opens
+        /// goes on to the stars; a second result shows only its own drop, not the first one's too.
+        /// </summary>
+        [Fact]
+        public void BattleResultPopUp_LateResponseGoesOnAndASecondResultShowsOnlyItsDrops()
+        {
+            ForgetEarlierFight();
+            using (HallStart.ToHall())
+            {
+                UI_BattleResultPopUp result = UI_BattleResultPopUp.Instance;
+                UnityEngine.Animator stars = result.starGroup.AddComponent<UnityEngine.Animator>();
+                for (int showing = 1; showing <= 2; showing++)
+                {
+                    NormalFightData fight = new NormalFightData("Normal_1_1") { isWin = true, playerHeroTeam = new HeroTeamDBEntity() };
+                    DataPass.SetParameter(SceneLoadingSystem.INGAME_MODE, BattleContorller.GameMode.NormalFight);
+                    DataPass.SetParameter(SceneLoadingSystem.NORMAL_FIGHT_DATA, fight);
+                    DataManager.Instance.victoryCampaignResponse = null;
+                    result.Show(true);
+                    Player.Program.RunUntil(() => false, 0.2);
+                    DataManager.Instance.victoryCampaignResponse = new Dorvimex.Game.Photon.Operations.VictoryCampaignStageResponse(GameOPResultCode.Success,
+                        "Normal_1_1", new System.Collections.Generic.List<ItemDBEntity> { new ItemDBEntity(4001, 1, 0) }, null, 0, DateTime.Now);
+                    Assert.True(Player.Program.RunUntil(() => result.victoryImage.activeSelf, 2));
+                    stars.Play("Idle");
+                    Player.Program.RunUntil(() => false, 0.2);
+                    Assert.Single(result.itemArea.GetComponentsInChildren<ItemObject>(true));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The old battle result window greys its retry after a fight that met a raid boss; a tap on
+        /// it then does not retry the stage.
+        /// </summary>
+        [Fact]
+        public void BattleResultWin_GreyedRetryAfterARaidBossDoesNotRetry()
+        {
+            ForgetEarlierFight();
+            using (HallStart.ToHall())
+            {
+                new UnityEngine.GameObject("TutorialUIManager").AddComponent<TutorialUIManager>();
+                Assert.Equal(GameOPResultCode.Success, new GainHeroGOP(1).execute(DataManager.Instance.GetPlayerData));
+                NormalFightData fight = new NormalFightData("Normal_1_1") { isWin = true, playerHeroTeam = new HeroTeamDBEntity(), raidBoss = new RaidBossDBEntity() };
+                fight.playerHeroTeam.heroList.Add(1, new SingleHeroFightData(1, 100, 0));
+                UI_BattleResultWin win = UI_BattleResultWin.Instance;
+                win.setData(fight, BattleContorller.GameMode.NormalFight);
+                var response = new Dorvimex.Game.Photon.Operations.VictoryCampaignStageResponse(GameOPResultCode.Success, "Normal_1_1",
+                    new System.Collections.Generic.List<ItemDBEntity>(), new System.Collections.Generic.List<MerchantDBEntity>(), 0, DateTime.Now);
+                DataManager.Instance.victoryCampaignResponse = response;
+                win.Show(true);
+                Assert.True(Player.Program.RunUntil(() => win.merchantList == response.merchantList, 2));
+                Assert.False(win.shouldRetryButtonActive);
+                win.onClickRetryButton();
+                Assert.False(win.isRetry);
+            }
+        }
+
+        /// <summary>
         /// A coop room made from stage 1's information (the PUN stand-in's room, this player alone):
         /// InviteBroadcast is answered, and the start sets up the coop fight with this player's hero.
         /// </summary>

@@ -293,6 +293,18 @@ namespace Game.Tests
             Assert.Same(again, CampaignStageExcelManager.Instance.getStagesInOneChapter("Extra_1")[1]);
         }
 
+        [Fact]
+        public void CampaignStage_StagesSharingAWaveEachKeepTheirOwnMonsterLevel()
+        {
+            Table<StageWaveExcelEntity, int>(new StageWaveExcelEntity { id = 1, stageWaveData = new List<StageWaveEntry> { new StageWaveEntry { levelOffset = 2 } } });
+            var low = new CampaignStageExcelEntity { stageWaveIdList = new List<int> { 1 }, baseMonsterLevel = 10 };
+            var high = new CampaignStageExcelEntity { stageWaveIdList = new List<int> { 1 }, baseMonsterLevel = 30 };
+
+            Assert.Equal(32, high.stageWaveList[0].stageWaveData[0].realLevel);
+            Assert.Equal(12, low.stageWaveList[0].stageWaveData[0].realLevel);
+            Assert.Equal(32, high.stageWaveList[0].stageWaveData[0].realLevel);
+        }
+
         // ---- set hero team (as SetHeroTeam_ClientRequest saves it) ----
 
         [Fact]

@@ -62,7 +62,8 @@ namespace Game.Tests
 
         /// <summary>
         /// A vertical item scroll view at its first item, released just short of a full cell
-        /// upward, settles onto the next item, as its drag's wrap counts upward as next.
+        /// upward, settles onto the next item, as its drag's wrap counts upward as next; setting
+        /// DefaultIndex then shows the item chosen.
         /// </summary>
         [Fact]
         public void VerticalScrollView_ReleasedUpwardSettlesOnTheNextItem()
@@ -78,9 +79,30 @@ namespace Game.Tests
             rows.OnPointerUp(null);
             Host.RunFrame();
             Assert.Equal(1, rows.CurrentIndex);
+            rows.DefaultIndex = 2;
+            Assert.Equal(2, rows.CurrentIndex);
         }
 
         class ScrollRows : ItemScrollView { }
+
+        /// <summary>
+        /// A paged grid set up in the inspector with no custom swipe listeners (its UnityEvent is
+        /// there, empty) pages forward on a leftward swipe.
+        /// </summary>
+        [Fact]
+        public void ChangeViewGrid_SwipeWithAnEmptyCustomEventPages()
+        {
+            Host.Reset();
+            new UnityEngine.GameObject("Runner").AddComponent<CoroutineRunner>();
+            ChangeViewGrid pages = new UnityEngine.GameObject("Pages").AddComponent<ChangeViewGrid>();
+            pages.customMoveNext = new UnityEngine.Events.UnityEvent();
+            for (int i = 0; i < 3; i++) new UnityEngine.GameObject("Page").transform.SetParent(pages.Grid.transform);
+            pages.Initialize();
+            pages.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null) { position = new UnityEngine.Vector2(100, 0) });
+            pages.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null) { position = UnityEngine.Vector2.zero });
+            Host.RunFrame();
+            Assert.Equal(1, pages.CurrentItemIndex);
+        }
 
         /// <summary>
         /// The hall's character: the dialog rows of DecorationDialogExcelEntity.csv that wait for a

@@ -158,18 +158,21 @@ namespace Game.Tests
             Assert.Equal(2, hero.levelData.level);
         }
 
-        [Fact]
-        public void ConsumeItemToHero_LevelScrollGivesExactlyTheExpToTheNextLevel()
+        [Theory]
+        [InlineData(120, 1, 1)]
+        // two scrolls from level 1: one level each, to level 3
+        [InlineData(20, 2, 0)]
+        public void ConsumeItemToHero_LevelScrollGivesExactlyTheExpToTheNextLevel(int heroExp, int quantity, int left)
         {
             var pd = HeroAndItemWorld.NewPlayer(playerExp: 100);
-            var hero = HeroAndItemWorld.AddHero(pd, exp: 120);
+            var hero = HeroAndItemWorld.AddHero(pd, exp: heroExp);
             HeroAndItemWorld.Give(pd, HeroAndItemWorld.LevelScroll, 2);
 
             Assert.Equal(GameOPResultCode.Success,
-                new ConsumeItemToHeroGOP(HeroAndItemWorld.HeroId, HeroAndItemWorld.LevelScroll, 1).execute(pd));
+                new ConsumeItemToHeroGOP(HeroAndItemWorld.HeroId, HeroAndItemWorld.LevelScroll, quantity).execute(pd));
 
             Assert.Equal(250, hero.exp);
-            Assert.Equal(1, pd.getItemQuantity(HeroAndItemWorld.LevelScroll));
+            Assert.Equal(left, pd.getItemQuantity(HeroAndItemWorld.LevelScroll));
         }
 
         [Theory]

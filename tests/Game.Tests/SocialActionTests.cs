@@ -432,9 +432,13 @@ namespace Game.Tests
             var pd = SocialWorld.Profile(diamonds: 0);
             pd.playerDBEntity.picName = "shero11";
 
-            Assert.Equal(expected, new ChangePlayerPicGOP(pic, frame).execute(pd));
+            var gop = new ChangePlayerPicGOP(pic, frame);
+            Assert.Equal(expected, gop.execute(pd));
 
             Assert.Equal(expected == GameOPResultCode.Success ? "shero10" : "shero11", pd.playerDBEntity.picName);
+            // a later action of the same batch failed: the rollback puts the old picture back
+            gop.rollback(pd);
+            Assert.Equal("shero11", pd.playerDBEntity.picName);
         }
 
         // ---- profile: hall decorations ----

@@ -304,10 +304,13 @@ namespace Dorvimex.Game.Entity
 						global::Dorvimex.Game.Entity.StageWaveExcelEntity dataByID = global::Dorvimex.Core.Data.DataWithIDManager<global::Dorvimex.Game.Entity.StageWaveExcelEntity, int>.Instance.GetDataByID(id);
 						if (dataByID != null)
 						{
-							// Each wave gets this stage's baseMonsterLevel before it is returned.
+							// Each wave is a copy of the shared table row given this stage's
+							// baseMonsterLevel, so stages sharing a wave keep their own levels.
 							// Ids that resolve to null are skipped silently.
-							dataByID.SetBaseLevel(this.baseMonsterLevel);
-							this._stageWaveList.Add(dataByID);
+							global::Dorvimex.Game.Entity.StageWaveExcelEntity wave = new global::Dorvimex.Game.Entity.StageWaveExcelEntity();
+							wave.Copy(dataByID);
+							wave.SetBaseLevel(this.baseMonsterLevel);
+							this._stageWaveList.Add(wave);
 						}
 					}
 				}

@@ -73,10 +73,15 @@ namespace Dorvimex.Game.Entity
         }
 
         /// <summary>
-        /// Only resets to Wait. The old names are not written back.
+        /// Writes the old names back after a change that was made, then resets to NotExcute.
         /// </summary>
         public override GameOPResultCode rollback(PlayerData playerData)
         {
+            if (this.result == GameOPResultCode.Success)
+            {
+                playerData.playerDBEntity.picName = this.oldPicName;
+                playerData.playerDBEntity.frameName = this.oldFrameName;
+            }
             return this.result = GameOPResultCode.NotExcute;
         }
     }

@@ -101,9 +101,10 @@ namespace Dorvimex.Game.Entity
                                 return result = GameOPResultCode.HeroLevelIsNotEnough;
                             }
 
-                            // Gives exactly the exp still missing for the next level, so one use
-                            // raises one level whatever the quantity.
-                            int exp = hero.levelData.nextLevelExp - hero.levelData.currentExp;
+                            // Gives exactly the exp still missing to rise one level per item, up
+                            // to the item's level cap (or the table's last level).
+                            int targetLevel = System.Math.Min(hero.levelData.level + quantity, value.baseValue);
+                            int exp = System.Linq.Enumerable.Last(HeroLevelExcelManager.Instance.GetList, x => x.level <= targetLevel).totalExp - hero.exp;
                             gainExpGOP = new HeroGainExpGOP(heroId, exp);
                             gainExpGOP.execute(playerData);
                             if (gainExpGOP.result == GameOPResultCode.ReachMaxLevelByHeroLevel || gainExpGOP.result == GameOPResultCode.ReachMaxLevelByPlayerLevel)
