@@ -5,8 +5,8 @@ using Dorvimex.Game.Utilities;
 namespace Dorvimex.Game.Entity
 {
     /// <summary>
-    /// Spends a hero consumable to give a hero either a fixed amount of exp or enough exp to reach
-    /// the next level.
+    /// Spends a hero consumable to give a hero either a fixed amount of exp or enough exp to rise
+    /// one level per item.
     /// </summary>
     public class ConsumeItemToHeroGOP : GameOPBase
     {
